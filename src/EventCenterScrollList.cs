@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EventCenterScrollList : GUI3DScrollListData<EventCenterEventItem, EventData>
+{
+
+}

@@ -1,0 +1,3 @@
+public class FriendScrollList : GUI3DScrollListData<FriendButton, FriendData>
+{
+}

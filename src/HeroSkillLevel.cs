@@ -1,0 +1,45 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class HeroSkillLevel
+{
+    public string skillId;
+    public int level;
+    public HeroSkillLevel()
+    {
+    }
+    public HeroSkillLevel(string skillId, int level)
+    {
+        this.skillId = skillId;
+        this.level = level;
+    }
+    public static HeroSkillLevel FromJson(object jsonObj)
+    {
+        if (jsonObj == null)
+        {
+            return null;
+        }
+        Hashtable hash = (Hashtable)jsonObj;
+        HeroSkillLevel heroSkillLevel = new HeroSkillLevel(MiniJSONUtils.GetString(hash, "skillId", string.Empty), MiniJSONUtils.GetInt32(hash, "level", 0));
+        return heroSkillLevel;
+    }
+    public static List<HeroSkillLevel> FromJsonArray(object jsonObj)
+    {
+        if (!(jsonObj is ArrayList))
+        {
+            return null;
+        }
+        ArrayList arrayList = (ArrayList)jsonObj;
+        List<HeroSkillLevel> list = new List<HeroSkillLevel>();
+        for (int i = 0; i < arrayList.Count; i++)
+        {
+            HeroSkillLevel heroSkillLevel = HeroSkillLevel.FromJson(arrayList[i]);
+            if (heroSkillLevel != null)
+            {
+                list.Add(heroSkillLevel);
+            }
+        }
+        return list;
+    }
+}

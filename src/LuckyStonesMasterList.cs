@@ -1,0 +1,7 @@
+public class LuckyStonesMasterList : MasterList<LuckyStonesMasterList, LuckyStoneEntry>
+{
+	public LuckyStonesMasterList() : base("luckyStones")
+	{
+
+	}
+}

@@ -1,0 +1,105 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shop row for a timed pack offer; the countdown refreshes once per second and usability is
+/// checked against server time.
+/// </summary>
+public class PackOfferShopItem : GUI3DScrollListItem<PackOfferData>
+{
+	public GUI3DText nameText;
+	public BuyButtonUI buyButtonUI;
+	public Image shopIcon;
+	public Image background;
+	public GUI3DText remainingTimeText;
+
+	public GameObject availableContainer;
+	public GUI3DText availableText;
+
+	public Button infoButton;
+
+	private float nextUpdateTime = 0.0f;
+
+	public override void Awake()
+	{
+		base.Awake();
+		infoButton.onClick.AddListener(OnButtonClick);
+	}
+
+	protected override void OnInit()
+	{
+		nameText.SetTags(dataItem.EventTitle);
+		buyButtonUI.Show(dataItem.OfferCostGold, dataItem.OfferCostGems);
+
+		// An empty icon name hides the icon, while a name with no sprite logs an error and keeps
+		// the current sprite.
+		if (!string.IsNullOrEmpty(dataItem.EventShopIcon))
+		{
+			shopIcon.gameObject.SetActive(true);
+
+			Sprite sprite = MonoBehaviorSingleton<ShopIconFactory>.Instance.GetIcon(dataItem.EventShopIcon);
+			if (sprite != null)
+			{
+				shopIcon.sprite = sprite;
+			}
+			else
+			{
+				Debug.LogError("Missing shop icon " + dataItem.EventShopIcon);
+			}
+		}
+		else
+		{
+			shopIcon.gameObject.SetActive(false);
+		}
+
+		Sprite backgroundSprite = MonoBehaviorSingleton<ShopIconFactory>.Instance.GetIcon(dataItem.EventShopBackground);
+		if (backgroundSprite != null)
+		{
+			background.sprite = backgroundSprite;
+		}
+		else
+		{
+			Debug.LogError("Missing shop background " + dataItem.EventShopBackground);
+		}
+
+		shopIcon.SetNativeSize();
+
+		Refresh();
+	}
+
+	public void Refresh()
+	{
+		RefreshTime();
+		// A Limit of 0 or less means no use count is shown.
+		if (dataItem.Limit > 0)
+		{
+			availableContainer.SetActive(true);
+			availableText.SetTags(dataItem.GetRemainingUses());
+		}
+		else
+		{
+			availableContainer.SetActive(false);
+		}
+
+		// The buy and info buttons are both enabled only while the offer can be used at the
+		// current server time.
+		TutorialButton.SetButtonInteractable(button, dataItem.CanBeUsed(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()));
+		TutorialButton.SetButtonInteractable(infoButton, dataItem.CanBeUsed(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()));
+	}
+
+	private void RefreshTime()
+	{
+		remainingTimeText.SetTags(DateUtil.FormatTimeToSmallDHMS(dataItem.GetRemainingTime(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow())));
+		nextUpdateTime = Time.realtimeSinceStartup + 1.0f;
+	}
+
+	public void Update()
+	{
+		// RefreshTime pushes nextUpdateTime 1 second ahead, so the text updates about once a
+		// second and not every frame.
+		if (Time.realtimeSinceStartup > nextUpdateTime)
+		{
+			RefreshTime();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+public class PlayerPortraitsMasterList : MasterList<PlayerPortraitsMasterList, PlayerPortraitEntry>
+{
+	public PlayerPortraitsMasterList() : base("playerPortraits")
+	{
+        
+	}
+}

@@ -1,0 +1,7 @@
+public class ResourceMasterList : MasterList<ResourceMasterList, ResourceEntry>
+{
+	public ResourceMasterList() : base("resources")
+	{
+
+	}	
+}

@@ -1,0 +1,7 @@
+public class RunePrefixStatMasterList : MasterList<RunePrefixStatMasterList, RunePrefixStatEntry>
+{
+	public RunePrefixStatMasterList() : base("runePrefixStats")
+	{
+
+	}
+}

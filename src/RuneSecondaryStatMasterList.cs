@@ -1,0 +1,8 @@
+public class RuneSecondaryStatMasterList : MasterList<RuneSecondaryStatMasterList, RuneSecondaryStatEntry>
+{
+	public RuneSecondaryStatMasterList() : base("runeSecondaryStats")
+	{
+
+	}
+	
+}

@@ -1,0 +1,6 @@
+public class ServerHeroPrizeMasterList : MasterList<ServerHeroPrizeMasterList, ServerHeroPrizeEntry>
+{
+	public ServerHeroPrizeMasterList() : base("serverHeroPrize")
+	{
+	}
+}

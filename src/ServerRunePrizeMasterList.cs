@@ -1,0 +1,7 @@
+public class ServerRunePrizeMasterList : MasterList<ServerRunePrizeMasterList, ServerRunePrizeEntry>
+{
+	public ServerRunePrizeMasterList() : base("serverRunePrize")
+	{
+
+	}
+}

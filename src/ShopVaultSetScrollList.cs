@@ -1,0 +1,7 @@
+/// <summary>
+/// Scroll list of vault set rows.
+/// </summary>
+public class ShopVaultSetScrollList : GUI3DScrollListData<ShopVaultSetItem, VaultSetData>
+{
+    
+}

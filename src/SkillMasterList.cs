@@ -1,0 +1,7 @@
+public class SkillMasterList : MasterList<SkillMasterList, SkillEntry>
+{
+	public SkillMasterList() : base("skills")
+	{
+
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Scroll list of dungeon buttons.
+/// </summary>
+public class WorldMapDungeonsList : GUI3DScrollListData<WorldMapDungeonButton, DungeonData>
+{
+}
