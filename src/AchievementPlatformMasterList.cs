@@ -33,7 +33,7 @@ public class AchievementPlatformMasterList : MasterList<AchievementPlatformMaste
         else platform = "unknown";
 
         // Every build type except PROD shares the "dev" rows.
-        if (BlackLordInfo.Instance.GetBuildTypeSelector() == BlackLordInfo.BuildTypeSelector.PROD)
+        if (BlackLordInfo.Instance.GetBuildTypeSelector() == BlackLordInfo.BuildTypeSelector.Production)
             environment = "prod";
         else
             environment = "dev";

@@ -13,7 +13,10 @@ public class CronManager : MonoBehaviorSingleton<CronManager>
 		new UpdateNotificationsCron(),
 		new UpdateGuildDataCron(),
 		new UpdateGuildPowerRatingCron(),
-		new UpdateJoinGuildRequestCron()
+		new UpdateJoinGuildRequestCron(),
+		new UpdateActiveWarDataCron(),
+		new UpdateActiveWarSeasonDataCron(),
+		new UpdateGuildWarStateCron()
 	};
 	
 	private float nextUpdateTime;

@@ -33,7 +33,7 @@ public class GameData
 	public string JoinGuildRequestStatusGuildId = null;
 	public SessionVariable<MultiplayerBattleLogData> MultiplayerBattleLogData = null;
 	public SessionVariable<PvpLeaderboardData> PvpLeaderboardData = null;
-	public SessionVariable<int> PvpLeaderboardMyPosition = null;
+	public SessionVariable<int> PvpLeaderboardMyPosition;
 	public List<PlayerNotificationData> ActivePlayerNotifications = new List<PlayerNotificationData>();
 	public List<PlayerNotificationData> PlayerNotificationsCache = new List<PlayerNotificationData>();
 	public PrizeData[] DailyRewards = null;

@@ -151,7 +151,7 @@ public class GamePlatform : MonoBehaviorSingleton<GamePlatform>
 			{
 				
 					// Unlock the achievement for this platform, if it exists.
-                if (MonoBehaviorSingleton<BlackLordInfo>.Instance.GetBuildTypeSelector() != BlackLordInfo.BuildTypeSelector.Distribution)
+                if (MonoBehaviorSingleton<BlackLordInfo>.Instance.GetBuildTypeSelector() != BlackLordInfo.BuildTypeSelector.Production)
                 {
                 	Debug.Log("GamePlatform.SetAchievementWon(): Unlocked achievement for mission " + missionEntry.Id + " with PlatformAchievementId " + achievementPlatformEntry.PlatformAchievementId);
                 }
@@ -169,7 +169,7 @@ public class GamePlatform : MonoBehaviorSingleton<GamePlatform>
 			if (MonoBehaviorSingleton<SocialChecker>.Instance.Authenticated)
 			{
 				// Unlock the achievement for this platform, if it exists.
-                if (MonoBehaviorSingleton<BlackLordInfo>.Instance.GetBuildTypeSelector() != BlackLordInfo.BuildTypeSelector.Distribution)
+                if (MonoBehaviorSingleton<BlackLordInfo>.Instance.GetBuildTypeSelector() != BlackLordInfo.BuildTypeSelector.Production)
                 {
                 	Debug.Log("GamePlatform.SetAchievementWon(): Unlocked achievement for mission " + missionEntry.Id + " with PlatformAchievementId " + achievementPlatformEntry.PlatformAchievementId);
                 }

@@ -130,7 +130,7 @@ public class PlatformLoginData
         {
             accountAliasId = string.Empty;
         }
-        if (MonoBehaviorSingleton<BlackLordInfo>.Instance.GetBuildTypeSelector() != BlackLordInfo.BuildType.Alpha)
+        if (MonoBehaviorSingleton<BlackLordInfo>.Instance.GetBuildTypeSelector() != BlackLordInfo.BuildTypeSelector.Production)
         {
             Debug.Log("PlatformLoginData.GetAccountAliasId(): " + accountAliasId);
         }
@@ -163,7 +163,7 @@ public class PlatformLoginData
         {
             accountAliasToken = string.Empty;
         }
-        if (MonoBehaviorSingleton<BlackLordInfo>.Instance.GetBuildTypeSelector() != BlackLordInfo.BuildType.Alpha)
+        if (MonoBehaviorSingleton<BlackLordInfo>.Instance.GetBuildTypeSelector() != BlackLordInfo.BuildTypeSelector.Production)
         {
             Debug.Log("PlatformLoginData.GetAccountAliasToken(): " + accountAliasToken);
         }
@@ -219,7 +219,7 @@ public class PlatformLoginData
         {
             userName = string.Empty;
         }
-        if (MonoBehaviorSingleton<BlackLordInfo>.Instance.GetBuildTypeSelector() != BlackLordInfo.BuildType.Alpha)
+        if (MonoBehaviorSingleton<BlackLordInfo>.Instance.GetBuildTypeSelector() != BlackLordInfo.BuildTypeSelector.Production)
         {
             Debug.Log("PlatformLoginData.GetPlatformUserName(): " + userName);
         }

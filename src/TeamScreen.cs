@@ -617,7 +617,7 @@ public class TeamScreen : GUI3DScreenSingleton<TeamScreen>
 		// rewards.
 		if (res && responses.Count == 1)
 		{
-			PrizeResult[] prizes = responses[0].prizesData;
+			PrizeData[] prizes = responses[0].prizesData;
 			if(prizes != null && prizes.Length > 0)
 			{
 				RewardsClaimed.ShowPopup(responses[0].prizesData, RewardsClaimedType.Arena, null);
