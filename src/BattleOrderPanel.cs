@@ -83,7 +83,7 @@ public class BattleOrderPanel : MonoBehaviour
 		{
 			Entity playingEntity = Simulation.SelectNextEntity(simulatedEntities, simulation.AttributeDefinitions);
 			portraitsEntities.Add(playingEntity);
-			playingEntity.SetAttributeValue(simulation.AttributeDefinitions.ActionPointsAttribute, 0f);
+			playingEntity.SetAttributeValue(simulation.AttributeDefinitions.ActionPointsAttribute, 0);
 		}
 
 		// returned the simulated ones

@@ -539,10 +539,10 @@ public class BattleScreen : SimulationSafeView
             return;
         }
 
-		if (result == PopupResult.OK)
+		if (result == PopupResult.Yes)
 		{
 			var reviveType = popup.GetComponent<RevivePopup>().ReviveType;
-			if (reviveType == BattleUserEventReviveType.Gems)
+			if (reviveType == BattleUserEventReviveType.ReviveNormal)
 			{
 				// Gems are taken only for the gem revive type, before the revive is sent to the
 				// simulation.

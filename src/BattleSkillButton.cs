@@ -87,7 +87,7 @@ public class BattleSkillButton : MonoBehaviour {
 
 			// Use the color associated with the skill's faction for the background color.
 			background.sprite = MonoBehaviorSingleton<SkillIconFactory>.Instance.GetBackgroundForSkillByFaction(skill.Entity.FactionEntry.Id);
-			icon.sprite = MonoBehaviorSingleton<SkillIconFactory>.Instance.GetIcon(Datatables.MasterList<SkillMasterList, SkillEntry>.Instance.GetEntryById(skill.Id).Icon);
+			icon.sprite = MonoBehaviorSingleton<SkillIconFactory>.Instance.GetIcon(MasterList<SkillMasterList, SkillEntry>.Instance.GetEntryById(skill.Id).Icon);
 
 			// Silence only marks skills with a cooldown; a zero-cooldown skill is shown as
 			// unaffected.

@@ -599,12 +599,12 @@ public partial class CheatsScreen : GUI3DScreen
 			{
 				this.SwitchTo(CheatsScreen.Mode.TestTutorial);
 			}
-			if (GUILayout.Button((!this.showEditors) ? "Show Editors" : "Hide Editors", new GUILayoutOption[]
+			if (GUILayout.Button((!CheatsScreen.showEditors) ? "Show Editors" : "Hide Editors", new GUILayoutOption[]
 			{
 				GUILayout.MinHeight((float)minHeight)
 			}))
 			{
-				this.showEditors = !this.showEditors;
+				CheatsScreen.showEditors = !CheatsScreen.showEditors;
 			}
 			if (GUILayout.Button("Crash Game", new GUILayoutOption[]
 			{
@@ -849,43 +849,43 @@ public partial class CheatsScreen : GUI3DScreen
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
 			GUILayout.BeginArea(leftColumn);
-			if (GUILayout.Button("Show performance: " + this.showPerformance, new GUILayoutOption[]
+			if (GUILayout.Button("Show performance: " + CheatsScreen.showPerformance, new GUILayoutOption[]
 			{
 				GUILayout.MinHeight((float)minHeight)
 			}))
 			{
-				this.showPerformance = !this.showPerformance;
+				CheatsScreen.showPerformance = !CheatsScreen.showPerformance;
 			}
-			if (GUILayout.Button("Ignore idle: " + this.ignoreIdle, new GUILayoutOption[]
+			if (GUILayout.Button("Ignore idle: " + CheatsScreen.ignoreIdle, new GUILayoutOption[]
 			{
 				GUILayout.MinHeight((float)minHeight)
 			}))
 			{
-				this.ignoreIdle = !this.ignoreIdle;
+				CheatsScreen.ignoreIdle = !CheatsScreen.ignoreIdle;
 				// NeverSleep keeps the screen on during long tests; switching the option off
 				// restores the device's own sleep setting.
-				Screen.sleepTimeout = ((!this.ignoreIdle) ? SleepTimeout.SystemSetting : SleepTimeout.NeverSleep);
+				Screen.sleepTimeout = ((!CheatsScreen.ignoreIdle) ? SleepTimeout.SystemSetting : SleepTimeout.NeverSleep);
 			}
-			if (GUILayout.Button("Send Analytics: " + this.analyticsEnabledForDeveloper, new GUILayoutOption[]
+			if (GUILayout.Button("Send Analytics: " + CheatsScreen.analyticsEnabledForDeveloper, new GUILayoutOption[]
 			{
 				GUILayout.MinHeight((float)minHeight)
 			}))
 			{
-				this.analyticsEnabledForDeveloper = !this.analyticsEnabledForDeveloper;
+				CheatsScreen.analyticsEnabledForDeveloper = !CheatsScreen.analyticsEnabledForDeveloper;
 			}
-			if (GUILayout.Button("Show Battle Debug Options: " + this.showBattleDebug, new GUILayoutOption[]
+			if (GUILayout.Button("Show Battle Debug Options: " + CheatsScreen.showBattleDebug, new GUILayoutOption[]
 			{
 				GUILayout.MinHeight((float)minHeight)
 			}))
 			{
-				this.showBattleDebug = !this.showBattleDebug;
+				CheatsScreen.showBattleDebug = !CheatsScreen.showBattleDebug;
 			}
-			if (GUILayout.Button("Show Version: " + this.showVersionText, new GUILayoutOption[]
+			if (GUILayout.Button("Show Version: " + CheatsScreen.showVersionText, new GUILayoutOption[]
 			{
 				GUILayout.MinHeight((float)minHeight)
 			}))
 			{
-				this.showVersionText = !this.showVersionText;
+				CheatsScreen.showVersionText = !CheatsScreen.showVersionText;
 			}
 			if (GUILayout.Button("Force Update CRON Now (Notifications, etc..)", new GUILayoutOption[]
 			{
@@ -3268,7 +3268,7 @@ public partial class CheatsScreen : GUI3DScreen
 					GUILayout.Space(10f);
 					// Constant modifiers are shown as a plain number; other types get a "%"
 					// suffix.
-					if (rune.MainStat.ModifierType == eModifierType.CONSTANT)
+					if (rune.MainStat.ModifierType == RuneStatModifierType.Value)
 					{
 						GUILayout.Label(string.Concat(new object[]
 						{

@@ -402,7 +402,7 @@ public partial class CheatsScreen : GUI3DScreen {
 		testingAvatars = MasterList<AvatarMasterList, AvatarEntry>.Instance.Entries.FindAll(x => {
 			// Only playable attack heroes are tested in battle; defense units, sacrifice material,
 			// disabled entries and the dummy id are left out.
-			return x.Enabled && !x.IsDefense && x.SacrificeType == AvatarSacrificeType.None && x.Id != "dummy-blue";
+			return x.Enabled && !x.IsDefense && x.SacrificeType == SacrificeType.None && x.Id != "dummy-blue";
 		});
 		testingAvatarCount = testingAvatars.Count;
 		testingAvatarId = string.Empty;

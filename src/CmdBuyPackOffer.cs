@@ -33,7 +33,7 @@ public class CmdBuyPackOffer : GameServerCommand
         }
 
         // Local purchase always runs, even when no prizes were returned.
-        bool success = GameData.Instance.PlayerData.BuyPackOffer(packOffer, serverTime, prizes);
+        List<PrizeResult> success = GameData.Instance.PlayerData.BuyPackOffer(packOffer, serverTime, prizes);
         return success;
     }
 }

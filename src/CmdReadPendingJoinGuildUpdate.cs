@@ -37,7 +37,7 @@ public class CmdReadPendingJoinGuildUpdate : GameServerCommand {
 							MonoBehaviorSingleton<ChatClient>.Instance.JoinGuild (response.guild.Id);
 						}
 						GameData.Instance.PlayerData.SetPendingJoinGuildRequest (null);
-					} else if (response.joinGuildRequestStatus != GuildJoinStatus.Undefined) {
+					} else if (response.joinGuildRequestStatus != GuildJoinStatus.None) {
 						// regardless of whether we've been accepted, rejected or timed out, clear the pending join guild request.
 						GameData.Instance.PlayerData.SetPendingJoinGuildRequest (null);
 					}

@@ -767,7 +767,7 @@ public class GameLogic : MonoBehaviorSingleton<GameLogic>
 					if (playerData.AdNetworkData.freeEnergy.CanUse(serverTimeNow) == true ||
 					    playerData.AdNetworkData.freeRevive.CanUse(serverTimeNow) == true)
 					{
-						MonoBehaviorSingleton<AdNetworkManager>.Instance.RequestRewardVideo();
+						MonoBehaviorSingleton<AdNetworkManager>.Instance.RequestRewardVideo(null);
 					}
 				}
 			}

@@ -257,7 +257,7 @@ public class GameSettingsOptionsTab : GameSettingsTab
 
 		// A failed request or a non-OK status only closes the waiting popup; nothing is linked and
 		// no message is shown here.
-		if (res && response.status == ValidateSyncAccountResponseData.StatusCode.OK )
+		if (res && response.status == SyncAccountResponseStatus.Ok )
 		{
 	   		// Kept so that both existing-account confirmation popups can show the same server
 	   		// data.

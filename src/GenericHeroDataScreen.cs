@@ -124,7 +124,7 @@ public class GenericHeroDataScreen : GenericDataScreen
 		}
 		else
 		{
-			if (hero.Parameters.SacrificeType != SacrificeTypes.None)
+			if (hero.Parameters.SacrificeType != SacrificeType.None)
 			{
 				infoLayout.LoadFromLayout("ZodHeads");
 

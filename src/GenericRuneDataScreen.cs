@@ -228,7 +228,7 @@ public class GenericRuneDataScreen : GenericDataScreen
 
 	private void OnEquipRunePopupClose(GUI3DPopup popup, PopupResult res)
 	{
-		if (res == PopupResult.YesButton)
+		if (res == PopupResult.Yes)
 		{
 			EquipRune();
 		}
@@ -254,7 +254,7 @@ public class GenericRuneDataScreen : GenericDataScreen
 
 	private void OnUnequipRunePopupClose(GUI3DPopup popup, PopupResult res)
 	{
-		if (res == PopupResult.YesButton)
+		if (res == PopupResult.Yes)
 		{
 			MonoBehaviorSingleton<GameServer>.Instance.UnequipRune(this.hero, this.rune);
 
@@ -279,7 +279,7 @@ public class GenericRuneDataScreen : GenericDataScreen
     /// </summary>
     private void SellRunes(GUI3DPopup popup, PopupResult res)
     {
-        if (res == PopupResult.YesButton)
+        if (res == PopupResult.Yes)
         {
             var runeList = new List<RuneData>();
             runeList.Add(rune);

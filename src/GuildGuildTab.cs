@@ -122,7 +122,7 @@ public class GuildGuildTab : GuildScreenTab
 	
 	void OnLeaveGuildPopupClosed(GUI3DPopup popup, PopupResult result)
 	{
-		if(result == PopupResult.OK)
+		if(result == PopupResult.Yes)
 		{
 			MonoBehaviorSingleton<GameServer>.Instance.LeaveGuild(OnGuildLeaveFinished);
 			waitingServer = true;

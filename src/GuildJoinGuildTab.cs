@@ -144,7 +144,7 @@ public class GuildJoinGuildTab : GuildScreenTab
 		waitingServer = false;
 		guildScreen.HideWaitingBlocker();
 
-		if(res && response!=null && response.joinStatus == GuildJoinRequestStatus.Accepted)
+		if(res && response!=null && response.joinStatus == GuildJoinStatus.Accepted)
 		{
 			guildScreen.OnRequestJoinGuildSent();
 		}

@@ -89,7 +89,7 @@ public class GuildMembersTab : GuildScreenTab
 
 	void OnKickPopupClosed(GUI3DPopup popup, PopupResult result)
 	{
-		if(result == PopupResult.Confirm)
+		if(result == PopupResult.Yes)
 		{
 			waitingServer = true;
 			guildScreen.ShowWaitingBlocker();

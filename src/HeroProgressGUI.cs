@@ -63,7 +63,7 @@ public class HeroProgressGUI : HeroGUI
 
 		if(this.xpBoostContainer)
 		{
-			DateTime timestamp = MonoBehaviorSingleton<GameLogic>.Instance.BattleMode.BattleData.battleTime;
+			int timestamp = MonoBehaviorSingleton<GameLogic>.Instance.BattleMode.BattleData.battleTime;
 			this.xpBoostContainer.gameObject.SetActive(GameData.Instance.PlayerData.ActiveBoosts.GetAvailableXpBoost(timestamp) != null);
 		}
 	}

@@ -98,9 +98,9 @@ public class LevelUpScreen : GUI3DScreenWithParameters<LevelUpScreenParameters>
         //for each level get all features unlocked and gems
         for (int i = 0; i < levelUps.Length; i++)
         {
-            // Goes through the enum range AutoPlay..Raid. A feature counts as new only if it is
+            // Goes through the enum range AutoPlay..SpecialDungeon. A feature counts as new only if it is
             // unlocked at this level and was not at the level before.
-            for (PlayerFeature playerFeat = PlayerFeature.AutoPlay; playerFeat <= PlayerFeature.Raid; playerFeat++)
+            for (PlayerFeature playerFeat = PlayerFeature.AutoPlay; playerFeat <= PlayerFeature.SpecialDungeon; playerFeat++)
             {
                 if (MasterList<PlayerLevelMasterList, PlayerLevelEntry>.Instance.IsFeatureUnlockedByLevel(playerFeat, levelUps[i].level) &&
                     !MasterList<PlayerLevelMasterList, PlayerLevelEntry>.Instance.IsFeatureUnlockedByLevel(playerFeat, levelUps[i].level - 1))

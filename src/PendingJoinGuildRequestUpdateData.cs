@@ -15,7 +15,7 @@ public class PendingJoinGuildRequestUpdateData
         
         PendingJoinGuildRequestUpdateData data = new PendingJoinGuildRequestUpdateData {
             guild = GuildData.FromJson(MiniJSONUtils.GetJson(json, "guild", null)),
-            joinGuildRequestStatus = (GuildJoinStatus)MiniJSONUtils.GetInt32(json, "joinGuildRequestStatus", (int)GuildJoinStatus.NOT_A_REQUEST),
+            joinGuildRequestStatus = (GuildJoinStatus)MiniJSONUtils.GetInt32(json, "joinGuildRequestStatus", (int)GuildJoinStatus.None),
             joinGuildRequestStatusGuildId = MiniJSONUtils.GetString(json, "joinGuildRequestStatusGuildId", string.Empty),
         };
 

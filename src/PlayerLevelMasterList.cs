@@ -9,7 +9,7 @@ public class PlayerLevelMasterList : MasterList<PlayerLevelMasterList, PlayerLev
 	private int maxLevel;
 	private PlayerLevelEntry[] levels;
 
-	private int[] unlockedFeaturesLevel = new int[(int)PlayerFeature.Count];
+	private int[] unlockedFeaturesLevel = new int[(int)PlayerFeature.COUNT];
 
 	public PlayerLevelMasterList() : base("playerLevels")
 	{
@@ -55,10 +55,10 @@ public class PlayerLevelMasterList : MasterList<PlayerLevelMasterList, PlayerLev
 
 		// A feature no level unlocks keeps 0, so it counts as unlocked at any level of 0 or more.
 		// If two levels unlock one feature, the later, higher one wins.
-		unlockedFeaturesLevel = new int[(int)PlayerFeature.Count];
+		unlockedFeaturesLevel = new int[(int)PlayerFeature.COUNT];
 		for (int i = 0; i < levels.Length; i++)
 		{
-			if (levels[i].FeatureUnlocked != PlayerFeature.None && levels[i].FeatureUnlocked < PlayerFeature.Count)
+			if (levels[i].FeatureUnlocked != PlayerFeature.None && levels[i].FeatureUnlocked < PlayerFeature.COUNT)
 			{
 				unlockedFeaturesLevel[(int)levels[i].FeatureUnlocked] = levels[i].Level;
 			}

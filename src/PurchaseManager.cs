@@ -102,7 +102,7 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
 		// callback.
 		if( IsBusy ){
 			if (onSummonHeroComplete != null )
-				onSummonHeroComplete( false, scrollEntry, null );
+				onSummonHeroComplete( false, scrollEntry, default(PrizeResult) );
 			return;
 		}
 		
@@ -124,7 +124,7 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
             }
             // Every failing branch dispatches false with no prize, so the caller is always told
             // the summon ended.
-            DispatchSummonHeroComplete(false, null);
+            DispatchSummonHeroComplete(false, default(PrizeResult));
         }else if( !GameData.Instance.PlayerData.ValidatePrice(scrollEntry.price) ){
             if( (options & PurchaseOptions.ShowBuyMissingResources) == PurchaseOptions.ShowBuyMissingResources) {
                 // Any gem cost sends the player to the gem offer, even when gold is also short.
@@ -133,7 +133,7 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
                 else
                     GetCurrencyPopup.ShowForGold();
             }
-            DispatchSummonHeroComplete(false, null);
+            DispatchSummonHeroComplete(false, default(PrizeResult));
         }else if( GameData.Instance.PlayerData.CanSummonHero(scrollEntry.Id) ){
 			waitingServer = true;
             ShowWaitingServer();
@@ -141,7 +141,7 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
             // judged on the server clock.
             MonoBehaviorSingleton<GameServer>.Instance.SummonHero( scrollEntry.Id, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), OnSummonHeroResponse);
 		}else{
-            DispatchSummonHeroComplete(false, null);
+            DispatchSummonHeroComplete(false, default(PrizeResult));
         }
 	}
 	
@@ -178,7 +178,7 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
 	}
 	
     private void OnTeamIsFullPopupClose( GUI3DPopup popup, PopupResult result ){
-        if( result == PopupResult.Ok ){
+        if( result == PopupResult.Yes ){
             // Ok on the full-team popup opens the expansion purchase; any other result does
             // nothing more.
             GUI3DManager.Instance.ActivateGUI("BuyExpansionPopup", null);            
@@ -303,7 +303,7 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
     }
     
     private void OnConfirmShopEntryPurchaseClosed(GUI3DPopup popup, PopupResult result){
-        if( result == PopupResult.Ok ){
+        if( result == PopupResult.Yes ){
             // Timestamp is taken again at confirmation, since the player may have waited in the
             // popup.
             int timestamp = MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow();
@@ -414,7 +414,7 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
     }
     
     private void OnConfirmVaultRollClosed( GUI3DPopup popup, PopupResult result ){
-        if( result == PopupResult.Ok ){
+        if( result == PopupResult.Yes ){
             int timestamp = MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow();
             waitingServer = true;
             ShowWaitingServer();
@@ -522,7 +522,7 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
     }
     
     private void OnConfirmBuyPackOfferPurchaseClosed( GUI3DPopup popup, PopupResult result ){
-        if( result == PopupResult.Ok ){
+        if( result == PopupResult.Yes ){
             int timestamp = MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow();
             waitingServer = true;
             ShowWaitingServer();

@@ -27,7 +27,7 @@ public class RewardScreen : GUI3DScreenWithParameters<RewardScreen.RewardScreenP
     /// </summary>
     /// <param name="callback">if set, this will be called once the screen has finished</param>
     /// <param name="complex">True to show the complex effect, false to show the simple effect.</param>
-    public static void Show(System.Action callback, bool complex) {
+    public static void Show(System.Action callback, bool complex = false) {
         RewardScreenParameters parameters = new RewardScreenParameters();
         parameters.callback = callback;
         parameters.complex = complex;

@@ -135,7 +135,7 @@ public class RuneSellTab : RuneSubTab
 
 	void SellRunes(GUI3DPopup popup, PopupResult res)
 	{
-		if (res == PopupResult.Ok)
+		if (res == PopupResult.Yes)
 		{
 			// The list is cleared straight after the request is sent, without waiting for the
 			// server's reply.

@@ -136,13 +136,13 @@ public class SinglePlayerEntry : MasterListEntry
 			if (this.PrevSinglePlayerEntry == null)
 			{
 				// Check if we beat last battle of previous difficulty.
-				if (Difficulty == SinglePlayerDifficulty.EASY)
+				if (Difficulty == SinglePlayerDifficulty.Normal)
 				{
 					return true;
 				}
 				else
 				{
-					// Relies on difficulties being consecutive enum values with EASY as the
+					// Relies on difficulties being consecutive enum values with Normal as the
 					// lowest.
 					SinglePlayerDifficulty previousDifficulty = (SinglePlayerDifficulty)((int)Difficulty - 1);
 					List<SinglePlayerEntry> previousDifficultyEntries = MasterList<SinglePlayerMasterList, SinglePlayerEntry>

@@ -37,11 +37,11 @@ public class SpecialDungeonsScreen : GUI3DScreen
 			{
 				// On a tie, an Everyday campaign sorts ahead of a weekday one; two ties of the
 				// same kind compare equal, and List.Sort is not stable, so their order may change.
-				if (x.DayRequirement == DayOfWeek.Everyday && y.DayRequirement != DayOfWeek.Everyday)
+				if (x.DayRequirement == ServerDayOfWeek.Any && y.DayRequirement != ServerDayOfWeek.Any)
 				{
 					return -1;
 				}
-				else if (x.DayRequirement != DayOfWeek.Everyday && y.DayRequirement == DayOfWeek.Everyday)
+				else if (x.DayRequirement != ServerDayOfWeek.Any && y.DayRequirement == ServerDayOfWeek.Any)
 				{
 					return 1;
 				}

@@ -51,9 +51,9 @@ public class SquadData {
 		get {
 			int heroCount = 0;
 			for (int i = 0; i < heroes.Count; i++) {
-				// Counts only avatars whose SacrificeType is Hero; SagesCount counts the rest, so
-				// the two add up to Heroes.Count.
-				if (MasterList<AvatarMasterList, AvatarEntry>.Instance.GetEntryById(heroes[i].AvatarId).SacrificeType == HeroSacrificeType.Hero) {
+				// Counts only usable heroes (SacrificeType None, as HeroData.IsUsable); SagesCount
+				// counts the rest, so the two add up to Heroes.Count.
+				if (MasterList<AvatarMasterList, AvatarEntry>.Instance.GetEntryById(heroes[i].AvatarId).SacrificeType == SacrificeType.None) {
 					heroCount++;
 				}
 			}
@@ -69,7 +69,7 @@ public class SquadData {
 		get {
 			int count = 0;
 			for (int i = 0; i < heroes.Count; i++) {
-				if (MasterList<AvatarMasterList, AvatarEntry>.Instance.GetEntryById(heroes[i].AvatarId).SacrificeType != HeroSacrificeType.Hero) {
+				if (MasterList<AvatarMasterList, AvatarEntry>.Instance.GetEntryById(heroes[i].AvatarId).SacrificeType != SacrificeType.None) {
 					count++;
 				}
 			}
@@ -149,7 +149,7 @@ public class SquadData {
 	
 	public void UpdateFromBattleResultResponse(UpdateBattleDataResultResponse response) {
 		for (int i = 0; i < response.wonXpByHero.Length; i++) {
-			HeroWonXpPair pair = response.wonXpByHero[i];
+			UpdateBattleDataResultResponseWonHeroXp pair = response.wonXpByHero[i];
 			var hero = GetHeroById(pair.heroId);
 			if (hero != null) {    
 				hero.AddXp(pair.wonXp);

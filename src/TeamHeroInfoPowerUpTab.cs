@@ -88,7 +88,7 @@ public class TeamHeroInfoPowerUpTab : TeamHeroInfoTab
         }
         personalityText.SetTags(new GUI3DLocalizationTextProxy("Personality", hero.PersonalityParameters.Name));
         ShowXpLevelUpgrade(0, true);
-        if (hero.Parameters.SacrificeType != HeroSacrificeType.NONE)
+        if (hero.Parameters.SacrificeType != SacrificeType.None)
         {
             layout.LoadFromLayout("ZodHeads");
             zodNameText.SetTags(hero.Parameters.NameLocalizable);
@@ -268,7 +268,7 @@ public class TeamHeroInfoPowerUpTab : TeamHeroInfoTab
 
     private void OnPowerUpHeroConfirm(GUI3DPopup popup, PopupResult res)
     {
-        if (res == PopupResult.YES)
+        if (res == PopupResult.Yes)
         {
 			var sourceHeroes = slotsGUI.FindAll(x => x.Hero != null).ConvertAll(x => x.Hero).ToArray();
 

@@ -43,7 +43,7 @@ public class TeamHeroInfoPromoteTab : TeamHeroInfoTab
             ShowStats(false);
             if (hero.Parameters.IsAwaken == true && hero.Parameters.NonAwakenAvatarEntry != null)
             {
-				if (hero.Parameters.SacrificeType != HeroSacrificeType.NONE)
+				if (hero.Parameters.SacrificeType != SacrificeType.None)
 				{
 					layout.LoadFromLayout("zodHeadsPromoted");
 				} else
@@ -63,7 +63,7 @@ public class TeamHeroInfoPromoteTab : TeamHeroInfoTab
         else
         {
             ShowStats(true);
-            if (hero.Parameters.SacrificeType != HeroSacrificeType.NONE)
+            if (hero.Parameters.SacrificeType != SacrificeType.None)
             {
                 layout.LoadFromLayout("zodHeads");
             }
@@ -88,7 +88,7 @@ public class TeamHeroInfoPromoteTab : TeamHeroInfoTab
             }
             
         }
-		if (hero.Parameters.SacrificeType != HeroSacrificeType.NONE)
+		if (hero.Parameters.SacrificeType != SacrificeType.None)
 		{
 			zodNameText.SetTags(hero.Parameters.NameLocalizable);
 		}

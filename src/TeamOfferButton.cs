@@ -149,7 +149,7 @@ public class TeamOfferButton : MonoBehaviour
 
     private void OnShowShopPackOfferInfoPopupClosed(GUI3DPopup popup, PopupResult result)
     {
-        if (result == PopupResult.Ok)
+        if (result == PopupResult.Yes)
         {
             // Buys the offer the popup holds, not the field here, since this button may have been
             // reused while the popup was open.
@@ -167,7 +167,7 @@ public class TeamOfferButton : MonoBehaviour
 
     private void OnSpecialOfferPopupClosed(GUI3DPopup popup, PopupResult result)
     {
-        if (result == PopupResult.Ok)
+        if (result == PopupResult.Yes)
         {
             TeamScreen.ForceRefresh();
         }

@@ -302,7 +302,7 @@ public class TeamScreen : GUI3DScreenSingleton<TeamScreen>
 
 	private void OnCloseGamePopup(GUI3DPopup popup, PopupResult res)
 	{
-		if (res == PopupResult.Ok)
+		if (res == PopupResult.Yes)
 		{
 			Application.Quit();
 		}
@@ -375,7 +375,7 @@ public class TeamScreen : GUI3DScreenSingleton<TeamScreen>
 	private void OnAskSyncAccountFirstClosed(GUI3DPopup popup, PopupResult res)
 	{
 		// If ok, show account screen
-		if(res == PopupResult.Ok)
+		if(res == PopupResult.Yes)
 		{
 			GameSettingsScreen.Show(true);
             return;
@@ -390,7 +390,7 @@ public class TeamScreen : GUI3DScreenSingleton<TeamScreen>
 	private void OnAskSyncAccountSecondClosed(GUI3DPopup popup, PopupResult res)
 	{
 		// If ok, save and exit
-		if(res == PopupResult.Ok)
+		if(res == PopupResult.Yes)
 		{
 			// Only an OK on the second question counts as a refusal; after 3 refusals the prompt
 			// stops for good.
@@ -627,7 +627,7 @@ public class TeamScreen : GUI3DScreenSingleton<TeamScreen>
 
 	private void OnSpecialOfferPopupClosed(GUI3DPopup popup, PopupResult result)
 	{
-		if (result == PopupResult.Ok)
+		if (result == PopupResult.Yes)
 		{
 			TeamScreen.ForceRefresh();
 		}

@@ -110,7 +110,7 @@ public class TopBar : MonoBehaviour
 
         // One server time is read for both energy pools so their counts and timers are computed
         // against the same instant.
-        long currentTime = GameServer.Instance.GetServerTimeNow();
+        int currentTime = GameServer.Instance.GetServerTimeNow();
         int singlePlayerEnergyCurrent = GameData.Instance.PlayerData.GetSinglePlayerEnergy(currentTime);
         if (lastSinglePlayerEnergy != singlePlayerEnergyCurrent)
         {

@@ -44,7 +44,7 @@ public class WorldMapCampaignButton : GUI3DScrollListItem<CampaignEntry> {
 	private void UpdateUnlockTime() {
 
 		// The countdown shows only for a locked campaign tied to a specific day.
-		if(this.dataItem.DayRequirement != DayOfWeek.Any && !this.dataItem.Unlocked) {
+		if(this.dataItem.DayRequirement != ServerDayOfWeek.Any && !this.dataItem.Unlocked) {
 			this.lockedTime.gameObject.SetActive(true);
 			int timeInSecs = this.dataItem.GetRemainingDayRequirementTime(GameServer.Instance.GetServerTimeNow());
 			this.lockedTime.SetTags(DateUtil.FormatTimeToSmallDHMS(timeInSecs));

@@ -88,7 +88,7 @@ public class ScriptLanguageUtils {
         return process.CallFunction(functionName, parameters, 9999);
     }
 
-    public static Variable CallFunction(ProgramDefinition programDefinition, Function function, Variable[] parameters)
+    public static Variable CallFunction(ProgramDefinition programDefinition, Function function, params Variable[] parameters)
     {
         process.Init(programDefinition, StandardLibrary.GetStandardFunctions());
         return process.CallFunction(function, parameters, 9999);

@@ -48,7 +48,7 @@ namespace TurnBattleSimulation
 			scriptObjectDefinitions.Add(entityTeamObjectDefinition);
             factionTypeObjectDefinition = new ScriptObjectDefinition("FactionType", new List<VariableDefinition>(), new List<Function>(), new List<ConstantDefinition>(new ConstantDefinition[] { new ConstantDefinition("Faction1", "Faction1"), new ConstantDefinition("Faction2", "Faction2"), new ConstantDefinition("Faction3", "Faction3") }));
             scriptObjectDefinitions.Add(factionTypeObjectDefinition);
-			actionFlagObjectDefinition = new ScriptObjectDefinition("ActionFlag", new List<VariableDefinition>(), new List<Function>(), new List<ConstantDefinition>(new ConstantDefinition[] { new ConstantDefinition("Critical", (int)Entity.ActionFlag.CRITICAL), new ConstantDefinition("Counterattack", (int)Entity.ActionFlag.COUNTERATTACK) }));
+			actionFlagObjectDefinition = new ScriptObjectDefinition("ActionFlag", new List<VariableDefinition>(), new List<Function>(), new List<ConstantDefinition>(new ConstantDefinition[] { new ConstantDefinition("Critical", (int)EntityActionFlags.Critical), new ConstantDefinition("Counterattack", (int)EntityActionFlags.Counterattack) }));
 			scriptObjectDefinitions.Add(actionFlagObjectDefinition);
 			// Utils goes last, since its signatures refer to EntityArray and Entity, which are
 			// registered above.

@@ -101,27 +101,27 @@ namespace ScriptLanguage.Compiler {
                     case '\t':
                         column += 3; //lexem.column takes 4 columns (alt-j <=> tab)
                         again = true;
+                        PrvGetChar();
                         lexem.Line = line;
                         lexem.Column = column;
-                        PrvGetChar();
                         break;
                     case '\r':
                         again = true;
+                        PrvGetChar();
                         lexem.Line = line;
                         lexem.Column = column;
-                        PrvGetChar();
                         break;
                     case '\n':
                         again = true;
+                        PrvGetChar();
                         lexem.Line = line;
                         lexem.Column = column;
-                        PrvGetChar();
                         break;
                     case ' ':
                         again = true;
+                        PrvGetChar();
                         lexem.Line = line;
                         lexem.Column = column;
-                        PrvGetChar();
                         break;
                     case ';':
                         lexem.Type = Lexem.LexTypeEnum.LEX_END;

@@ -1,0 +1,8 @@
+/// <summary>
+/// Side a world map start position is for.
+/// </summary>
+public enum StartPositionType
+{
+	Player,
+	Enemy
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Reply status of the account sync commands.
+/// </summary>
+public enum SyncAccountResponseStatus
+{
+	Ok = 0
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What a transmutation offer gives up.
+/// </summary>
+public enum TransmutationOfferType
+{
+	Boost,
+	Resource
+}

@@ -1,0 +1,8 @@
+namespace TurnBattleSimulation
+{
+	public enum EntityInputType
+	{
+		SkipTurn,
+		UseSkill,
+	}
+}

@@ -1,0 +1,10 @@
+namespace TurnBattleSimulation
+{
+	public enum EntityType
+	{
+		Normal = 0,
+		Boss,
+		MiniBoss,
+		PvpDefenses,
+	}
+}

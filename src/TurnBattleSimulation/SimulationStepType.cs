@@ -1,0 +1,16 @@
+namespace TurnBattleSimulation
+{
+	public enum SimulationStepType
+	{
+		SimulationStarted,
+		SimulationEnded,
+		PhaseTransitionStarted,
+		PhaseTransitionEnded,
+		EntityAdded,
+		EntityRemoved,
+		EntityKilled,
+		EntityRevived,
+		EntitySkillUsed,
+		EntityEffectApplied,
+	}
+}
