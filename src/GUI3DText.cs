@@ -20,6 +20,12 @@ public class GUI3DText : Text
 	private readonly List<string> tagNames = new List<string>();
 	private readonly Dictionary<string, object> tagValues = new Dictionary<string, object>();
 
+	private void Awake()
+	{
+		// A text localized in the prefab shows in the current language from the start.
+		RefreshText();
+	}
+
 	/// <summary>Sets the numbered tags {0}, {1}... to the values, dropping the numbered tags set before.</summary>
 	public void SetTags(params object[] values)
 	{
