@@ -26,6 +26,9 @@ namespace StandInServer
 			MasterListCommands.Register(commands);
 			TutorialCommands.Register(commands);
 			BattleCommands.Register(commands);
+			PvpCommands.Register(commands);
+			NotificationCommands.Register(commands);
+			MissionCommands.Register(commands);
 		}
 
 		public string HandleBatch(string data)

@@ -49,6 +49,7 @@ namespace StandInServer
 			reply["activeQuest"] = "null";
 			reply["activeLimitedTimeSales"] = "[]";
 			reply["activeNotifications"] = "[]";
+			reply["activePvpWeeklyData"] = Json.Text(PvpCommands.CurrentWeek(context.Now));
 			reply["platform"] = context.GetString("platformId");
 		}
 
