@@ -120,7 +120,7 @@ public class CommunicationsPrivateChatTab : CommunicationsTab, ChatClientListene
 		conversationContainer.SetActive(true);
 		conversationTitleText.SetTags(chat.playerName);
 		bubblesChatContainer.ClearMessages();
-		foreach (PrivateChatMessageData message in Messages(chat))
+		foreach (PrivateChatMessageData message in chat.Messages)
 		{
 			AddBubble(message);
 		}
@@ -159,11 +159,5 @@ public class CommunicationsPrivateChatTab : CommunicationsTab, ChatClientListene
 		bool canSend = openChat != null && MonoBehaviorSingleton<ChatClient>.Instance.Connected;
 		sendButton.interactable = canSend;
 		messageTextInput.interactable = canSend;
-	}
-
-	/// <summary>The chat's messages, as the chat history stores them.</summary>
-	private static List<PrivateChatMessageData> Messages(PrivateChatData chat)
-	{
-		return PrivateChatMessageData.FromJsonArray(chat.ToJson()["messages"]) ?? new List<PrivateChatMessageData>();
 	}
 }

@@ -12,6 +12,7 @@ public class PrivateChatData
 	public string playerPortraitId;
 
 	private List<PrivateChatMessageData> messages = new List<PrivateChatMessageData>();
+	public List<PrivateChatMessageData> Messages { get { return messages; } }
 	private int lastReadServerTime;
 	private bool dirty;
 

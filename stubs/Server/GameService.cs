@@ -29,6 +29,10 @@ namespace StandInServer
 			PvpCommands.Register(commands);
 			NotificationCommands.Register(commands);
 			MissionCommands.Register(commands);
+			ShopCommands.Register(commands);
+			HeroCommands.Register(commands);
+			RuneCommands.Register(commands);
+			SquadCommands.Register(commands);
 		}
 
 		public string HandleBatch(string data)

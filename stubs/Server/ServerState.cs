@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
+using System.Text.Json.Nodes;
 
 namespace StandInServer
 {
@@ -14,10 +15,17 @@ namespace StandInServer
 		public readonly object Sync = new object();
 		public readonly Dictionary<string, Account> Accounts = new Dictionary<string, Account>();
 		public readonly Dictionary<string, Battle> Battles = new Dictionary<string, Battle>();
+		/// <summary>
+		/// Every player's notifications (the client's PlayerNotificationData keys, "playerId" the
+		/// player's), kept until the player processes them.
+		/// </summary>
+		public readonly List<JsonObject> Notifications = new List<JsonObject>();
+		public readonly PvpState Pvp = new PvpState();
 		public readonly Random Random = new Random();
 
 		private int nextPlayerNumber = 1;
 		private int nextBattleNumber = 1;
+		private int nextNotificationNumber = 1;
 
 		public Account FindAccount(string playerId)
 		{
@@ -45,6 +53,11 @@ namespace StandInServer
 		public string NewBattleId()
 		{
 			return "b" + (nextBattleNumber++);
+		}
+
+		public string NewNotificationId()
+		{
+			return "n" + (nextNotificationNumber++);
 		}
 
 		/// <summary>

@@ -81,7 +81,7 @@ namespace StandInServer
 		/// <summary>
 		/// Checks that every hero of "playerHeroes" is the player's and records the new battle.
 		/// </summary>
-		private static Battle CreateBattle(CommandContext context, string createdBy)
+		public static Battle CreateBattle(CommandContext context, string createdBy)
 		{
 			Battle battle = new Battle();
 			battle.BattleId = context.State.NewBattleId();
@@ -104,7 +104,7 @@ namespace StandInServer
 			return battle;
 		}
 
-		private static Battle FinishBattle(CommandContext context, string createdBy)
+		public static Battle FinishBattle(CommandContext context, string createdBy)
 		{
 			Battle battle;
 			string battleId = context.GetString("battleId");

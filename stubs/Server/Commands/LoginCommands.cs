@@ -43,6 +43,8 @@ namespace StandInServer
 			reply["serverDayStartTime"] = (int)new DateTimeOffset(now.Date, TimeSpan.Zero).ToUnixTimeSeconds();
 			reply["serverDayOfWeek"] = ServerDayOfWeek(now.DayOfWeek);
 			reply["serverVersion"] = ServerVersion;
+			context.Account = account;
+			ShopCommands.AddLoginData(context);
 			reply["playerData"] = Json.Text(account.Player);
 			reply["newBattles"] = "[]";
 			reply["newBattlesRevengeOpponentIds"] = "[]";
