@@ -33,6 +33,8 @@ namespace StandInServer
 			HeroCommands.Register(commands);
 			RuneCommands.Register(commands);
 			SquadCommands.Register(commands);
+			GuildCommands.Register(commands);
+			FriendCommands.Register(commands);
 		}
 
 		public string HandleBatch(string data)

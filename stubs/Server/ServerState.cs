@@ -21,6 +21,8 @@ namespace StandInServer
 		/// </summary>
 		public readonly List<JsonObject> Notifications = new List<JsonObject>();
 		public readonly PvpState Pvp = new PvpState();
+		public readonly GuildState Guilds = new GuildState();
+		public readonly FriendState Friends = new FriendState();
 		public readonly Random Random = new Random();
 
 		private int nextPlayerNumber = 1;

@@ -45,13 +45,16 @@ namespace StandInServer
 			reply["serverVersion"] = ServerVersion;
 			context.Account = account;
 			ShopCommands.AddLoginData(context);
+			GuildCommands.AddLoginData(context);
+			FriendCommands.AddLoginData(context);
+			// The week first: a week that ended resets honor in the player data.
+			reply["activePvpWeeklyData"] = Json.Text(PvpCommands.CurrentWeek(context));
 			reply["playerData"] = Json.Text(account.Player);
 			reply["newBattles"] = "[]";
 			reply["newBattlesRevengeOpponentIds"] = "[]";
 			reply["activeQuest"] = "null";
 			reply["activeLimitedTimeSales"] = "[]";
-			reply["activeNotifications"] = "[]";
-			reply["activePvpWeeklyData"] = Json.Text(PvpCommands.CurrentWeek(context.Now));
+			reply["activeNotifications"] = Json.Text(NotificationCommands.PlayerNotifications(context));
 			reply["platform"] = context.GetString("platformId");
 		}
 
