@@ -76,7 +76,7 @@ public class GUI3DLocalization
 		{
 			return translation.Text;
 		}
-		return defaultText ?? string.Empty;
+		return defaultText;
 	}
 
 	/// <summary>The number written the way the current language writes numbers.</summary>

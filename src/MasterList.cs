@@ -41,17 +41,19 @@ public abstract class MasterList<TList, TEntry>
 	/// </summary>
 	public static void ReadFromServer(Action<bool, TList> onLoaded = null)
 	{
-		TList list = Instance;
+		// Read into a fresh list, so the indexes that OnInit builds start empty on every login.
+		TList list = new TList();
 		MonoBehaviorSingleton<GameServer>.Instance.ReadMasterList(list.name, delegate(ArrayList rows)
 		{
 			if (rows == null)
 			{
 				Debug.LogError("Master list '" + list.name + "' could not be read");
 				if (onLoaded != null)
-					onLoaded(false, list);
+					onLoaded(false, Instance);
 				return;
 			}
 			list.InitFromJson(rows);
+			instance = list;
 			if (onLoaded != null)
 				onLoaded(true, list);
 		});
