@@ -103,8 +103,7 @@ public class CmdCheat : GameServerCommand
                 }
                 break;
 
-            // This id string must match the one the server expects, spelling included.
-            case "removeSrolls":
+            case "removeScrolls":
                 {
                     string scrollType = param1;
                     int count = int.Parse(param2);

@@ -114,11 +114,16 @@ namespace StandInServer
 
 		private JsonArray ListShards()
 		{
-			JsonObject shard = new JsonObject();
-			shard["shardId"] = server.Settings.ShardId;
-			shard["name"] = "Local";
-			shard["description"] = "The stand-in servers on this machine";
-			return new JsonArray(shard);
+			JsonArray shards = new JsonArray();
+			foreach (string shardId in server.Settings.ShardIds)
+			{
+				JsonObject shard = new JsonObject();
+				shard["shardId"] = shardId;
+				shard["name"] = "Shard " + shardId;
+				shard["description"] = "The stand-in servers on this machine";
+				shards.Add(shard);
+			}
+			return shards;
 		}
 	}
 }

@@ -12,6 +12,16 @@ namespace StandInServer
 		/// </summary>
 		public string CreatedBy;
 		public string SinglePlayerId;
+		/// <summary>
+		/// A dungeon battle's dungeon and stage (its place in the dungeon's Stages).
+		/// </summary>
+		public int DungeonId;
+		public int StageNumber;
+		/// <summary>
+		/// A quest battle's quest and QuestDifficultyType.
+		/// </summary>
+		public string QuestId;
+		public int QuestDifficulty;
 		public int Seed;
 		public int BattleTime;
 		public List<int> HeroIds = new List<int>();

@@ -35,6 +35,8 @@ namespace StandInServer
 			SquadCommands.Register(commands);
 			GuildCommands.Register(commands);
 			FriendCommands.Register(commands);
+			AccountCommands.Register(commands);
+			CheatCommands.Register(commands);
 		}
 
 		public string HandleBatch(string data)

@@ -16,7 +16,7 @@ namespace StandInServer
 			catch (Exception e)
 			{
 				Console.Error.WriteLine(e.Message);
-				Console.Error.WriteLine("Options: --host NAME --port N --chat-port N --data FOLDER");
+				Console.Error.WriteLine("Options: --host NAME --port N --chat-port N --data FOLDER --developer PLAYERID");
 				return 1;
 			}
 

@@ -1,5 +1,6 @@
 // Stands in for the game's servers: the settings of the account, game and chat servers on this machine.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace StandInServer
@@ -29,11 +30,25 @@ namespace StandInServer
 		/// </summary>
 		public string DataFolder = Path.Combine(AppContext.BaseDirectory, "data");
 
+		/// <summary>
+		/// The shard new accounts start in.
+		/// </summary>
 		public string ShardId = "1";
 
 		/// <summary>
-		/// Reads "--host", "--port", "--chat-port" and "--data" options; an option not given keeps
-		/// its default.
+		/// The shards the account server lists, which a player may switch to.
+		/// </summary>
+		public string[] ShardIds = { "1", "2" };
+
+		/// <summary>
+		/// The players the game server makes developers (playerType Developer): only their cheats
+		/// are accepted.
+		/// </summary>
+		public readonly List<string> DeveloperPlayerIds = new List<string>();
+
+		/// <summary>
+		/// Reads "--host", "--port", "--chat-port", "--data" and "--developer" (a player id, as often
+		/// as needed) options; an option not given keeps its default.
 		/// </summary>
 		public static ServerSettings FromArgs(string[] args)
 		{
@@ -54,6 +69,9 @@ namespace StandInServer
 					break;
 				case "--data":
 					settings.DataFolder = value;
+					break;
+				case "--developer":
+					settings.DeveloperPlayerIds.Add(value);
 					break;
 				default:
 					throw new ArgumentException("Unknown option " + args[i]);

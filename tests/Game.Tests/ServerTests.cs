@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Text.Json.Nodes;
 using System.Threading;
 using StandInServer;
 using UnityEngine;

@@ -313,7 +313,7 @@ namespace StandInServer
 		/// Capped xp is added level by level; at the top level the xp stays at that level's
 		/// NextLevelXp.
 		/// </summary>
-		private static void AddXp(MasterData data, JsonObject hero, int wonXp)
+		public static void AddXp(MasterData data, JsonObject hero, int wonXp)
 		{
 			wonXp = CapXp(data, hero, wonXp);
 			if (wonXp <= 0)

@@ -10,6 +10,10 @@ namespace StandInServer
 		private const int LoginOk = 0;
 		private const int LoginInvalidUser = 4;
 
+		// PlayerType
+		private const int PlayerNormal = 0;
+		private const int PlayerDeveloper = 1;
+
 		public const string ServerVersion = "1";
 
 		public static void Register(CommandRegistry commands)
@@ -47,12 +51,13 @@ namespace StandInServer
 			ShopCommands.AddLoginData(context);
 			GuildCommands.AddLoginData(context);
 			FriendCommands.AddLoginData(context);
+			BattleCommands.AddLoginData(context);
 			// The week first: a week that ended resets honor in the player data.
 			reply["activePvpWeeklyData"] = Json.Text(PvpCommands.CurrentWeek(context));
+			account.Player["playerType"] = CheatCommands.IsDeveloper(context.Server, account) ? PlayerDeveloper : PlayerNormal;
 			reply["playerData"] = Json.Text(account.Player);
 			reply["newBattles"] = "[]";
 			reply["newBattlesRevengeOpponentIds"] = "[]";
-			reply["activeQuest"] = "null";
 			reply["activeLimitedTimeSales"] = "[]";
 			reply["activeNotifications"] = Json.Text(NotificationCommands.PlayerNotifications(context));
 			reply["platform"] = context.GetString("platformId");

@@ -244,18 +244,17 @@ namespace StandInServer
 			{
 				honorDelta = -HonorForWin(enemyHonor, playerHonor);
 			}
-			AddHonorPoints(context.Account, honorDelta);
-			if (opponent != null)
-				AddHonorPoints(opponent, -honorDelta);
+			int playerDelta = AddHonorPoints(context.Account, honorDelta);
+			int enemyDelta = opponent != null ? AddHonorPoints(opponent, -honorDelta) : 0;
 
 			data["result"] = battleResult.DeepClone();
 			data["userEvents"] = (Json.GetArray(context.Parameters, "battleUserEvents") ?? new JsonArray()).DeepClone();
-			data["playerDeltaHonorPoints"] = honorDelta;
-			data["enemyDeltaHonorPoints"] = -honorDelta;
+			data["playerDeltaHonorPoints"] = playerDelta;
+			data["enemyDeltaHonorPoints"] = enemyDelta;
 
 			JsonObject response = new JsonObject();
 			response["wonGold"] = wonGold;
-			response["honorPointsDelta"] = honorDelta;
+			response["honorPointsDelta"] = playerDelta;
 			response["wonXpByHero"] = new JsonArray();
 			response["prizes"] = prizes;
 			response["playerLevelUps"] = new JsonArray();
@@ -369,9 +368,14 @@ namespace StandInServer
 			return Math.Min(Math.Max(HonorForEvenWin + (loserHonor - winnerHonor) / HonorStep, 1), MaxHonorForWin);
 		}
 
-		private static void AddHonorPoints(Account account, int delta)
+		/// <summary>
+		/// Answers the change made: honor stays within 0..MaxHonorPoints.
+		/// </summary>
+		private static int AddHonorPoints(Account account, int delta)
 		{
-			account.Player["honorPoints"] = Math.Min(Math.Max(HonorPoints(account) + delta, 0), MaxHonorPoints);
+			int honor = HonorPoints(account);
+			account.Player["honorPoints"] = Math.Min(Math.Max(honor + delta, 0), MaxHonorPoints);
+			return HonorPoints(account) - honor;
 		}
 
 		private static int HonorPoints(Account account)

@@ -141,7 +141,7 @@ namespace StandInServer
 		/// takes it and gains a new secondary stat of its quality; otherwise every secondary stat
 		/// not yet upgraded gets its upgrade (as RuneData.WillRuneStatUpgradeOnNextLevel tells).
 		/// </summary>
-		private static void LevelUp(CommandContext context, JsonObject rune)
+		public static void LevelUp(CommandContext context, JsonObject rune)
 		{
 			int level = Json.GetInt(rune, "Level", 0) + 1;
 			rune["Level"] = level;

@@ -83,6 +83,8 @@ namespace UnityEngine
 				return null;
 			GameObject child = new GameObject(name);
 			child.m_Transform.SetParent(owner.m_Transform, false);
+			if (owner.m_Transform is RectTransform)
+				child.AddComponent(typeof(RectTransform));
 			if (isGameObject)
 				return child;
 			if (typeof(Transform).IsAssignableFrom(type))

@@ -134,6 +134,8 @@ namespace UnityEngine
 		// go has just stopped being live: OnDisable down its hierarchy; its coroutines stop.
 		internal static void Deactivate(GameObject go)
 		{
+			// The children are taken first: an OnDisable may move a child elsewhere (back to a pool).
+			Transform[] children = go.m_Transform.m_Children.ToArray();
 			foreach (Component c in go.m_Components.ToArray())
 			{
 				Behaviour b = c as Behaviour;
@@ -146,8 +148,9 @@ namespace UnityEngine
 					Call(b, "OnDisable");
 				}
 			}
-			foreach (Transform child in go.m_Transform.m_Children.ToArray())
-				Deactivate(child.m_GameObject);
+			foreach (Transform child in children)
+				if (!child.m_GameObject.IsLive)
+					Deactivate(child.m_GameObject);
 		}
 
 		internal static void Destroy(Object obj)

@@ -1,0 +1,563 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Prime31;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+// The shop, summon and reward jobs from the main screen: a player past the first tutorial whose server-kept data holds
+// what the job needs (set on the server, then a later start of the game logs in with it), driven through the screens'
+// own buttons, toggles and popups.
+[Collection("Engine")]
+public class ShopTests
+{
+	private static Account ServerAccount(TestGame game)
+	{
+		return game.Server.State.Accounts.Values.Single();
+	}
+
+	private static int ServerInt(TestGame game, string key)
+	{
+		return Json.GetInt(ServerAccount(game).Player, key, 0);
+	}
+
+	// Starts a new player, changes what the server keeps for it (past the first tutorial, then setUp) and starts the
+	// game again, to the team screen.
+	private static void StartWith(TestGame game, Action<JsonObject> setUp)
+	{
+		game.StartToMain();
+		lock (game.Server.State.Sync)
+		{
+			JsonObject player = ServerAccount(game).Player;
+			player["activeTutorialId"] = "";
+			player["finishedTutorialIds"] = new JsonArray("TutorialStart");
+			setUp(player);
+		}
+		game.StartToMain();
+		Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
+		Settle(game);
+	}
+
+	// Runs until no command waits for the server and no transition runs.
+	private static void Settle(TestGame game)
+	{
+		Assert.True(game.RunUntil(() => GameServer.Instance.IsIdle && !GUI3DManager.Instance.TransitionManager.IsExecutingTransition()));
+		game.RunUntil(() => false, 5);
+	}
+
+	private static T Gui<T>(string name) where T : Component
+	{
+		GUI3D gui = GUI3DManager.Instance.GetActiveGUI(name);
+		Assert.True(gui != null, name + " is not showing");
+		return gui.GetComponent<T>();
+	}
+
+	private static T Popup<T>(string name) where T : GUI3DPopup
+	{
+		GUI3DPopup popup = GUI3DPopupManager.Instance.GetShowingPopup(name);
+		Assert.True(popup != null, name + " is not showing");
+		return (T)popup;
+	}
+
+	// Taps the team screen's shop button, then the tab's toggle (the tabs are a toggle group).
+	private static T OpenShopTab<T>(TestGame game, ShopScreenTabIndex index) where T : ShopTab
+	{
+		if (!ShopScreen.IsVisible())
+			Gui<TeamScreen>("Team").shopButton.onClick.Invoke();
+		Settle(game);
+		ShopScreen shop = Popup<ShopScreen>(ShopScreen.POPUP_ID);
+		for (int i = 0; i < shop.shopTabs.Length; i++)
+			if (i != (int)index)
+				shop.shopTabs[i].toggle.isOn = false;
+		shop.shopTabs[(int)index].toggle.isOn = true;
+		return (T)shop.shopTabs[(int)index];
+	}
+
+	// Taps a summon offer of the shop's summon tab.
+	private static void TapSummon(TestGame game, string scrollId)
+	{
+		ShopSummonTab tab = OpenShopTab<ShopSummonTab>(game, ShopScreenTabIndex.Summons);
+		tab.summonScrollList.Items.Single(x => x.DataItem.Id == scrollId).button.onClick.Invoke();
+	}
+
+	// Taps through the prizes shown after a purchase: each reward screen plays out, then its data screen is closed.
+	private static void CloseShownPrizes(TestGame game)
+	{
+		Settle(game);
+		while (ShowPrizesManager.Instance.IsShowPrizesInProgress)
+		{
+			Assert.True(game.RunUntil(() => DataScreen() != null));
+			DataScreen().closeButtons[0].onClick.Invoke();
+			Settle(game);
+		}
+	}
+
+	private static GenericDataScreen DataScreen()
+	{
+		foreach (string name in new[] { "HeroGenericPopUp", "PrizeGenericPopup", "RuneGenericPopUp" })
+		{
+			GUI3D gui = GUI3DManager.Instance.GetActiveGUI(name);
+			if (gui != null)
+				return gui.GetComponent<GenericDataScreen>();
+		}
+		return null;
+	}
+
+	// Waits for the summoned hero's screen after the cinematic and closes it.
+	private static HeroData FinishSummon(TestGame game)
+	{
+		Assert.True(game.RunUntil(() => GUI3DManager.Instance.IsActive("HeroGenericPopUp")));
+		Assert.True(GUI3DManager.Instance.IsActive("SummonCinematicScreen"));
+		GenericHeroDataScreen heroScreen = Gui<GenericHeroDataScreen>("HeroGenericPopUp");
+		heroScreen.closeButtons[0].onClick.Invoke();
+		Settle(game);
+		Assert.False(GUI3DManager.Instance.IsActive("SummonCinematicScreen"));
+		return GameData.Instance.PlayerData.SquadData.Heroes.Last();
+	}
+
+	private static int ServerScrolls(TestGame game)
+	{
+		foreach (JsonNode item in Json.GetArray(Json.GetObject(ServerAccount(game).Player, "inventory"), "Scrolls") ?? new JsonArray())
+			if (Json.GetString((JsonObject)item, "Id", null) == "common-scroll")
+				return Json.GetInt((JsonObject)item, "Amount", 0);
+		return 0;
+	}
+
+	private static JsonObject Scrolls(int amount)
+	{
+		return new JsonObject { ["Scrolls"] = new JsonArray(new JsonObject { ["Id"] = "common-scroll", ["Amount"] = amount }) };
+	}
+
+	// Taps a shop entry's row in one of the shop's item tabs, then Ok on the purchase confirmation.
+	private static void BuyFromTab(TestGame game, ShopScreenTabIndex index, string entryId)
+	{
+		ShopTab tab = OpenShopTab<ShopTab>(game, index);
+		GUI3DScrollListData<ShopItem, ShopEntry> list = tab is ShopCoinsTab ? ((ShopCoinsTab)tab).coinsScrollList
+			: tab is ShopEnergyTab ? ((ShopEnergyTab)tab).energyScollList : (GUI3DScrollListData<ShopItem, ShopEntry>)((ShopGemsTab)tab).shopScrollList;
+		list.Items.Single(x => x.DataItem.Id == entryId).button.onClick.Invoke();
+		Settle(game);
+		if (!list.Items.Single(x => x.DataItem.Id == entryId).DataItem.IsIAP)
+		{
+			Popup<ShopItemInfoPopup>("ShopItemInfoPopup").OkButton.onClick.Invoke();
+			CloseShownPrizes(game);
+		}
+	}
+
+	private static void AssertSamePurse(TestGame game)
+	{
+		PlayerData player = GameData.Instance.PlayerData;
+		Assert.Equal(player.Gold, ServerInt(game, "gold"));
+		Assert.Equal(player.Gems, ServerInt(game, "gems"));
+		Assert.Equal(player.Inventory.GetScrollsAmount("common-scroll"), ServerScrolls(game));
+		Assert.Equal(player.SquadData.Heroes.Count, ServerAccount(game).Heroes.Count);
+	}
+
+	private static int Now()
+	{
+		return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+	}
+
+	[Fact]
+	public void SummonsAHeroForGoldThroughTheCinematic()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => { });
+			int gold = GameData.Instance.PlayerData.Gold;
+
+			TapSummon(game, "gold-scroll");
+			HeroData summoned = FinishSummon(game);
+
+			PlayerData player = GameData.Instance.PlayerData;
+			Assert.Equal(gold - 500, player.Gold);
+			Assert.Equal(3, summoned.Id);
+			Assert.Equal(1, player.Stats.HeroesSummonedCount);
+			Assert.Equal(summoned.AvatarId, Json.GetString(ServerAccount(game).GetHero(3), "avatarId", null));
+			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void AScrollSummonSpendsTheScrollAndTheFirstGemSummonIsOfferedOnce()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => p["inventory"] = Scrolls(1));
+			PlayerData player = GameData.Instance.PlayerData;
+			int gems = player.Gems;
+
+			TapSummon(game, "common-scroll");
+			FinishSummon(game);
+			Assert.Equal(0, player.Inventory.GetScrollsAmount("common-scroll"));
+
+			TapSummon(game, "first-gem-scroll");
+			FinishSummon(game);
+			Assert.Equal(gems - 20, player.Gems);
+			Assert.True(player.firstTimeGemScrollUsed);
+			ShopSummonTab tab = OpenShopTab<ShopSummonTab>(game, ShopScreenTabIndex.Summons);
+			Assert.Equal(new[] { "common-scroll", "gold-scroll", "gem-scroll" }, tab.summonScrollList.Items.Select(x => x.DataItem.Id));
+			Assert.Equal(4, player.SquadData.Heroes.Count);
+			AssertSamePurse(game);
+		}
+	}
+
+	[Fact]
+	public void AFullSquadIsRefusedAndOffersTheExpansion()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => p["squadData"]["barracksCapacity"] = 2);
+			int gold = GameData.Instance.PlayerData.Gold;
+
+			TapSummon(game, "gold-scroll");
+			Settle(game);
+			Popup<GUI3DPopup>("TeamIsFullPopup").OkButton.onClick.Invoke();
+			Settle(game);
+
+			Assert.True(GUI3DManager.Instance.IsActive("BuyExpansionPopup"));
+			Assert.False(GUI3DManager.Instance.IsActive("SummonCinematicScreen"));
+			Assert.Equal(gold, GameData.Instance.PlayerData.Gold);
+			Assert.Equal(2, ServerAccount(game).Heroes.Count);
+			AssertSamePurse(game);
+		}
+	}
+
+	[Fact]
+	public void TooLittleGoldSendsThePlayerToTheGoldTab()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => p["gold"] = 100);
+
+			TapSummon(game, "gold-scroll");
+			Settle(game);
+			Popup<GetCurrencyPopup>("GetCurrencyPopUp").shopButton.onClick.Invoke();
+			Settle(game);
+
+			Assert.Equal(ShopScreenTabIndex.Gold, Popup<ShopScreen>(ShopScreen.POPUP_ID).GetCurrentTabIndex());
+			Assert.Equal(100, GameData.Instance.PlayerData.Gold);
+			Assert.Equal(2, GameData.Instance.PlayerData.SquadData.Heroes.Count);
+			AssertSamePurse(game);
+		}
+	}
+
+	[Fact]
+	public void BuysAScrollWithGoldAndGoldWithGemsAfterConfirming()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => { });
+			PlayerData player = GameData.Instance.PlayerData;
+			int gold = player.Gold;
+			int gems = player.Gems;
+
+			BuyFromTab(game, ShopScreenTabIndex.Gold, "scroll-pack");
+			Assert.Equal(gold - 300, player.Gold);
+			Assert.Equal(1, player.Inventory.GetScrollsAmount("common-scroll"));
+
+			BuyFromTab(game, ShopScreenTabIndex.Gold, "gold-pack");
+			Assert.Equal(gold - 300 + 500, player.Gold);
+			Assert.Equal(gems - 10, player.Gems);
+			Assert.False(GUI3DPopupManager.Instance.IsShowing("ShopItemInfoPopup"));
+			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void RefillsTheEnergyForGemsOnlyWhenItIsNotFull()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => { p["energySinglePlayer"] = 3; p["energySinglePlayerTime"] = Now(); });
+			PlayerData player = GameData.Instance.PlayerData;
+			int gems = player.Gems;
+			Assert.Equal(3, player.GetSinglePlayerEnergy(GameServer.Instance.GetServerTimeNow()));
+
+			BuyFromTab(game, ShopScreenTabIndex.Energy, "energy-refill");
+			Assert.Equal(player.GetMaxEnergy(), player.GetSinglePlayerEnergy(GameServer.Instance.GetServerTimeNow()));
+			Assert.Equal(gems - 10, player.Gems);
+
+			// With the energy full the row only refreshes: no confirmation, nothing paid.
+			ShopEnergyTab tab = OpenShopTab<ShopEnergyTab>(game, ShopScreenTabIndex.Energy);
+			tab.energyScollList.Items.Single(x => x.DataItem.Id == "energy-refill").button.onClick.Invoke();
+			Settle(game);
+			Assert.False(GUI3DPopupManager.Instance.IsShowing("ShopItemInfoPopup"));
+			Assert.Equal(gems - 10, player.Gems);
+			AssertSamePurse(game);
+		}
+	}
+
+	[Fact]
+	public void TheFirstTimeOfferIsBoughtOnceThenTheSecondIsOffered()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => p["firstTimeOfferStartedTimer"] = Now() - 60);
+			PlayerData player = GameData.Instance.PlayerData;
+			int gold = player.Gold;
+			int gems = player.Gems;
+
+			SpecialOfferPopup offer = Popup<SpecialOfferPopup>(SpecialOfferPopup.POPUP_ID);
+			offer.buyButton.onClick.Invoke();
+			Settle(game);
+			Popup<ShopItemInfoPopup>("ShopItemInfoPopup").OkButton.onClick.Invoke();
+			CloseShownPrizes(game);
+
+			Assert.True(player.firstTimeOfferBought, "DBG bought");
+			Assert.False(GUI3DPopupManager.Instance.IsShowing(SpecialOfferPopup.POPUP_ID), "DBG popups " + GUI3DPopupManager.Instance.CurrentPopup + " prizes " + ShowPrizesManager.Instance.IsShowPrizesInProgress + " busy " + PurchaseManager.Instance.IsBusy + " gold " + player.Gold + " data " + DataScreen());
+			Assert.Equal(gold + 1000, player.Gold);
+			Assert.Equal(gems - 30, player.Gems);
+			Assert.Equal(2, player.Inventory.GetScrollsAmount("common-scroll"));
+			Assert.True(Json.GetBool(ServerAccount(game).Player, "firstTimeOfferBought", false));
+			AssertSamePurse(game);
+
+			// A second later the second-time offer has its button on the team screen.
+			game.RunUntil(() => false, 60);
+			Assert.True(player.IsSecondTimeOfferAvailable);
+			TeamScreen.ForceRefresh();
+			Assert.Contains(Gui<TeamScreen>("Team").offerButtonsContainer.GetComponentsInChildren<TeamOfferButton>(), x => x.secondTimeOfferContainer.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void AnInAppPurchaseIsRefusedUnpaidAndGivenOncePaid()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => { });
+			PlayerData player = GameData.Instance.PlayerData;
+			int gems = player.Gems;
+
+			BuyFromTab(game, ShopScreenTabIndex.Gems, "gems-small");
+			Settle(game);
+			Assert.Equal(gems, player.Gems);
+			Assert.Equal(gems, ServerInt(game, "gems"));
+
+			GoogleIAB.SucceedNextPurchase();
+			BuyFromTab(game, ShopScreenTabIndex.Gems, "gems-small");
+			Settle(game);
+			Assert.Equal(gems + 100, player.Gems);
+			Assert.False(IAPManager.Instance.HasPendingPurchases());
+			AssertSamePurse(game);
+		}
+	}
+
+	[Fact]
+	public void APaidPurchaseNotYetGivenIsGivenAtTheNextStart()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => { });
+			int gems = GameData.Instance.PlayerData.Gems;
+
+			// Paid in the store while the game did not hear of it.
+			GoogleIAB.SucceedNextPurchase();
+			GoogleIAB.purchaseProduct("gems.small");
+			game.StartToMain();
+			Settle(game);
+
+			Assert.Equal(gems + 100, GameData.Instance.PlayerData.Gems);
+			Assert.False(IAPManager.Instance.HasPendingPurchases());
+			AssertSamePurse(game);
+
+			// The purchase is given once: a later start finds nothing left to give.
+			game.StartToMain();
+			Settle(game);
+			Assert.Equal(gems + 100, GameData.Instance.PlayerData.Gems);
+		}
+	}
+
+	[Fact]
+	public void BuysThePackOfferFromItsTeamButtonOnce()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => { });
+			PlayerData player = GameData.Instance.PlayerData;
+			int gold = player.Gold;
+			int gems = player.Gems;
+
+			TeamOfferButton button = Gui<TeamScreen>("Team").offerButtonsContainer.GetComponentsInChildren<TeamOfferButton>().Single(x => x.shopIconContainer.activeSelf);
+			button.button.onClick.Invoke();
+			Settle(game);
+			Assert.Equal("Starter pack", Popup<ShopPackOfferInfoPopup>(ShopPackOfferInfoPopup.POPUP_ID).PackOffer.EventTitle);
+			Popup<ShopPackOfferInfoPopup>(ShopPackOfferInfoPopup.POPUP_ID).OkButton.onClick.Invoke();
+			CloseShownPrizes(game);
+
+			Assert.Equal(gold + 500, player.Gold);
+			Assert.Equal(gems - 30, player.Gems);
+			Assert.Equal(3, player.SquadData.Heroes.Count);
+			AssertSamePurse(game);
+			//Assert.True(false, "DBG uses " + player.EventProgressData.GetActionsCount(2) + " prizes " + ShowPrizesManager.Instance.IsShowPrizesInProgress + " data " + DataScreen() + " reward " + GUI3DManager.Instance.IsActive("RewardScreen") + " " + (GUI3DManager.Instance.GetActiveGUI("RewardScreen") ? GUI3DManager.Instance.GetActiveGUI("RewardScreen").gameObject.activeInHierarchy.ToString() : "-") + " team active " + TeamScreen.Instance.gameObject.activeSelf + " popup " + GUI3DPopupManager.Instance.CurrentPopup);
+			// Its one use is spent: the team screen has no button for it any more.
+			Assert.DoesNotContain(Gui<TeamScreen>("Team").offerButtonsContainer.GetComponentsInChildren<TeamOfferButton>(), x => x.shopIconContainer.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void TheVaultRollsFreeOnceADayThenForItsPrice()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => p["gold"] = 150);
+			PlayerData player = GameData.Instance.PlayerData;
+			Gui<TeamScreen>("Team").vaultButton.onClick.Invoke();
+			Settle(game);
+			VaultScreen vault = Gui<VaultScreen>("Vault");
+			Assert.True(vault.rollFreeContainer.activeSelf);
+
+			int gems = player.Gems;
+			vault.rollButton.onClick.Invoke();
+			CloseShownPrizes(game);
+			// One prize of each set: 300 gold or 10 gems, then a scroll or 100 gold.
+			int gold = 150 + (player.Gems == gems ? 300 : 0) + (player.Inventory.GetScrollsAmount("common-scroll") == 0 ? 100 : 0);
+			Assert.Equal(gold, player.Gold);
+			Assert.Equal(0, player.VaultProgress.GetFreeRollCount());
+			Assert.True(vault.rollCostContainer.activeSelf);
+			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void APaidVaultRollFromTheFeaturedTabIsConfirmedAndPaid()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => p["gold"] = 1000);
+			PlayerData player = GameData.Instance.PlayerData;
+			int gems = player.Gems;
+
+			ShopFeaturedTab tab = OpenShopTab<ShopFeaturedTab>(game, ShopScreenTabIndex.Featured);
+			tab.featuredScrollList.Items.Single(x => x.DataItem.vaultData != null).button.onClick.Invoke();
+			Settle(game);
+			Popup<ShopVaultInfoPopup>("ShopGatchaInfoPopup").buyButton.onClick.Invoke();
+			CloseShownPrizes(game);
+
+			int gold = 1000 - 200 + (player.Gems == gems ? 300 : 0) + (player.Inventory.GetScrollsAmount("common-scroll") == 0 ? 100 : 0);
+			Assert.Equal(gold, player.Gold);
+			Assert.Equal(1, player.VaultProgress.GetFreeRollCount());
+			AssertSamePurse(game);
+		}
+	}
+
+	[Fact]
+	public void TheDayRewardOfALaterDayIsShownAndClaimed()
+	{
+		using (TestGame game = new TestGame())
+		{
+			// The first login gave the first day's reward; the next is due a day later.
+			StartWith(game, p => p["dailyRewardData"]["lastRewardTime"] = Now() - 86400);
+			PlayerData player = GameData.Instance.PlayerData;
+
+			Assert.Equal(1, GameData.Instance.DailyRewardDay);
+			DailyRewardsScreen rewards = Popup<DailyRewardsScreen>("DailyRewards");
+			Assert.Null(GameData.Instance.DailyRewards);
+			rewards.CloseButton.onClick.Invoke();
+			Settle(game);
+			RewardsClaimed claimed = Popup<RewardsClaimed>("RewardsClaimPopUp");
+			claimed.CloseButton.onClick.Invoke();
+			Settle(game);
+
+			// Day two's 5 gems were given with the login's player data.
+			Assert.Equal(50 + 5, player.Gems);
+			Assert.Equal(2, player.DailyRewardData.rewardStep);
+			AssertSamePurse(game);
+		}
+	}
+
+	[Fact]
+	public void ADailyMissionStartsCountsASummonAndIsClaimed()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => { });
+			MissionEntry daily = MasterList<MissionMasterList, MissionEntry>.Instance.GetEntryById("daily-summon");
+			Assert.True(game.RunUntil(() => daily.InProgress));
+			Assert.False(daily.CanBeClaimed);
+
+			TapSummon(game, "gold-scroll");
+			FinishSummon(game);
+			Popup<ShopScreen>(ShopScreen.POPUP_ID).backButton.onClick.Invoke();
+			Settle(game);
+			Assert.True(daily.CanBeClaimed);
+			int gold = GameData.Instance.PlayerData.Gold;
+
+			Gui<TeamScreen>("Team").questButton.onClick.Invoke();
+			Settle(game);
+			MissionsScreen missions = Gui<MissionsScreen>("Missions");
+			missions.missionsScrollList.Items.Single(x => x.DataItem == daily).button.onClick.Invoke();
+			Settle(game);
+			Popup<RewardsClaimed>("RewardsClaimPopUp").CloseButton.onClick.Invoke();
+			Settle(game);
+
+			Assert.True(daily.IsClaimed);
+			Assert.Equal(gold + 200, GameData.Instance.PlayerData.Gold);
+			AssertSamePurse(game);
+		}
+	}
+
+	[Fact]
+	public void ClaimingAMissionStartsTheOneItUnlocksFromTheCurrentCount()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => { });
+			MissionEntry heroes = MasterList<MissionMasterList, MissionEntry>.Instance.GetEntryById("heroes-3");
+			MissionEntry summons = MasterList<MissionMasterList, MissionEntry>.Instance.GetEntryById("summons-2");
+			Assert.True(game.RunUntil(() => heroes.InProgress));
+			Assert.False(summons.CanBeStarted);
+
+			TapSummon(game, "gold-scroll");
+			FinishSummon(game);
+			Popup<ShopScreen>(ShopScreen.POPUP_ID).backButton.onClick.Invoke();
+			Settle(game);
+			Gui<TeamScreen>("Team").questButton.onClick.Invoke();
+			Settle(game);
+			MissionsScreen missions = Gui<MissionsScreen>("Missions");
+			missions.toggleDaily.isOn = false;
+			missions.toggleMission.isOn = true;
+			missions.missionsScrollList.Items.Single(x => x.DataItem == heroes).button.onClick.Invoke();
+			Settle(game);
+			Popup<RewardsClaimed>("RewardsClaimPopUp").CloseButton.onClick.Invoke();
+			Settle(game);
+
+			// The summon made before it started does not count.
+			Assert.True(summons.InProgress);
+			Assert.Equal(0, summons.RequirementProgress);
+			Assert.Equal(1, summons.StartingValue);
+			Assert.Contains(missions.missionsScrollList.Items, x => x.DataItem == summons);
+			AssertSamePurse(game);
+		}
+	}
+
+	[Fact]
+	public void AdsAreUnavailableForFreeEnergyAndTheOfferWall()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => { });
+			PlayerData player = GameData.Instance.PlayerData;
+			int energy = player.GetSinglePlayerEnergy(GameServer.Instance.GetServerTimeNow());
+			Assert.True(game.RunUntil(() => AdNetworkManager.Instance.Available, 900));
+
+			// The result screen's free energy button asks the ad network for a video (reached here by its call).
+			bool? watched = null;
+			AdNetworkManager.Instance.ShowVideoReward(x => watched = x);
+			Settle(game);
+			Assert.False(watched);
+			Assert.False(GUI3DPopupManager.Instance.IsShowing("AdNetworkPopup"));
+
+			ShopGemsTab gems = OpenShopTab<ShopGemsTab>(game, ShopScreenTabIndex.Gems);
+			gems.shopScrollList.Items.Single(x => x.DataItem.IsOfferWall).button.onClick.Invoke();
+			Settle(game);
+			Assert.False(GUI3DPopupManager.Instance.IsShowing("AdNetworkOfferWallPopup"));
+
+			Assert.Equal(energy, player.GetSinglePlayerEnergy(GameServer.Instance.GetServerTimeNow()));
+			AssertSamePurse(game);
+		}
+	}
+}

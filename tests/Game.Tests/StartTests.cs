@@ -1,0 +1,76 @@
+using GameHost;
+using UnityEngine;
+using Xunit;
+
+// The start of the game as the host runs it: login, the main screen, a later start, a restart after an error.
+[Collection("Engine")]
+public class StartTests
+{
+	private static void AssertMainScreen()
+	{
+		GUI3DManager gui = GUI3DManager.Instance;
+		Assert.Equal("Team", gui.TransitionManager.CurrentState);
+		Assert.NotNull(gui.GetActiveGUI("Team").GetComponent<TeamScreen>());
+		if (TestGame.Logic.MainSubState == MainSubState.Team)
+		{
+			Assert.True(gui.IsActive("TopBar"));
+			Assert.True(gui.IsActive("Communications"));
+		}
+		else
+		{
+			Assert.Equal(MainSubState.WaitingTutorial, TestGame.Logic.MainSubState);
+		}
+	}
+
+	[Fact]
+	public void ANewPlayerLogsInAndReachesTheMainScreen()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.StartToMain();
+
+			string playerId = GameData.Instance.PlayerData.PlayerId;
+			Assert.False(string.IsNullOrEmpty(playerId));
+			Assert.Equal(playerId, PlayerPrefsWrapper.GetString("AccountPlayerId", null));
+			Assert.True(GameServer.Instance.IsConnected);
+			AssertMainScreen();
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ALaterStartLogsIntoTheStoredAccount()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.StartToMain();
+			string playerId = GameData.Instance.PlayerData.PlayerId;
+
+			game.StartToMain();
+
+			Assert.Equal(playerId, GameData.Instance.PlayerData.PlayerId);
+			Assert.Single(game.Server.State.Accounts);
+			AssertMainScreen();
+		}
+	}
+
+	[Fact]
+	public void ACommandAnsweredWithErrorRestartsTheGameBackToMain()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.StartToMain();
+			string name = GameData.Instance.PlayerData.SquadData.Name;
+
+			// The server refuses an empty squad name; the client has already renamed the squad.
+			GameServer.Instance.ChangeSquadName(" ", false);
+
+			Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.ServerError));
+			Assert.Equal(GameServerErrorType.Error, GameServer.Instance.ErrorType);
+			Assert.True(game.RunUntil(() => TestGame.InMain));
+			Assert.False(GameServer.Instance.Error);
+			Assert.Equal(name, GameData.Instance.PlayerData.SquadData.Name);
+			AssertMainScreen();
+		}
+	}
+}

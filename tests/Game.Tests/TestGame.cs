@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameHost;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+
+// The game as the host starts it: the server stand-in in process on free ports, a fresh PlayerPrefs folder, and the
+// first scene built by the host's own code. Tests that use it belong to the "Engine" collection.
+public sealed class TestGame : IDisposable
+{
+	public readonly Server Server;
+	// The exceptions the game logged since the last start.
+	public readonly List<string> Exceptions = new List<string>();
+	private readonly string prefsFolder;
+
+	public TestGame()
+	{
+		UnityPlayer.Reset();
+		prefsFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(prefsFolder);
+		UnityPlayer.SetPlayerPrefsFolder(prefsFolder);
+		Server = new Server(new ServerSettings { HttpPort = 0, ChatPort = 0 });
+		Server.Start();
+	}
+
+	public static GameLogic Logic
+	{
+		get { return GameLogic.Instance; }
+	}
+
+	public static bool InMain
+	{
+		get { return Logic.State == GameState.Main; }
+	}
+
+	// Starts the game (again, as a new launch of the app would: PlayerPrefs are kept).
+	public void Start()
+	{
+		UnityPlayer.Reset();
+		Exceptions.Clear();
+		Application.logMessageReceived += (message, stackTrace, type) =>
+		{
+			if (type == LogType.Exception)
+				Exceptions.Add(message + "\n" + stackTrace);
+		};
+		FirstScene.Build(Server.AccountServerUrl, Server.AssetBundlesUrl);
+	}
+
+	// Starts the game and runs it to its main screen.
+	public void StartToMain()
+	{
+		Start();
+		Assert.True(RunUntil(() => InMain), "The game stopped in " + Logic.State);
+	}
+
+	// Runs frames until the condition holds (checked before each frame); false if maxFrames ran out first.
+	public bool RunUntil(Func<bool> condition, int maxFrames = 600)
+	{
+		return UnityPlayer.RunUntil(condition, maxFrames);
+	}
+
+	public void Dispose()
+	{
+		UnityPlayer.Reset();
+		Server.Stop();
+		UnityPlayer.SetPlayerPrefsFolder(null);
+		Directory.Delete(prefsFolder, true);
+	}
+}
