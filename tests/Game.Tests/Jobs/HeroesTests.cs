@@ -336,6 +336,7 @@ public class HeroesTests
 			TapRune(sell.runeScrollList, 1);
 			TapRune(sell.runeScrollList, 3);
 			Assert.Equal("100", sell.sellAmountText.text);
+			// The sell button takes taps from the next frame on, once runes are picked.
 			game.RunUntil(() => false, 1);
 			Tap(sell.sellButton);
 			Tap(Popup("SellRunePopup").OkButton);
@@ -510,6 +511,7 @@ public class HeroesTests
 		Tap(profile.changeNameButton);
 		ChangeNamePopup popup = (ChangeNamePopup)Popup(ChangeNamePopup.GUI_NAME);
 		popup.nameField.text = name;
+		// The popup enables its buttons for a changed name on its next frame.
 		game.RunUntil(() => false, 1);
 		return popup;
 	}
