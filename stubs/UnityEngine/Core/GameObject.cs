@@ -77,7 +77,10 @@ namespace UnityEngine
 
 		public static GameObject CreatePrimitive(PrimitiveType type)
 		{
-			return new GameObject(type.ToString());
+			GameObject go = new GameObject(type.ToString());
+			go.AddComponent<MeshFilter>();
+			go.AddComponent<MeshRenderer>();
+			return go;
 		}
 
 		public T AddComponent<T>() where T : Component

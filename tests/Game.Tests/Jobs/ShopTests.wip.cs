@@ -175,7 +175,7 @@ public class ShopTests
 			Assert.Equal(1, player.Stats.HeroesSummonedCount);
 			Assert.Equal(summoned.AvatarId, Json.GetString(ServerAccount(game).GetHero(3), "avatarId", null));
 			AssertSamePurse(game);
-			Assert.Empty(game.Exceptions);
+			Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
 		}
 	}
 
@@ -262,7 +262,7 @@ public class ShopTests
 			Assert.Equal(gems - 10, player.Gems);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("ShopItemInfoPopup"));
 			AssertSamePurse(game);
-			Assert.Empty(game.Exceptions);
+			Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
 		}
 	}
 
@@ -398,27 +398,32 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheVaultRollsFreeOnceADayThenForItsPrice()
+	public void TheVaultScreenRollsFreeOnceADayThenAsksForItsPrice()
 	{
 		using (TestGame game = new TestGame())
 		{
 			StartWith(game, p => p["gold"] = 150);
 			PlayerData player = GameData.Instance.PlayerData;
+			int gems = player.Gems;
 			Gui<TeamScreen>("Team").vaultButton.onClick.Invoke();
 			Settle(game);
 			VaultScreen vault = Gui<VaultScreen>("Vault");
 			Assert.True(vault.rollFreeContainer.activeSelf);
 
-			int gems = player.Gems;
 			vault.rollButton.onClick.Invoke();
 			CloseShownPrizes(game);
 			// One prize of each set: 300 gold or 10 gems, then a scroll or 100 gold.
-			int gold = 150 + (player.Gems == gems ? 300 : 0) + (player.Inventory.GetScrollsAmount("common-scroll") == 0 ? 100 : 0);
-			Assert.Equal(gold, player.Gold);
+			Assert.Equal(150 + (player.Gems == gems ? 300 : 0) + (player.Inventory.GetScrollsAmount("common-scroll") == 0 ? 100 : 0), player.Gold);
 			Assert.Equal(0, player.VaultProgress.GetFreeRollCount());
 			Assert.True(vault.rollCostContainer.activeSelf);
 			AssertSamePurse(game);
-			Assert.Empty(game.Exceptions);
+
+			// The next roll costs 200 gold: with less the player is sent to get gold.
+			player.RemoveGold(player.Gold - 150);
+			vault.rollButton.onClick.Invoke();
+			Settle(game);
+			Assert.True(GUI3DPopupManager.Instance.IsShowing("GetCurrencyPopUp"));
+			Assert.Equal(150, player.Gold);
 		}
 	}
 

@@ -1,0 +1,475 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The battle jobs from the main screen: a campaign stage from the world map to the result screen (replay, next
+// level), a lost battle with its revive popup, surrender, a special dungeon stage, a hero against the dummy, and the
+// quest battle the game can start.
+[Collection("Engine")]
+public class BattlesTests
+{
+	private static PlayerData Me
+	{
+		get { return GameData.Instance.PlayerData; }
+	}
+
+	private static int Now
+	{
+		get { return GameServer.Instance.GetServerTimeNow(); }
+	}
+
+	private static JsonObject ServerPlayer(TestGame game)
+	{
+		return game.Server.State.FindAccount(Me.PlayerId).Player;
+	}
+
+	// A new player past the first tutorial starts again with the server's data changed, at the team screen.
+	private static void StartPastTutorial(TestGame game, Action<JsonObject> change = null)
+	{
+		game.StartToMain();
+		lock (game.Server.State.Sync)
+		{
+			JsonObject player = ServerPlayer(game);
+			player["activeTutorialId"] = "";
+			player["finishedTutorialIds"] = new JsonArray("TutorialStart");
+			if (change != null)
+				change(player);
+		}
+		game.StartToMain();
+		Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
+		Settle(game);
+		while (GUI3DPopupManager.Instance.CurrentPopup != null)
+		{
+			GUI3DPopupManager.Instance.CurrentPopup.Close(PopupResult.Cancel, true);
+			Settle(game);
+		}
+	}
+
+	// Campaign stages the player has won, as the server keeps them.
+	private static Action<JsonObject> Won(params string[] stages)
+	{
+		return player => player["singlePlayerProgress"] = new JsonObject { ["Battles"] = new JsonArray(stages.Select(x => (JsonNode)new JsonObject { ["SinglePlayerId"] = x, ["WonCount"] = 1 }).ToArray()) };
+	}
+
+	// Runs until no command waits for the server and no transition runs.
+	private static void Settle(TestGame game)
+	{
+		Assert.True(game.RunUntil(() => GameServer.Instance.IsIdle && !GUI3DManager.Instance.TransitionManager.IsExecutingTransition()));
+		game.RunUntil(() => false, 3);
+	}
+
+	// A tap: only on a button that shows and takes taps.
+	private static void Tap(Button button)
+	{
+		Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " can't be tapped");
+		button.onClick.Invoke();
+	}
+
+	private static T Gui<T>(string name) where T : Component
+	{
+		GUI3D gui = GUI3DManager.Instance.GetActiveGUI(name);
+		Assert.True(gui != null, name + " is not showing");
+		return gui.GetComponent<T>();
+	}
+
+	private static string Localized(string section, string id)
+	{
+		return GUI3DLocalization.Instance.GetText(section, id);
+	}
+
+	// The world map from the team screen, with the campaign's stage list open.
+	private static LevelSelector OpenCampaign(TestGame game)
+	{
+		Tap(Gui<TeamScreen>("Team").mapButton);
+		Settle(game);
+		CampaignSelectorScreen map = Gui<CampaignSelectorScreen>("CampaignSelector");
+		Tap(map.campaignButtons[0].button);
+		Settle(game);
+		Assert.True(map.levelSelector.IsVisible);
+		return map.levelSelector;
+	}
+
+	// The stage's party screen from the stage list.
+	private static PartySelectorScreen OpenStage(TestGame game, int stage)
+	{
+		Tap(OpenCampaign(game).scrollList.Items[stage].button);
+		Settle(game);
+		return Gui<PartySelectorScreen>("PartySelector");
+	}
+
+	// Both heroes in the party (the best one is in the first slot already), then the battle button: the battle is
+	// created and loads, and the battle screen's autoplay plays it.
+	private static void Fight(TestGame game, PartySelectorScreen party)
+	{
+		if (party.partySlots[1].Hero == null)
+		{
+			Tap(party.partySlots[1].addHeroButton);
+			Tap(party.playerHeroList.Items[0].button);
+		}
+		Tap(party.battleButton);
+		Assert.True(GUI3DPopupManager.Instance.IsShowing("WaitingServer"));
+		Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.PlayingBattle, 3000));
+		Assert.False(GUI3DPopupManager.Instance.IsShowing("WaitingServer"));
+		AutoPlay();
+	}
+
+	// The battle screen's autoplay button, unless autoplay is on (the pause icon shows) from an earlier battle.
+	private static void AutoPlay()
+	{
+		BattleScreen battle = Gui<BattleScreen>("BattleScreen");
+		if (!battle.pauseIcon.activeSelf)
+			Tap(battle.autoPlayButton.button);
+	}
+
+	private static ResultScreen WaitForResult(TestGame game)
+	{
+		Assert.True(game.RunUntil(() => GUI3DManager.Instance.TransitionManager.CurrentState == "Result", 30000));
+		Settle(game);
+		return Gui<ResultScreen>("Result");
+	}
+
+	// Continue through the level-up screen and the reward chest with its prize to the result's buttons; answers
+	// whether the level-up screen showed and the name of the prize shown.
+	private static (bool levelUp, string prize) Continue(TestGame game, ResultScreen result)
+	{
+		(bool levelUp, string prize) shown = (false, null);
+		Assert.True(game.RunUntil(() => result.heroProgressGUIs.All(x => !x.IsAnimatingExperience), 3000));
+		for (int i = 0; i < 5 && TestGame.Logic.State != GameState.PostEndGamePrizeShown; i++)
+		{
+			Tap(result.continueButton);
+			Settle(game);
+			GUI3D levelUp = GUI3DManager.Instance.GetActiveGUI("LevelUpPopUp");
+			if (levelUp != null)
+			{
+				shown.levelUp = true;
+				game.RunUntil(() => false, 40);
+				Tap(levelUp.GetComponent<LevelUpScreen>().closeButton);
+			}
+			if (GUI3DManager.Instance.GetActiveGUI("RewardScreen") != null)
+			{
+				Assert.True(game.RunUntil(() => GUI3DManager.Instance.GetActiveGUI("PrizeGenericPopup") != null, 300));
+				GenericPrizeDataScreen prizeScreen = Gui<GenericPrizeDataScreen>("PrizeGenericPopup");
+				shown.prize = prizeScreen.prizeNameText.text;
+				Tap(prizeScreen.closeButtons[0]);
+			}
+			game.RunUntil(() => TestGame.Logic.State == GameState.PostEndGamePrizeShown, 200);
+		}
+		Assert.Equal(GameState.PostEndGamePrizeShown, TestGame.Logic.State);
+		return shown;
+	}
+
+	[Fact]
+	public void WinACampaignStageAndCollectItsRewards()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartPastTutorial(game);
+			int gold = Me.Gold;
+			int energy = Me.GetSinglePlayerEnergy(Now);
+
+			LevelSelector stages = OpenCampaign(game);
+			Assert.Equal(new[] { "1", "2", "3" }, stages.scrollList.DataItems.Select(x => x.Id));
+			Assert.Equal(new[] { true, false, false }, stages.scrollList.Items.Select(x => x.button.interactable));
+			Tap(stages.scrollList.Items[0].button);
+			Settle(game);
+			Fight(game, Gui<PartySelectorScreen>("PartySelector"));
+
+			Assert.Equal(energy - 5, Me.GetSinglePlayerEnergy(Now));
+			Assert.Equal("Map1", TestGame.Logic.BattleMode.MapId);
+			Assert.True(SceneManager.GetSceneByName("Map1").isLoaded);
+			ResultScreen result = WaitForResult(game);
+
+			UpdateBattleDataResultResponse rewards = TestGame.Logic.BattleMode.UpdateBattleResultResponse;
+			Assert.Equal(BattleResultDataType.PlayerWon, TestGame.Logic.BattleMode.BattleData.result.result);
+			Assert.Equal("Victory", result.resultLayout.ActiveLayoutId);
+			Assert.InRange(rewards.GetTotalWonGold(), 80, 120);
+			Assert.Equal(rewards.GetTotalWonGold().ToString(), result.goldWon.text);
+			Assert.Equal(gold + rewards.GetTotalWonGold(), Me.Gold);
+			Assert.Equal(5, Me.XP);
+			Assert.Equal(new[] { 50, 50 }, Me.SquadData.Heroes.Select(x => x.Xp));
+			Assert.True(Me.SinglePlayerProgress.GetWon("1"));
+			Assert.Equal(1, Me.Stats.SinglePlayerMatchesWon);
+			Continue(game, result);
+			Assert.True(result.nextLevelButton.interactable);
+
+			// The server gave the same.
+			lock (game.Server.State.Sync)
+			{
+				JsonObject player = ServerPlayer(game);
+				Assert.Equal(Me.Gold, (int)player["gold"]);
+				Assert.Equal(5, (int)player["xp"]);
+				Assert.Equal(50, (int)player["squadData"]["heroes"][0]["xp"]);
+				Assert.Equal("1", (string)player["singlePlayerProgress"]["Battles"][0]["SinglePlayerId"]);
+			}
+		}
+	}
+
+	[Fact]
+	public void ReplayAStageThenGoToTheNextOneAfterALevelUp()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartPastTutorial(game);
+			Fight(game, OpenStage(game, 0));
+			ResultScreen result = WaitForResult(game);
+			Continue(game, result);
+
+			Tap(result.replayButton);
+			Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.PlayingBattle, 3000));
+			Assert.Equal("1", ((GameBattleModeSinglePlayer)TestGame.Logic.BattleMode).SinglePlayerParameters.Id);
+			AutoPlay();
+			result = WaitForResult(game);
+
+			// The second win's 5 xp make level 1.
+			Assert.Equal(new[] { 1 }, TestGame.Logic.BattleMode.UpdateBattleResultResponse.playerLevelUps.Select(x => x.level));
+			Assert.Equal(1, Me.Level);
+			Assert.Equal(Me.GetMaxEnergy(), Me.GetSinglePlayerEnergy(Now));
+			Assert.True(Continue(game, result).levelUp);
+
+			Tap(result.nextLevelButton);
+			Settle(game);
+			PartySelectorScreen party = Gui<PartySelectorScreen>("PartySelector");
+			Assert.Equal(MainSubState.CampaignSelector, TestGame.Logic.MainSubState);
+			Assert.Equal(Localized("SinglePlayer", "2_NAME"), party.battleTitleText.text);
+		}
+	}
+
+	[Fact]
+	public void LoseAStageAndDeclineTheRevive()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartPastTutorial(game, Won("1", "2"));
+			int gold = Me.Gold;
+			Fight(game, OpenStage(game, 2));
+
+			Assert.True(game.RunUntil(() => GUI3DPopupManager.Instance.IsShowing("RevivePopup"), 30000));
+			Tap(GUI3DPopupManager.Instance.GetShowingPopup("RevivePopup").CloseButton);
+			ResultScreen result = WaitForResult(game);
+
+			Assert.Equal(BattleResultDataType.EnemyWon, TestGame.Logic.BattleMode.BattleData.result.result);
+			Assert.Equal("Defeat", result.resultLayout.ActiveLayoutId);
+			Assert.Equal(gold, Me.Gold);
+			Assert.Equal(0, Me.XP);
+			Assert.False(Me.SinglePlayerProgress.GetWon("3"));
+			Assert.Equal(1, Me.Stats.SinglePlayerMatchesLost);
+			Continue(game, result);
+			Tap(result.teamButton);
+			Settle(game);
+			Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
+		}
+	}
+
+	[Fact]
+	public void ReviveWithGemsPaysTheGemsOnBothSides()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartPastTutorial(game, Won("1", "2"));
+			int gems = Me.Gems;
+			Fight(game, OpenStage(game, 2));
+
+			Assert.True(game.RunUntil(() => GUI3DPopupManager.Instance.IsShowing("RevivePopup"), 30000));
+			RevivePopup revive = GUI3DPopupManager.Instance.GetShowingPopup("RevivePopup").GetComponent<RevivePopup>();
+			Assert.Equal(GameConstants.ReviveCostGems.ToString(), revive.reviveCostText.text);
+			Assert.False(revive.reviveAdButton.interactable);
+			Tap(revive.reviveGemsButton);
+
+			Assert.Equal(gems - GameConstants.ReviveCostGems, Me.Gems);
+			WaitForResult(game);
+			Assert.True(TestGame.Logic.BattleMode.BattleData.HasUserEventsOfType(BattleUserEventType.Revive));
+			lock (game.Server.State.Sync)
+				Assert.Equal(Me.Gems, (int)ServerPlayer(game)["gems"]);
+		}
+	}
+
+	[Fact]
+	public void ARevivePopupWithoutTheGemsOffersNoRevive()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartPastTutorial(game, player =>
+			{
+				Won("1", "2")(player);
+				player["gems"] = 3;
+			});
+			Fight(game, OpenStage(game, 2));
+
+			Assert.True(game.RunUntil(() => GUI3DPopupManager.Instance.IsShowing("RevivePopup"), 30000));
+			Assert.False(GUI3DPopupManager.Instance.GetShowingPopup("RevivePopup").GetComponent<RevivePopup>().reviveGemsButton.interactable);
+		}
+	}
+
+	[Fact]
+	public void SurrenderFromTheBattleSettings()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartPastTutorial(game);
+			Fight(game, OpenStage(game, 0));
+			string battleId = TestGame.Logic.BattleMode.BattleData.battleId;
+
+			Tap(Gui<BattleScreen>("BattleScreen").settingsButton);
+			Settle(game);
+			BattleSettingsScreen settings = Gui<BattleSettingsScreen>("BattleSettings");
+			settings.tabs[2].toggle.isOn = true;
+			Tap(((BattleSettingsQuitTab)settings.tabs[2]).yesButton);
+			Settle(game);
+
+			Assert.Equal(GameState.Main, TestGame.Logic.State);
+			Assert.Equal("Team", GUI3DManager.Instance.TransitionManager.CurrentState);
+			Assert.False(Me.SinglePlayerProgress.GetWon("1"));
+			Assert.Equal(0, Me.Stats.SinglePlayerMatchesPlayed);
+			lock (game.Server.State.Sync)
+			{
+				Assert.True(game.Server.State.Battles[battleId].Finished);
+				Assert.Null(ServerPlayer(game)["stats"]);
+			}
+		}
+	}
+
+	[Fact]
+	public void WinASpecialDungeonStage()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartPastTutorial(game);
+			int gold = Me.Gold;
+			int energy = Me.GetSinglePlayerEnergy(Now);
+			Tap(Gui<TeamScreen>("Team").mapButton);
+			Settle(game);
+			Tap(Gui<CampaignSelectorScreen>("CampaignSelector").dungeonButton.button);
+			Settle(game);
+
+			SpecialDungeonsScreen dungeons = Gui<SpecialDungeonsScreen>("SpecialDungeons");
+			Assert.Equal("Goblin cave", dungeons.specialDungeonScrollList.Items[0].DataItem.dungeonData.DungeonName);
+			Assert.Equal(new[] { true, false }, dungeons.specialDungeonStageScrollList.Items.Select(x => x.button.interactable));
+			Tap(dungeons.specialDungeonStageScrollList.Items[0].button);
+			Settle(game);
+			Fight(game, Gui<PartySelectorScreen>("PartySelector"));
+			Assert.Equal(energy - 3, Me.GetSinglePlayerEnergy(Now));
+			ResultScreen result = WaitForResult(game);
+
+			// The stage's prizes: its gold, and a scroll shown from the reward chest.
+			Assert.Equal(BattleResultDataType.PlayerWon, TestGame.Logic.BattleMode.BattleData.result.result);
+			Assert.Equal(gold + 200, Me.Gold);
+			Assert.Equal(1, Me.Inventory.GetScrollsAmount("common-scroll"));
+			Assert.Equal(Localized("Prizes", "COMMON-SCROLL_NAME"), Continue(game, result).prize);
+			Assert.True(Me.DungeonProgressData.GetStageWon(1, 0));
+			Assert.True(GameData.Instance.ActiveDungeonsData[0].Stages[1].Unlocked);
+			Assert.False(GameData.Instance.ActiveDungeonsData[0].Stages[0].Unlocked);
+			Assert.Equal(1, Me.Stats.DungeonMatchesWon);
+			lock (game.Server.State.Sync)
+			{
+				Assert.Equal(Me.Gold, (int)ServerPlayer(game)["gold"]);
+				Assert.Equal(1, (int)ServerPlayer(game)["dungeonProgressData"]["Battles"][0]["StagesWon"]);
+			}
+		}
+	}
+
+	[Fact]
+	public void TryAHeroAgainstTheDummy()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartPastTutorial(game);
+			int gold = Me.Gold;
+			int commands = game.Server.State.Battles.Count;
+			Tap(Gui<TeamScreen>("Team").heroList.HeroesButtons.Single(x => x.Hero.Id == 1).button);
+			Settle(game);
+			Tap(Gui<TeamHeroInfoScreen>("TeamHeroInfo").testInBattleButton);
+
+			Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.PlayingBattle, 3000));
+			GameBattleModeDummy dummy = (GameBattleModeDummy)TestGame.Logic.BattleMode;
+			Assert.True(SceneManager.GetSceneByName("ParkingLot").isLoaded);
+			Assert.Equal("paladin", dummy.BattleData.playerSquadData.Heroes.Single().AvatarId);
+			Assert.Equal("dummy-blue", dummy.EnemyHeroesWaves.Single().Single().AvatarId);
+			AutoPlay();
+			WaitForResult(game);
+
+			Assert.Equal(BattleResultDataType.PlayerWon, dummy.BattleData.result.result);
+			Assert.Equal(gold, Me.Gold);
+			Assert.Equal(0, Me.SquadData.GetHeroById(1).Xp);
+			Assert.Equal(commands, game.Server.State.Battles.Count);
+		}
+	}
+
+	[Fact]
+	public void PlayTheActiveQuestBattle()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartPastTutorial(game);
+			int gold = Me.Gold;
+			QuestData quest = GameData.Instance.ActiveQuest;
+			Assert.Equal(QuestType.Crusade, quest.Template.QuestType);
+			Assert.True(quest.IsActive(Now));
+
+			// No screen of the game starts a quest battle: its mode is made as a quest screen would.
+			GameBattleModeQuest mode = new GameBattleModeQuest();
+			mode.Create(quest, QuestDifficultyType.Easy, Me.SquadData.Heroes.Take(2).ToList(), null, false, (res, battle) => TestGame.Logic.PlayBattleMode(battle));
+			Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.PlayingBattle, 3000));
+			AutoPlay();
+			WaitForResult(game);
+
+			// The quest's battle has no enemies in the game, so it is won at once.
+			Assert.Equal(BattleResultDataType.PlayerWon, mode.BattleData.result.result);
+			Assert.Equal(1, Me.QuestProgress.GetWonCount(quest.Id, QuestDifficultyType.Easy));
+			Assert.Equal(gold + 100, Me.Gold);
+			lock (game.Server.State.Sync)
+				Assert.Equal(1, (int)ServerPlayer(game)["questProgress"]["WonCount"]);
+		}
+	}
+
+	[Fact]
+	public void TheBattleButtonWantsAHeroAndTheEnergy()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartPastTutorial(game, player =>
+			{
+				player["energySinglePlayer"] = 4;
+				player["energySinglePlayerTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+			});
+			PartySelectorScreen party = OpenStage(game, 0);
+			Tap(party.partySlots[0].removeHeroButton);
+			Tap(party.battleButton);
+			Assert.Equal("Not enough player heroes", GUI3DPopupManager.Instance.GetShowingPopup("MessagePopup").Body.text);
+			GUI3DPopupManager.Instance.CurrentPopup.Close(PopupResult.Yes, true);
+
+			Tap(party.partySlots[0].addHeroButton);
+			Tap(party.playerHeroList.Items[0].button);
+			Tap(party.battleButton);
+			Settle(game);
+			Assert.True(GUI3DPopupManager.Instance.IsShowing("GetCurrencyPopUp"));
+			Assert.Equal("PartySelector", GUI3DManager.Instance.TransitionManager.CurrentState);
+			Assert.Empty(game.Server.State.Battles);
+		}
+	}
+
+	[Fact]
+	public void TheServerRefusesALockedStageAndTooManyHeroes()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartPastTutorial(game);
+			SinglePlayerMasterList stages = MasterList<SinglePlayerMasterList, SinglePlayerEntry>.Instance;
+			int energy = Me.GetSinglePlayerEnergy(Now);
+			bool? locked = null;
+			bool? crowded = null;
+
+			GameServer.Instance.CreateSinglePlayerBattle(stages.GetEntryById("2"), Me.SquadData.Heroes, null, false, Now, (res, battle) => locked = res);
+			GameServer.Instance.CreateSinglePlayerBattle(stages.GetEntryById("1"), new[] { Me.SquadData.Heroes[0], Me.SquadData.Heroes[1], Me.SquadData.Heroes[0] }.ToList(), null, false, Now, (res, battle) => crowded = res);
+			Assert.True(game.RunUntil(() => locked.HasValue && crowded.HasValue));
+
+			Assert.False(locked.Value);
+			Assert.False(crowded.Value);
+			Assert.Equal(energy, Me.GetSinglePlayerEnergy(Now));
+			Assert.Empty(game.Server.State.Battles);
+		}
+	}
+}
