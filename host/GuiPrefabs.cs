@@ -132,6 +132,16 @@ namespace GameHost
 			(typeof(GenericHeroDataScreen), "skillButtons", Times(4, typeof(SkillButton))),
 			(typeof(GenericDataScreen), "closeButtons", new[] { typeof(Button) }),
 			(typeof(SpecialOfferPopup), "offerPrizes", Times(4, typeof(SpecialOfferPrizeGUI))),
+			(typeof(EventCenterPopup), "eventsScrollList", new[] { typeof(EventCenterScrollList) }),
+			(typeof(EventCenterScrollList), "itemPrefab", new[] { typeof(EventCenterEventItem) }),
+			(typeof(EventCenterEventItem), "backgrounds", new[] { typeof(GameObject) }),
+			(typeof(CommunicationsScreen), "guildChatTab", new[] { typeof(CommunicationsGuildChatTab) }),
+			(typeof(CommunicationsScreen), "privateChatTab", new[] { typeof(CommunicationsPrivateChatTab) }),
+			(typeof(CommunicationsGuildChatTab), "respondHelpRequestGUI", new[] { typeof(RespondHelpRequestGUI) }),
+			(typeof(RespondHelpRequestGUI), "heroScrollList", new[] { typeof(HeroScrollList) }),
+			(typeof(HeroScrollList), "itemPrefab", new[] { typeof(HeroGUI) }),
+			(typeof(CommunicationsPrivateChatTab), "chatsList", new[] { typeof(PrivateChatsScrollList) }),
+			(typeof(PrivateChatsScrollList), "itemPrefab", new[] { typeof(PrivateChatListItem) }),
 		};
 
 		// Components the prefabs put beside another one on the same object (it looks them up in Awake).

@@ -17,7 +17,7 @@ public class GuildPendingJoinRequestTab : GuildScreenTab
 	public Button cancelButton;
 
 	float nextUpdateTime;
-	SessionVariable<GuildData> pendingGuild = null;
+	SessionVariable<GuildData> pendingGuild;
 	bool waitingServer = false;
 
 	protected override void OnAwake ()

@@ -109,8 +109,8 @@ namespace StandInServer
 			string requirementId = Json.GetString(mission, "RequirementId", string.Empty);
 			switch (Json.GetInt(mission, "RequirementType", 0))
 			{
-			case 200:
-			case 201:
+			case 200: // HeroesCount
+			case 201: // HeroLevel
 			{
 				int count = 0;
 				int level = 0;
@@ -123,43 +123,43 @@ namespace StandInServer
 				}
 				return Json.GetInt(mission, "RequirementType", 0) == 200 ? count : level;
 			}
-			case 300: return Stat(stats, "sp") + Stat(stats, "mp") + Stat(stats, "qm") + Stat(stats, "dm");
-			case 301: return Stat(stats, "ws") + Stat(stats, "wm") + Stat(stats, "wq") + Stat(stats, "wd");
-			case 302: return Stat(stats, "sp") + Stat(stats, "mp") + Stat(stats, "qm") + Stat(stats, "dm") - Stat(stats, "ws") - Stat(stats, "wm") - Stat(stats, "wq") - Stat(stats, "wd");
-			case 400: return Stat(stats, "sp");
-			case 401: return Stat(stats, "ws");
-			case 402: return Stat(stats, "sp") - Stat(stats, "ws");
-			case 403: return Stat(stats, "sno");
-			case 404: return Stat(stats, "sh");
-			case 405: return Stat(stats, "sni");
-			case 500: return Stat(stats, "mp");
-			case 501: return Stat(stats, "wm");
-			case 502: return Stat(stats, "mp") - Stat(stats, "wm");
-			case 600: return Stat(stats, "qm");
-			case 601: return Stat(stats, "wq");
-			case 602: return Stat(stats, "qm") - Stat(stats, "wq");
-			case 700: return Json.GetInt(player, "honorPoints", 0);
-			case 800: return Stat(stats, "hs");
-			case 900: return Stat(stats, "hh");
-			case 1000: return Stat(stats, "up");
-			case 1100: return Json.GetInt(player, "level", 0);
-			case 1200: return Stat(stats, "hp");
-			case 1300:
+			case 300: return Stat(stats, "sp") + Stat(stats, "mp") + Stat(stats, "qm") + Stat(stats, "dm"); // BattlesCount
+			case 301: return Stat(stats, "ws") + Stat(stats, "wm") + Stat(stats, "wq") + Stat(stats, "wd"); // BattlesWon
+			case 302: return Stat(stats, "sp") + Stat(stats, "mp") + Stat(stats, "qm") + Stat(stats, "dm") - Stat(stats, "ws") - Stat(stats, "wm") - Stat(stats, "wq") - Stat(stats, "wd"); // BattlesLost
+			case 400: return Stat(stats, "sp"); // SinglePlayerBattlesCount
+			case 401: return Stat(stats, "ws"); // SinglePlayerBattlesWon
+			case 402: return Stat(stats, "sp") - Stat(stats, "ws"); // SinglePlayerBattlesLost
+			case 403: return Stat(stats, "sno"); // SinglePlayerBattlesNormalCount
+			case 404: return Stat(stats, "sh"); // SinglePlayerBattlesHardCount
+			case 405: return Stat(stats, "sni"); // SinglePlayerBattlesNightmareCount
+			case 500: return Stat(stats, "mp"); // MultiplayerBattlesCount
+			case 501: return Stat(stats, "wm"); // MultiplayerBattlesWon
+			case 502: return Stat(stats, "mp") - Stat(stats, "wm"); // MultiplayerBattlesLost
+			case 600: return Stat(stats, "qm"); // QuestBattlesCount
+			case 601: return Stat(stats, "wq"); // QuestBattlesWon
+			case 602: return Stat(stats, "qm") - Stat(stats, "wq"); // QuestBattlesLost
+			case 700: return Json.GetInt(player, "honorPoints", 0); // HonorPoints
+			case 800: return Stat(stats, "hs"); // HeroesSacrificedCount
+			case 900: return Stat(stats, "hh"); // HeroesHiredCount
+			case 1000: return Stat(stats, "up"); // PotionsUsedCount
+			case 1100: return Json.GetInt(player, "level", 0); // PlayerLevel
+			case 1200: return Stat(stats, "hp"); // HeroesPowerUpsCount
+			case 1300: // MissionCompleted
 			{
 				JsonObject progress = Progress(player, requirementId);
 				return progress != null && Json.GetInt(progress, "StartingValue", 0) == Claimed ? 1 : 0;
 			}
-			case 1400:
+			case 1400: // TutorialFinished
 				foreach (JsonNode tutorialId in Json.GetArray(player, "finishedTutorialIds") ?? new JsonArray())
 				{
 					if (tutorialId != null && tutorialId.GetValue<string>() == requirementId)
 						return 1;
 				}
 				return 0;
-			case 1600: return SquadCommands.Runes(context.Account.Squad).Count;
-			case 1601: return Stat(stats, "rr");
-			case 1800: return Stat(stats, "es");
-			case 1801: return Stat(stats, "em");
+			case 1600: return SquadCommands.Runes(context.Account.Squad).Count; // RunesCount
+			case 1601: return Stat(stats, "rr"); // RunesReceivedCount
+			case 1800: return Stat(stats, "es"); // UsedSinglePlayerEnergy
+			case 1801: return Stat(stats, "em"); // UsedMultiplayerEnergy
 			default: return 0;
 			}
 		}

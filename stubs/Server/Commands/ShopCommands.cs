@@ -97,7 +97,7 @@ namespace StandInServer
 
 			if (Json.GetBool(entry, "IsIAP", false))
 			{
-				if (ShopIdOfPurchase(context, context.GetString("token")) != id)
+				if (ShopIdOfPurchase(context, context.GetString("token"), id) != id)
 					CommandContext.Refuse("No paid store purchase of " + id);
 			}
 			else
@@ -128,7 +128,7 @@ namespace StandInServer
 			{
 				string text;
 				JsonValue value = receipt as JsonValue;
-				string shopId = value != null && value.TryGetValue(out text) ? ShopIdOfPurchase(context, text) : null;
+				string shopId = value != null && value.TryGetValue(out text) ? ShopIdOfPurchase(context, text, null) : null;
 				if (shopId == null)
 					continue;
 				foreach (JsonNode prize in GrantDropBag(context, Json.GetString(ShopEntry(context, shopId), "DropBagId", string.Empty)))
@@ -258,9 +258,10 @@ namespace StandInServer
 		/// <summary>
 		/// The shop entry a store receipt ({data, signature}, data holding the purchase's productId
 		/// and purchaseToken) paid for: the shopMarket row with that MarketId. Null for a receipt
-		/// that is not a purchase or was given before; the receipt is then marked as given.
+		/// that is not a purchase, not of shopId (when given) or was given before; else the receipt
+		/// is marked as given.
 		/// </summary>
-		private static string ShopIdOfPurchase(CommandContext context, string receipt)
+		private static string ShopIdOfPurchase(CommandContext context, string receipt, string shopIdWanted)
 		{
 			JsonObject purchase = Json.Parse(Json.GetString(Json.Parse(receipt) as JsonObject, "data", string.Empty)) as JsonObject;
 			string productId = Json.GetString(purchase, "productId", string.Empty);
@@ -271,7 +272,7 @@ namespace StandInServer
 				if (productId.Length > 0 && Json.GetString(market, "MarketId", null) == productId)
 					shopId = Json.GetString(market, "ShopId", null);
 			}
-			if (shopId == null || purchaseToken.Length == 0)
+			if (shopId == null || purchaseToken.Length == 0 || (shopIdWanted != null && shopId != shopIdWanted))
 				return null;
 
 			JsonObject player = context.Account.Player;

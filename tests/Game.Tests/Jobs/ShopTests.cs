@@ -135,9 +135,10 @@ public class ShopTests
 		ShopTab tab = OpenShopTab<ShopTab>(game, index);
 		GUI3DScrollListData<ShopItem, ShopEntry> list = tab is ShopCoinsTab ? ((ShopCoinsTab)tab).coinsScrollList
 			: tab is ShopEnergyTab ? ((ShopEnergyTab)tab).energyScollList : (GUI3DScrollListData<ShopItem, ShopEntry>)((ShopGemsTab)tab).shopScrollList;
-		list.Items.Single(x => x.DataItem.Id == entryId).button.onClick.Invoke();
+		ShopItem row = list.Items.Single(x => x.DataItem.Id == entryId);
+		row.button.onClick.Invoke();
 		Settle(game);
-		if (!list.Items.Single(x => x.DataItem.Id == entryId).DataItem.IsIAP)
+		if (!row.DataItem.IsIAP)
 		{
 			Popup<ShopItemInfoPopup>("ShopItemInfoPopup").OkButton.onClick.Invoke();
 			CloseShownPrizes(game);
@@ -306,8 +307,8 @@ public class ShopTests
 			Popup<ShopItemInfoPopup>("ShopItemInfoPopup").OkButton.onClick.Invoke();
 			CloseShownPrizes(game);
 
-			Assert.True(player.firstTimeOfferBought, "DBG bought");
-			Assert.False(GUI3DPopupManager.Instance.IsShowing(SpecialOfferPopup.POPUP_ID), "DBG popups " + GUI3DPopupManager.Instance.CurrentPopup + " prizes " + ShowPrizesManager.Instance.IsShowPrizesInProgress + " busy " + PurchaseManager.Instance.IsBusy + " gold " + player.Gold + " data " + DataScreen());
+			Assert.False(GUI3DPopupManager.Instance.IsShowing(SpecialOfferPopup.POPUP_ID));
+			Assert.True(player.firstTimeOfferBought);
 			Assert.Equal(gold + 1000, player.Gold);
 			Assert.Equal(gems - 30, player.Gems);
 			Assert.Equal(2, player.Inventory.GetScrollsAmount("common-scroll"));
@@ -391,7 +392,6 @@ public class ShopTests
 			Assert.Equal(gems - 30, player.Gems);
 			Assert.Equal(3, player.SquadData.Heroes.Count);
 			AssertSamePurse(game);
-			//Assert.True(false, "DBG uses " + player.EventProgressData.GetActionsCount(2) + " prizes " + ShowPrizesManager.Instance.IsShowPrizesInProgress + " data " + DataScreen() + " reward " + GUI3DManager.Instance.IsActive("RewardScreen") + " " + (GUI3DManager.Instance.GetActiveGUI("RewardScreen") ? GUI3DManager.Instance.GetActiveGUI("RewardScreen").gameObject.activeInHierarchy.ToString() : "-") + " team active " + TeamScreen.Instance.gameObject.activeSelf + " popup " + GUI3DPopupManager.Instance.CurrentPopup);
 			// Its one use is spent: the team screen has no button for it any more.
 			Assert.DoesNotContain(Gui<TeamScreen>("Team").offerButtonsContainer.GetComponentsInChildren<TeamOfferButton>(), x => x.shopIconContainer.activeSelf);
 		}
@@ -417,13 +417,26 @@ public class ShopTests
 			Assert.Equal(0, player.VaultProgress.GetFreeRollCount());
 			Assert.True(vault.rollCostContainer.activeSelf);
 			AssertSamePurse(game);
+		}
+	}
 
-			// The next roll costs 200 gold: with less the player is sent to get gold.
-			player.RemoveGold(player.Gold - 150);
+	[Fact]
+	public void WithTheFreeRollUsedTheVaultAsksForGoldItLacks()
+	{
+		using (TestGame game = new TestGame())
+		{
+			StartWith(game, p => { p["gold"] = 150; p["vaultProgress"] = new JsonObject { ["LastFreeRollTime"] = Now(), ["RollsDoneToday"] = 1 }; });
+			Gui<TeamScreen>("Team").vaultButton.onClick.Invoke();
+			Settle(game);
+			VaultScreen vault = Gui<VaultScreen>("Vault");
+			Assert.True(vault.rollCostContainer.activeSelf);
+
 			vault.rollButton.onClick.Invoke();
 			Settle(game);
+
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("GetCurrencyPopUp"));
-			Assert.Equal(150, player.Gold);
+			Assert.Equal(150, GameData.Instance.PlayerData.Gold);
+			AssertSamePurse(game);
 		}
 	}
 
@@ -534,6 +547,8 @@ public class ShopTests
 			Assert.True(summons.InProgress);
 			Assert.Equal(0, summons.RequirementProgress);
 			Assert.Equal(1, summons.StartingValue);
+			JsonNode serverStart = ServerAccount(game).Player["missionsProgress"]["Missions"].AsArray().Single(x => (string)x["MissionId"] == "summons-2")["StartingValue"];
+			Assert.Equal(1, (int)serverStart);
 			Assert.Contains(missions.missionsScrollList.Items, x => x.DataItem == summons);
 			AssertSamePurse(game);
 		}
