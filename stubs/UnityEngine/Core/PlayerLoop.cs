@@ -132,25 +132,36 @@ namespace UnityEngine
 		}
 
 		// go has just stopped being live: OnDisable down its hierarchy; its coroutines stop.
+		// The hierarchy is taken first: an OnDisable may move a child elsewhere (back to a pool);
+		// one moved to a live place stays enabled.
 		internal static void Deactivate(GameObject go)
 		{
-			// The children are taken first: an OnDisable may move a child elsewhere (back to a pool).
-			Transform[] children = go.m_Transform.m_Children.ToArray();
-			foreach (Component c in go.m_Components.ToArray())
+			List<GameObject> hierarchy = new List<GameObject>();
+			Collect(go, hierarchy);
+			foreach (GameObject o in hierarchy)
 			{
-				Behaviour b = c as Behaviour;
-				if (b == null)
+				if (o.IsLive)
 					continue;
-				Coroutine.StopAll(b as MonoBehaviour);
-				if (b.m_OnEnableCalled)
+				foreach (Component c in o.m_Components.ToArray())
 				{
-					b.m_OnEnableCalled = false;
-					Call(b, "OnDisable");
+					Behaviour b = c as Behaviour;
+					if (b == null)
+						continue;
+					Coroutine.StopAll(b as MonoBehaviour);
+					if (b.m_OnEnableCalled)
+					{
+						b.m_OnEnableCalled = false;
+						Call(b, "OnDisable");
+					}
 				}
 			}
-			foreach (Transform child in children)
-				if (!child.m_GameObject.IsLive)
-					Deactivate(child.m_GameObject);
+		}
+
+		static void Collect(GameObject go, List<GameObject> into)
+		{
+			into.Add(go);
+			foreach (Transform child in go.m_Transform.m_Children)
+				Collect(child.m_GameObject, into);
 		}
 
 		internal static void Destroy(Object obj)
