@@ -39,6 +39,7 @@ public sealed class TestGame : IDisposable
 	public void Start()
 	{
 		UnityPlayer.Reset();
+		Prime31.GoogleIABManager.RemoveAllHandlers();
 		Exceptions.Clear();
 		Application.logMessageReceived += (message, stackTrace, type) =>
 		{

@@ -90,6 +90,11 @@ public class TutorialTests : IDisposable
 				Assert.Equal("TutorialStart", (string)game.Server.State.FindAccount(GameData.Instance.PlayerData.PlayerId).Player["finishedTutorialIds"][0]);
 			}
 			Assert.DoesNotContain(game.Exceptions, x => x.Contains("Tutorial"));
+
+			// The tutorial's end started the first-time offer's timer on the server's clock too, so a later start keeps it.
+			game.StartToMain();
+			int now = StandInServer.ServerState.Now();
+			Assert.InRange(GameData.Instance.PlayerData.firstTimeOfferStartedTimer, now - 60, now);
 		}
 	}
 

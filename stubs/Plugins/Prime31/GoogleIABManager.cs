@@ -14,6 +14,21 @@ namespace Prime31
 		public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 		public static event Action<string> consumePurchaseFailedEvent;
 
+		/// <summary>
+		/// For tests only: forgets every handler, as a new start of the app does (the game subscribes
+		/// once per start and never unsubscribes).
+		/// </summary>
+		public static void RemoveAllHandlers()
+		{
+			billingSupportedEvent = null;
+			billingNotSupportedEvent = null;
+			queryInventorySucceededEvent = null;
+			purchaseSucceededEvent = null;
+			purchaseFailedEvent = null;
+			consumePurchaseSucceededEvent = null;
+			consumePurchaseFailedEvent = null;
+		}
+
 		internal static void RaiseBillingSupported()
 		{
 			Raise(billingSupportedEvent, h => ((Action)h)());

@@ -89,7 +89,7 @@ namespace StandInServer
 			int result = BattleResult(context);
 			JsonObject player = context.Account.Player;
 
-			JsonArray prizes = result == PlayerWon ? ShopCommands.GrantDropBag(context, Json.GetString(stage, "DropBagId", string.Empty)) : new JsonArray();
+			JsonArray prizes = result == PlayerWon ? ShopCommands.GrantDropBag(context, Json.GetString(stage, "DropBagId", string.Empty), true) : new JsonArray();
 			JsonObject response = Response(context, battle, result, prizes, Json.GetInt(stage, "EnergyCost", 0));
 			if (result == PlayerWon)
 			{
@@ -159,7 +159,7 @@ namespace StandInServer
 					if (random && setPrizes.Count > 0)
 						setPrizes = new List<JsonNode> { setPrizes[context.State.Random.Next(setPrizes.Count)] };
 					foreach (JsonNode prize in setPrizes)
-						prizes.Add(ShopCommands.Grant(context, Prize(context, Json.GetObject((JsonObject)prize, "Prize"))));
+						prizes.Add(ShopCommands.Grant(context, Prize(context, Json.GetObject((JsonObject)prize, "Prize")), true));
 				}
 			}
 			JsonObject response = Response(context, battle, result, prizes, Json.GetInt(stage, "EnergyRequirement", 0));
@@ -220,7 +220,7 @@ namespace StandInServer
 				string[] rewardLists = { "RewardsEasy", "RewardsNormal", "RewardsHard", "RewardsNightmare" };
 				JsonArray rewards = battle.QuestDifficulty >= 0 && battle.QuestDifficulty < rewardLists.Length ? Json.GetArray(template, rewardLists[battle.QuestDifficulty]) : null;
 				if (rewards != null && wonCount < rewards.Count)
-					prizes.Add(ShopCommands.Grant(context, Prize(context, (JsonObject)rewards[wonCount])));
+					prizes.Add(ShopCommands.Grant(context, Prize(context, (JsonObject)rewards[wonCount]), true));
 				wonCount++;
 			}
 			if (Json.GetInt(template, "QuestType", 0) == QuestCrusade && (result != PlayerWon || wonCount >= (Json.GetArray(template, "Battles") ?? new JsonArray()).Count))

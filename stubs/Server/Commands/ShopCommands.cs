@@ -363,13 +363,13 @@ namespace StandInServer
 		/// <summary>
 		/// The prizes of every "drops" row of the bag, given to the player.
 		/// </summary>
-		public static JsonArray GrantDropBag(CommandContext context, string bagId)
+		public static JsonArray GrantDropBag(CommandContext context, string bagId, bool holdIfNoRoom = false)
 		{
 			JsonArray prizes = new JsonArray();
 			foreach (JsonObject row in context.Data.Rows("drops"))
 			{
 				if (bagId.Length > 0 && Json.GetString(row, "BagId", null) == bagId)
-					prizes.Add(Grant(context, Prize(context, row)));
+					prizes.Add(Grant(context, Prize(context, row), holdIfNoRoom));
 			}
 			return prizes;
 		}
@@ -394,9 +394,10 @@ namespace StandInServer
 		/// <summary>
 		/// Gives a prize to the player the server keeps, as PlayerData.AddPrize does: currencies,
 		/// inventory items, and heroes, drawn here (HeroPrizes, Amount of them) from the
-		/// serverHeroPrize row PrizeId. Energies and boosts are the client's own.
+		/// serverHeroPrize row PrizeId. Energies and boosts are the client's own. A battle's heroes
+		/// that don't fit in the squad are held pending (holdIfNoRoom), as the client drops them.
 		/// </summary>
-		public static JsonObject Grant(CommandContext context, JsonObject prize)
+		public static JsonObject Grant(CommandContext context, JsonObject prize, bool holdIfNoRoom = false)
 		{
 			JsonObject player = context.Account.Player;
 			string id = Json.GetString(prize, "PrizeId", string.Empty);
@@ -425,12 +426,12 @@ namespace StandInServer
 			{
 				JsonArray heroes = new JsonArray();
 				for (int i = 0; i < System.Math.Max(amount, 1); i++)
-				{
-					JsonObject hero = DrawHero(context, id);
-					SquadCommands.AddHero(context, hero);
-					heroes.Add(hero);
-				}
+					heroes.Add(DrawHero(context, id));
 				prize["HeroPrizes"] = heroes;
+				if (holdIfNoRoom && SquadCommands.HoldIfNoRoom(context, prize))
+					break;
+				foreach (JsonNode hero in heroes)
+					SquadCommands.AddHero(context, (JsonObject)hero);
 				break;
 			}
 			}

@@ -85,6 +85,12 @@ namespace StandInServer
 			}
 			if (!already)
 				finished.Add(tutorialId);
+			// The first time the tutorial the first-time offer waits for is finished, the offer's timer starts.
+			if (!already && tutorialId == Json.GetString(context.Data.GetRow("gameConstants", "firstTimeOfferRequiredTutorial"), "Value", "TutorialStart"))
+			{
+				player["firstTutorialFinishedTime"] = context.Now;
+				player["firstTimeOfferStartedTimer"] = context.Now;
+			}
 			player["activeTutorialId"] = string.Empty;
 		}
 	}

@@ -94,7 +94,7 @@ public class BattlesTests
 	}
 
 	// The stage's party screen from the stage list.
-	private static PartySelectorScreen OpenStage(TestGame game, int stage)
+	internal static PartySelectorScreen OpenStage(TestGame game, int stage)
 	{
 		Tap(OpenCampaign(game).scrollList.Items[stage].button);
 		Settle(game);
@@ -103,7 +103,7 @@ public class BattlesTests
 
 	// Both heroes in the party (the best one is in the first slot already), then the battle button: the battle is
 	// created and loads, and the battle screen's autoplay plays it.
-	private static void Fight(TestGame game, PartySelectorScreen party)
+	internal static void Fight(TestGame game, PartySelectorScreen party)
 	{
 		if (party.partySlots[1].Hero == null)
 		{
@@ -125,7 +125,7 @@ public class BattlesTests
 			Tap(battle.autoPlayButton.button);
 	}
 
-	private static ResultScreen WaitForResult(TestGame game)
+	internal static ResultScreen WaitForResult(TestGame game)
 	{
 		Assert.True(game.RunUntil(() => GUI3DManager.Instance.TransitionManager.CurrentState == "Result", 30000));
 		Settle(game);

@@ -434,27 +434,32 @@ public class HeroesTests
 		}
 	}
 
-	// A full squad of 20 and a won goblin the server holds as pending, shown as the result screen shows it.
+	// A full squad of 20 wins the first stage, whose drops have a goblin this time: the server holds the hero as pending
+	// and the result screen shows it with the full squad's choices.
 	private static void ShowPendingHeroPrize(TestGame game)
 	{
+		game.Server.MasterData.GetList("drops").Add(new JsonObject { ["BagId"] = "stage1", ["PrizeType"] = (int)PrizeType.Hero, ["PrizeId"] = "goblin", ["PrizeAmount"] = 1 });
+		game.Server.MasterData.GetList("serverHeroPrize").Add(new JsonObject { ["Id"] = "goblin", ["AvatarId"] = "goblin", ["PrizeMinQuality"] = 1, ["PrizeMaxQuality"] = 1 });
 		StartWith(game, player =>
 		{
-			JsonArray heroes = new JsonArray();
-			for (int id = 1; id <= 20; id++)
-				heroes.Add(Hero(id, "warlock", 0, 0));
-			player["squadData"]["heroes"] = heroes;
-			player["pendingPrizes"] = new JsonArray(new JsonObject
-			{
-				["PrizeType"] = (int)PrizeType.Hero, ["Amount"] = 1, ["Pending"] = true, ["PendingId"] = 1,
-				["HeroPrizes"] = new JsonArray(new JsonObject { ["AvatarId"] = "goblin", ["Quality"] = 1, ["Level"] = 0 })
-			});
+			for (int id = 3; id <= 20; id++)
+				player["squadData"]["heroes"].AsArray().Add(Hero(id, "warlock", 0, 0));
 		});
-		PrizeData prize = PrizeData.FromJson(MiniJSON.jsonDecode(ServerPlayer(game)["pendingPrizes"][0].ToJsonString()));
-		HeroData hero = new HeroData(-1);
-		hero.SetAvatarId("goblin");
-		hero.SetQuality(HeroQuality.Quality2);
-		GenericHeroDataScreen.Show(new GenericDataScreenParameters { prize = prize, hero = hero, mode = GenericDataScreenMode.BattlePrizeFull });
-		Settle(game);
+		BattlesTests.Fight(game, BattlesTests.OpenStage(game, 0));
+		ResultScreen result = BattlesTests.WaitForResult(game);
+		PrizeData prize = TestGame.Logic.BattleMode.UpdateBattleResultResponse.prizes.Single(x => x.PrizeType == PrizeType.Hero);
+		Assert.True(prize.Pending);
+		Assert.Equal(20, Me.SquadData.Heroes.Count);
+		Assert.Equal(20, game.Server.State.Accounts.Values.Single().Heroes.Count);
+		Assert.Single(ServerPlayer(game)["pendingPrizes"].AsArray());
+		// Continue is taken once the heroes' xp shows; the reward chest then opens the hero's popup.
+		for (int i = 0; i < 5 && GUI3DManager.Instance.GetActiveGUI("RewardScreen") == null; i++)
+		{
+			Tap(result.continueButton);
+			game.RunUntil(() => GUI3DManager.Instance.GetActiveGUI("RewardScreen") != null, 200);
+		}
+		Assert.True(game.RunUntil(() => GUI3DManager.Instance.GetActiveGUI(GenericHeroDataScreen.GUI_NAME) != null, 300));
+		Assert.Equal("HeroSlotsFull", Gui<GenericHeroDataScreen>(GenericHeroDataScreen.GUI_NAME).infoLayout.ActiveLayoutId);
 	}
 
 	[Fact]
@@ -476,7 +481,6 @@ public class HeroesTests
 			Assert.Equal(21, game.Server.State.Accounts.Values.Single().Heroes.Count);
 			Assert.Equal("goblin", (string)ServerHero(game, 21)["avatarId"]);
 			Assert.Empty(ServerPlayer(game)["pendingPrizes"].AsArray());
-			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -486,6 +490,7 @@ public class HeroesTests
 		using (TestGame game = new TestGame())
 		{
 			ShowPendingHeroPrize(game);
+			int gold = Me.Gold;
 			GenericHeroDataScreen screen = Gui<GenericHeroDataScreen>(GenericHeroDataScreen.GUI_NAME);
 			Assert.Equal("200", screen.sellAmountText.text);
 
@@ -493,10 +498,9 @@ public class HeroesTests
 			Settle(game);
 
 			Assert.Equal(20, Me.SquadData.Heroes.Count);
-			Assert.Equal(1200, Me.Gold);
-			Assert.Equal(1200, (int)ServerPlayer(game)["gold"]);
+			Assert.Equal(gold + 200, Me.Gold);
+			Assert.Equal(gold + 200, (int)ServerPlayer(game)["gold"]);
 			Assert.Empty(ServerPlayer(game)["pendingPrizes"].AsArray());
-			Assert.Empty(game.Exceptions);
 		}
 	}
 

@@ -218,6 +218,7 @@ public class PvpTests
 				Assert.Equal(me.Gold, (int)ServerPlayer(game)["gold"]);
 				Assert.Equal(me.PvpCurrency, (int)ServerPlayer(game)["pvpCurrency"]);
 			}
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -349,6 +350,7 @@ public class PvpTests
 			Assert.DoesNotContain(GameData.Instance.ActivePlayerNotifications, x => x.NotificationType == PlayerNotificationType.PvpWeeklyReward);
 			lock (game.Server.State.Sync)
 				Assert.DoesNotContain(game.Server.State.Notifications, x => (string)x["playerId"] == me.PlayerId);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -436,6 +438,7 @@ public class PvpTests
 			Assert.Equal(0, GameData.Instance.PlayerData.Stats.MultiplayerMatchesPlayed);
 			lock (game.Server.State.Sync)
 				Assert.Equal(50 - delta, (int)game.Server.State.FindAccount(rival.PlayerId).Player["honorPoints"]);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 }
