@@ -46,7 +46,7 @@ namespace UnityEngine
 		static object FillValue(Type type, object v, string name, GameObject owner, int depth, List<Type> path)
 		{
 			if (typeof(Object).IsAssignableFrom(type))
-				return v != null ? v : Blank(type, name, owner, depth, path);
+				return v != null || depth >= MaxDepth ? v : Blank(type, name, owner, depth, path);
 			if (type == typeof(string))
 				return v ?? "";
 			if (type.IsArray)
@@ -90,8 +90,7 @@ namespace UnityEngine
 			if (typeof(Transform).IsAssignableFrom(type))
 				return child.AddComponent(type);
 			Component c = child.AddComponent(type);
-			if (depth + 1 < MaxDepth && !path.Contains(type))
-				Fill(child, depth + 1, path);
+			Fill(child, depth + 1, path);
 			return c;
 		}
 	}

@@ -481,6 +481,7 @@ public class HeroesTests
 			Assert.Equal(21, game.Server.State.Accounts.Values.Single().Heroes.Count);
 			Assert.Equal("goblin", (string)ServerHero(game, 21)["avatarId"]);
 			Assert.Empty(ServerPlayer(game)["pendingPrizes"].AsArray());
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -501,6 +502,7 @@ public class HeroesTests
 			Assert.Equal(gold + 200, Me.Gold);
 			Assert.Equal(gold + 200, (int)ServerPlayer(game)["gold"]);
 			Assert.Empty(ServerPlayer(game)["pendingPrizes"].AsArray());
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
