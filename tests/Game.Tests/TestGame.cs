@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json.Nodes;
 using GameHost;
 using StandInServer;
 using UnityEngine;
@@ -60,6 +61,58 @@ public sealed class TestGame : IDisposable
 	public bool RunUntil(Func<bool> condition, int maxFrames = 600)
 	{
 		return UnityPlayer.RunUntil(condition, maxFrames);
+	}
+
+	// Starts a new player (or, with started, uses the one at the main screen), sets it past the first tutorial on the
+	// server (then change) and starts the game again, to the team screen.
+	public void StartPastTutorial(Action<JsonObject> change = null, bool started = false, int settleFrames = 3)
+	{
+		if (!started)
+			StartToMain();
+		lock (Server.State.Sync)
+		{
+			JsonObject player = ServerPlayer();
+			PastTutorial(player);
+			if (change != null)
+				change(player);
+		}
+		StartToMain();
+		Assert.Equal(MainSubState.Team, Logic.MainSubState);
+		Settle(settleFrames);
+	}
+
+	public static void PastTutorial(JsonObject player)
+	{
+		player["activeTutorialId"] = "";
+		player["finishedTutorialIds"] = new JsonArray("TutorialStart");
+	}
+
+	// Runs until no command waits for the server and no transition runs, then the extra frames.
+	public void Settle(int frames = 3)
+	{
+		Assert.True(RunUntil(() => GameServer.Instance.IsIdle && !GUI3DManager.Instance.TransitionManager.IsExecutingTransition()));
+		RunUntil(() => false, frames);
+	}
+
+	// Closes what the team screen shows on its own at the start (daily rewards, offers).
+	public void ClosePopups()
+	{
+		while (GUI3DPopupManager.Instance.CurrentPopup != null)
+		{
+			GUI3DPopupManager.Instance.CurrentPopup.Close(PopupResult.Cancel, true);
+			Settle();
+		}
+	}
+
+	// The server's copy of the player the game is logged in as.
+	public Account ServerAccount()
+	{
+		return Server.State.FindAccount(GameData.Instance.PlayerData.PlayerId);
+	}
+
+	public JsonObject ServerPlayer()
+	{
+		return ServerAccount().Player;
 	}
 
 	public void Dispose()

@@ -22,44 +22,10 @@ public class BattlesTests
 		get { return GameServer.Instance.GetServerTimeNow(); }
 	}
 
-	private static JsonObject ServerPlayer(TestGame game)
-	{
-		return game.Server.State.FindAccount(Me.PlayerId).Player;
-	}
-
-	// A new player past the first tutorial starts again with the server's data changed, at the team screen.
-	private static void StartPastTutorial(TestGame game, Action<JsonObject> change = null)
-	{
-		game.StartToMain();
-		lock (game.Server.State.Sync)
-		{
-			JsonObject player = ServerPlayer(game);
-			player["activeTutorialId"] = "";
-			player["finishedTutorialIds"] = new JsonArray("TutorialStart");
-			if (change != null)
-				change(player);
-		}
-		game.StartToMain();
-		Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
-		Settle(game);
-		while (GUI3DPopupManager.Instance.CurrentPopup != null)
-		{
-			GUI3DPopupManager.Instance.CurrentPopup.Close(PopupResult.Cancel, true);
-			Settle(game);
-		}
-	}
-
 	// Campaign stages the player has won, as the server keeps them.
 	private static Action<JsonObject> Won(params string[] stages)
 	{
 		return player => player["singlePlayerProgress"] = new JsonObject { ["Battles"] = new JsonArray(stages.Select(x => (JsonNode)new JsonObject { ["SinglePlayerId"] = x, ["WonCount"] = 1 }).ToArray()) };
-	}
-
-	// Runs until no command waits for the server and no transition runs.
-	private static void Settle(TestGame game)
-	{
-		Assert.True(game.RunUntil(() => GameServer.Instance.IsIdle && !GUI3DManager.Instance.TransitionManager.IsExecutingTransition()));
-		game.RunUntil(() => false, 3);
 	}
 
 	// A tap: only on a button that shows and takes taps.
@@ -85,10 +51,10 @@ public class BattlesTests
 	private static LevelSelector OpenCampaign(TestGame game)
 	{
 		Tap(Gui<TeamScreen>("Team").mapButton);
-		Settle(game);
+		game.Settle();
 		CampaignSelectorScreen map = Gui<CampaignSelectorScreen>("CampaignSelector");
 		Tap(map.campaignButtons[0].button);
-		Settle(game);
+		game.Settle();
 		Assert.True(map.levelSelector.IsVisible);
 		return map.levelSelector;
 	}
@@ -97,7 +63,7 @@ public class BattlesTests
 	internal static PartySelectorScreen OpenStage(TestGame game, int stage)
 	{
 		Tap(OpenCampaign(game).scrollList.Items[stage].button);
-		Settle(game);
+		game.Settle();
 		return Gui<PartySelectorScreen>("PartySelector");
 	}
 
@@ -128,7 +94,7 @@ public class BattlesTests
 	internal static ResultScreen WaitForResult(TestGame game)
 	{
 		Assert.True(game.RunUntil(() => GUI3DManager.Instance.TransitionManager.CurrentState == "Result", 30000));
-		Settle(game);
+		game.Settle();
 		return Gui<ResultScreen>("Result");
 	}
 
@@ -141,7 +107,7 @@ public class BattlesTests
 		for (int i = 0; i < 5 && TestGame.Logic.State != GameState.PostEndGamePrizeShown; i++)
 		{
 			Tap(result.continueButton);
-			Settle(game);
+			game.Settle();
 			GUI3D levelUp = GUI3DManager.Instance.GetActiveGUI("LevelUpPopUp");
 			if (levelUp != null)
 			{
@@ -167,7 +133,8 @@ public class BattlesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
+			game.ClosePopups();
 			int gold = Me.Gold;
 			int energy = Me.GetSinglePlayerEnergy(Now);
 
@@ -175,7 +142,7 @@ public class BattlesTests
 			Assert.Equal(new[] { "1", "2", "3" }, stages.scrollList.DataItems.Select(x => x.Id));
 			Assert.Equal(new[] { true, false, false }, stages.scrollList.Items.Select(x => x.button.interactable));
 			Tap(stages.scrollList.Items[0].button);
-			Settle(game);
+			game.Settle();
 			Fight(game, Gui<PartySelectorScreen>("PartySelector"));
 
 			Assert.Equal(energy - 5, Me.GetSinglePlayerEnergy(Now));
@@ -199,7 +166,7 @@ public class BattlesTests
 			// The server gave the same.
 			lock (game.Server.State.Sync)
 			{
-				JsonObject player = ServerPlayer(game);
+				JsonObject player = game.ServerPlayer();
 				Assert.Equal(Me.Gold, (int)player["gold"]);
 				Assert.Equal(5, (int)player["xp"]);
 				Assert.Equal(50, (int)player["squadData"]["heroes"][0]["xp"]);
@@ -213,7 +180,8 @@ public class BattlesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
+			game.ClosePopups();
 			Fight(game, OpenStage(game, 0));
 			ResultScreen result = WaitForResult(game);
 			Continue(game, result);
@@ -231,7 +199,7 @@ public class BattlesTests
 			Assert.True(Continue(game, result).levelUp);
 
 			Tap(result.nextLevelButton);
-			Settle(game);
+			game.Settle();
 			PartySelectorScreen party = Gui<PartySelectorScreen>("PartySelector");
 			Assert.Equal(MainSubState.CampaignSelector, TestGame.Logic.MainSubState);
 			Assert.Equal(Localized("SinglePlayer", "2_NAME"), party.battleTitleText.text);
@@ -243,7 +211,8 @@ public class BattlesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game, Won("1", "2"));
+			game.StartPastTutorial(Won("1", "2"));
+			game.ClosePopups();
 			int gold = Me.Gold;
 			Fight(game, OpenStage(game, 2));
 
@@ -259,7 +228,7 @@ public class BattlesTests
 			Assert.Equal(1, Me.Stats.SinglePlayerMatchesLost);
 			Continue(game, result);
 			Tap(result.teamButton);
-			Settle(game);
+			game.Settle();
 			Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
 		}
 	}
@@ -269,7 +238,8 @@ public class BattlesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game, Won("1", "2"));
+			game.StartPastTutorial(Won("1", "2"));
+			game.ClosePopups();
 			int gems = Me.Gems;
 			Fight(game, OpenStage(game, 2));
 
@@ -283,7 +253,7 @@ public class BattlesTests
 			WaitForResult(game);
 			Assert.True(TestGame.Logic.BattleMode.BattleData.HasUserEventsOfType(BattleUserEventType.Revive));
 			lock (game.Server.State.Sync)
-				Assert.Equal(Me.Gems, (int)ServerPlayer(game)["gems"]);
+				Assert.Equal(Me.Gems, (int)game.ServerPlayer()["gems"]);
 		}
 	}
 
@@ -292,11 +262,12 @@ public class BattlesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game, player =>
+			game.StartPastTutorial(player =>
 			{
 				Won("1", "2")(player);
 				player["gems"] = 3;
 			});
+			game.ClosePopups();
 			Fight(game, OpenStage(game, 2));
 
 			Assert.True(game.RunUntil(() => GUI3DPopupManager.Instance.IsShowing("RevivePopup"), 30000));
@@ -309,16 +280,17 @@ public class BattlesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
+			game.ClosePopups();
 			Fight(game, OpenStage(game, 0));
 			string battleId = TestGame.Logic.BattleMode.BattleData.battleId;
 
 			Tap(Gui<BattleScreen>("BattleScreen").settingsButton);
-			Settle(game);
+			game.Settle();
 			BattleSettingsScreen settings = Gui<BattleSettingsScreen>("BattleSettings");
 			settings.tabs[2].toggle.isOn = true;
 			Tap(((BattleSettingsQuitTab)settings.tabs[2]).yesButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(GameState.Main, TestGame.Logic.State);
 			Assert.Equal("Team", GUI3DManager.Instance.TransitionManager.CurrentState);
@@ -327,7 +299,7 @@ public class BattlesTests
 			lock (game.Server.State.Sync)
 			{
 				Assert.True(game.Server.State.Battles[battleId].Finished);
-				Assert.Null(ServerPlayer(game)["stats"]);
+				Assert.Null(game.ServerPlayer()["stats"]);
 			}
 		}
 	}
@@ -337,19 +309,20 @@ public class BattlesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
+			game.ClosePopups();
 			int gold = Me.Gold;
 			int energy = Me.GetSinglePlayerEnergy(Now);
 			Tap(Gui<TeamScreen>("Team").mapButton);
-			Settle(game);
+			game.Settle();
 			Tap(Gui<CampaignSelectorScreen>("CampaignSelector").dungeonButton.button);
-			Settle(game);
+			game.Settle();
 
 			SpecialDungeonsScreen dungeons = Gui<SpecialDungeonsScreen>("SpecialDungeons");
 			Assert.Equal("Goblin cave", dungeons.specialDungeonScrollList.Items[0].DataItem.dungeonData.DungeonName);
 			Assert.Equal(new[] { true, false }, dungeons.specialDungeonStageScrollList.Items.Select(x => x.button.interactable));
 			Tap(dungeons.specialDungeonStageScrollList.Items[0].button);
-			Settle(game);
+			game.Settle();
 			Fight(game, Gui<PartySelectorScreen>("PartySelector"));
 			Assert.Equal(energy - 3, Me.GetSinglePlayerEnergy(Now));
 			ResultScreen result = WaitForResult(game);
@@ -365,8 +338,8 @@ public class BattlesTests
 			Assert.Equal(1, Me.Stats.DungeonMatchesWon);
 			lock (game.Server.State.Sync)
 			{
-				Assert.Equal(Me.Gold, (int)ServerPlayer(game)["gold"]);
-				Assert.Equal(1, (int)ServerPlayer(game)["dungeonProgressData"]["Battles"][0]["StagesWon"]);
+				Assert.Equal(Me.Gold, (int)game.ServerPlayer()["gold"]);
+				Assert.Equal(1, (int)game.ServerPlayer()["dungeonProgressData"]["Battles"][0]["StagesWon"]);
 			}
 		}
 	}
@@ -376,11 +349,12 @@ public class BattlesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
+			game.ClosePopups();
 			int gold = Me.Gold;
 			int commands = game.Server.State.Battles.Count;
 			Tap(Gui<TeamScreen>("Team").heroList.HeroesButtons.Single(x => x.Hero.Id == 1).button);
-			Settle(game);
+			game.Settle();
 			Tap(Gui<TeamHeroInfoScreen>("TeamHeroInfo").testInBattleButton);
 
 			Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.PlayingBattle, 3000));
@@ -403,7 +377,8 @@ public class BattlesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
+			game.ClosePopups();
 			int gold = Me.Gold;
 			QuestData quest = GameData.Instance.ActiveQuest;
 			Assert.Equal(QuestType.Crusade, quest.Template.QuestType);
@@ -421,7 +396,7 @@ public class BattlesTests
 			Assert.Equal(1, Me.QuestProgress.GetWonCount(quest.Id, QuestDifficultyType.Easy));
 			Assert.Equal(gold + 100, Me.Gold);
 			lock (game.Server.State.Sync)
-				Assert.Equal(1, (int)ServerPlayer(game)["questProgress"]["WonCount"]);
+				Assert.Equal(1, (int)game.ServerPlayer()["questProgress"]["WonCount"]);
 		}
 	}
 
@@ -430,11 +405,12 @@ public class BattlesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game, player =>
+			game.StartPastTutorial(player =>
 			{
 				player["energySinglePlayer"] = 4;
 				player["energySinglePlayerTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			});
+			game.ClosePopups();
 			PartySelectorScreen party = OpenStage(game, 0);
 			Tap(party.partySlots[0].removeHeroButton);
 			Tap(party.battleButton);
@@ -444,7 +420,7 @@ public class BattlesTests
 			Tap(party.partySlots[0].addHeroButton);
 			Tap(party.playerHeroList.Items[0].button);
 			Tap(party.battleButton);
-			Settle(game);
+			game.Settle();
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("GetCurrencyPopUp"));
 			Assert.Equal("PartySelector", GUI3DManager.Instance.TransitionManager.CurrentState);
 			Assert.Empty(game.Server.State.Battles);
@@ -456,7 +432,8 @@ public class BattlesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
+			game.ClosePopups();
 			SinglePlayerMasterList stages = MasterList<SinglePlayerMasterList, SinglePlayerEntry>.Instance;
 			int energy = Me.GetSinglePlayerEnergy(Now);
 			bool? locked = null;

@@ -13,19 +13,14 @@ public class HeroesTests
 {
 	// ---- The server's copy of the test's one player ----
 
-	private static JsonObject ServerPlayer(TestGame game)
-	{
-		return game.Server.State.Accounts.Values.Single().Player;
-	}
-
 	private static JsonObject ServerHero(TestGame game, int id)
 	{
-		return game.Server.State.Accounts.Values.Single().GetHero(id);
+		return game.ServerAccount().GetHero(id);
 	}
 
 	private static JsonArray ServerRunes(TestGame game)
 	{
-		return ServerPlayer(game)["squadData"]["runes"].AsArray();
+		return game.ServerPlayer()["squadData"]["runes"].AsArray();
 	}
 
 	private static JsonObject Hero(int id, string avatarId, int quality, int level)
@@ -52,33 +47,18 @@ public class HeroesTests
 		return list;
 	}
 
-	// Starts a new player (paladin 1 and warlock 2), changes what the server keeps for it (past the first tutorial, 1000
-	// gold, 50 gems, then setUp) and starts the game again, to the team screen.
-	private static void StartWith(TestGame game, Action<JsonObject> setUp)
+	// What the tests' player starts with on the server (paladin 1 and warlock 2 already): 1000 gold, 50 gems, then setUp.
+	private static Action<JsonObject> Funded(Action<JsonObject> setUp)
 	{
-		game.StartToMain();
-		lock (game.Server.State.Sync)
+		return player =>
 		{
-			JsonObject player = ServerPlayer(game);
-			player["activeTutorialId"] = "";
-			player["finishedTutorialIds"] = new JsonArray("TutorialStart");
 			player["gold"] = 1000;
 			player["gems"] = 50;
 			setUp(player);
-		}
-		game.StartToMain();
-		Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
-		Settle(game);
+		};
 	}
 
 	// ---- The client ----
-
-	// Runs until no command waits for the server and no transition runs.
-	private static void Settle(TestGame game)
-	{
-		Assert.True(game.RunUntil(() => GameServer.Instance.IsIdle && !GUI3DManager.Instance.TransitionManager.IsExecutingTransition()));
-		game.RunUntil(() => false, 3);
-	}
 
 	// A tap: only on a button that shows and takes taps.
 	private static void Tap(Button button)
@@ -120,7 +100,7 @@ public class HeroesTests
 	private static TeamHeroInfoScreen OpenHero(TestGame game, int heroId)
 	{
 		Tap(Gui<TeamScreen>("Team").heroList.HeroesButtons.Single(b => b.Hero.Id == heroId).button);
-		Settle(game);
+		game.Settle();
 		TeamHeroInfoScreen info = Gui<TeamHeroInfoScreen>("TeamHeroInfo");
 		Assert.Equal(heroId, info.HeroView.Hero.Id);
 		return info;
@@ -131,7 +111,7 @@ public class HeroesTests
 		TeamHeroInfoTab tab = info.GetTab(index);
 		Assert.True(tab.toggle.interactable);
 		tab.toggle.isOn = true;
-		Settle(game);
+		game.Settle();
 		return (T)tab;
 	}
 
@@ -152,10 +132,10 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player =>
+			game.StartPastTutorial(Funded(player =>
 			{
 				player["squadData"]["heroes"] = new JsonArray(Hero(1, "paladin", 0, 1), Hero(2, "warlock", 0, 5), Hero(3, "goblin", 1, 2));
-			});
+			}));
 			TeamScreen team = Gui<TeamScreen>("Team");
 
 			// Quality first (the default), then faction order, then power rating; the choice is kept in the settings.
@@ -172,14 +152,14 @@ public class HeroesTests
 			grid.qualityToggle.isOn = true;
 			Assert.Equal(new[] { 3, 2, 1 }, Ids(grid.heroList.DataItems));
 			TapHero(grid.heroList, 2);
-			Settle(game);
+			game.Settle();
 			Assert.Equal(2, Gui<TeamHeroInfoScreen>("TeamHeroInfo").HeroView.Hero.Id);
 			Tap(Gui<TeamHeroInfoScreen>("TeamHeroInfo").backButton);
-			Settle(game);
+			game.Settle();
 
 			// The collection lists every collectable avatar; the starting paladin and warlock are owned, the goblin not.
 			Tap(team.collectionButton);
-			Settle(game);
+			game.Settle();
 			CollectionScreen collection = Gui<CollectionScreen>("Collection");
 			HeroGUI[] shown = collection.gridParent.GetComponentsInChildren<HeroGUI>().Where(h => h.HeroData != null).ToArray();
 			Assert.Equal(new[] { "goblin", "paladin", "warlock" }, shown.Select(h => h.HeroData.AvatarId).OrderBy(id => id));
@@ -187,7 +167,7 @@ public class HeroesTests
 			collection.factionToggles.Single(t => t.factionId == "Faction3").toggle.isOn = false;
 			Assert.Equal("2/2", collection.progressionText.text);
 			Tap(collection.closeButton);
-			Settle(game);
+			game.Settle();
 			Assert.Equal("Team", GUI3DManager.Instance.TransitionManager.CurrentState);
 			Assert.Empty(game.Exceptions);
 		}
@@ -200,7 +180,7 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player => { });
+			game.StartPastTutorial(Funded(player => { }));
 			TeamHeroInfoPowerUpTab tab = OpenTab<TeamHeroInfoPowerUpTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.PowerUp);
 
 			TapHero(tab.heroScrollList, 2);
@@ -208,7 +188,7 @@ public class HeroesTests
 			GUI3DPopup confirm = Popup("PowerUpConfirmationPopup");
 			Assert.Equal("paladin gets 50 XP and reaches level 1.", ((PowerUpConfirmationPopup)confirm).descriptionText.text);
 			Tap(confirm.OkButton);
-			Settle(game);
+			game.Settle();
 
 			// The warlock (level 1: 50 sacrifice xp for 100 gold) is gone into the paladin, here and on the server.
 			Assert.Null(MyHero(2));
@@ -216,7 +196,7 @@ public class HeroesTests
 			Assert.Equal(900, Me.Gold);
 			Assert.Equal(50, (int)ServerHero(game, 1)["xp"]);
 			Assert.Null(ServerHero(game, 2));
-			Assert.Equal(900, (int)ServerPlayer(game)["gold"]);
+			Assert.Equal(900, (int)game.ServerPlayer()["gold"]);
 			Assert.True(GUI3DManager.Instance.IsActive("HeroProgressionCinematic"));
 			Assert.Empty(game.Exceptions);
 		}
@@ -227,21 +207,21 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player => player["squadData"]["heroes"][0]["level"] = 9);
+			game.StartPastTutorial(Funded(player => player["squadData"]["heroes"][0]["level"] = 9));
 			TeamHeroInfoPowerUpTab tab = OpenTab<TeamHeroInfoPowerUpTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.PowerUp);
 
 			TapHero(tab.heroScrollList, 2);
 			Assert.Equal("STAR UP", tab.powerUpText.text);
 			Tap(tab.powerUpButton);
 			Tap(Popup("PowerUpConfirmationPopup").OkButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(HeroQuality.Quality2, MyHero(1).Quality);
 			Assert.Equal(0, MyHero(1).Level);
 			Assert.Null(MyHero(2));
 			Assert.Equal(1, (int)ServerHero(game, 1)["quality"]);
 			Assert.Equal(0, (int)ServerHero(game, 1)["level"]);
-			Assert.Equal(900, (int)ServerPlayer(game)["gold"]);
+			Assert.Equal(900, (int)game.ServerPlayer()["gold"]);
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -251,17 +231,17 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player => player["inventory"] = new JsonObject { ["Resources"] = Items(("awakenCrystal", 3)) });
+			game.StartPastTutorial(Funded(player => player["inventory"] = new JsonObject { ["Resources"] = Items(("awakenCrystal", 3)) }));
 			TeamHeroInfoPromoteTab tab = OpenTab<TeamHeroInfoPromoteTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Promote);
 
 			Tap(tab.promoteButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal("paladinAwaken", MyHero(1).AvatarId);
 			Assert.True(MyHero(1).Parameters.IsAwaken);
 			Assert.Equal(0, Me.Inventory.GetResourcesAmount("awakenCrystal"));
 			Assert.Equal("paladinAwaken", (string)ServerHero(game, 1)["avatarId"]);
-			Assert.Equal(0, (int)ServerPlayer(game)["inventory"]["Resources"][0]["Amount"]);
+			Assert.Equal(0, (int)game.ServerPlayer()["inventory"]["Resources"][0]["Amount"]);
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -271,21 +251,21 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player => player["squadData"]["heroes"].AsArray().Add(Hero(3, "paladin", 0, 0)));
+			game.StartPastTutorial(Funded(player => player["squadData"]["heroes"].AsArray().Add(Hero(3, "paladin", 0, 0))));
 			TeamHeroInfoSkillTab tab = OpenTab<TeamHeroInfoSkillTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Skill);
 
 			Tap(tab.skillButtons[1].button);
 			Assert.Equal(new[] { 3 }, Ids(tab.heroScrollList.DataItems));
 			TapHero(tab.heroScrollList, 3);
 			Tap(tab.powerUpSkillButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(1, MyHero(1).GetSkillLevel("heal"));
 			Assert.Null(MyHero(3));
 			Assert.Equal(900, Me.Gold);
 			Assert.Equal(1, (int)ServerHero(game, 1)["skillLevels"][0]["level"]);
 			Assert.Null(ServerHero(game, 3));
-			Assert.Equal(900, (int)ServerPlayer(game)["gold"]);
+			Assert.Equal(900, (int)game.ServerPlayer()["gold"]);
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -297,13 +277,13 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player => player["squadData"]["runes"] = new JsonArray(Rune(1, 0, "fury", 0)));
+			game.StartPastTutorial(Funded(player => player["squadData"]["runes"] = new JsonArray(Rune(1, 0, "fury", 0))));
 			TeamHeroInfoRuneTab tab = OpenTab<TeamHeroInfoRuneTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Gear);
 
 			TapRune(((RuneInventoryTab)tab.tabs[0]).runeScrollList, 1);
 			GenericRuneDataScreen rune = Gui<GenericRuneDataScreen>("RuneGenericPopUp");
 			Tap(rune.equipRuneButton);
-			Settle(game);
+			game.Settle();
 			Assert.Equal(1, MyHero(1).GetEquippedRuneAtSlot(0).runeId);
 			Assert.Equal(1, (int)ServerHero(game, 1)["equippedRunes"][0]["runeId"]);
 
@@ -313,12 +293,12 @@ public class HeroesTests
 			GUI3DPopup unequip = Popup("UnequipRunePopup");
 			Assert.Equal("50", ((UnequipRunePopup)unequip).costText.text);
 			Tap(unequip.OkButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Null(MyHero(1).EquippedRunes);
 			Assert.Equal(950, Me.Gold);
 			Assert.Empty(ServerHero(game, 1)["equippedRunes"].AsArray());
-			Assert.Equal(950, (int)ServerPlayer(game)["gold"]);
+			Assert.Equal(950, (int)game.ServerPlayer()["gold"]);
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -328,7 +308,7 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player => player["squadData"]["runes"] = new JsonArray(Rune(1, 0, "fury", 0), Rune(2, 1, "guard", 0), Rune(3, 2, "guard", 0)));
+			game.StartPastTutorial(Funded(player => player["squadData"]["runes"] = new JsonArray(Rune(1, 0, "fury", 0), Rune(2, 1, "guard", 0), Rune(3, 2, "guard", 0))));
 			TeamHeroInfoRuneTab tab = OpenTab<TeamHeroInfoRuneTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Gear);
 			RuneSellTab sell = (RuneSellTab)tab.tabs[1];
 			sell.toggle.isOn = true;
@@ -340,12 +320,12 @@ public class HeroesTests
 			game.RunUntil(() => false, 1);
 			Tap(sell.sellButton);
 			Tap(Popup("SellRunePopup").OkButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(new[] { 2 }, Me.SquadData.Runes.Select(r => r.Id));
 			Assert.Equal(1100, Me.Gold);
 			Assert.Equal(new[] { 2 }, ServerRunes(game).Select(r => (int)r["Id"]));
-			Assert.Equal(1100, (int)ServerPlayer(game)["gold"]);
+			Assert.Equal(1100, (int)game.ServerPlayer()["gold"]);
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -355,7 +335,7 @@ public class HeroesTests
 	{
 		Tap(tab.runeSlots[slot].button);
 		Tap(Gui<GenericRuneDataScreen>("RuneGenericPopUp").upgradeRuneButton);
-		Settle(game);
+		game.Settle();
 		return Gui<RunePowerupScreen>("GearUpgrade");
 	}
 
@@ -364,30 +344,30 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player =>
+			game.StartPastTutorial(Funded(player =>
 			{
 				player["squadData"]["runes"] = new JsonArray(Rune(1, 0, "fury", 0), Rune(2, 1, "fury", 2));
 				player["squadData"]["heroes"][0]["equippedRunes"] = new JsonArray(new JsonObject { ["slot"] = 0, ["runeId"] = 1 }, new JsonObject { ["slot"] = 1, ["runeId"] = 2 });
 				player["inventory"] = new JsonObject { ["LuckyStones"] = Items(("luckyStoneBig", 1)) };
-			});
+			}));
 			TeamHeroInfoRuneTab tab = OpenTab<TeamHeroInfoRuneTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Gear);
 
 			// Level 1 to 2 always succeeds (100%), for 100 gold.
 			RunePowerupScreen upgrade = OpenGearUpgrade(game, tab, 0);
 			Tap(upgrade.goldPowerupButton);
-			Settle(game);
+			game.Settle();
 			Assert.Equal(1, Me.SquadData.GetRuneById(1).level);
 			Assert.Equal(1, (int)ServerRunes(game)[0]["Level"]);
 			Assert.Equal("Upgrade successful!", ((GearUpgradeCinematic)Popup("GearUpgradeCinematic")).upgradeResultText.text);
 			Popup("GearUpgradeCinematic").Close(PopupResult.Cancel, true);
 			Tap(upgrade.closeButton);
-			Settle(game);
+			game.Settle();
 
 			// Level 3 has no chance (0%) without a lucky stone: the gold is spent, the rune stays.
 			upgrade = OpenGearUpgrade(game, tab, 1);
 			Assert.Equal("0", upgrade.upgradeChanceText.text);
 			Tap(upgrade.goldPowerupButton);
-			Settle(game);
+			game.Settle();
 			Assert.Equal(2, Me.SquadData.GetRuneById(2).level);
 			Assert.Equal(2, (int)ServerRunes(game)[1]["Level"]);
 			Assert.Equal("Upgrade failed", ((GearUpgradeCinematic)Popup("GearUpgradeCinematic")).upgradeResultText.text);
@@ -398,13 +378,13 @@ public class HeroesTests
 			Tap(upgrade.luckyStonesScrollList.Items.Single(item => item.DataItem.Id == "luckyStoneBig").button);
 			Assert.Equal("100", upgrade.upgradeChanceText.text);
 			Tap(upgrade.goldPowerupButton);
-			Settle(game);
+			game.Settle();
 			Assert.Equal(3, Me.SquadData.GetRuneById(2).level);
 			Assert.Equal(3, (int)ServerRunes(game)[1]["Level"]);
 			Assert.Equal(0, Me.Inventory.GetLuckyStonesAmount("luckyStoneBig"));
-			Assert.Equal(0, (int)ServerPlayer(game)["inventory"]["LuckyStones"][0]["Amount"]);
+			Assert.Equal(0, (int)game.ServerPlayer()["inventory"]["LuckyStones"][0]["Amount"]);
 			Assert.Equal(1000 - 100 - 400 - 400, Me.Gold);
-			Assert.Equal(Me.Gold, (int)ServerPlayer(game)["gold"]);
+			Assert.Equal(Me.Gold, (int)game.ServerPlayer()["gold"]);
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -416,19 +396,19 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player => { });
+			game.StartPastTutorial(Funded(player => { }));
 			TeamSquadCapacityButton capacity = Gui<TeamScreen>("Team").heroList.capacityButton.GetComponent<TeamSquadCapacityButton>();
 
 			Tap(capacity.levelUpCapacityButton);
 			BuyExpansionScreen expansion = Gui<BuyExpansionScreen>(BuyExpansionScreen.GUI_NAME);
 			Assert.Equal("50", expansion.costText.text);
 			Tap(expansion.buyButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(25, Me.SquadData.BarracksCapacity);
 			Assert.Equal(0, Me.Gems);
-			Assert.Equal(25, (int)ServerPlayer(game)["squadData"]["barracksCapacity"]);
-			Assert.Equal(0, (int)ServerPlayer(game)["gems"]);
+			Assert.Equal(25, (int)game.ServerPlayer()["squadData"]["barracksCapacity"]);
+			Assert.Equal(0, (int)game.ServerPlayer()["gems"]);
 			Assert.False(GUI3DManager.Instance.IsActive(BuyExpansionScreen.GUI_NAME));
 			Assert.Empty(game.Exceptions);
 		}
@@ -440,18 +420,18 @@ public class HeroesTests
 	{
 		game.Server.MasterData.GetList("drops").Add(new JsonObject { ["BagId"] = "stage1", ["PrizeType"] = (int)PrizeType.Hero, ["PrizeId"] = "goblin", ["PrizeAmount"] = 1 });
 		game.Server.MasterData.GetList("serverHeroPrize").Add(new JsonObject { ["Id"] = "goblin", ["AvatarId"] = "goblin", ["PrizeMinQuality"] = 1, ["PrizeMaxQuality"] = 1 });
-		StartWith(game, player =>
+		game.StartPastTutorial(Funded(player =>
 		{
 			for (int id = 3; id <= 20; id++)
 				player["squadData"]["heroes"].AsArray().Add(Hero(id, "warlock", 0, 0));
-		});
+		}));
 		BattlesTests.Fight(game, BattlesTests.OpenStage(game, 0));
 		ResultScreen result = BattlesTests.WaitForResult(game);
 		PrizeData prize = TestGame.Logic.BattleMode.UpdateBattleResultResponse.prizes.Single(x => x.PrizeType == PrizeType.Hero);
 		Assert.True(prize.Pending);
 		Assert.Equal(20, Me.SquadData.Heroes.Count);
 		Assert.Equal(20, game.Server.State.Accounts.Values.Single().Heroes.Count);
-		Assert.Single(ServerPlayer(game)["pendingPrizes"].AsArray());
+		Assert.Single(game.ServerPlayer()["pendingPrizes"].AsArray());
 		// Continue is taken once the heroes' xp shows; the reward chest then opens the hero's popup.
 		for (int i = 0; i < 5 && GUI3DManager.Instance.GetActiveGUI("RewardScreen") == null; i++)
 		{
@@ -472,7 +452,7 @@ public class HeroesTests
 			Assert.Equal("50", screen.expandCostText.text);
 
 			Tap(screen.expandButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(21, Me.SquadData.Heroes.Count);
 			Assert.Equal("goblin", Me.SquadData.Heroes.Last().AvatarId);
@@ -480,7 +460,7 @@ public class HeroesTests
 			Assert.Equal(0, Me.Gems);
 			Assert.Equal(21, game.Server.State.Accounts.Values.Single().Heroes.Count);
 			Assert.Equal("goblin", (string)ServerHero(game, 21)["avatarId"]);
-			Assert.Empty(ServerPlayer(game)["pendingPrizes"].AsArray());
+			Assert.Empty(game.ServerPlayer()["pendingPrizes"].AsArray());
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -496,12 +476,12 @@ public class HeroesTests
 			Assert.Equal("200", screen.sellAmountText.text);
 
 			Tap(screen.sellButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(20, Me.SquadData.Heroes.Count);
 			Assert.Equal(gold + 200, Me.Gold);
-			Assert.Equal(gold + 200, (int)ServerPlayer(game)["gold"]);
-			Assert.Empty(ServerPlayer(game)["pendingPrizes"].AsArray());
+			Assert.Equal(gold + 200, (int)game.ServerPlayer()["gold"]);
+			Assert.Empty(game.ServerPlayer()["pendingPrizes"].AsArray());
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -510,7 +490,7 @@ public class HeroesTests
 	private static ChangeNamePopup ChangeName(TestGame game, string name)
 	{
 		Tap(Gui<TopBar>("TopBar").settingsButton);
-		Settle(game);
+		game.Settle();
 		GameSettingsScreen settings = (GameSettingsScreen)Popup("GameSettings");
 		GameSettingsProfileTab profile = (GameSettingsProfileTab)settings.tabs[0];
 		profile.toggle.isOn = true;
@@ -527,26 +507,26 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player => player["inventory"] = new JsonObject { ["Resources"] = Items(("changeNameToken", 1)) });
+			game.StartPastTutorial(Funded(player => player["inventory"] = new JsonObject { ["Resources"] = Items(("changeNameToken", 1)) }));
 
 			ChangeNamePopup popup = ChangeName(game, "Iron;Wolves");
 			Tap(popup.buyButton);
 			Tap(Popup("ConfirmationPopup").OkButton);
-			Settle(game);
+			game.Settle();
 			Assert.Equal("Iron Wolves", Me.SquadData.Name);
 			Assert.Equal(30, Me.Gems);
-			Assert.Equal("Iron Wolves", (string)ServerPlayer(game)["squadData"]["name"]);
-			Assert.Equal(30, (int)ServerPlayer(game)["gems"]);
+			Assert.Equal("Iron Wolves", (string)game.ServerPlayer()["squadData"]["name"]);
+			Assert.Equal(30, (int)game.ServerPlayer()["gems"]);
 
 			popup = ChangeName(game, "Night Owls");
 			Tap(popup.useButton);
 			Tap(Popup("ConfirmationPopup").OkButton);
-			Settle(game);
+			game.Settle();
 			Assert.Equal("Night Owls", Me.SquadData.Name);
 			Assert.Equal(0, Me.Inventory.GetResourcesAmount("changeNameToken"));
 			Assert.Equal(30, Me.Gems);
-			Assert.Equal("Night Owls", (string)ServerPlayer(game)["squadData"]["name"]);
-			Assert.Equal(0, (int)ServerPlayer(game)["inventory"]["Resources"][0]["Amount"]);
+			Assert.Equal("Night Owls", (string)game.ServerPlayer()["squadData"]["name"]);
+			Assert.Equal(0, (int)game.ServerPlayer()["inventory"]["Resources"][0]["Amount"]);
 
 			// Without another token only gems are offered.
 			popup = ChangeName(game, "Owls");
@@ -564,7 +544,7 @@ public class HeroesTests
 		GUI3DPopup popup = Popup(popupName);
 		Assert.Equal(title, popup.Title != null && popup.Title.text.Length > 0 ? popup.Title.text : popup.Body.text);
 		Tap(popup.CloseButton);
-		Settle(game);
+		game.Settle();
 	}
 
 	[Fact]
@@ -572,12 +552,12 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player =>
+			game.StartPastTutorial(Funded(player =>
 			{
 				player["gold"] = 0;
 				player["squadData"]["runes"] = new JsonArray(Rune(1, 0, "fury", 0));
 				player["squadData"]["heroes"][0]["equippedRunes"] = new JsonArray(new JsonObject { ["slot"] = 0, ["runeId"] = 1 });
-			});
+			}));
 			TeamHeroInfoScreen info = OpenHero(game, 1);
 
 			TeamHeroInfoPowerUpTab powerUp = OpenTab<TeamHeroInfoPowerUpTab>(game, info, TeamHeroInfoTabIndex.PowerUp);
@@ -591,7 +571,7 @@ public class HeroesTests
 			Tap(Gui<GenericRuneDataScreen>("RuneGenericPopUp").unequipRuneButton);
 			AssertOfferedMore(game, "GetCurrencyPopUp", "Not enough gold!");
 			Tap(Gui<GenericRuneDataScreen>("RuneGenericPopUp").upgradeRuneButton);
-			Settle(game);
+			game.Settle();
 			Tap(Gui<RunePowerupScreen>("GearUpgrade").goldPowerupButton);
 			AssertOfferedMore(game, "GetCurrencyPopUp", "Not enough gold!");
 
@@ -611,7 +591,7 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player => player["gems"] = 0);
+			game.StartPastTutorial(Funded(player => player["gems"] = 0));
 
 			Tap(Gui<TeamScreen>("Team").heroList.capacityButton.GetComponent<TeamSquadCapacityButton>().levelUpCapacityButton);
 			Tap(Gui<BuyExpansionScreen>(BuyExpansionScreen.GUI_NAME).buyButton);
@@ -624,7 +604,7 @@ public class HeroesTests
 			AssertOfferedMore(game, "GetCurrencyPopUp", "Not enough gems!");
 			Tap(rename.CloseButton);
 			Tap(Popup("GameSettings").CloseButton);
-			Settle(game);
+			game.Settle();
 
 			Tap(OpenTab<TeamHeroInfoPromoteTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Promote).promoteButton);
 			AssertOfferedMore(game, "MessagePopup", "Not enough resources");
@@ -632,8 +612,8 @@ public class HeroesTests
 			Assert.Equal(20, Me.SquadData.BarracksCapacity);
 			Assert.NotEqual("Iron Wolves", Me.SquadData.Name);
 			Assert.Equal("paladin", MyHero(1).AvatarId);
-			Assert.Equal(20, (int)ServerPlayer(game)["squadData"]["barracksCapacity"]);
-			Assert.NotEqual("Iron Wolves", (string)ServerPlayer(game)["squadData"]["name"]);
+			Assert.Equal(20, (int)game.ServerPlayer()["squadData"]["barracksCapacity"]);
+			Assert.NotEqual("Iron Wolves", (string)game.ServerPlayer()["squadData"]["name"]);
 			Assert.Equal("paladin", (string)ServerHero(game, 1)["avatarId"]);
 			Assert.Empty(game.Exceptions);
 		}
@@ -644,9 +624,9 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player => { });
+			game.StartPastTutorial(Funded(player => { }));
 			lock (game.Server.State.Sync)
-				ServerPlayer(game)["gold"] = 50;
+				game.ServerPlayer()["gold"] = 50;
 			TeamHeroInfoPowerUpTab tab = OpenTab<TeamHeroInfoPowerUpTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.PowerUp);
 
 			TapHero(tab.heroScrollList, 2);
@@ -668,11 +648,11 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player =>
+			game.StartPastTutorial(Funded(player =>
 			{
 				player["squadData"]["runes"] = new JsonArray(Rune(1, 0, "fury", 0), Rune(2, 0, "guard", 0));
 				player["squadData"]["heroes"][0]["equippedRunes"] = new JsonArray(new JsonObject { ["slot"] = 0, ["runeId"] = 1 });
-			});
+			}));
 			TeamHeroInfoRuneTab tab = OpenTab<TeamHeroInfoRuneTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Gear);
 			RuneScrollList inventory = ((RuneInventoryTab)tab.tabs[0]).runeScrollList;
 			Assert.Equal(new[] { 2 }, inventory.DataItems.Where(r => r != null).Select(r => r.Id));
@@ -680,7 +660,7 @@ public class HeroesTests
 			TapRune(inventory, 2);
 			Tap(Gui<GenericRuneDataScreen>("RuneGenericPopUp").equipRuneButton);
 			Tap(Popup("ConfirmationPopup").OkButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(2, MyHero(1).GetEquippedRuneAtSlot(0).runeId);
 			Assert.Equal(new[] { 2 }, Me.SquadData.Runes.Select(r => r.Id));
@@ -695,10 +675,10 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, player =>
+			game.StartPastTutorial(Funded(player =>
 			{
 				player["squadData"]["heroes"] = new JsonArray(Hero(1, "paladin", 1, 9), Hero(2, "warlock", 0, 0), Hero(3, "warlock", 1, 0), Hero(4, "goblin", 1, 0));
-			});
+			}));
 			TeamHeroInfoPowerUpTab tab = OpenTab<TeamHeroInfoPowerUpTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.PowerUp);
 
 			// Only heroes of the same quality are offered; a quality 2 hero needs two of them.
@@ -708,13 +688,13 @@ public class HeroesTests
 			TapHero(tab.heroScrollList, 4);
 			Tap(tab.powerUpButton);
 			Tap(Popup("PowerUpConfirmationPopup").OkButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(HeroQuality.Quality3, MyHero(1).Quality);
 			Assert.Equal(new[] { 1, 2 }, Ids(Me.SquadData.Heroes));
 			Assert.Equal(2, (int)ServerHero(game, 1)["quality"]);
 			Assert.Equal(new[] { 1, 2 }, game.Server.State.Accounts.Values.Single().Heroes.Select(h => (int)h["id"]));
-			Assert.Equal(1000 - 200 - 200, (int)ServerPlayer(game)["gold"]);
+			Assert.Equal(1000 - 200 - 200, (int)game.ServerPlayer()["gold"]);
 		}
 	}
 }

@@ -70,47 +70,6 @@ public class PvpTests
 			change(server.State.FindAccount(playerId).Player);
 	}
 
-	private static JsonObject ServerPlayer(TestGame game)
-	{
-		return game.Server.State.FindAccount(GameData.Instance.PlayerData.PlayerId).Player;
-	}
-
-	// A new player who finished the first tutorial (the crons and the arena need it) starts again with the server's
-	// data changed, and waits at the team screen.
-	private static void StartPastTutorial(TestGame game, Action<JsonObject> change = null)
-	{
-		if (!TestGame.InMain)
-			game.StartToMain();
-		Change(game.Server, GameData.Instance.PlayerData.PlayerId, player =>
-		{
-			player["activeTutorialId"] = "";
-			player["finishedTutorialIds"] = new JsonArray("TutorialStart");
-			if (change != null)
-				change(player);
-		});
-		game.StartToMain();
-		Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
-		Settle(game);
-		ClosePopups(game);
-	}
-
-	// Runs until no command waits for the server and no transition runs.
-	private static void Settle(TestGame game)
-	{
-		Assert.True(game.RunUntil(() => GameServer.Instance.IsIdle && !GUI3DManager.Instance.TransitionManager.IsExecutingTransition()));
-		game.RunUntil(() => false, 3);
-	}
-
-	// Closes what the team screen shows on its own at the start (daily rewards, offers).
-	private static void ClosePopups(TestGame game)
-	{
-		while (GUI3DPopupManager.Instance.CurrentPopup != null)
-		{
-			GUI3DPopupManager.Instance.CurrentPopup.Close(PopupResult.Cancel, true);
-			Settle(game);
-		}
-	}
-
 	// A tap: only on a button that shows and takes taps.
 	private static void Tap(Button button)
 	{
@@ -134,7 +93,7 @@ public class PvpTests
 	private static PvpArenaScreen OpenArena(TestGame game)
 	{
 		Tap(Gui<TeamScreen>("Team").pvpButton);
-		Settle(game);
+		game.Settle();
 		return Gui<PvpArenaScreen>("PvpArena");
 	}
 
@@ -142,10 +101,10 @@ public class PvpTests
 	private static PvpFindOpponentScreen FindOpponent(TestGame game, string opponentId)
 	{
 		Tap(OpenArena(game).attackButton);
-		Settle(game);
+		game.Settle();
 		PvpFindOpponentSelectorPopup popup = Gui<PvpFindOpponentSelectorPopup>("PvpFindOpponentSelectorPopup");
 		Tap(popup.findOpponentResultList.Items.Single(x => x.DataItem.playerId == opponentId).button);
-		Settle(game);
+		game.Settle();
 		return Gui<PvpFindOpponentScreen>("PvpFindOpponent");
 	}
 
@@ -157,7 +116,7 @@ public class PvpTests
 			Tap(screen.playerSlots[i].addHeroButton);
 			Tap(screen.playerHeroList.Items[0].button);
 		}
-		Settle(game);
+		game.Settle();
 	}
 
 	// Attack, then fight: the battle is created and loads.
@@ -181,7 +140,8 @@ public class PvpTests
 		{
 			// The rival defends with one goblin.
 			Change(game.Server, rival.PlayerId, player => player["squadData"]["heroes"] = new JsonArray(new JsonObject { ["id"] = 1, ["avatarId"] = "goblin", ["level"] = 0, ["xp"] = 0, ["quality"] = 0 }));
-			StartPastTutorial(game);
+			game.StartPastTutorial();
+			game.ClosePopups();
 			PlayerData me = GameData.Instance.PlayerData;
 			int gold = me.Gold;
 			int pvpCurrency = me.PvpCurrency;
@@ -215,8 +175,8 @@ public class PvpTests
 			lock (game.Server.State.Sync)
 			{
 				Assert.Equal(100 - rewardHonor, (int)game.Server.State.FindAccount(rival.PlayerId).Player["honorPoints"]);
-				Assert.Equal(me.Gold, (int)ServerPlayer(game)["gold"]);
-				Assert.Equal(me.PvpCurrency, (int)ServerPlayer(game)["pvpCurrency"]);
+				Assert.Equal(me.Gold, (int)game.ServerPlayer()["gold"]);
+				Assert.Equal(me.PvpCurrency, (int)game.ServerPlayer()["pvpCurrency"]);
 			}
 			Assert.Empty(game.Exceptions);
 		}
@@ -227,16 +187,17 @@ public class PvpTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
+			game.ClosePopups();
 			Tap(OpenArena(game).defenseButton);
-			Settle(game);
+			game.Settle();
 			PvpDefensesScreen screen = Gui<PvpDefensesScreen>("PvpDefenses");
 			// Until the player sets one, the squad's first heroes defend.
 			Assert.Equal(new[] { 1, 2 }, screen.partySlots.Where(x => x.Hero != null).Select(x => x.Hero.Id));
 
 			Tap(screen.partySlots[0].removeHeroButton);
 			Tap(screen.backButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal("PvpArena", GUI3DManager.Instance.TransitionManager.CurrentState);
 			Assert.Equal(new List<int> { 2 }, game.Server.State.Pvp.DefenseHeroIds[GameData.Instance.PlayerData.PlayerId]);
@@ -249,14 +210,15 @@ public class PvpTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
+			game.ClosePopups();
 			Tap(OpenArena(game).defenseButton);
-			Settle(game);
+			game.Settle();
 			PvpDefensesScreen screen = Gui<PvpDefensesScreen>("PvpDefenses");
 			Tap(screen.partySlots[0].removeHeroButton);
 			Tap(screen.partySlots[1].removeHeroButton);
 			Tap(screen.backButton);
-			Settle(game);
+			game.Settle();
 
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("MessagePopup"));
 			Assert.Equal("PvpDefenses", GUI3DManager.Instance.TransitionManager.CurrentState);
@@ -271,14 +233,15 @@ public class PvpTests
 		using (TestGame game = new TestGame())
 		using (Rival rival = new Rival(game.Server, "Rival", 100))
 		{
-			StartPastTutorial(game, player => player["honorPoints"] = 40);
+			game.StartPastTutorial(player => player["honorPoints"] = 40);
+			game.ClosePopups();
 
 			Tap(Gui<TopBar>("TopBar").settingsButton);
-			Settle(game);
+			game.Settle();
 			GameSettingsProfileTab profile = (GameSettingsProfileTab)Gui<GameSettingsScreen>("GameSettings").tabs[0];
 			Assert.Equal("2", profile.arenaRankText.text);
 			Assert.Equal("40", profile.trophiesText.text);
-			ClosePopups(game);
+			game.ClosePopups();
 
 			PvpLeaderboardTab tab = (PvpLeaderboardTab)OpenArena(game).tabs[0];
 			Assert.Equal(new[] { "Rival", GameData.Instance.PlayerData.SquadData.Name }, tab.leaderboardScrollList.Items.Select(x => x.DataItem.PlayerName));
@@ -300,11 +263,12 @@ public class PvpTests
 			// The rival attacks the player's defense and wins.
 			JsonObject data = (JsonObject)JsonNode.Parse((string)rival.Command("battle_data_create", new JsonObject { ["opponentId"] = GameData.Instance.PlayerData.PlayerId, ["playerHeroes"] = "1;2", ["battleTime"] = ServerState.Now() })["data"]);
 			rival.Command("battle_data_update_result", new JsonObject { ["battleId"] = (string)data["battleId"], ["battleResult"] = "{\"result\":1}", ["battleUserEvents"] = "[]" });
-			StartPastTutorial(game);
+			game.StartPastTutorial(started: true);
+			game.ClosePopups();
 
 			PvpArenaScreen arena = OpenArena(game);
 			arena.tabs[1].toggle.isOn = true;
-			Settle(game);
+			game.Settle();
 			PvpBattleHistoryGUI entry = ((PvpBattleHistoryTab)arena.tabs[1]).battleHistoryScrollList.Items.Single();
 			Assert.Equal("Rival", entry.enemyPlayerNameText.text);
 			Assert.True(entry.defeatContainer.activeSelf);
@@ -321,14 +285,15 @@ public class PvpTests
 		using (TestGame game = new TestGame())
 		using (Rival rival = new Rival(game.Server, "Rival", 100))
 		{
-			StartPastTutorial(game, player => player["honorPoints"] = 150);
+			game.StartPastTutorial(player => player["honorPoints"] = 150);
+			game.ClosePopups();
 			PlayerData me = GameData.Instance.PlayerData;
 			int gems = me.Gems;
 			int pvpCurrency = me.PvpCurrency;
 			PvpWeeklyData week = GameData.Instance.ActivePvpWeeklyData;
 
 			Tap(OpenArena(game).rewardsButton);
-			Settle(game);
+			game.Settle();
 			PvpWeeklyRewardsScreen screen = Gui<PvpWeeklyRewardsScreen>("PvpWeeklyRewards");
 			Assert.Equal(MasterList<PvpWeeklyPrizeMasterList, PvpWeeklyPrizeEntry>.Instance.Entries.Count, screen.weeklyRewardsScrollList.GetItemsCount());
 			Assert.Equal("150", screen.honorPointsText.text);
@@ -360,24 +325,25 @@ public class PvpTests
 		using (TestGame game = new TestGame())
 		using (Rival rival = new Rival(game.Server, "Rival", 0))
 		{
-			StartPastTutorial(game, player => player["gold"] = GameConstants.PvpFindOpponentCost + 50);
+			game.StartPastTutorial(player => player["gold"] = GameConstants.PvpFindOpponentCost + 50);
+			game.ClosePopups();
 			Tap(OpenArena(game).attackButton);
-			Settle(game);
+			game.Settle();
 			PvpFindOpponentSelectorPopup popup = Gui<PvpFindOpponentSelectorPopup>("PvpFindOpponentSelectorPopup");
 			// The first search is free.
 			Assert.Equal(1, popup.findOpponentResultList.GetItemsCount());
 			Assert.Equal(GameConstants.PvpFindOpponentCost + 50, GameData.Instance.PlayerData.Gold);
 
 			Tap(popup.nextOpponentsButton);
-			Settle(game);
+			game.Settle();
 			Assert.Equal(50, GameData.Instance.PlayerData.Gold);
-			Assert.Equal(50, (int)ServerPlayer(game)["gold"]);
+			Assert.Equal(50, (int)game.ServerPlayer()["gold"]);
 
 			Tap(popup.nextOpponentsButton);
-			Settle(game);
+			game.Settle();
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("MessagePopup"));
 			Assert.Equal(50, GameData.Instance.PlayerData.Gold);
-			Assert.Equal(50, (int)ServerPlayer(game)["gold"]);
+			Assert.Equal(50, (int)game.ServerPlayer()["gold"]);
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -388,22 +354,24 @@ public class PvpTests
 		using (TestGame game = new TestGame())
 		using (Rival rival = new Rival(game.Server, "Rival", 0))
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
+			game.ClosePopups();
 			PvpFindOpponentScreen screen = FindOpponent(game, rival.PlayerId);
 			Tap(screen.attackButton);
 			Tap(screen.fightButton);
-			Settle(game);
+			game.Settle();
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("MessagePopup"));
 			Assert.Empty(game.Server.State.Battles);
 
-			StartPastTutorial(game, player =>
+			game.StartPastTutorial(player =>
 			{
 				player["energyMultiplayer"] = 0;
 				player["energyMultiplayerTime"] = ServerState.Now();
-			});
+			}, started: true);
+			game.ClosePopups();
 			screen = FindOpponent(game, rival.PlayerId);
 			Tap(screen.attackButton);
-			Settle(game);
+			game.Settle();
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("GetCurrencyPopUp"));
 			Assert.False(screen.fightButton.gameObject.activeSelf);
 			Assert.Empty(game.Server.State.Battles);
@@ -417,13 +385,14 @@ public class PvpTests
 		using (TestGame game = new TestGame())
 		using (Rival rival = new Rival(game.Server, "Rival", 50))
 		{
-			StartPastTutorial(game, player => player["honorPoints"] = 50);
+			game.StartPastTutorial(player => player["honorPoints"] = 50);
+			game.ClosePopups();
 			PvpFindOpponentScreen screen = FindOpponent(game, rival.PlayerId);
 			AddHeroes(game, screen);
 			Fight(game, screen);
 
 			Tap(Gui<BattleScreen>("BattleScreen").settingsButton);
-			Settle(game);
+			game.Settle();
 			BattleSettingsScreen settings = Gui<BattleSettingsScreen>("BattleSettings");
 			settings.tabs[2].toggle.isOn = true;
 			Tap(((BattleSettingsQuitTab)settings.tabs[2]).yesButton);

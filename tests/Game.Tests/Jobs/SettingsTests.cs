@@ -17,44 +17,6 @@ public class SettingsTests
 {
 	// ---- Helpers ----
 
-	private static Account ServerAccount(TestGame game, string playerId)
-	{
-		return game.Server.State.FindAccount(playerId);
-	}
-
-	private static JsonObject ServerPlayer(TestGame game)
-	{
-		return ServerAccount(game, GameData.Instance.PlayerData.PlayerId).Player;
-	}
-
-	private static void PastTutorial(JsonObject player)
-	{
-		player["activeTutorialId"] = "";
-		player["finishedTutorialIds"] = new JsonArray("TutorialStart");
-	}
-
-	// Starts a new player, sets it past the first tutorial on the server (then setUp) and starts the game again.
-	private static void StartPastTutorial(TestGame game, Action<JsonObject> setUp = null)
-	{
-		game.StartToMain();
-		lock (game.Server.State.Sync)
-		{
-			PastTutorial(ServerPlayer(game));
-			if (setUp != null)
-				setUp(ServerPlayer(game));
-		}
-		game.StartToMain();
-		Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
-		Settle(game);
-	}
-
-	// Runs until no command waits for the server and no transition runs.
-	private static void Settle(TestGame game)
-	{
-		Assert.True(game.RunUntil(() => GameServer.Instance.IsIdle && !GUI3DManager.Instance.TransitionManager.IsExecutingTransition()));
-		game.RunUntil(() => false, 3);
-	}
-
 	private static void Tap(Button button)
 	{
 		Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " can't be tapped");
@@ -78,7 +40,7 @@ public class SettingsTests
 	private static T OpenSettingsTab<T>(TestGame game) where T : GameSettingsTab
 	{
 		Tap(Gui<TopBar>("TopBar").settingsButton);
-		Settle(game);
+		game.Settle();
 		GameSettingsScreen settings = Popup(GameSettingsScreen.GUI_NAME).GetComponent<GameSettingsScreen>();
 		T tab = settings.tabs.OfType<T>().Single();
 		tab.toggle.isOn = true;
@@ -93,7 +55,7 @@ public class SettingsTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
 			GameSettingsOptionsTab options = OpenSettingsTab<GameSettingsOptionsTab>(game);
 
 			options.fxVolumeSlider.value = 0.25f;
@@ -102,7 +64,7 @@ public class SettingsTests
 			Assert.Equal(0f, SoundManager.Instance.MusicVolume);
 
 			game.StartToMain();
-			Settle(game);
+			game.Settle();
 			Assert.Equal(0.25f, SoundManager.Instance.FxVolume);
 			Assert.Equal(0f, SoundManager.Instance.MusicVolume);
 			options = OpenSettingsTab<GameSettingsOptionsTab>(game);
@@ -121,14 +83,14 @@ public class SettingsTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
 			// A practice battle of the first hero against a dummy.
 			Tap(Gui<TeamScreen>("Team").heroList.HeroesButtons.First().button);
-			Settle(game);
+			game.Settle();
 			Tap(Gui<TeamHeroInfoScreen>("TeamHeroInfo").testInBattleButton);
 			Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.PlayingBattle && GUI3DManager.Instance.IsActive("BattleScreen"), 1200));
 			Tap(Gui<BattleScreen>("BattleScreen").settingsButton);
-			Settle(game);
+			game.Settle();
 			BattleSettingsScreen settings = Gui<BattleSettingsScreen>("BattleSettings");
 			BattleSettingsBattleTab battle = (BattleSettingsBattleTab)settings.tabs[0];
 			Assert.True(battle.gameObject.activeInHierarchy);
@@ -153,7 +115,7 @@ public class SettingsTests
 			Assert.Equal(0f, SoundManager.Instance.FxVolume);
 
 			Tap(settings.closeButton);
-			Settle(game);
+			game.Settle();
 			Assert.True(GUI3DManager.Instance.IsActive("BattleScreen"));
 
 			game.StartToMain();
@@ -169,7 +131,7 @@ public class SettingsTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
 			GameSettingsHelpTab help = OpenSettingsTab<GameSettingsHelpTab>(game);
 
 			Tap(help.forumsButton);
@@ -232,8 +194,8 @@ public class SettingsTests
 			string playerId = (string)JsonNode.Parse(response.Content.ReadAsStringAsync().Result)["playerId"];
 			lock (game.Server.State.Sync)
 			{
-				Account account = ServerAccount(game, playerId);
-				PastTutorial(account.Player);
+				Account account = game.Server.State.FindAccount(playerId);
+				TestGame.PastTutorial(account.Player);
 				account.Squad["name"] = name;
 				account.Player["level"] = level;
 			}
@@ -246,7 +208,7 @@ public class SettingsTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
 			GameSettingsOptionsTab options = OpenSettingsTab<GameSettingsOptionsTab>(game);
 			Assert.True(options.notLoggedInContainer.activeSelf);
 			Assert.False(options.linkAcccountButton.gameObject.activeSelf);
@@ -261,10 +223,10 @@ public class SettingsTests
 			// What the (hidden) link button calls: the server finds no platform account to link.
 			options.linkAcccountButton.onClick.Invoke();
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("WaitingServer"));
-			Settle(game);
+			game.Settle();
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("WaitingServer"));
 			Assert.IsType<GameSettingsScreen>(GUI3DPopupManager.Instance.CurrentPopup);
-			Assert.Null(ServerAccount(game, GameData.Instance.PlayerData.PlayerId).AliasId);
+			Assert.Null(game.ServerAccount().AliasId);
 		}
 	}
 
@@ -273,17 +235,17 @@ public class SettingsTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
 			GameSettingsOptionsTab options = OpenSettingsTab<GameSettingsOptionsTab>(game);
 
 			options.linkAcccountButton.onClick.Invoke();
 			SignedInAs("g-1");
-			Settle(game);
+			game.Settle();
 			Popup("ConfirmationPopup").Close(PopupResult.Yes);
 			SignedInAs("g-1");
-			Settle(game);
+			game.Settle();
 
-			Account account = ServerAccount(game, GameData.Instance.PlayerData.PlayerId);
+			Account account = game.ServerAccount();
 			Assert.Equal("googleplay", account.AliasType);
 			Assert.Equal("g-1", account.AliasId);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("WaitingServer"));
@@ -296,14 +258,14 @@ public class SettingsTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
 			string myId = GameData.Instance.PlayerData.PlayerId;
 			string otherId = OtherAccount(game, "g-2", "Old squad", 4);
 			GameSettingsOptionsTab options = OpenSettingsTab<GameSettingsOptionsTab>(game);
 
 			options.linkAcccountButton.onClick.Invoke();
 			SignedInAs("g-2");
-			Settle(game);
+			game.Settle();
 			ConfirmSyncExistingAccountPopup first = Popup("ConfirmSwitchExistingAccountFirst").GetComponent<ConfirmSyncExistingAccountPopup>();
 			Assert.Equal("Old squad", first.playerNameText.text);
 			Assert.Equal("5", first.playerLevelText.text);
@@ -318,7 +280,7 @@ public class SettingsTests
 			Assert.Equal("Old squad", GameData.Instance.PlayerData.SquadData.Name);
 			Assert.Equal(otherId, PlayerPrefsWrapper.GetString("AccountPlayerId", null));
 			// The account left behind is not linked.
-			Assert.Null(ServerAccount(game, myId).AliasId);
+			Assert.Null(game.Server.State.FindAccount(myId).AliasId);
 		}
 	}
 
@@ -327,21 +289,21 @@ public class SettingsTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
 			string myId = GameData.Instance.PlayerData.PlayerId;
 			OtherAccount(game, "g-3", "Old squad", 0);
 			GameSettingsOptionsTab options = OpenSettingsTab<GameSettingsOptionsTab>(game);
 
 			options.linkAcccountButton.onClick.Invoke();
 			SignedInAs("g-3");
-			Settle(game);
+			game.Settle();
 			Popup("ConfirmSwitchExistingAccountFirst").Close(PopupResult.No);
-			Settle(game);
+			game.Settle();
 
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("ConfirmSwitchExistingAccountSecond"));
 			Assert.True(GameServer.Instance.IsIdle);
 			Assert.Equal(myId, GameData.Instance.PlayerData.PlayerId);
-			Assert.Null(ServerAccount(game, myId).AliasId);
+			Assert.Null(game.Server.State.FindAccount(myId).AliasId);
 		}
 	}
 
@@ -358,12 +320,12 @@ public class SettingsTests
 		game.StartToMain();
 		game.Server.Settings.DeveloperPlayerIds.Add(GameData.Instance.PlayerData.PlayerId);
 		lock (game.Server.State.Sync)
-			PastTutorial(ServerPlayer(game));
+			TestGame.PastTutorial(game.ServerPlayer());
 		game.StartToMain();
-		Settle(game);
+		game.Settle();
 		Assert.Equal(PlayerType.Developer, GameData.Instance.PlayerData.PlayerType);
 		Tap(Gui<TeamScreen>("Team").cheatsButton);
-		Settle(game);
+		game.Settle();
 		Assert.True(GUI3DManager.Instance.IsActive(CheatsScreen.GUI_NAME));
 	}
 
@@ -388,12 +350,12 @@ public class SettingsTests
 			Assert.Equal(heroes + 1, me.SquadData.Heroes.Count);
 			HeroData hero = me.SquadData.Heroes.Last();
 			RuneData rune = me.SquadData.Runes.Single();
-			Settle(game);
+			game.Settle();
 
 			Assert.False(GameServer.Instance.Error);
-			JsonObject player = ServerPlayer(game);
+			JsonObject player = game.ServerPlayer();
 			Assert.Equal(gold + 1000, (int)player["gold"]);
-			JsonObject serverHero = ServerAccount(game, me.PlayerId).GetHero(hero.Id);
+			JsonObject serverHero = game.Server.State.FindAccount(me.PlayerId).GetHero(hero.Id);
 			Assert.Equal("warlock", (string)serverHero["avatarId"]);
 			Assert.Equal(3, (int)serverHero["level"]);
 			JsonObject serverRune = player["squadData"]["runes"].AsArray().Single().AsObject();
@@ -417,7 +379,7 @@ public class SettingsTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
 			Assert.Equal(PlayerType.Normal, GameData.Instance.PlayerData.PlayerType);
 			Assert.False(Gui<TeamScreen>("Team").cheatsButton.gameObject.activeSelf);
 			int gold = GameData.Instance.PlayerData.Gold;
@@ -428,7 +390,7 @@ public class SettingsTests
 			Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.ServerError));
 			Assert.True(game.RunUntil(() => TestGame.InMain));
 			Assert.Equal(gold, GameData.Instance.PlayerData.Gold);
-			Assert.Equal(gold, (int)ServerPlayer(game)["gold"]);
+			Assert.Equal(gold, (int)game.ServerPlayer()["gold"]);
 		}
 	}
 
@@ -478,7 +440,7 @@ public class SettingsTests
 			Assert.Empty(Scheduled);
 			UnityPlayer.SetPaused(false);
 
-			StartPastTutorial(game, player =>
+			game.StartPastTutorial(player =>
 			{
 				player["energySinglePlayer"] = 0;
 				player["energySinglePlayerTime"] = ServerState.Now();
@@ -508,7 +470,7 @@ public class SettingsTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
 			TeamScreen team = Gui<TeamScreen>("Team");
 			Assert.True(HeroDialogManager.Instance.HasDialoge("paladin"));
 			Assert.False(HeroDialogManager.Instance.HasDialoge("warlock"));
@@ -524,17 +486,17 @@ public class SettingsTests
 	private static void VisitCollection(TestGame game)
 	{
 		Tap(Gui<TeamScreen>("Team").collectionButton);
-		Settle(game);
+		game.Settle();
 		Tap(Gui<CollectionScreen>("Collection").closeButton);
-		Settle(game);
+		game.Settle();
 	}
 
 	private static void CloseDailyRewards(TestGame game)
 	{
-		Settle(game);
+		game.Settle();
 		if (GUI3DPopupManager.Instance.IsShowing("DailyRewards"))
 			Popup("DailyRewards").Close(PopupResult.Cancel);
-		Settle(game);
+		game.Settle();
 	}
 
 	[Fact]
@@ -543,7 +505,7 @@ public class SettingsTests
 		using (TestGame game = new TestGame())
 		{
 			// A hero at its top level is a milestone: the team screen asks.
-			StartPastTutorial(game, player => player["squadData"]["heroes"][0]["level"] = 9);
+			game.StartPastTutorial(player => player["squadData"]["heroes"][0]["level"] = 9);
 			Popup("AppRaterPopup").Close(PopupResult.Yes);
 			Assert.Contains(GamePlatform.AndroidStoreUrl, UnityPlayer.OpenedUrls);
 			Assert.Equal(0, PlayerPrefsWrapper.GetInt("hasToShowAppRater", 1));
@@ -553,7 +515,7 @@ public class SettingsTests
 			VisitCollection(game);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("AppRaterPopup"));
 			game.StartToMain();
-			Settle(game);
+			game.Settle();
 			CloseDailyRewards(game);
 			VisitCollection(game);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("AppRaterPopup"));
@@ -565,15 +527,15 @@ public class SettingsTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartPastTutorial(game);
+			game.StartPastTutorial();
 			CloseDailyRewards(game);
 			VisitCollection(game);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("AppRaterPopup"));
 
 			lock (game.Server.State.Sync)
-				ServerPlayer(game)["squadData"]["heroes"][0]["level"] = 9;
+				game.ServerPlayer()["squadData"]["heroes"][0]["level"] = 9;
 			game.StartToMain();
-			Settle(game);
+			game.Settle();
 			Popup("AppRaterPopup").Close(PopupResult.No);
 			Assert.Equal(GUI3DLocalization.Instance.GetText("ConfirmationPopup", "OFFER_HELPSHIFT"), Popup("ConfirmationPopup").Body.text);
 			Assert.Empty(UnityPlayer.OpenedUrls);

@@ -12,38 +12,9 @@ using Xunit;
 [Collection("Engine")]
 public class ShopTests
 {
-	private static Account ServerAccount(TestGame game)
-	{
-		return game.Server.State.Accounts.Values.Single();
-	}
-
 	private static int ServerInt(TestGame game, string key)
 	{
-		return Json.GetInt(ServerAccount(game).Player, key, 0);
-	}
-
-	// Starts a new player, changes what the server keeps for it (past the first tutorial, then setUp) and starts the
-	// game again, to the team screen.
-	private static void StartWith(TestGame game, Action<JsonObject> setUp)
-	{
-		game.StartToMain();
-		lock (game.Server.State.Sync)
-		{
-			JsonObject player = ServerAccount(game).Player;
-			player["activeTutorialId"] = "";
-			player["finishedTutorialIds"] = new JsonArray("TutorialStart");
-			setUp(player);
-		}
-		game.StartToMain();
-		Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
-		Settle(game);
-	}
-
-	// Runs until no command waits for the server and no transition runs.
-	private static void Settle(TestGame game)
-	{
-		Assert.True(game.RunUntil(() => GameServer.Instance.IsIdle && !GUI3DManager.Instance.TransitionManager.IsExecutingTransition()));
-		game.RunUntil(() => false, 5);
+		return Json.GetInt(game.ServerAccount().Player, key, 0);
 	}
 
 	private static T Gui<T>(string name) where T : Component
@@ -65,7 +36,7 @@ public class ShopTests
 	{
 		if (!ShopScreen.IsVisible())
 			Gui<TeamScreen>("Team").shopButton.onClick.Invoke();
-		Settle(game);
+		game.Settle(5);
 		ShopScreen shop = Popup<ShopScreen>(ShopScreen.POPUP_ID);
 		for (int i = 0; i < shop.shopTabs.Length; i++)
 			if (i != (int)index)
@@ -84,12 +55,12 @@ public class ShopTests
 	// Taps through the prizes shown after a purchase: each reward screen plays out, then its data screen is closed.
 	private static void CloseShownPrizes(TestGame game)
 	{
-		Settle(game);
+		game.Settle(5);
 		while (ShowPrizesManager.Instance.IsShowPrizesInProgress)
 		{
 			Assert.True(game.RunUntil(() => DataScreen() != null));
 			DataScreen().closeButtons[0].onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 		}
 	}
 
@@ -111,14 +82,14 @@ public class ShopTests
 		Assert.True(GUI3DManager.Instance.IsActive("SummonCinematicScreen"));
 		GenericHeroDataScreen heroScreen = Gui<GenericHeroDataScreen>("HeroGenericPopUp");
 		heroScreen.closeButtons[0].onClick.Invoke();
-		Settle(game);
+		game.Settle(5);
 		Assert.False(GUI3DManager.Instance.IsActive("SummonCinematicScreen"));
 		return GameData.Instance.PlayerData.SquadData.Heroes.Last();
 	}
 
 	private static int ServerScrolls(TestGame game)
 	{
-		foreach (JsonNode item in Json.GetArray(Json.GetObject(ServerAccount(game).Player, "inventory"), "Scrolls") ?? new JsonArray())
+		foreach (JsonNode item in Json.GetArray(Json.GetObject(game.ServerAccount().Player, "inventory"), "Scrolls") ?? new JsonArray())
 			if (Json.GetString((JsonObject)item, "Id", null) == "common-scroll")
 				return Json.GetInt((JsonObject)item, "Amount", 0);
 		return 0;
@@ -137,7 +108,7 @@ public class ShopTests
 			: tab is ShopEnergyTab ? ((ShopEnergyTab)tab).energyScollList : (GUI3DScrollListData<ShopItem, ShopEntry>)((ShopGemsTab)tab).shopScrollList;
 		ShopItem row = list.Items.Single(x => x.DataItem.Id == entryId);
 		row.button.onClick.Invoke();
-		Settle(game);
+		game.Settle(5);
 		if (!row.DataItem.IsIAP)
 		{
 			Popup<ShopItemInfoPopup>("ShopItemInfoPopup").OkButton.onClick.Invoke();
@@ -151,7 +122,7 @@ public class ShopTests
 		Assert.Equal(player.Gold, ServerInt(game, "gold"));
 		Assert.Equal(player.Gems, ServerInt(game, "gems"));
 		Assert.Equal(player.Inventory.GetScrollsAmount("common-scroll"), ServerScrolls(game));
-		Assert.Equal(player.SquadData.Heroes.Count, ServerAccount(game).Heroes.Count);
+		Assert.Equal(player.SquadData.Heroes.Count, game.ServerAccount().Heroes.Count);
 	}
 
 	private static int Now()
@@ -164,7 +135,7 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => { });
+			game.StartPastTutorial(settleFrames: 5);
 			int gold = GameData.Instance.PlayerData.Gold;
 
 			TapSummon(game, "gold-scroll");
@@ -174,7 +145,7 @@ public class ShopTests
 			Assert.Equal(gold - 500, player.Gold);
 			Assert.Equal(3, summoned.Id);
 			Assert.Equal(1, player.Stats.HeroesSummonedCount);
-			Assert.Equal(summoned.AvatarId, Json.GetString(ServerAccount(game).GetHero(3), "avatarId", null));
+			Assert.Equal(summoned.AvatarId, Json.GetString(game.ServerAccount().GetHero(3), "avatarId", null));
 			AssertSamePurse(game);
 			Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
 		}
@@ -185,7 +156,7 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => p["inventory"] = Scrolls(1));
+			game.StartPastTutorial(p => p["inventory"] = Scrolls(1), settleFrames: 5);
 			PlayerData player = GameData.Instance.PlayerData;
 			int gems = player.Gems;
 
@@ -209,18 +180,18 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => p["squadData"]["barracksCapacity"] = 2);
+			game.StartPastTutorial(p => p["squadData"]["barracksCapacity"] = 2, settleFrames: 5);
 			int gold = GameData.Instance.PlayerData.Gold;
 
 			TapSummon(game, "gold-scroll");
-			Settle(game);
+			game.Settle(5);
 			Popup<GUI3DPopup>("TeamIsFullPopup").OkButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 
 			Assert.True(GUI3DManager.Instance.IsActive("BuyExpansionPopup"));
 			Assert.False(GUI3DManager.Instance.IsActive("SummonCinematicScreen"));
 			Assert.Equal(gold, GameData.Instance.PlayerData.Gold);
-			Assert.Equal(2, ServerAccount(game).Heroes.Count);
+			Assert.Equal(2, game.ServerAccount().Heroes.Count);
 			AssertSamePurse(game);
 		}
 	}
@@ -230,12 +201,12 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => p["gold"] = 100);
+			game.StartPastTutorial(p => p["gold"] = 100, settleFrames: 5);
 
 			TapSummon(game, "gold-scroll");
-			Settle(game);
+			game.Settle(5);
 			Popup<GetCurrencyPopup>("GetCurrencyPopUp").shopButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 
 			Assert.Equal(ShopScreenTabIndex.Gold, Popup<ShopScreen>(ShopScreen.POPUP_ID).GetCurrentTabIndex());
 			Assert.Equal(100, GameData.Instance.PlayerData.Gold);
@@ -249,7 +220,7 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => { });
+			game.StartPastTutorial(settleFrames: 5);
 			PlayerData player = GameData.Instance.PlayerData;
 			int gold = player.Gold;
 			int gems = player.Gems;
@@ -272,7 +243,7 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => { p["energySinglePlayer"] = 3; p["energySinglePlayerTime"] = Now(); });
+			game.StartPastTutorial(p => { p["energySinglePlayer"] = 3; p["energySinglePlayerTime"] = Now(); }, settleFrames: 5);
 			PlayerData player = GameData.Instance.PlayerData;
 			int gems = player.Gems;
 			Assert.Equal(3, player.GetSinglePlayerEnergy(GameServer.Instance.GetServerTimeNow()));
@@ -284,7 +255,7 @@ public class ShopTests
 			// With the energy full the row only refreshes: no confirmation, nothing paid.
 			ShopEnergyTab tab = OpenShopTab<ShopEnergyTab>(game, ShopScreenTabIndex.Energy);
 			tab.energyScollList.Items.Single(x => x.DataItem.Id == "energy-refill").button.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("ShopItemInfoPopup"));
 			Assert.Equal(gems - 10, player.Gems);
 			AssertSamePurse(game);
@@ -296,14 +267,14 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => p["firstTimeOfferStartedTimer"] = Now() - 60);
+			game.StartPastTutorial(p => p["firstTimeOfferStartedTimer"] = Now() - 60, settleFrames: 5);
 			PlayerData player = GameData.Instance.PlayerData;
 			int gold = player.Gold;
 			int gems = player.Gems;
 
 			SpecialOfferPopup offer = Popup<SpecialOfferPopup>(SpecialOfferPopup.POPUP_ID);
 			offer.buyButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			Popup<ShopItemInfoPopup>("ShopItemInfoPopup").OkButton.onClick.Invoke();
 			CloseShownPrizes(game);
 
@@ -312,7 +283,7 @@ public class ShopTests
 			Assert.Equal(gold + 1000, player.Gold);
 			Assert.Equal(gems - 30, player.Gems);
 			Assert.Equal(2, player.Inventory.GetScrollsAmount("common-scroll"));
-			Assert.True(Json.GetBool(ServerAccount(game).Player, "firstTimeOfferBought", false));
+			Assert.True(Json.GetBool(game.ServerAccount().Player, "firstTimeOfferBought", false));
 			AssertSamePurse(game);
 
 			// A second later the second-time offer has its button on the team screen.
@@ -328,18 +299,18 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => { });
+			game.StartPastTutorial(settleFrames: 5);
 			PlayerData player = GameData.Instance.PlayerData;
 			int gems = player.Gems;
 
 			BuyFromTab(game, ShopScreenTabIndex.Gems, "gems-small");
-			Settle(game);
+			game.Settle(5);
 			Assert.Equal(gems, player.Gems);
 			Assert.Equal(gems, ServerInt(game, "gems"));
 
 			GoogleIAB.SucceedNextPurchase();
 			BuyFromTab(game, ShopScreenTabIndex.Gems, "gems-small");
-			Settle(game);
+			game.Settle(5);
 			Assert.Equal(gems + 100, player.Gems);
 			Assert.False(IAPManager.Instance.HasPendingPurchases());
 			AssertSamePurse(game);
@@ -351,14 +322,14 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => { });
+			game.StartPastTutorial(settleFrames: 5);
 			int gems = GameData.Instance.PlayerData.Gems;
 
 			// Paid in the store while the game did not hear of it.
 			GoogleIAB.SucceedNextPurchase();
 			GoogleIAB.purchaseProduct("gems.small");
 			game.StartToMain();
-			Settle(game);
+			game.Settle(5);
 
 			Assert.Equal(gems + 100, GameData.Instance.PlayerData.Gems);
 			Assert.False(IAPManager.Instance.HasPendingPurchases());
@@ -366,7 +337,7 @@ public class ShopTests
 
 			// The purchase is given once: a later start finds nothing left to give.
 			game.StartToMain();
-			Settle(game);
+			game.Settle(5);
 			Assert.Equal(gems + 100, GameData.Instance.PlayerData.Gems);
 		}
 	}
@@ -376,14 +347,14 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => { });
+			game.StartPastTutorial(settleFrames: 5);
 			PlayerData player = GameData.Instance.PlayerData;
 			int gold = player.Gold;
 			int gems = player.Gems;
 
 			TeamOfferButton button = Gui<TeamScreen>("Team").offerButtonsContainer.GetComponentsInChildren<TeamOfferButton>().Single(x => x.shopIconContainer.activeSelf);
 			button.button.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			Assert.Equal("Starter pack", Popup<ShopPackOfferInfoPopup>(ShopPackOfferInfoPopup.POPUP_ID).PackOffer.EventTitle);
 			Popup<ShopPackOfferInfoPopup>(ShopPackOfferInfoPopup.POPUP_ID).OkButton.onClick.Invoke();
 			CloseShownPrizes(game);
@@ -402,11 +373,11 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => p["gold"] = 150);
+			game.StartPastTutorial(p => p["gold"] = 150, settleFrames: 5);
 			PlayerData player = GameData.Instance.PlayerData;
 			int gems = player.Gems;
 			Gui<TeamScreen>("Team").vaultButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			VaultScreen vault = Gui<VaultScreen>("Vault");
 			Assert.True(vault.rollFreeContainer.activeSelf);
 
@@ -425,14 +396,14 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => { p["gold"] = 150; p["vaultProgress"] = new JsonObject { ["LastFreeRollTime"] = Now(), ["RollsDoneToday"] = 1 }; });
+			game.StartPastTutorial(p => { p["gold"] = 150; p["vaultProgress"] = new JsonObject { ["LastFreeRollTime"] = Now(), ["RollsDoneToday"] = 1 }; }, settleFrames: 5);
 			Gui<TeamScreen>("Team").vaultButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			VaultScreen vault = Gui<VaultScreen>("Vault");
 			Assert.True(vault.rollCostContainer.activeSelf);
 
 			vault.rollButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("GetCurrencyPopUp"));
 			Assert.Equal(150, GameData.Instance.PlayerData.Gold);
@@ -445,13 +416,13 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => p["gold"] = 1000);
+			game.StartPastTutorial(p => p["gold"] = 1000, settleFrames: 5);
 			PlayerData player = GameData.Instance.PlayerData;
 			int gems = player.Gems;
 
 			ShopFeaturedTab tab = OpenShopTab<ShopFeaturedTab>(game, ShopScreenTabIndex.Featured);
 			tab.featuredScrollList.Items.Single(x => x.DataItem.vaultData != null).button.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			Popup<ShopVaultInfoPopup>("ShopGatchaInfoPopup").buyButton.onClick.Invoke();
 			CloseShownPrizes(game);
 
@@ -468,17 +439,17 @@ public class ShopTests
 		using (TestGame game = new TestGame())
 		{
 			// The first login gave the first day's reward; the next is due a day later.
-			StartWith(game, p => p["dailyRewardData"]["lastRewardTime"] = Now() - 86400);
+			game.StartPastTutorial(p => p["dailyRewardData"]["lastRewardTime"] = Now() - 86400, settleFrames: 5);
 			PlayerData player = GameData.Instance.PlayerData;
 
 			Assert.Equal(1, GameData.Instance.DailyRewardDay);
 			DailyRewardsScreen rewards = Popup<DailyRewardsScreen>("DailyRewards");
 			Assert.Null(GameData.Instance.DailyRewards);
 			rewards.CloseButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			RewardsClaimed claimed = Popup<RewardsClaimed>("RewardsClaimPopUp");
 			claimed.CloseButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 
 			// Day two's 5 gems were given with the login's player data.
 			Assert.Equal(50 + 5, player.Gems);
@@ -492,7 +463,7 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => { });
+			game.StartPastTutorial(settleFrames: 5);
 			MissionEntry daily = MasterList<MissionMasterList, MissionEntry>.Instance.GetEntryById("daily-summon");
 			Assert.True(game.RunUntil(() => daily.InProgress));
 			Assert.False(daily.CanBeClaimed);
@@ -500,17 +471,17 @@ public class ShopTests
 			TapSummon(game, "gold-scroll");
 			FinishSummon(game);
 			Popup<ShopScreen>(ShopScreen.POPUP_ID).backButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			Assert.True(daily.CanBeClaimed);
 			int gold = GameData.Instance.PlayerData.Gold;
 
 			Gui<TeamScreen>("Team").questButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			MissionsScreen missions = Gui<MissionsScreen>("Missions");
 			missions.missionsScrollList.Items.Single(x => x.DataItem == daily).button.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			Popup<RewardsClaimed>("RewardsClaimPopUp").CloseButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 
 			Assert.True(daily.IsClaimed);
 			Assert.Equal(gold + 200, GameData.Instance.PlayerData.Gold);
@@ -523,7 +494,7 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => { });
+			game.StartPastTutorial(settleFrames: 5);
 			MissionEntry heroes = MasterList<MissionMasterList, MissionEntry>.Instance.GetEntryById("heroes-3");
 			MissionEntry summons = MasterList<MissionMasterList, MissionEntry>.Instance.GetEntryById("summons-2");
 			Assert.True(game.RunUntil(() => heroes.InProgress));
@@ -532,22 +503,22 @@ public class ShopTests
 			TapSummon(game, "gold-scroll");
 			FinishSummon(game);
 			Popup<ShopScreen>(ShopScreen.POPUP_ID).backButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			Gui<TeamScreen>("Team").questButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			MissionsScreen missions = Gui<MissionsScreen>("Missions");
 			missions.toggleDaily.isOn = false;
 			missions.toggleMission.isOn = true;
 			missions.missionsScrollList.Items.Single(x => x.DataItem == heroes).button.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			Popup<RewardsClaimed>("RewardsClaimPopUp").CloseButton.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 
 			// The summon made before it started does not count.
 			Assert.True(summons.InProgress);
 			Assert.Equal(0, summons.RequirementProgress);
 			Assert.Equal(1, summons.StartingValue);
-			JsonNode serverStart = ServerAccount(game).Player["missionsProgress"]["Missions"].AsArray().Single(x => (string)x["MissionId"] == "summons-2")["StartingValue"];
+			JsonNode serverStart = game.ServerAccount().Player["missionsProgress"]["Missions"].AsArray().Single(x => (string)x["MissionId"] == "summons-2")["StartingValue"];
 			Assert.Equal(1, (int)serverStart);
 			Assert.Contains(missions.missionsScrollList.Items, x => x.DataItem == summons);
 			AssertSamePurse(game);
@@ -559,7 +530,7 @@ public class ShopTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			StartWith(game, p => { });
+			game.StartPastTutorial(settleFrames: 5);
 			PlayerData player = GameData.Instance.PlayerData;
 			int energy = player.GetSinglePlayerEnergy(GameServer.Instance.GetServerTimeNow());
 			Assert.True(game.RunUntil(() => AdNetworkManager.Instance.Available, 900));
@@ -567,13 +538,13 @@ public class ShopTests
 			// The result screen's free energy button asks the ad network for a video (reached here by its call).
 			bool? watched = null;
 			AdNetworkManager.Instance.ShowVideoReward(x => watched = x);
-			Settle(game);
+			game.Settle(5);
 			Assert.False(watched);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("AdNetworkPopup"));
 
 			ShopGemsTab gems = OpenShopTab<ShopGemsTab>(game, ShopScreenTabIndex.Gems);
 			gems.shopScrollList.Items.Single(x => x.DataItem.IsOfferWall).button.onClick.Invoke();
-			Settle(game);
+			game.Settle(5);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("AdNetworkOfferWallPopup"));
 
 			Assert.Equal(energy, player.GetSinglePlayerEnergy(GameServer.Instance.GetServerTimeNow()));

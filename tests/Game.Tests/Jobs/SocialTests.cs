@@ -188,6 +188,8 @@ public class SocialTests
 		Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
 		Settle(game);
 		WaitFor(game, () => ChatClient.Instance.Connected, "the chat");
+		// A second at the team screen: its hero buttons check their models once, and fail if the screen is gone.
+		game.RunUntil(() => false, 40);
 	}
 
 	// Runs until no command waits for the server and no transition runs.
@@ -206,6 +208,11 @@ public class SocialTests
 			Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "Waited in vain for " + what);
 			Thread.Sleep(5);
 		}
+	}
+
+	private static void NoExceptions(TestGame game)
+	{
+		Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions.Take(2)));
 	}
 
 	private static T Gui<T>(string name) where T : Component
@@ -298,7 +305,7 @@ public class SocialTests
 	{
 		other.ConnectChat();
 		other.Say("joinguild " + Player.GuildData.Id);
-		WaitFor(game, () => ChatClient.Instance.GuildUsersOnlineIds.Contains(other.PlayerId), "the other player online");
+		WaitFor(game, () => ChatClient.Instance.GuildUsersOnlineIds.Contains(other.PlayerId) && other.Heard("gonline") != null, "the two players online");
 	}
 
 	[Fact]
@@ -306,9 +313,10 @@ public class SocialTests
 	{
 		using (TestGame game = new TestGame())
 		using (OtherPlayer other = new OtherPlayer(game.Server, "Ann"))
+		using (OtherPlayer bob = new OtherPlayer(game.Server, "Bob"))
 		{
 			string guildId = other.CreateGuild("Knights", GuildMode.Open);
-			other.CreateGuild("Archers", GuildMode.Open);
+			bob.CreateGuild("Archers", GuildMode.Open);
 			StartPastTutorial(game);
 			GuildScreen screen = OpenGuildScreen(game);
 
@@ -321,7 +329,7 @@ public class SocialTests
 			Assert.Equal(new[] { other.PlayerId, Player.PlayerId }, ServerMembers(game, guildId).OrderBy(x => x));
 			Assert.True(screen.tabs[GuildScreen.TAB_GUILD_INDEX].gameObject.activeSelf);
 			Assert.False(join.gameObject.activeSelf);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -395,7 +403,7 @@ public class SocialTests
 			Assert.Equal((int)GuildMode.Open, (int)serverGuild["Mode"]);
 			Assert.Equal(500, (int)serverGuild["MinimumPowerRating"]);
 			Assert.True(guildTab.gameObject.activeSelf);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -527,7 +535,7 @@ public class SocialTests
 
 			GuildHelpRequestData request = Player.GuildData.FindLastHelpRequestByPlayerId(Player.PlayerId, Now);
 			Assert.Equal("Need a tank", request.message);
-			Assert.True(chat.bubblesChatContainer.HasMessage(request.requestId, BubbleChatMessageType.HelpRequest));
+			WaitFor(game, () => chat.bubblesChatContainer.HasMessage(request.requestId, BubbleChatMessageType.HelpRequest), "the help request bubble");
 			Assert.False(Player.CanRequestGuildHelp(Now, false));
 
 			// The other player lends a hero, and its client tells the guild chat.
@@ -545,7 +553,7 @@ public class SocialTests
 			Assert.Equal("paladin", Player.GuildHelpHero.AvatarId);
 			Assert.Equal(request.requestId, Player.GuildHelpHeroRequestId);
 			Assert.Equal("paladin", (string)ServerAccount(game, Player.PlayerId).Player["guildHelpHero"]["avatarId"]);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -634,7 +642,7 @@ public class SocialTests
 			Assert.Equal(GameState.Main, TestGame.Logic.State);
 			Assert.Null(Player.GuildData.ActiveWarId);
 			Assert.Null(GameData.Instance.ActiveGuildWarSeason);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -644,6 +652,7 @@ public class SocialTests
 		using (TestGame game = new TestGame())
 		using (OtherPlayer ann = new OtherPlayer(game.Server, "Ann"))
 		using (OtherPlayer bob = new OtherPlayer(game.Server, "Bob"))
+		using (OtherPlayer carl = new OtherPlayer(game.Server, "Carl"))
 		{
 			ann.CreateGuild("Knights", GuildMode.Open);
 			ann.Command("guild_update", new JsonObject { ["description"] = "", ["logo"] = "paladin", ["country"] = "US", ["mode"] = (int)GuildMode.Open, ["minimumPowerRating"] = 100000 });
@@ -654,7 +663,7 @@ public class SocialTests
 				for (int i = members.Count; i < GameConstants.MinGuildCapacity; i++)
 					members.Add(new JsonObject { ["PlayerId"] = "x" + i, ["MemberType"] = (int)GuildMemberType.Normal });
 			}
-			bob.CreateGuild("Archers", GuildMode.Open);
+			carl.CreateGuild("Archers", GuildMode.Open);
 			StartPastTutorial(game);
 			GuildScreen screen = OpenGuildScreen(game);
 
@@ -801,11 +810,10 @@ public class SocialTests
 			// No screen sends channel messages; the chat client's call for one.
 			ChatClient.Instance.SendChannelMessage("Hello all");
 			other.Say("msg Hi there");
-			WaitFor(game, () => log.Messages.Count == 2, "both messages");
+			WaitFor(game, () => log.Messages.Count == 2 && other.ChatLines.Count(x => x.StartsWith("msg ")) == 2, "both messages");
 
-			Assert.Equal(ServerConnectionSocket.COMMAND_CHANNEL_MESSAGE, other.Heard("msg").Split(' ')[0]);
-			Assert.EndsWith(" Hello all", other.ChatLines.First(x => x.StartsWith("msg ")));
-			Assert.Equal("Channel " + other.PlayerId + " Ann: Hi there", log.Messages[1]);
+			Assert.Contains(other.ChatLines, x => x.StartsWith("msg ") && x.EndsWith(" " + Player.PlayerId + " " + Uri.EscapeDataString(Player.SquadData.Name) + "  Hello all"));
+			Assert.Contains("Channel " + other.PlayerId + " Ann: Hi there", log.Messages);
 			Assert.Equal("global", ChatClient.Instance.ChannelId);
 		}
 	}
@@ -820,7 +828,7 @@ public class SocialTests
 			StartPastTutorial(game);
 			JoinGuild(game, OpenGuildScreen(game), "Knights");
 			JoinGuildChat(game, other);
-			Assert.NotNull(other.Heard("gonline"));
+			Assert.Contains(" " + Player.PlayerId + " ", other.Heard("gonline"));
 			CommunicationsGuildChatTab chat = OpenGuildChat(game);
 
 			chat.messageTextInput.text = "Hello guild";
@@ -829,7 +837,7 @@ public class SocialTests
 			other.Say("gmsg Welcome");
 			WaitFor(game, () => chat.bubblesChatContainer.GetComponentsInChildren<BubbleChat>().Any(x => x.MessageType == BubbleChatMessageType.Other), "the answer");
 
-			Assert.EndsWith(" Hello guild", other.Heard("gmsg"));
+			Assert.Contains(other.ChatLines, x => x.StartsWith("gmsg ") && x.EndsWith(" Hello guild"));
 			BubbleChat[] bubbles = chat.bubblesChatContainer.GetComponentsInChildren<BubbleChat>();
 			Assert.Equal(Player.PlayerId, bubbles.Single(x => x.MessageType == BubbleChatMessageType.Mine).PlayerId);
 			Assert.Equal("Ann", bubbles.Single(x => x.MessageType == BubbleChatMessageType.Other).PlayerName);
@@ -860,7 +868,7 @@ public class SocialTests
 			Assert.Equal(0, PrivateChatsData.Instance.GetUnreadMessagesCount());
 			tab.messageTextInput.text = "Fine, thanks";
 			tab.sendButton.onClick.Invoke();
-			WaitFor(game, () => PrivateChatsData.Instance.GetChatByPlayerId(other.PlayerId).Messages.Count == 2, "the echo of the answer");
+			WaitFor(game, () => PrivateChatsData.Instance.GetChatByPlayerId(other.PlayerId).Messages.Count == 2 && other.Heard("prv") != null, "the answer and its echo");
 
 			Assert.EndsWith(" Fine, thanks", other.Heard("prv"));
 			Assert.Contains(" " + Player.PlayerId + " ", other.Heard("prv"));
@@ -920,7 +928,7 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void TheEventCenterListsTheRunningEvents()
+	public void TheEventCenterListsTheRunningEventsAndOpensOne()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -930,10 +938,13 @@ public class SocialTests
 			Settle(game);
 
 			EventCenterPopup popup = (EventCenterPopup)GUI3DPopupManager.Instance.GetShowingPopup("EventCenter");
-			List<EventData> events = popup.eventsScrollList.DataItems;
-			Assert.NotEmpty(events);
-			Assert.Equal(GameData.Instance.ActiveVaults.Length + GameData.Instance.ActivePackOffersData.Length, events.Count);
-			Assert.Equal(events.Select(x => x.Id).OrderByDescending(x => x), events.Select(x => x.Id));
+			Assert.Equal(EventCenterPopup.GetEventsToShow().Select(x => x.Id), popup.eventsScrollList.DataItems.Select(x => x.Id));
+			VaultData vault = GameData.Instance.ActiveVaults[0];
+			popup.eventsScrollList.Items.Single(x => x.DataItem == vault).button.onClick.Invoke();
+			Settle(game);
+
+			Assert.False(GUI3DPopupManager.Instance.IsShowing("EventCenter"));
+			Assert.True(GUI3DPopupManager.Instance.IsShowing("ShopGatchaInfoPopup"));
 		}
 	}
 }
