@@ -5,6 +5,7 @@ using System.Text.Json.Nodes;
 using GameHost;
 using StandInServer;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The game as the host starts it: the server stand-in in process on free ports, a fresh PlayerPrefs folder, and the
@@ -113,6 +114,27 @@ public sealed class TestGame : IDisposable
 	public JsonObject ServerPlayer()
 	{
 		return ServerAccount().Player;
+	}
+
+	// A tap: only on a button that shows and takes taps.
+	public static void Tap(Button button)
+	{
+		Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " can't be tapped");
+		button.onClick.Invoke();
+	}
+
+	public static T Gui<T>(string name) where T : Component
+	{
+		GUI3D gui = GUI3DManager.Instance.GetActiveGUI(name);
+		Assert.True(gui != null, name + " is not showing");
+		return gui.GetComponent<T>();
+	}
+
+	public static GUI3DPopup Popup(string name)
+	{
+		GUI3DPopup popup = GUI3DPopupManager.Instance.GetShowingPopup(name);
+		Assert.True(popup != null, name + " is not showing");
+		return popup;
 	}
 
 	public void Dispose()

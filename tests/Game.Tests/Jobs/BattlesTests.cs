@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // The battle jobs from the main screen: a campaign stage from the world map to the result screen (replay, next
 // level), a lost battle with its revive popup, surrender, a special dungeon stage, a hero against the dummy, and the
@@ -26,20 +27,6 @@ public class BattlesTests
 	private static Action<JsonObject> Won(params string[] stages)
 	{
 		return player => player["singlePlayerProgress"] = new JsonObject { ["Battles"] = new JsonArray(stages.Select(x => (JsonNode)new JsonObject { ["SinglePlayerId"] = x, ["WonCount"] = 1 }).ToArray()) };
-	}
-
-	// A tap: only on a button that shows and takes taps.
-	private static void Tap(Button button)
-	{
-		Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " can't be tapped");
-		button.onClick.Invoke();
-	}
-
-	private static T Gui<T>(string name) where T : Component
-	{
-		GUI3D gui = GUI3DManager.Instance.GetActiveGUI(name);
-		Assert.True(gui != null, name + " is not showing");
-		return gui.GetComponent<T>();
 	}
 
 	private static string Localized(string section, string id)

@@ -4,6 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // The hero, rune and squad jobs from the main screen. The player is past the first tutorial and the server keeps what
 // the job needs (set on the server, then a later start of the game logs in with it); the jobs are driven through the
@@ -59,27 +60,6 @@ public class HeroesTests
 	}
 
 	// ---- The client ----
-
-	// A tap: only on a button that shows and takes taps.
-	private static void Tap(Button button)
-	{
-		Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " can't be tapped");
-		button.onClick.Invoke();
-	}
-
-	private static T Gui<T>(string name) where T : Component
-	{
-		GUI3D gui = GUI3DManager.Instance.GetActiveGUI(name);
-		Assert.True(gui != null, name + " is not showing");
-		return gui.GetComponent<T>();
-	}
-
-	private static GUI3DPopup Popup(string name)
-	{
-		GUI3DPopup popup = GUI3DPopupManager.Instance.GetShowingPopup(name);
-		Assert.True(popup != null, name + " is not showing");
-		return popup;
-	}
 
 	private static PlayerData Me
 	{

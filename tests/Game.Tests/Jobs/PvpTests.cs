@@ -1,66 +1,25 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
-using System.Text;
 using System.Text.Json.Nodes;
 using StandInServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // The PvP arena jobs from the main screen against a second player the servers know: find an opponent and attack,
 // the defense squad, the leaderboard, the battle history, the weekly season and its rewards.
 [Collection("Engine")]
 public class PvpTests
 {
-	// The second player: a new account with its game session, over the servers' own wire.
-	private sealed class Rival : IDisposable
+	// The second player, with the honor points it starts with.
+	private static SecondPlayer NewRival(TestGame game, int honorPoints)
 	{
-		public readonly string PlayerId;
-		private readonly Server server;
-		private readonly HttpClient http = new HttpClient();
-		private readonly string cookie;
-
-		public Rival(Server server, string name, int honorPoints)
-		{
-			this.server = server;
-			JsonObject account = Post(server.AccountServerUrl, "op=login&data=" + Uri.EscapeDataString("{}"));
-			PlayerId = (string)account["playerId"];
-			JsonObject login = Command("login", new JsonObject { ["playerId"] = PlayerId, ["token"] = (string)account["gameServerToken"] });
-			cookie = (string)login["cookie"];
-			Change(server, PlayerId, player =>
-			{
-				player["squadData"]["name"] = name;
-				player["honorPoints"] = honorPoints;
-			});
-		}
-
-		// Sends one game server command and answers its reply parameters (the command must succeed).
-		public JsonObject Command(string name, JsonObject parameters)
-		{
-			JsonObject batch = new JsonObject
-			{
-				["cookie"] = cookie ?? "",
-				["playerId"] = PlayerId,
-				["commands"] = new JsonArray(new JsonObject { ["id"] = 1, ["name"] = name, ["parameters"] = parameters }),
-			};
-			JsonObject response = (JsonObject)Post(server.GameServerUrl, "data=" + Uri.EscapeDataString(batch.ToJsonString()))["responses"][0];
-			Assert.True((int)response["status"] == 0, name + ": " + response.ToJsonString());
-			return (JsonObject)response["parameters"];
-		}
-
-		private JsonObject Post(string url, string form)
-		{
-			StringContent content = new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded");
-			return (JsonObject)JsonNode.Parse(http.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result);
-		}
-
-		public void Dispose()
-		{
-			http.Dispose();
-		}
+		SecondPlayer rival = new SecondPlayer(game.Server, "Rival");
+		Change(game.Server, rival.PlayerId, player => player["honorPoints"] = honorPoints);
+		return rival;
 	}
 
 	// Changes a player's data as the server keeps it.
@@ -68,20 +27,6 @@ public class PvpTests
 	{
 		lock (server.State.Sync)
 			change(server.State.FindAccount(playerId).Player);
-	}
-
-	// A tap: only on a button that shows and takes taps.
-	private static void Tap(Button button)
-	{
-		Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " can't be tapped");
-		button.onClick.Invoke();
-	}
-
-	private static T Gui<T>(string name) where T : Component
-	{
-		GUI3D gui = GUI3DManager.Instance.GetActiveGUI(name);
-		Assert.NotNull(gui);
-		return gui.GetComponent<T>();
 	}
 
 	private static int Number(GUI3DText text)
@@ -98,6 +43,16 @@ public class PvpTests
 	}
 
 	// The arena's attack button, then the opponent picked from the selector popup's list.
+	// A player past the first tutorial at the arena's defense squad.
+	private static PvpDefensesScreen OpenDefenses(TestGame game)
+	{
+		game.StartPastTutorial();
+		game.ClosePopups();
+		Tap(OpenArena(game).defenseButton);
+		game.Settle();
+		return Gui<PvpDefensesScreen>("PvpDefenses");
+	}
+
 	private static PvpFindOpponentScreen FindOpponent(TestGame game, string opponentId)
 	{
 		Tap(OpenArena(game).attackButton);
@@ -136,7 +91,7 @@ public class PvpTests
 	public void FindAnOpponentAndWinTheArenaBattle()
 	{
 		using (TestGame game = new TestGame())
-		using (Rival rival = new Rival(game.Server, "Rival", 100))
+		using (SecondPlayer rival = NewRival(game, 100))
 		{
 			// The rival defends with one goblin.
 			Change(game.Server, rival.PlayerId, player => player["squadData"]["heroes"] = new JsonArray(new JsonObject { ["id"] = 1, ["avatarId"] = "goblin", ["level"] = 0, ["xp"] = 0, ["quality"] = 0 }));
@@ -187,11 +142,7 @@ public class PvpTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			game.StartPastTutorial();
-			game.ClosePopups();
-			Tap(OpenArena(game).defenseButton);
-			game.Settle();
-			PvpDefensesScreen screen = Gui<PvpDefensesScreen>("PvpDefenses");
+			PvpDefensesScreen screen = OpenDefenses(game);
 			// Until the player sets one, the squad's first heroes defend.
 			Assert.Equal(new[] { 1, 2 }, screen.partySlots.Where(x => x.Hero != null).Select(x => x.Hero.Id));
 
@@ -210,11 +161,7 @@ public class PvpTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			game.StartPastTutorial();
-			game.ClosePopups();
-			Tap(OpenArena(game).defenseButton);
-			game.Settle();
-			PvpDefensesScreen screen = Gui<PvpDefensesScreen>("PvpDefenses");
+			PvpDefensesScreen screen = OpenDefenses(game);
 			Tap(screen.partySlots[0].removeHeroButton);
 			Tap(screen.partySlots[1].removeHeroButton);
 			Tap(screen.backButton);
@@ -231,7 +178,7 @@ public class PvpTests
 	public void TheLeaderboardAndMyPosition()
 	{
 		using (TestGame game = new TestGame())
-		using (Rival rival = new Rival(game.Server, "Rival", 100))
+		using (SecondPlayer rival = NewRival(game, 100))
 		{
 			game.StartPastTutorial(player => player["honorPoints"] = 40);
 			game.ClosePopups();
@@ -256,7 +203,7 @@ public class PvpTests
 	public void TheBattleHistoryShowsAnAttackOnMyDefense()
 	{
 		using (TestGame game = new TestGame())
-		using (Rival rival = new Rival(game.Server, "Rival", 0))
+		using (SecondPlayer rival = NewRival(game, 0))
 		{
 			game.StartToMain();
 			Change(game.Server, GameData.Instance.PlayerData.PlayerId, player => player["honorPoints"] = 50);
@@ -283,7 +230,7 @@ public class PvpTests
 	public void TheWeeklySeasonEndsAndItsRewardIsClaimedFromTheTeamScreen()
 	{
 		using (TestGame game = new TestGame())
-		using (Rival rival = new Rival(game.Server, "Rival", 100))
+		using (SecondPlayer rival = NewRival(game, 100))
 		{
 			game.StartPastTutorial(player => player["honorPoints"] = 150);
 			game.ClosePopups();
@@ -323,7 +270,7 @@ public class PvpTests
 	public void ANewOpponentSearchCostsGoldAndIsRefusedWithoutIt()
 	{
 		using (TestGame game = new TestGame())
-		using (Rival rival = new Rival(game.Server, "Rival", 0))
+		using (SecondPlayer rival = NewRival(game, 0))
 		{
 			game.StartPastTutorial(player => player["gold"] = GameConstants.PvpFindOpponentCost + 50);
 			game.ClosePopups();
@@ -352,7 +299,7 @@ public class PvpTests
 	public void AnAttackNeedsOneOfThePlayersHeroesAndPvpEnergy()
 	{
 		using (TestGame game = new TestGame())
-		using (Rival rival = new Rival(game.Server, "Rival", 0))
+		using (SecondPlayer rival = NewRival(game, 0))
 		{
 			game.StartPastTutorial();
 			game.ClosePopups();
@@ -383,7 +330,7 @@ public class PvpTests
 	public void ASurrenderedAttackGivesTheDefenderHonor()
 	{
 		using (TestGame game = new TestGame())
-		using (Rival rival = new Rival(game.Server, "Rival", 50))
+		using (SecondPlayer rival = NewRival(game, 50))
 		{
 			game.StartPastTutorial(player => player["honorPoints"] = 50);
 			game.ClosePopups();

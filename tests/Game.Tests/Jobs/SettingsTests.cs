@@ -7,6 +7,7 @@ using StandInServer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // The settings, account, cheats and device jobs from the main screen. The player is past the first tutorial (set on the
 // server, then a later start of the game logs in with it); the jobs are driven through the screens' own controls, and
@@ -16,26 +17,6 @@ using Xunit;
 public class SettingsTests
 {
 	// ---- Helpers ----
-
-	private static void Tap(Button button)
-	{
-		Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " can't be tapped");
-		button.onClick.Invoke();
-	}
-
-	private static T Gui<T>(string name) where T : Component
-	{
-		GUI3D gui = GUI3DManager.Instance.GetActiveGUI(name);
-		Assert.True(gui != null, name + " is not showing");
-		return gui.GetComponent<T>();
-	}
-
-	private static GUI3DPopup Popup(string name)
-	{
-		GUI3DPopup popup = GUI3DPopupManager.Instance.GetShowingPopup(name);
-		Assert.True(popup != null, name + " is not showing");
-		return popup;
-	}
 
 	private static T OpenSettingsTab<T>(TestGame game) where T : GameSettingsTab
 	{

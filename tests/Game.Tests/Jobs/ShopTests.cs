@@ -5,6 +5,7 @@ using Prime31;
 using StandInServer;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The shop, summon and reward jobs from the main screen: a player past the first tutorial whose server-kept data holds
 // what the job needs (set on the server, then a later start of the game logs in with it), driven through the screens'
@@ -17,18 +18,9 @@ public class ShopTests
 		return Json.GetInt(game.ServerAccount().Player, key, 0);
 	}
 
-	private static T Gui<T>(string name) where T : Component
-	{
-		GUI3D gui = GUI3DManager.Instance.GetActiveGUI(name);
-		Assert.True(gui != null, name + " is not showing");
-		return gui.GetComponent<T>();
-	}
-
 	private static T Popup<T>(string name) where T : GUI3DPopup
 	{
-		GUI3DPopup popup = GUI3DPopupManager.Instance.GetShowingPopup(name);
-		Assert.True(popup != null, name + " is not showing");
-		return (T)popup;
+		return (T)TestGame.Popup(name);
 	}
 
 	// Taps the team screen's shop button, then the tab's toggle (the tabs are a toggle group).
@@ -85,6 +77,15 @@ public class ShopTests
 		game.Settle(5);
 		Assert.False(GUI3DManager.Instance.IsActive("SummonCinematicScreen"));
 		return GameData.Instance.PlayerData.SquadData.Heroes.Last();
+	}
+
+	// One summon with a gold scroll, then back from the shop.
+	private static void SummonAndGoBack(TestGame game)
+	{
+		TapSummon(game, "gold-scroll");
+		FinishSummon(game);
+		Popup<ShopScreen>(ShopScreen.POPUP_ID).backButton.onClick.Invoke();
+		game.Settle(5);
 	}
 
 	private static int ServerScrolls(TestGame game)
@@ -468,10 +469,7 @@ public class ShopTests
 			Assert.True(game.RunUntil(() => daily.InProgress));
 			Assert.False(daily.CanBeClaimed);
 
-			TapSummon(game, "gold-scroll");
-			FinishSummon(game);
-			Popup<ShopScreen>(ShopScreen.POPUP_ID).backButton.onClick.Invoke();
-			game.Settle(5);
+			SummonAndGoBack(game);
 			Assert.True(daily.CanBeClaimed);
 			int gold = GameData.Instance.PlayerData.Gold;
 
@@ -500,10 +498,7 @@ public class ShopTests
 			Assert.True(game.RunUntil(() => heroes.InProgress));
 			Assert.False(summons.CanBeStarted);
 
-			TapSummon(game, "gold-scroll");
-			FinishSummon(game);
-			Popup<ShopScreen>(ShopScreen.POPUP_ID).backButton.onClick.Invoke();
-			game.Settle(5);
+			SummonAndGoBack(game);
 			Gui<TeamScreen>("Team").questButton.onClick.Invoke();
 			game.Settle(5);
 			MissionsScreen missions = Gui<MissionsScreen>("Missions");

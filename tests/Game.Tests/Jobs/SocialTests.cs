@@ -1,122 +1,19 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Sockets;
-using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
 using StandInServer;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // The guild, friend, chat and notification jobs from the main screen, between the game and second players who log in
 // to the same stand-in servers over their own wire (account and game server posts, the chat line protocol).
 [Collection("Engine")]
 public class SocialTests
 {
-	// A second client: a new account, its game session and, once connected, its chat session.
-	private sealed class OtherPlayer : IDisposable
-	{
-		public readonly string PlayerId;
-		public readonly ConcurrentQueue<string> ChatLines = new ConcurrentQueue<string>();
-		private readonly Server server;
-		private readonly HttpClient http = new HttpClient();
-		private readonly string token;
-		private readonly string shardId;
-		private readonly string cookie;
-		private TcpClient chat;
-
-		public OtherPlayer(Server server, string name)
-		{
-			this.server = server;
-			JsonObject account = Post(server.AccountServerUrl, "op=login&data=" + Uri.EscapeDataString("{}"));
-			PlayerId = (string)account["playerId"];
-			token = (string)account["gameServerToken"];
-			shardId = (string)account["shardId"];
-			JsonObject login = Command("login", new JsonObject { ["playerId"] = PlayerId, ["token"] = token });
-			cookie = (string)login["cookie"];
-			lock (server.State.Sync)
-				server.State.FindAccount(PlayerId).Squad["name"] = name;
-		}
-
-		// Sends one game server command and answers its reply parameters (the command must succeed).
-		public JsonObject Command(string name, JsonObject parameters)
-		{
-			JsonObject batch = new JsonObject
-			{
-				["cookie"] = cookie ?? "",
-				["playerId"] = PlayerId,
-				["commands"] = new JsonArray(new JsonObject { ["id"] = 1, ["name"] = name, ["parameters"] = parameters }),
-			};
-			JsonObject response = (JsonObject)Post(server.GameServerUrl, "data=" + Uri.EscapeDataString(batch.ToJsonString()))["responses"][0];
-			Assert.True((int)response["status"] == 0, name + ": " + response.ToJsonString());
-			return (JsonObject)response["parameters"];
-		}
-
-		public string CreateGuild(string name, GuildMode mode)
-		{
-			JsonObject reply = Command("guild_create", new JsonObject { ["name"] = name, ["description"] = name, ["logo"] = "paladin", ["country"] = "US", ["mode"] = (int)mode, ["minimumPowerRating"] = 0, ["guildLastUpdateTime"] = 0 });
-			return (string)JsonNode.Parse((string)reply["guildData"])["Id"];
-		}
-
-		// Connects to the chat server with the handshake the client's socket sends; the lines heard are kept.
-		public void ConnectChat()
-		{
-			chat = new TcpClient(server.Settings.Host, server.ChatPort);
-			StreamReader reader = new StreamReader(chat.GetStream(), Encoding.UTF8);
-			new Thread(() =>
-			{
-				try
-				{
-					string line;
-					while ((line = reader.ReadLine()) != null)
-						ChatLines.Enqueue(line);
-				}
-				catch (IOException)
-				{
-				}
-				catch (ObjectDisposedException)
-				{
-				}
-			}) { IsBackground = true }.Start();
-			Say(PlayerId + " " + token + " " + shardId);
-		}
-
-		public void Say(string line)
-		{
-			byte[] bytes = Encoding.UTF8.GetBytes(line + "\n");
-			chat.GetStream().Write(bytes, 0, bytes.Length);
-		}
-
-		public void LeaveChat()
-		{
-			chat.Close();
-		}
-
-		// The last line heard that starts with the command.
-		public string Heard(string command)
-		{
-			return ChatLines.LastOrDefault(x => x.StartsWith(command + " ", StringComparison.Ordinal));
-		}
-
-		private JsonObject Post(string url, string form)
-		{
-			StringContent content = new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded");
-			return (JsonObject)JsonNode.Parse(http.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result);
-		}
-
-		public void Dispose()
-		{
-			if (chat != null)
-				chat.Close();
-			http.Dispose();
-		}
-	}
-
 	// Chat messages the game's chat client passes to its listeners.
 	private sealed class ChatLog : ChatClientListener
 	{
@@ -154,11 +51,6 @@ public class SocialTests
 		get { return GameServer.Instance.GetServerTimeNow(); }
 	}
 
-	private static Account ServerAccount(TestGame game, string playerId)
-	{
-		return game.Server.State.FindAccount(playerId);
-	}
-
 	private static JsonObject ServerGuild(TestGame game, string guildId)
 	{
 		JsonObject guild;
@@ -175,28 +67,10 @@ public class SocialTests
 	// server's data changed, and waits at the team screen with the chat connected.
 	private static void StartPastTutorial(TestGame game, Action<JsonObject> change = null)
 	{
-		game.StartToMain();
-		lock (game.Server.State.Sync)
-		{
-			JsonObject player = game.Server.State.FindAccount(Player.PlayerId).Player;
-			player["activeTutorialId"] = "";
-			player["finishedTutorialIds"] = new JsonArray("TutorialStart");
-			if (change != null)
-				change(player);
-		}
-		game.StartToMain();
-		Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
-		Settle(game);
+		game.StartPastTutorial(change);
 		WaitFor(game, () => ChatClient.Instance.Connected, "the chat");
 		// A second at the team screen: its hero buttons check their models once, and fail if the screen is gone.
 		game.RunUntil(() => false, 40);
-	}
-
-	// Runs until no command waits for the server and no transition runs.
-	private static void Settle(TestGame game)
-	{
-		Assert.True(game.RunUntil(() => GameServer.Instance.IsIdle && !GUI3DManager.Instance.TransitionManager.IsExecutingTransition()));
-		game.RunUntil(() => false, 3);
 	}
 
 	// Runs frames until the condition holds, for what arrives over the chat socket (in real time).
@@ -215,19 +89,12 @@ public class SocialTests
 		Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions.Take(2)));
 	}
 
-	private static T Gui<T>(string name) where T : Component
-	{
-		GUI3D gui = GUI3DManager.Instance.GetActiveGUI(name);
-		Assert.NotNull(gui);
-		return gui.GetComponent<T>();
-	}
-
 	// The guild screen, reached as the team screen's guild button does (the button is a TeamGuildButton the team
 	// prefab holds apart from TeamScreen's fields, which the host does not build).
 	private static GuildScreen OpenGuildScreen(TestGame game)
 	{
 		GUI3DManager.Instance.ExecuteTransition("goguild");
-		Settle(game);
+		game.Settle();
 		return Gui<GuildScreen>("GuildScreen");
 	}
 
@@ -238,7 +105,7 @@ public class SocialTests
 			if (i != index)
 				screen.tabs[i].toggle.isOn = false;
 		screen.tabs[index].toggle.isOn = true;
-		Settle(game);
+		game.Settle();
 		Assert.True(screen.tabs[index].gameObject.activeSelf);
 		return (T)screen.tabs[index];
 	}
@@ -251,7 +118,7 @@ public class SocialTests
 		if (mode != GuildMode.Open)
 			create.nextGuildMode.onClick.Invoke();
 		create.createGuildButton.onClick.Invoke();
-		Settle(game);
+		game.Settle();
 		return create;
 	}
 
@@ -261,7 +128,7 @@ public class SocialTests
 		GuildJoinGuildTab join = TapTab<GuildJoinGuildTab>(game, screen, GuildScreen.TAB_JOIN_INDEX);
 		join.searchField.text = search;
 		join.searchGuildButton.onClick.Invoke();
-		Settle(game);
+		game.Settle();
 		join.guildScrollList.Items.Single().button.onClick.Invoke();
 		Assert.True(join.viewGuildGUI.gameObject.activeSelf);
 		return join;
@@ -270,7 +137,7 @@ public class SocialTests
 	private static void JoinGuild(TestGame game, GuildScreen screen, string search)
 	{
 		FindGuild(game, screen, search).viewGuildGUI.joinButton.onClick.Invoke();
-		Settle(game);
+		game.Settle();
 		Assert.NotNull(Player.GuildData);
 		WaitFor(game, () => ChatClient.Instance.ConntectedToGuildId == Player.GuildData.Id, "the guild chat");
 	}
@@ -280,7 +147,7 @@ public class SocialTests
 		GUI3DPopup popup = GUI3DPopupManager.Instance.GetShowingPopup(name);
 		Assert.NotNull(popup);
 		popup.OkButton.onClick.Invoke();
-		Settle(game);
+		game.Settle();
 	}
 
 	private static void ForceCron<T>(TestGame game) where T : Cron
@@ -288,20 +155,20 @@ public class SocialTests
 		bool done = false;
 		CronManager.Instance.ForceUpdateCron<T>(() => done = true);
 		Assert.True(game.RunUntil(() => done));
-		Settle(game);
+		game.Settle();
 	}
 
 	private static CommunicationsGuildChatTab OpenGuildChat(TestGame game)
 	{
 		CommunicationsScreen communications = CommunicationsScreen.Instance;
 		communications.openButton.onClick.Invoke();
-		Settle(game);
+		game.Settle();
 		Assert.True(communications.guildChatTab.gameObject.activeSelf);
 		return communications.guildChatTab;
 	}
 
 	// The other player's chat session joined to the guild the game is in.
-	private static void JoinGuildChat(TestGame game, OtherPlayer other)
+	private static void JoinGuildChat(TestGame game, SecondPlayer other)
 	{
 		other.ConnectChat();
 		other.Say("joinguild " + Player.GuildData.Id);
@@ -312,8 +179,8 @@ public class SocialTests
 	public void SearchAndJoinAnOpenGuild()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer other = new OtherPlayer(game.Server, "Ann"))
-		using (OtherPlayer bob = new OtherPlayer(game.Server, "Bob"))
+		using (SecondPlayer other = new SecondPlayer(game.Server, "Ann"))
+		using (SecondPlayer bob = new SecondPlayer(game.Server, "Bob"))
 		{
 			string guildId = other.CreateGuild("Knights", GuildMode.Open);
 			bob.CreateGuild("Archers", GuildMode.Open);
@@ -337,7 +204,7 @@ public class SocialTests
 	public void RequestToJoinAnInvitationOnlyGuildAndCancel()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer other = new OtherPlayer(game.Server, "Ann"))
+		using (SecondPlayer other = new SecondPlayer(game.Server, "Ann"))
 		{
 			string guildId = other.CreateGuild("Knights", GuildMode.InvitationOnly);
 			StartPastTutorial(game);
@@ -348,7 +215,7 @@ public class SocialTests
 			Assert.True(join.joinRequestMessageGUI.gameObject.activeSelf);
 			join.joinRequestMessageGUI.messageField.text = "Let me in";
 			join.joinRequestMessageGUI.okButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 
 			Assert.Null(Player.GuildData);
 			Assert.Equal(guildId, Player.PendingJoinGuildRequest.guildId);
@@ -357,7 +224,7 @@ public class SocialTests
 			Assert.Equal("Let me in", (string)ServerGuild(game, guildId)["PendingJoinGuildRequests"][0]["message"]);
 
 			pending.cancelButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 
 			Assert.Null(Player.PendingJoinGuildRequest);
 			Assert.Empty(ServerGuild(game, guildId)["PendingJoinGuildRequests"].AsArray());
@@ -382,7 +249,7 @@ public class SocialTests
 			Assert.Equal(GuildMode.InvitationOnly, guild.Mode);
 			Assert.True(guild.IsOwner(Player.PlayerId));
 			Assert.Equal(gold - GameConstants.CreateGuildCostGold, Player.Gold);
-			Assert.Equal(gold - GameConstants.CreateGuildCostGold, (int)ServerAccount(game, Player.PlayerId).Player["gold"]);
+			Assert.Equal(gold - GameConstants.CreateGuildCostGold, (int)game.ServerPlayer()["gold"]);
 			Assert.True(screen.tabs[GuildScreen.TAB_GUILD_INDEX].gameObject.activeSelf);
 			WaitFor(game, () => ChatClient.Instance.ConntectedToGuildId == guild.Id, "the guild chat");
 
@@ -395,7 +262,7 @@ public class SocialTests
 			edit.prevGuildMode.onClick.Invoke();
 			edit.increasePowerRatingButton.onClick.Invoke();
 			edit.updateButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(GuildMode.Open, Player.GuildData.Mode);
 			Assert.Equal(500, Player.GuildData.MinimumPowerRating);
@@ -411,7 +278,7 @@ public class SocialTests
 	public void LeaveTheGuild()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer other = new OtherPlayer(game.Server, "Ann"))
+		using (SecondPlayer other = new SecondPlayer(game.Server, "Ann"))
 		{
 			string guildId = other.CreateGuild("Knights", GuildMode.Open);
 			StartPastTutorial(game);
@@ -433,7 +300,7 @@ public class SocialTests
 	public void KickAMember()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer other = new OtherPlayer(game.Server, "Ann"))
+		using (SecondPlayer other = new SecondPlayer(game.Server, "Ann"))
 		{
 			StartPastTutorial(game);
 			GuildScreen screen = OpenGuildScreen(game);
@@ -461,23 +328,23 @@ public class SocialTests
 	public void AcceptAndRejectJoinRequests()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer ann = new OtherPlayer(game.Server, "Ann"))
-		using (OtherPlayer bob = new OtherPlayer(game.Server, "Bob"))
+		using (SecondPlayer ann = new SecondPlayer(game.Server, "Ann"))
+		using (SecondPlayer bob = new SecondPlayer(game.Server, "Bob"))
 		{
 			StartPastTutorial(game);
 			GuildScreen screen = OpenGuildScreen(game);
 			CreateGuild(game, screen, "Knights", GuildMode.InvitationOnly);
 			string guildId = Player.GuildData.Id;
-			foreach (OtherPlayer other in new[] { ann, bob })
+			foreach (SecondPlayer other in new[] { ann, bob })
 				Assert.Equal((int)GuildJoinStatus.Accepted, (int)other.Command("guild_request_join", new JsonObject { ["id"] = guildId, ["message"] = "Hi" })["joinStatus"]);
 			ForceCron<UpdateGuildDataCron>(game);
 
 			GuildRequestsTab requests = TapTab<GuildRequestsTab>(game, screen, GuildScreen.TAB_REQUESTS_INDEX);
 			Assert.Equal(new[] { "Ann", "Bob" }, requests.requestsScrollList.DataItems.Select(x => x.playerName));
 			requests.requestsScrollList.Items[0].acceptButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 			requests.requestsScrollList.Items.Single().rejectButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 
 			Assert.NotNull(Player.GuildData.GetMemberByPlayerId(ann.PlayerId));
 			Assert.Null(Player.GuildData.GetMemberByPlayerId(bob.PlayerId));
@@ -496,8 +363,8 @@ public class SocialTests
 	public void TheGuildLeaderboardRanksByPowerRating()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer ann = new OtherPlayer(game.Server, "Ann"))
-		using (OtherPlayer bob = new OtherPlayer(game.Server, "Bob"))
+		using (SecondPlayer ann = new SecondPlayer(game.Server, "Ann"))
+		using (SecondPlayer bob = new SecondPlayer(game.Server, "Bob"))
 		{
 			string strongId = ann.CreateGuild("Strong", GuildMode.Open);
 			bob.Command("guild_join", new JsonObject { ["id"] = strongId });
@@ -519,7 +386,7 @@ public class SocialTests
 	public void AskTheGuildForHelpAndTakeTheLentHero()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer other = new OtherPlayer(game.Server, "Ann"))
+		using (SecondPlayer other = new SecondPlayer(game.Server, "Ann"))
 		{
 			other.CreateGuild("Knights", GuildMode.Open);
 			StartPastTutorial(game);
@@ -530,7 +397,7 @@ public class SocialTests
 			chat.requestForHelpButton.onClick.Invoke();
 			chat.sendHelpRequestGUI.requestForHelpInputField.text = "Need a tank";
 			chat.sendHelpRequestGUI.sendHelpRequestButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 			WaitFor(game, () => other.Heard("ghelp") != null, "the help request on the chat");
 
 			GuildHelpRequestData request = Player.GuildData.FindLastHelpRequestByPlayerId(Player.PlayerId, Now);
@@ -547,12 +414,12 @@ public class SocialTests
 			// No screen of the game accepts this notification; the call the game makes for one.
 			PlayerNotificationData notification = GameData.Instance.ActivePlayerNotifications.Single(x => x.NotificationType == PlayerNotificationType.GuildHelpRequestResponse);
 			GameServer.Instance.ProcessNotifications(notification, PlayerNotificationRequestType.ACCEPT, Now, (res, response) => Assert.True(response.helpHeroAdded));
-			Settle(game);
+			game.Settle();
 
 			Assert.True(Player.HasGuildHelpHero(Now));
 			Assert.Equal("paladin", Player.GuildHelpHero.AvatarId);
 			Assert.Equal(request.requestId, Player.GuildHelpHeroRequestId);
-			Assert.Equal("paladin", (string)ServerAccount(game, Player.PlayerId).Player["guildHelpHero"]["avatarId"]);
+			Assert.Equal("paladin", (string)game.ServerPlayer()["guildHelpHero"]["avatarId"]);
 			NoExceptions(game);
 		}
 	}
@@ -561,7 +428,7 @@ public class SocialTests
 	public void AnswerAHelpRequestLendingAHero()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer other = new OtherPlayer(game.Server, "Ann"))
+		using (SecondPlayer other = new SecondPlayer(game.Server, "Ann"))
 		{
 			string guildId = other.CreateGuild("Knights", GuildMode.Open);
 			StartPastTutorial(game);
@@ -581,7 +448,7 @@ public class SocialTests
 			HeroData hero = Player.SquadData.UsableHeroes[0];
 			chat.respondHelpRequestGUI.heroScrollList.GetItemFromDataItem(hero).button.onClick.Invoke();
 			chat.respondHelpRequestGUI.sendButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 			WaitFor(game, () => other.Heard("ghelpr") != null, "the answer on the chat");
 
 			JsonObject response = (JsonObject)ServerGuild(game, guildId)["HelpRequests"][0]["response"];
@@ -599,7 +466,7 @@ public class SocialTests
 	public void TheGuildCronsKeepTheGuildUpToDate()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer other = new OtherPlayer(game.Server, "Ann"))
+		using (SecondPlayer other = new SecondPlayer(game.Server, "Ann"))
 		{
 			string guildId = other.CreateGuild("Knights", GuildMode.InvitationOnly);
 			StartPastTutorial(game);
@@ -607,7 +474,7 @@ public class SocialTests
 			GuildJoinGuildTab join = FindGuild(game, screen, "Knights");
 			join.viewGuildGUI.joinButton.onClick.Invoke();
 			join.joinRequestMessageGUI.okButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 			other.Command("guild_accept_reject_request_join", new JsonObject { ["acceptPlayerIds"] = Player.PlayerId, ["rejectPlayerIds"] = "", ["guildLastUpdateTime"] = 0 });
 
 			// UpdateJoinGuildRequestCron: the accepted request makes the player a member.
@@ -627,7 +494,7 @@ public class SocialTests
 			lock (game.Server.State.Sync)
 			{
 				ServerGuild(game, guildId)["MembersPowerRatingNUT"] = 0;
-				ServerAccount(game, other.PlayerId).Heroes[0]["level"] = 5;
+				game.Server.State.FindAccount(other.PlayerId).Heroes[0]["level"] = 5;
 			}
 			ForceCron<UpdateGuildPowerRatingCron>(game);
 			Assert.True(Player.GuildData.MembersPowerRatingNUT > Now);
@@ -637,7 +504,7 @@ public class SocialTests
 			// Every cron of the manager, the guild-war ones included, runs against the servers without an error.
 			CronManager.Instance.ForceUpdateCrons();
 			game.RunUntil(() => false, 60);
-			Settle(game);
+			game.Settle();
 			Assert.False(GameServer.Instance.Error);
 			Assert.Equal(GameState.Main, TestGame.Logic.State);
 			Assert.Null(Player.GuildData.ActiveWarId);
@@ -650,9 +517,9 @@ public class SocialTests
 	public void GuildsThePlayerCantJoinAreNotListedAndLeavingStartsTheJoinCooldown()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer ann = new OtherPlayer(game.Server, "Ann"))
-		using (OtherPlayer bob = new OtherPlayer(game.Server, "Bob"))
-		using (OtherPlayer carl = new OtherPlayer(game.Server, "Carl"))
+		using (SecondPlayer ann = new SecondPlayer(game.Server, "Ann"))
+		using (SecondPlayer bob = new SecondPlayer(game.Server, "Bob"))
+		using (SecondPlayer carl = new SecondPlayer(game.Server, "Carl"))
 		{
 			ann.CreateGuild("Knights", GuildMode.Open);
 			ann.Command("guild_update", new JsonObject { ["description"] = "", ["logo"] = "paladin", ["country"] = "US", ["mode"] = (int)GuildMode.Open, ["minimumPowerRating"] = 100000 });
@@ -674,7 +541,7 @@ public class SocialTests
 			((GuildGuildTab)screen.tabs[GuildScreen.TAB_GUILD_INDEX]).leaveGuildButton.onClick.Invoke();
 			AnswerPopup(game, "LeaveGuildPopup");
 			FindGuild(game, screen, "Archers").viewGuildGUI.joinButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 
 			Assert.Null(Player.GuildData);
 			Assert.True(Player.GetJoinGuildRemainingCooldownTime(Now) > 0);
@@ -709,17 +576,17 @@ public class SocialTests
 			CommunicationsGuildChatTab chat = OpenGuildChat(game);
 			chat.requestForHelpButton.onClick.Invoke();
 			chat.sendHelpRequestGUI.sendHelpRequestButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 			WaitFor(game, () => chat.requestForHelpForceButton.gameObject.activeSelf, "the force button");
 			int gems = Player.Gems;
 
 			Assert.False(chat.requestForHelpButton.gameObject.activeSelf);
 			chat.requestForHelpForceButton.onClick.Invoke();
 			chat.sendHelpRequestGUI.sendHelpRequestButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(gems - GameConstants.GuildForceHelpRequestCostGems, Player.Gems);
-			Assert.Equal(gems - GameConstants.GuildForceHelpRequestCostGems, (int)ServerAccount(game, Player.PlayerId).Player["gems"]);
+			Assert.Equal(gems - GameConstants.GuildForceHelpRequestCostGems, (int)game.ServerPlayer()["gems"]);
 			Assert.Equal(2, Player.GuildData.LastHelpRequestId);
 		}
 	}
@@ -728,24 +595,24 @@ public class SocialTests
 	public void FindAPlayerAndSendAFriendRequest()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer bob = new OtherPlayer(game.Server, "Bob"))
-		using (new OtherPlayer(game.Server, "Ann"))
+		using (SecondPlayer bob = new SecondPlayer(game.Server, "Bob"))
+		using (new SecondPlayer(game.Server, "Ann"))
 		{
 			StartPastTutorial(game);
 			Gui<TeamScreen>("Team").friendsButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 			FriendScreen screen = Gui<FriendScreen>("Friends");
 			FriendFindTab find = (FriendFindTab)screen.tabs[1];
 			screen.tabs[0].toggle.isOn = false;
 			find.toggle.isOn = true;
-			Settle(game);
+			game.Settle();
 
 			find.friendNameText.text = "bo";
 			find.findButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 			Assert.Equal(new[] { "Bob" }, find.friendScrollList.DataItems.Select(x => x.name));
 			find.friendScrollList.Items[0].button.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(bob.PlayerId, Player.FriendListData.Requests.Single().playerId);
 			Assert.False(Player.FriendListData.CanRequestFriend(bob.PlayerId));
@@ -760,26 +627,26 @@ public class SocialTests
 	public void AcceptOneFriendRequestAndRejectAnother()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer ann = new OtherPlayer(game.Server, "Ann"))
-		using (OtherPlayer bob = new OtherPlayer(game.Server, "Bob"))
+		using (SecondPlayer ann = new SecondPlayer(game.Server, "Ann"))
+		using (SecondPlayer bob = new SecondPlayer(game.Server, "Bob"))
 		{
 			StartPastTutorial(game);
-			foreach (OtherPlayer other in new[] { ann, bob })
+			foreach (SecondPlayer other in new[] { ann, bob })
 				other.Command("friend_request", new JsonObject { ["friendId"] = Player.PlayerId });
 			ForceCron<UpdateNotificationsCron>(game);
 			Gui<TeamScreen>("Team").friendsButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 			FriendScreen screen = Gui<FriendScreen>("Friends");
 			FriendRequestsTab requests = (FriendRequestsTab)screen.tabs[2];
 			screen.tabs[0].toggle.isOn = false;
 			requests.toggle.isOn = true;
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(new[] { "Ann", "Bob" }, requests.friendScrollList.DataItems.Select(x => x.name));
 			requests.friendScrollList.Items[0].button.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 			requests.friendScrollList.Items.Single().rejectButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 
 			Assert.Equal(new[] { ann.PlayerId }, Player.FriendListData.Friends.Select(x => x.playerId));
 			Assert.Empty(requests.friendScrollList.DataItems);
@@ -799,7 +666,7 @@ public class SocialTests
 	public void TheChannelChatReachesEveryoneInTheChannel()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer other = new OtherPlayer(game.Server, "Ann"))
+		using (SecondPlayer other = new SecondPlayer(game.Server, "Ann"))
 		{
 			StartPastTutorial(game);
 			ChatLog log = new ChatLog();
@@ -822,7 +689,7 @@ public class SocialTests
 	public void GuildChatWithOnlineAndOfflineNotices()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer other = new OtherPlayer(game.Server, "Ann"))
+		using (SecondPlayer other = new SecondPlayer(game.Server, "Ann"))
 		{
 			other.CreateGuild("Knights", GuildMode.Open);
 			StartPastTutorial(game);
@@ -851,7 +718,7 @@ public class SocialTests
 	public void APrivateMessageBetweenTwoPlayersIsKeptInTheHistory()
 	{
 		using (TestGame game = new TestGame())
-		using (OtherPlayer other = new OtherPlayer(game.Server, "Ann"))
+		using (SecondPlayer other = new SecondPlayer(game.Server, "Ann"))
 		{
 			StartPastTutorial(game);
 			other.ConnectChat();
@@ -861,7 +728,7 @@ public class SocialTests
 			CommunicationsScreen communications = CommunicationsScreen.Instance;
 			communications.openButton.onClick.Invoke();
 			communications.privateChatTab.toggle.isOn = true;
-			Settle(game);
+			game.Settle();
 			CommunicationsPrivateChatTab tab = communications.privateChatTab;
 			Assert.True(tab.gameObject.activeSelf);
 			tab.chatsList.Items.Single().button.onClick.Invoke();
@@ -918,11 +785,11 @@ public class SocialTests
 			PlayerNotificationData announcement = notifications.Single(x => x.NotificationType == PlayerNotificationType.Announcement);
 			GameServer.Instance.ProcessNotifications(gift, PlayerNotificationRequestType.ACCEPT, Now, (res, response) => Assert.True(res));
 			GameData.Instance.DeleteNotifications(new List<PlayerNotificationData> { announcement });
-			Settle(game);
+			game.Settle();
 
 			Assert.Empty(GameData.Instance.ActivePlayerNotifications);
 			Assert.Equal(gold + 150, Player.Gold);
-			Assert.Equal(gold + 150, (int)ServerAccount(game, Player.PlayerId).Player["gold"]);
+			Assert.Equal(gold + 150, (int)game.ServerPlayer()["gold"]);
 			Assert.Empty(game.Server.State.Notifications);
 		}
 	}
@@ -935,13 +802,13 @@ public class SocialTests
 			StartPastTutorial(game);
 
 			Gui<TeamScreen>("Team").eventCenterButton.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 
 			EventCenterPopup popup = (EventCenterPopup)GUI3DPopupManager.Instance.GetShowingPopup("EventCenter");
 			Assert.Equal(EventCenterPopup.GetEventsToShow().Select(x => x.Id), popup.eventsScrollList.DataItems.Select(x => x.Id));
 			VaultData vault = GameData.Instance.ActiveVaults[0];
 			popup.eventsScrollList.Items.Single(x => x.DataItem == vault).button.onClick.Invoke();
-			Settle(game);
+			game.Settle();
 
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("EventCenter"));
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("ShopGatchaInfoPopup"));
