@@ -84,22 +84,22 @@ namespace StandInServer
 				SetXp(context, player, Number(param1));
 				break;
 			case "addScrolls":
-				AddItem(player, "Scrolls", param1, Number(param2));
+				SquadCommands.AddInventory(player, "Scrolls", param1, Number(param2));
 				break;
 			case "removeScrolls":
-				AddItem(player, "Scrolls", param1, -Number(param2));
+				SquadCommands.AddInventory(player, "Scrolls", param1, -Number(param2));
 				break;
 			case "addLuckyStones":
-				AddItem(player, "LuckyStones", param1, Number(param2));
+				SquadCommands.AddInventory(player, "LuckyStones", param1, Number(param2));
 				break;
 			case "removeLuckyStones":
-				AddItem(player, "LuckyStones", param1, -Number(param2));
+				SquadCommands.AddInventory(player, "LuckyStones", param1, -Number(param2));
 				break;
 			case "addResources":
-				AddItem(player, "Resources", param1, Number(param2));
+				SquadCommands.AddInventory(player, "Resources", param1, Number(param2));
 				break;
 			case "removeResources":
-				AddItem(player, "Resources", param1, -Number(param2));
+				SquadCommands.AddInventory(player, "Resources", param1, -Number(param2));
 				break;
 			case "setSinglePlayerEnergy":
 				SetEnergy(context, player, "energySinglePlayer", Number(param1));
@@ -249,42 +249,6 @@ namespace StandInServer
 			int level = Json.GetInt(player, "level", 0);
 			if (xp >= 0 && PlayerLevel(context.Data, level + 1) != null)
 				player["xp"] = Math.Min(xp, Json.GetInt(PlayerLevel(context.Data, level), "NextLevelXp", 0) - 1);
-		}
-
-		/// <summary>
-		/// Adds to (or takes from) one item of an inventory list ({Id, Amount} rows); an item that
-		/// runs out leaves the list.
-		/// </summary>
-		private static void AddItem(JsonObject player, string list, string itemId, int amount)
-		{
-			JsonObject inventory = Json.GetObject(player, "inventory");
-			if (inventory == null)
-			{
-				inventory = new JsonObject();
-				player["inventory"] = inventory;
-			}
-			JsonArray items = Json.GetArray(inventory, list);
-			if (items == null)
-			{
-				items = new JsonArray();
-				inventory[list] = items;
-			}
-			JsonObject item = null;
-			foreach (JsonNode node in items)
-			{
-				if (Json.GetString((JsonObject)node, "Id", null) == itemId)
-					item = (JsonObject)node;
-			}
-			if (item == null)
-			{
-				if (amount <= 0)
-					return;
-				item = new JsonObject { ["Id"] = itemId, ["Amount"] = 0 };
-				items.Add(item);
-			}
-			item["Amount"] = Json.GetInt(item, "Amount", 0) + amount;
-			if (Json.GetInt(item, "Amount", 0) <= 0)
-				items.Remove(item);
 		}
 
 		/// <summary>

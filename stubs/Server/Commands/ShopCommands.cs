@@ -414,13 +414,13 @@ namespace StandInServer
 				player["pvpCurrency"] = Json.GetInt(player, "pvpCurrency", 0) + amount;
 				break;
 			case PrizeResource:
-				AddInventory(player, "Resources", id, amount);
+				SquadCommands.AddInventory(player, "Resources", id, amount);
 				break;
 			case PrizeScroll:
-				AddInventory(player, "Scrolls", id, amount);
+				SquadCommands.AddInventory(player, "Scrolls", id, amount);
 				break;
 			case PrizeLuckyStone:
-				AddInventory(player, "LuckyStones", id, amount);
+				SquadCommands.AddInventory(player, "LuckyStones", id, amount);
 				break;
 			case PrizeHero:
 			{
@@ -472,35 +472,6 @@ namespace StandInServer
 			hero["Personality"] = personalities.Count > 0 ? personalities[context.State.Random.Next(personalities.Count)] : 0;
 			hero["Shiny"] = false;
 			return hero;
-		}
-
-		/// <summary>
-		/// Adds to one item of the player's inventory list ("Scrolls", "Resources" …, rows
-		/// {Id, Amount}).
-		/// </summary>
-		private static void AddInventory(JsonObject player, string list, string id, int amount)
-		{
-			JsonObject inventory = Json.GetObject(player, "inventory");
-			if (inventory == null)
-			{
-				inventory = new JsonObject();
-				player["inventory"] = inventory;
-			}
-			JsonArray items = Json.GetArray(inventory, list);
-			if (items == null)
-			{
-				items = new JsonArray();
-				inventory[list] = items;
-			}
-			foreach (JsonNode node in items)
-			{
-				if (Json.GetString((JsonObject)node, "Id", null) == id)
-				{
-					node["Amount"] = Json.GetInt((JsonObject)node, "Amount", 0) + amount;
-					return;
-				}
-			}
-			items.Add(new JsonObject { ["Id"] = id, ["Amount"] = amount });
 		}
 
 		/// <summary>

@@ -292,6 +292,42 @@ namespace StandInServer
 		}
 
 		/// <summary>
+		/// Adds to (or takes from) one item of an inventory list ({Id, Amount} rows); an item that
+		/// runs out leaves the list.
+		/// </summary>
+		public static void AddInventory(JsonObject player, string list, string itemId, int amount)
+		{
+			JsonObject inventory = Json.GetObject(player, "inventory");
+			if (inventory == null)
+			{
+				inventory = new JsonObject();
+				player["inventory"] = inventory;
+			}
+			JsonArray items = Json.GetArray(inventory, list);
+			if (items == null)
+			{
+				items = new JsonArray();
+				inventory[list] = items;
+			}
+			JsonObject item = null;
+			foreach (JsonNode node in items)
+			{
+				if (Json.GetString((JsonObject)node, "Id", null) == itemId)
+					item = (JsonObject)node;
+			}
+			if (item == null)
+			{
+				if (amount <= 0)
+					return;
+				item = new JsonObject { ["Id"] = itemId, ["Amount"] = 0 };
+				items.Add(item);
+			}
+			item["Amount"] = Json.GetInt(item, "Amount", 0) + amount;
+			if (Json.GetInt(item, "Amount", 0) <= 0)
+				items.Remove(item);
+		}
+
+		/// <summary>
 		/// Takes an amount of one item of the player's inventory list ("Resources", "LuckyStones"
 		/// …, rows {Id, Amount}); refused when there is too little of it.
 		/// </summary>
