@@ -1,3 +1,4 @@
+// Stands in for the device's local-notification plugin (none ships with the project).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
