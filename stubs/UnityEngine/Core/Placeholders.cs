@@ -10,7 +10,7 @@ namespace UnityEngine
 	// a new plain object. Objects made at run time get nothing.
 	internal static class Placeholders
 	{
-		const int MaxDepth = 4;
+		const int MaxDepth = 6;
 
 		internal static void Fill(GameObject go)
 		{

@@ -159,6 +159,7 @@ public class BattlesTests
 				Assert.Equal(50, (int)player["squadData"]["heroes"][0]["xp"]);
 				Assert.Equal("1", (string)player["singlePlayerProgress"]["Battles"][0]["SinglePlayerId"]);
 			}
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -190,6 +191,7 @@ public class BattlesTests
 			PartySelectorScreen party = Gui<PartySelectorScreen>("PartySelector");
 			Assert.Equal(MainSubState.CampaignSelector, TestGame.Logic.MainSubState);
 			Assert.Equal(Localized("SinglePlayer", "2_NAME"), party.battleTitleText.text);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -217,6 +219,7 @@ public class BattlesTests
 			Tap(result.teamButton);
 			game.Settle();
 			Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -241,6 +244,7 @@ public class BattlesTests
 			Assert.True(TestGame.Logic.BattleMode.BattleData.HasUserEventsOfType(BattleUserEventType.Revive));
 			lock (game.Server.State.Sync)
 				Assert.Equal(Me.Gems, (int)game.ServerPlayer()["gems"]);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -259,6 +263,7 @@ public class BattlesTests
 
 			Assert.True(game.RunUntil(() => GUI3DPopupManager.Instance.IsShowing("RevivePopup"), 30000));
 			Assert.False(GUI3DPopupManager.Instance.GetShowingPopup("RevivePopup").GetComponent<RevivePopup>().reviveGemsButton.interactable);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -288,6 +293,7 @@ public class BattlesTests
 				Assert.True(game.Server.State.Battles[battleId].Finished);
 				Assert.Null(game.ServerPlayer()["stats"]);
 			}
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -328,6 +334,7 @@ public class BattlesTests
 				Assert.Equal(Me.Gold, (int)game.ServerPlayer()["gold"]);
 				Assert.Equal(1, (int)game.ServerPlayer()["dungeonProgressData"]["Battles"][0]["StagesWon"]);
 			}
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -356,6 +363,7 @@ public class BattlesTests
 			Assert.Equal(gold, Me.Gold);
 			Assert.Equal(0, Me.SquadData.GetHeroById(1).Xp);
 			Assert.Equal(commands, game.Server.State.Battles.Count);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -384,6 +392,7 @@ public class BattlesTests
 			Assert.Equal(gold + 100, Me.Gold);
 			lock (game.Server.State.Sync)
 				Assert.Equal(1, (int)game.ServerPlayer()["questProgress"]["WonCount"]);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -411,6 +420,7 @@ public class BattlesTests
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("GetCurrencyPopUp"));
 			Assert.Equal("PartySelector", GUI3DManager.Instance.TransitionManager.CurrentState);
 			Assert.Empty(game.Server.State.Battles);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -434,6 +444,7 @@ public class BattlesTests
 			Assert.False(crowded.Value);
 			Assert.Equal(energy, Me.GetSinglePlayerEnergy(Now));
 			Assert.Empty(game.Server.State.Battles);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 }
