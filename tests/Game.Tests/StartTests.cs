@@ -51,6 +51,7 @@ public class StartTests
 			Assert.Equal(playerId, GameData.Instance.PlayerData.PlayerId);
 			Assert.Single(game.Server.State.Accounts);
 			AssertMainScreen();
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -71,6 +72,7 @@ public class StartTests
 			Assert.False(GameServer.Instance.Error);
 			Assert.Equal(name, GameData.Instance.PlayerData.SquadData.Name);
 			AssertMainScreen();
+			Assert.Empty(game.Exceptions);
 		}
 	}
 }

@@ -95,6 +95,7 @@ public class TutorialTests : IDisposable
 			game.StartToMain();
 			int now = StandInServer.ServerState.Now();
 			Assert.InRange(GameData.Instance.PlayerData.firstTimeOfferStartedTimer, now - 60, now);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -142,6 +143,7 @@ public class TutorialTests : IDisposable
 			Assert.Equal(1, GameData.Instance.PlayerData.ActiveTutorialStep);
 			Assert.True(TutorialManager.Instance.IsActive);
 			Assert.DoesNotContain(game.Exceptions, x => x.Contains("Tutorial"));
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -159,6 +161,7 @@ public class TutorialTests : IDisposable
 			Assert.True(GameData.Instance.PlayerData.IsTutorialFinished("TutorialStart"));
 			Assert.False(GameData.Instance.PlayerData.IsInTutorial);
 			Assert.False(TutorialManager.Instance.IsActive);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 

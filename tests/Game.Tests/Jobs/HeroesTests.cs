@@ -620,6 +620,7 @@ public class HeroesTests
 			Assert.Equal(0, MyHero(1).Xp);
 			Assert.Equal(50, Me.Gold);
 			Assert.NotNull(ServerHero(game, 2));
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -675,6 +676,7 @@ public class HeroesTests
 			Assert.Equal(2, (int)ServerHero(game, 1)["quality"]);
 			Assert.Equal(new[] { 1, 2 }, game.Server.State.Accounts.Values.Single().Heroes.Select(h => (int)h["id"]));
 			Assert.Equal(1000 - 200 - 200, (int)game.ServerPlayer()["gold"]);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 }

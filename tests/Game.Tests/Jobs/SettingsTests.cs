@@ -56,6 +56,7 @@ public class SettingsTests
 			// Unmuting gives half volume, not the volume before.
 			Tap(options.muteMusicButton);
 			Assert.Equal(0.5f, SoundManager.Instance.MusicVolume);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -104,6 +105,7 @@ public class SettingsTests
 			Assert.False(GameSettings.Instance.skipCritical);
 			Assert.True(GameSettings.Instance.autoBossBattle);
 			Assert.Equal(0f, SoundManager.Instance.FxVolume);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -124,6 +126,7 @@ public class SettingsTests
 			Assert.EndsWith("terms-of-service.html", UnityPlayer.OpenedUrls[1]);
 			Assert.EndsWith("privacy-policy.html", UnityPlayer.OpenedUrls[2]);
 			Assert.Equal(VersionManager.Instance.internalVersion, help.versionText.text);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -145,6 +148,7 @@ public class SettingsTests
 			Assert.Equal("es-ES", GUI3DLocalization.Instance.GetCurrentLanguage());
 			// A language without texts shows the default language's.
 			Assert.Equal("Use {newName} as your squad name?", GUI3DLocalization.Instance.GetText("ConfirmationPopup", "SYNC_NAME"));
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -208,6 +212,7 @@ public class SettingsTests
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("WaitingServer"));
 			Assert.IsType<GameSettingsScreen>(GUI3DPopupManager.Instance.CurrentPopup);
 			Assert.Null(game.ServerAccount().AliasId);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -231,6 +236,7 @@ public class SettingsTests
 			Assert.Equal("g-1", account.AliasId);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("WaitingServer"));
 			Assert.True(TestGame.InMain);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -262,6 +268,7 @@ public class SettingsTests
 			Assert.Equal(otherId, PlayerPrefsWrapper.GetString("AccountPlayerId", null));
 			// The account left behind is not linked.
 			Assert.Null(game.Server.State.FindAccount(myId).AliasId);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -285,6 +292,7 @@ public class SettingsTests
 			Assert.True(GameServer.Instance.IsIdle);
 			Assert.Equal(myId, GameData.Instance.PlayerData.PlayerId);
 			Assert.Null(game.Server.State.FindAccount(myId).AliasId);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -352,6 +360,7 @@ public class SettingsTests
 			Assert.Equal(2, GameData.Instance.PlayerData.SquadData.Heroes.Count);
 			Assert.Empty(GameData.Instance.PlayerData.SquadData.Runes);
 			Assert.Equal("TutorialStart", GameData.Instance.PlayerData.ActiveTutorialId);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -372,6 +381,7 @@ public class SettingsTests
 			Assert.True(game.RunUntil(() => TestGame.InMain));
 			Assert.Equal(gold, GameData.Instance.PlayerData.Gold);
 			Assert.Equal(gold, (int)game.ServerPlayer()["gold"]);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -400,6 +410,7 @@ public class SettingsTests
 			Assert.Equal(LoginStatus.Ok, status);
 			Assert.True(game.RunUntil(() => TestGame.InMain));
 			Assert.Equal("2", GameData.Instance.AccountLoginResponseData.shardId);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -443,6 +454,7 @@ public class SettingsTests
 
 			UnityPlayer.SetPaused(false);
 			Assert.Empty(Scheduled);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -460,6 +472,7 @@ public class SettingsTests
 			Assert.True(game.RunUntil(() => paladin.dialogBubble.gameObject.activeSelf, 2400));
 			Assert.Contains(paladin.dialogText.text, new[] { "For the light!", "Stay behind me." });
 			Assert.False(team.heroList.HeroesButtons.Single(x => x.Hero.AvatarId == "warlock").dialogBubble.gameObject.activeSelf);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -500,6 +513,7 @@ public class SettingsTests
 			CloseDailyRewards(game);
 			VisitCollection(game);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("AppRaterPopup"));
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -520,6 +534,7 @@ public class SettingsTests
 			Popup("AppRaterPopup").Close(PopupResult.No);
 			Assert.Equal(GUI3DLocalization.Instance.GetText("ConfirmationPopup", "OFFER_HELPSHIFT"), Popup("ConfirmationPopup").Body.text);
 			Assert.Empty(UnityPlayer.OpenedUrls);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 }

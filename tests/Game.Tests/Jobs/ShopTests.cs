@@ -149,6 +149,7 @@ public class ShopTests
 			Assert.Equal(summoned.AvatarId, Json.GetString(game.ServerAccount().GetHero(3), "avatarId", null));
 			AssertSamePurse(game);
 			Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -173,6 +174,7 @@ public class ShopTests
 			Assert.Equal(new[] { "common-scroll", "gold-scroll", "gem-scroll" }, tab.summonScrollList.Items.Select(x => x.DataItem.Id));
 			Assert.Equal(4, player.SquadData.Heroes.Count);
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -194,6 +196,7 @@ public class ShopTests
 			Assert.Equal(gold, GameData.Instance.PlayerData.Gold);
 			Assert.Equal(2, game.ServerAccount().Heroes.Count);
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -213,6 +216,7 @@ public class ShopTests
 			Assert.Equal(100, GameData.Instance.PlayerData.Gold);
 			Assert.Equal(2, GameData.Instance.PlayerData.SquadData.Heroes.Count);
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -236,6 +240,7 @@ public class ShopTests
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("ShopItemInfoPopup"));
 			AssertSamePurse(game);
 			Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -260,6 +265,7 @@ public class ShopTests
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("ShopItemInfoPopup"));
 			Assert.Equal(gems - 10, player.Gems);
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -292,6 +298,7 @@ public class ShopTests
 			Assert.True(player.IsSecondTimeOfferAvailable);
 			TeamScreen.ForceRefresh();
 			Assert.Contains(Gui<TeamScreen>("Team").offerButtonsContainer.GetComponentsInChildren<TeamOfferButton>(), x => x.secondTimeOfferContainer.activeSelf);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -315,6 +322,7 @@ public class ShopTests
 			Assert.Equal(gems + 100, player.Gems);
 			Assert.False(IAPManager.Instance.HasPendingPurchases());
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -340,6 +348,7 @@ public class ShopTests
 			game.StartToMain();
 			game.Settle(5);
 			Assert.Equal(gems + 100, GameData.Instance.PlayerData.Gems);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -366,6 +375,7 @@ public class ShopTests
 			AssertSamePurse(game);
 			// Its one use is spent: the team screen has no button for it any more.
 			Assert.DoesNotContain(Gui<TeamScreen>("Team").offerButtonsContainer.GetComponentsInChildren<TeamOfferButton>(), x => x.shopIconContainer.activeSelf);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -389,6 +399,7 @@ public class ShopTests
 			Assert.Equal(0, player.VaultProgress.GetFreeRollCount());
 			Assert.True(vault.rollCostContainer.activeSelf);
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -409,6 +420,7 @@ public class ShopTests
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("GetCurrencyPopUp"));
 			Assert.Equal(150, GameData.Instance.PlayerData.Gold);
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -431,6 +443,7 @@ public class ShopTests
 			Assert.Equal(gold, player.Gold);
 			Assert.Equal(1, player.VaultProgress.GetFreeRollCount());
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -456,6 +469,7 @@ public class ShopTests
 			Assert.Equal(50 + 5, player.Gems);
 			Assert.Equal(2, player.DailyRewardData.rewardStep);
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -484,6 +498,7 @@ public class ShopTests
 			Assert.True(daily.IsClaimed);
 			Assert.Equal(gold + 200, GameData.Instance.PlayerData.Gold);
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -517,6 +532,7 @@ public class ShopTests
 			Assert.Equal(1, (int)serverStart);
 			Assert.Contains(missions.missionsScrollList.Items, x => x.DataItem == summons);
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -544,6 +560,7 @@ public class ShopTests
 
 			Assert.Equal(energy, player.GetSinglePlayerEnergy(GameServer.Instance.GetServerTimeNow()));
 			AssertSamePurse(game);
+			Assert.Empty(game.Exceptions);
 		}
 	}
 }
