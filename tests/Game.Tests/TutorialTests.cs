@@ -142,7 +142,6 @@ public class TutorialTests : IDisposable
 			Assert.True(game.RunUntil(() => ServerStep(game) == 1));
 			Assert.Equal(1, GameData.Instance.PlayerData.ActiveTutorialStep);
 			Assert.True(TutorialManager.Instance.IsActive);
-			Assert.DoesNotContain(game.Exceptions, x => x.Contains("Tutorial"));
 			Assert.Empty(game.Exceptions);
 		}
 	}

@@ -149,7 +149,6 @@ public class ShopTests
 			Assert.Equal(summoned.AvatarId, Json.GetString(game.ServerAccount().GetHero(3), "avatarId", null));
 			AssertSamePurse(game);
 			Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
-			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -240,7 +239,6 @@ public class ShopTests
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("ShopItemInfoPopup"));
 			AssertSamePurse(game);
 			Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions));
-			Assert.Empty(game.Exceptions);
 		}
 	}
 

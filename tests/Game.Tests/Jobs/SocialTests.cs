@@ -197,7 +197,6 @@ public class SocialTests
 			Assert.True(screen.tabs[GuildScreen.TAB_GUILD_INDEX].gameObject.activeSelf);
 			Assert.False(join.gameObject.activeSelf);
 			NoExceptions(game);
-			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -231,7 +230,7 @@ public class SocialTests
 			Assert.Empty(ServerGuild(game, guildId)["PendingJoinGuildRequests"].AsArray());
 			Assert.True(screen.tabs[GuildScreen.TAB_CREATE_OR_EDIT_INDEX].gameObject.activeSelf);
 			Assert.False(pending.gameObject.activeSelf);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -273,7 +272,6 @@ public class SocialTests
 			Assert.Equal(500, (int)serverGuild["MinimumPowerRating"]);
 			Assert.True(guildTab.gameObject.activeSelf);
 			NoExceptions(game);
-			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -296,7 +294,7 @@ public class SocialTests
 			Assert.Equal(new[] { other.PlayerId }, ServerMembers(game, guildId));
 			Assert.False(ChatClient.Instance.ConntectedToGuild);
 			Assert.True(screen.tabs[GuildScreen.TAB_CREATE_OR_EDIT_INDEX].gameObject.activeSelf);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -325,7 +323,7 @@ public class SocialTests
 			Assert.Equal(1, members.guildMembersScrollList.GetItemsCount());
 			// The kicked player's next guild read drops the guild.
 			Assert.Equal("null", (string)other.Command("guild_read_update", new JsonObject { ["guildLastUpdateTime"] = 1 })["guildData"]);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -361,7 +359,7 @@ public class SocialTests
 			Assert.Equal((int)GuildJoinStatus.Accepted, (int)annAnswer["joinGuildRequestStatus"]);
 			Assert.Equal(guildId, (string)annAnswer["guild"]["Id"]);
 			Assert.Equal((int)GuildJoinStatus.Rejected, (int)bobAnswer["joinGuildRequestStatus"]);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -385,7 +383,7 @@ public class SocialTests
 			Assert.Equal(new[] { 2, 1 }, entries.Select(x => x.GuildMembers));
 			Assert.Equal(2 * entries[1].TotalPowerRating, entries[0].TotalPowerRating);
 			Assert.Equal(Player.GetPowerRating(), entries[1].TotalPowerRating);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -428,7 +426,6 @@ public class SocialTests
 			Assert.Equal(request.requestId, Player.GuildHelpHeroRequestId);
 			Assert.Equal("paladin", (string)game.ServerPlayer()["guildHelpHero"]["avatarId"]);
 			NoExceptions(game);
-			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -467,7 +464,7 @@ public class SocialTests
 			Assert.False(Player.GuildData.CanRespondGuildHelpRequestWithHero(Player.PlayerId, hero.Id, Now));
 			JsonNode notifications = JsonNode.Parse((string)other.Command("notification_update", new JsonObject())["notifications"]);
 			Assert.Equal(hero.Id, (int)notifications[0]["guildHelpRequestResponse"]["hero"]["id"]);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -519,7 +516,6 @@ public class SocialTests
 			Assert.Null(Player.GuildData.ActiveWarId);
 			Assert.Null(GameData.Instance.ActiveGuildWarSeason);
 			NoExceptions(game);
-			Assert.Empty(game.Exceptions);
 		}
 	}
 
@@ -556,7 +552,7 @@ public class SocialTests
 			Assert.Null(Player.GuildData);
 			Assert.True(Player.GetJoinGuildRemainingCooldownTime(Now) > 0);
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("MessagePopup"));
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -574,7 +570,7 @@ public class SocialTests
 			Assert.Null(Player.GuildData);
 			Assert.Equal(GameConstants.CreateGuildCostGold - 1, Player.Gold);
 			Assert.Empty(game.Server.State.Guilds.Guilds);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -600,7 +596,7 @@ public class SocialTests
 			Assert.Equal(gems - GameConstants.GuildForceHelpRequestCostGems, Player.Gems);
 			Assert.Equal(gems - GameConstants.GuildForceHelpRequestCostGems, (int)game.ServerPlayer()["gems"]);
 			Assert.Equal(2, Player.GuildData.LastHelpRequestId);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -633,7 +629,7 @@ public class SocialTests
 			JsonNode notification = JsonNode.Parse((string)bob.Command("notification_update", new JsonObject())["notifications"])[0];
 			Assert.Equal((int)PlayerNotificationType.FriendRequest, (int)notification["notificationType"]);
 			Assert.Equal(Player.PlayerId, (string)notification["friend"]["playerId"]);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -673,7 +669,7 @@ public class SocialTests
 			// The friend list comes back at the next start.
 			game.StartToMain();
 			Assert.Equal("Ann", Player.FriendListData.Friends.Single().name);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -697,7 +693,7 @@ public class SocialTests
 			Assert.Contains(other.ChatLines, x => x.StartsWith("msg ") && x.EndsWith(" " + Player.PlayerId + " " + Uri.EscapeDataString(Player.SquadData.Name) + "  Hello all"));
 			Assert.Contains("Channel " + other.PlayerId + " Ann: Hi there", log.Messages);
 			Assert.Equal("global", ChatClient.Instance.ChannelId);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -727,7 +723,7 @@ public class SocialTests
 
 			other.LeaveChat();
 			WaitFor(game, () => !ChatClient.Instance.GuildUsersOnlineIds.Contains(other.PlayerId), "the offline notice");
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -772,7 +768,7 @@ public class SocialTests
 			string playerId = Player.PlayerId;
 			game.StartToMain();
 			Assert.Equal(new[] { "Hi, how are you?", "Fine, thanks" }, PrivateChatsData.Instance.GetChatByPlayerId(other.PlayerId).Messages.Select(x => x.message));
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -809,7 +805,7 @@ public class SocialTests
 			Assert.Equal(gold + 150, Player.Gold);
 			Assert.Equal(gold + 150, (int)game.ServerPlayer()["gold"]);
 			Assert.Empty(game.Server.State.Notifications);
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 
@@ -831,7 +827,7 @@ public class SocialTests
 
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("EventCenter"));
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("ShopGatchaInfoPopup"));
-			Assert.Empty(game.Exceptions);
+			NoExceptions(game);
 		}
 	}
 }
