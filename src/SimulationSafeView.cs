@@ -35,14 +35,7 @@ public abstract class SimulationSafeView : MonoBehaviour, SimulationViewListener
 
 	public void Update()
 	{
-		try
-		{
-			OnUpdate();
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnUpdate());
 	}
 
 	public int GetSimulationViewListenerPriority()
@@ -52,110 +45,47 @@ public abstract class SimulationSafeView : MonoBehaviour, SimulationViewListener
 
 	public void OnSimulationBattleStarted()
 	{
-		try
-		{
-			OnBattleStarted();
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnBattleStarted());
 	}
 
 	public void OnSimulationBattleEnded(EntityTeam winner, int turn)
 	{
-		try
-		{
-			OnBattleEnded(winner, turn);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnBattleEnded(winner, turn));
 	}
 
 	public void OnSimulationTurnStarted(List<SimulationStep> steps)
 	{
-		try
-		{
-			OnTurnStarted(steps);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnTurnStarted(steps));
 	}
 
 	public void OnSimulationTurnStepEnded(SimulationStep step)
 	{
-		try
-		{
-			OnTurnStepEnded(step);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnTurnStepEnded(step));
 	}
 
 	public void OnSimulationTurnEnded()
 	{
-		try
-		{
-			OnTurnEnded();
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnTurnEnded());
 	}
 
 	public void OnSimulationEntityAdded(EntityView entityView, int turn)
 	{
-		try
-		{
-			OnEntityAdded(entityView, turn);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnEntityAdded(entityView, turn));
 	}
 
 	public void OnSimulationEntityRemoved(EntityView entityView, int turn)
 	{
-		try
-		{
-			OnEntityRemoved(entityView, turn);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnEntityRemoved(entityView, turn));
 	}
 
 	public void OnSimulationEntityRevived(EntityView entityView, int turn)
 	{
-		try
-		{
-			OnEntityRevived(entityView, turn);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnEntityRevived(entityView, turn));
 	}
 
 	public void OnSimulationEntityKilled(EntityView entityView, List<EntityAction> actions, int turn)
 	{
-		try
-		{
-			OnEntityKilled(entityView, actions, turn);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnEntityKilled(entityView, actions, turn));
 	}
 
 	/// <summary>
@@ -171,26 +101,12 @@ public abstract class SimulationSafeView : MonoBehaviour, SimulationViewListener
 
 	public void OnSimulationPhaseTransitionStarted(SimulationPhaseConfiguration phase, int turn)
 	{
-		try
-		{
-			OnPhaseTransitionStarted(phase, turn);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnPhaseTransitionStarted(phase, turn));
 	}
 
 	public void OnSimulationPhaseTransitionEnded(SimulationPhaseConfiguration phase, int turn)
 	{
-		try
-		{
-			OnPhaseTransitionEnded(phase, turn);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
+		Safe(() => OnPhaseTransitionEnded(phase, turn));
 	}
 
 	protected virtual void OnUpdate()
@@ -239,5 +155,18 @@ public abstract class SimulationSafeView : MonoBehaviour, SimulationViewListener
 
 	protected virtual void OnPhaseTransitionEnded(SimulationPhaseConfiguration phase, int turn)
 	{
+	}
+
+	// One failing hook is logged and does not stop the other views.
+	private void Safe(Action hook)
+	{
+		try
+		{
+			hook();
+		}
+		catch (Exception e)
+		{
+			Debug.LogException(e);
+		}
 	}
 }
