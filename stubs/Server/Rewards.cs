@@ -67,27 +67,30 @@ namespace StandInServer
 			JsonArray levelUps = new JsonArray();
 			int level = Json.GetInt(player, "level", 0);
 			int xp = Json.GetInt(player, "xp", 0);
-			if (GetLevel(level + 1) == null)
+			if (PlayerLevel(data, level + 1) == null)
 				return levelUps;
 
 			xp += xpToAdd;
-			while (GetLevel(level + 1) != null && xp >= Json.GetInt(GetLevel(level), "NextLevelXp", 0))
+			while (PlayerLevel(data, level + 1) != null && xp >= Json.GetInt(PlayerLevel(data, level), "NextLevelXp", 0))
 			{
-				xp -= Json.GetInt(GetLevel(level), "NextLevelXp", 0);
+				xp -= Json.GetInt(PlayerLevel(data, level), "NextLevelXp", 0);
 				level++;
 				JsonObject levelUp = new JsonObject();
 				levelUp["level"] = level;
-				levelUp["prizes"] = DropBag(Json.GetString(GetLevel(level), "DropBagId", string.Empty));
+				levelUp["prizes"] = DropBag(Json.GetString(PlayerLevel(data, level), "DropBagId", string.Empty));
 				levelUps.Add(levelUp);
 			}
-			if (GetLevel(level + 1) == null)
+			if (PlayerLevel(data, level + 1) == null)
 				xp = 0;
 			player["level"] = level;
 			player["xp"] = xp;
 			return levelUps;
 		}
 
-		private JsonObject GetLevel(int level)
+		/// <summary>
+		/// The playerLevels row of a level; null past the last one.
+		/// </summary>
+		public static JsonObject PlayerLevel(MasterData data, int level)
 		{
 			foreach (JsonObject row in data.Rows("playerLevels"))
 			{

@@ -219,36 +219,26 @@ namespace StandInServer
 				player[key] = Math.Max(Json.GetInt(player, key, 0) - amount, 0);
 		}
 
-		private static JsonObject PlayerLevel(MasterData data, int level)
-		{
-			foreach (JsonObject row in data.Rows("playerLevels"))
-			{
-				if (Json.GetInt(row, "Level", -1) == level)
-					return row;
-			}
-			return null;
-		}
-
 		/// <summary>
 		/// A level of the playerLevels list; the xp stays below the level's NextLevelXp (0 at the
 		/// top level).
 		/// </summary>
 		private static void SetLevel(CommandContext context, JsonObject player, int level)
 		{
-			if (level < 0 || PlayerLevel(context.Data, level) == null)
+			if (level < 0 || Rewards.PlayerLevel(context.Data, level) == null)
 				return;
 			player["level"] = level;
-			if (PlayerLevel(context.Data, level + 1) == null)
+			if (Rewards.PlayerLevel(context.Data, level + 1) == null)
 				player["xp"] = 0;
 			else
-				player["xp"] = Math.Min(Json.GetInt(player, "xp", 0), Json.GetInt(PlayerLevel(context.Data, level), "NextLevelXp", 0) - 1);
+				player["xp"] = Math.Min(Json.GetInt(player, "xp", 0), Json.GetInt(Rewards.PlayerLevel(context.Data, level), "NextLevelXp", 0) - 1);
 		}
 
 		private static void SetXp(CommandContext context, JsonObject player, int xp)
 		{
 			int level = Json.GetInt(player, "level", 0);
-			if (xp >= 0 && PlayerLevel(context.Data, level + 1) != null)
-				player["xp"] = Math.Min(xp, Json.GetInt(PlayerLevel(context.Data, level), "NextLevelXp", 0) - 1);
+			if (xp >= 0 && Rewards.PlayerLevel(context.Data, level + 1) != null)
+				player["xp"] = Math.Min(xp, Json.GetInt(Rewards.PlayerLevel(context.Data, level), "NextLevelXp", 0) - 1);
 		}
 
 		/// <summary>

@@ -218,7 +218,7 @@ namespace StandInServer
 			Account opponent = context.State.FindAccount(Json.GetString(Json.GetObject(data, "enemySquadData"), "playerId", null));
 			int playerHonor = Json.GetInt(data, "playerHonorPoints", 0);
 			int enemyHonor = Json.GetInt(data, "enemyHonorPoints", 0);
-			JsonObject enemyLevel = PlayerLevel(context.Data, Json.GetInt(data, "enemyLevel", 0));
+			JsonObject enemyLevel = Rewards.PlayerLevel(context.Data, Json.GetInt(data, "enemyLevel", 0));
 
 			int honorDelta = 0;
 			int wonGold = 0;
@@ -449,16 +449,6 @@ namespace StandInServer
 			squad["heroes"] = heroes;
 			squad["runes"] = runes;
 			return squad;
-		}
-
-		private static JsonObject PlayerLevel(MasterData data, int level)
-		{
-			foreach (JsonObject row in data.Rows("playerLevels"))
-			{
-				if (Json.GetInt(row, "Level", -1) == level)
-					return row;
-			}
-			return null;
 		}
 
 		/// <summary>
