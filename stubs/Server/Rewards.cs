@@ -16,8 +16,7 @@ namespace StandInServer
 		}
 
 		/// <summary>
-		/// The prizes (PrizeData: PrizeType, PrizeId, Amount) of every "drops" row of the bag. A row
-		/// with a PrizeMinAmount..PrizeMaxAmount range gives a random amount in it, else PrizeAmount.
+		/// The prizes of every "drops" row of the bag.
 		/// </summary>
 		public JsonArray DropBag(string bagId)
 		{
@@ -26,20 +25,27 @@ namespace StandInServer
 				return prizes;
 			foreach (JsonObject row in data.Rows("drops"))
 			{
-				if (Json.GetString(row, "BagId", null) != bagId)
-					continue;
-				int amount = Json.GetInt(row, "PrizeAmount", 0);
-				int min = Json.GetInt(row, "PrizeMinAmount", 0);
-				int max = Json.GetInt(row, "PrizeMaxAmount", 0);
-				if (max > 0)
-					amount = random.Next(min, max + 1);
-				JsonObject prize = new JsonObject();
-				prize["PrizeType"] = Json.GetInt(row, "PrizeType", 0);
-				prize["PrizeId"] = Json.GetString(row, "PrizeId", string.Empty);
-				prize["Amount"] = amount;
-				prizes.Add(prize);
+				if (Json.GetString(row, "BagId", null) == bagId)
+					prizes.Add(Prize(random, row));
 			}
 			return prizes;
+		}
+
+		/// <summary>
+		/// The prize (PrizeData: PrizeType, PrizeId, Amount) of a row with PrizeType, PrizeId and
+		/// PrizeAmount, or a random amount in PrizeMinAmount..PrizeMaxAmount when that range is set.
+		/// </summary>
+		public static JsonObject Prize(Random random, JsonObject row)
+		{
+			int amount = Json.GetInt(row, "PrizeAmount", 0);
+			int max = Json.GetInt(row, "PrizeMaxAmount", 0);
+			if (max > 0)
+				amount = random.Next(Json.GetInt(row, "PrizeMinAmount", 0), max + 1);
+			JsonObject prize = new JsonObject();
+			prize["PrizeType"] = Json.GetInt(row, "PrizeType", 0);
+			prize["PrizeId"] = Json.GetString(row, "PrizeId", string.Empty);
+			prize["Amount"] = amount;
+			return prize;
 		}
 
 		/// <summary>

@@ -159,7 +159,7 @@ namespace StandInServer
 					if (random && setPrizes.Count > 0)
 						setPrizes = new List<JsonNode> { setPrizes[context.State.Random.Next(setPrizes.Count)] };
 					foreach (JsonNode prize in setPrizes)
-						prizes.Add(ShopCommands.Grant(context, Prize(context, Json.GetObject((JsonObject)prize, "Prize")), true));
+						prizes.Add(ShopCommands.Grant(context, Rewards.Prize(context.State.Random, Json.GetObject((JsonObject)prize, "Prize")), true));
 				}
 			}
 			JsonObject response = Response(context, battle, result, prizes, Json.GetInt(stage, "EnergyRequirement", 0));
@@ -220,7 +220,7 @@ namespace StandInServer
 				string[] rewardLists = { "RewardsEasy", "RewardsNormal", "RewardsHard", "RewardsNightmare" };
 				JsonArray rewards = battle.QuestDifficulty >= 0 && battle.QuestDifficulty < rewardLists.Length ? Json.GetArray(template, rewardLists[battle.QuestDifficulty]) : null;
 				if (rewards != null && wonCount < rewards.Count)
-					prizes.Add(ShopCommands.Grant(context, Prize(context, (JsonObject)rewards[wonCount]), true));
+					prizes.Add(ShopCommands.Grant(context, Rewards.Prize(context.State.Random, (JsonObject)rewards[wonCount]), true));
 				wonCount++;
 			}
 			if (Json.GetInt(template, "QuestType", 0) == QuestCrusade && (result != PlayerWon || wonCount >= (Json.GetArray(template, "Battles") ?? new JsonArray()).Count))
@@ -345,19 +345,6 @@ namespace StandInServer
 			response["prizes"] = prizes;
 			response["playerLevelUps"] = playerLevelUps;
 			return response;
-		}
-
-		/// <summary>
-		/// A prize (PrizeData keys) from server prize keys: a PrizeMinAmount..PrizeMaxAmount range
-		/// gives a random amount in it, else PrizeAmount.
-		/// </summary>
-		private static JsonObject Prize(CommandContext context, JsonObject serverPrize)
-		{
-			int amount = Json.GetInt(serverPrize, "PrizeAmount", 0);
-			int max = Json.GetInt(serverPrize, "PrizeMaxAmount", 0);
-			if (max > 0)
-				amount = context.State.Random.Next(Json.GetInt(serverPrize, "PrizeMinAmount", 0), max + 1);
-			return new JsonObject { ["PrizeType"] = Json.GetInt(serverPrize, "PrizeType", 0), ["PrizeId"] = Json.GetString(serverPrize, "PrizeId", string.Empty), ["Amount"] = amount };
 		}
 
 		/// <summary>

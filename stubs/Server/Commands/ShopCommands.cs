@@ -150,7 +150,7 @@ namespace StandInServer
 			SquadCommands.Pay(context.Account.Player, gems > 0 ? 0 : Json.GetInt(offer, "OfferCostGold", 0), gems);
 			JsonArray prizes = new JsonArray();
 			foreach (JsonNode prize in Json.GetArray(offer, "Prizes") ?? new JsonArray())
-				prizes.Add(Grant(context, Prize(context, (JsonObject)prize)));
+				prizes.Add(Grant(context, Rewards.Prize(context.State.Random, (JsonObject)prize)));
 			CountEventUse(context.Account.Player, offer);
 			context.Reply["prize"] = Json.Text(prizes);
 		}
@@ -191,7 +191,7 @@ namespace StandInServer
 					continue;
 				JsonObject drawn = (JsonObject)setPrizes[context.State.Random.Next(setPrizes.Count)];
 				prizeIds.Add(Json.GetInt(drawn, "Id", 0));
-				prizes.Add(Grant(context, Prize(context, Json.GetObject(drawn, "ServerPrize"))));
+				prizes.Add(Grant(context, Rewards.Prize(context.State.Random, Json.GetObject(drawn, "ServerPrize"))));
 			}
 			CountEventUse(player, vault);
 			context.Reply["vaultPrizeIdsPerSet"] = Json.Text(prizeIds);
@@ -369,26 +369,9 @@ namespace StandInServer
 			foreach (JsonObject row in context.Data.Rows("drops"))
 			{
 				if (bagId.Length > 0 && Json.GetString(row, "BagId", null) == bagId)
-					prizes.Add(Grant(context, Prize(context, row), holdIfNoRoom));
+					prizes.Add(Grant(context, Rewards.Prize(context.State.Random, row), holdIfNoRoom));
 			}
 			return prizes;
-		}
-
-		/// <summary>
-		/// A prize (PrizeData keys) from server prize keys: a PrizeMinAmount..PrizeMaxAmount range
-		/// gives a random amount in it, else PrizeAmount.
-		/// </summary>
-		private static JsonObject Prize(CommandContext context, JsonObject serverPrize)
-		{
-			int amount = Json.GetInt(serverPrize, "PrizeAmount", 0);
-			int max = Json.GetInt(serverPrize, "PrizeMaxAmount", 0);
-			if (max > 0)
-				amount = context.State.Random.Next(Json.GetInt(serverPrize, "PrizeMinAmount", 0), max + 1);
-			JsonObject prize = new JsonObject();
-			prize["PrizeType"] = Json.GetInt(serverPrize, "PrizeType", 0);
-			prize["PrizeId"] = Json.GetString(serverPrize, "PrizeId", string.Empty);
-			prize["Amount"] = amount;
-			return prize;
 		}
 
 		/// <summary>
