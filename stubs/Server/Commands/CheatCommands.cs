@@ -283,16 +283,11 @@ namespace StandInServer
 
 		private static void SetCapacityLevel(CommandContext context, Account account, int level)
 		{
-			foreach (JsonObject row in context.Data.Rows("squadCapacityLevel"))
-			{
-				if (Json.GetInt(row, "CapacityLevel", -1) == level)
-				{
-					account.Squad["capacityLevel"] = level;
-					account.Squad["barracksCapacity"] = Json.GetInt(row, "Capacity", 0);
-					return;
-				}
-			}
-			CommandContext.Refuse("Unknown squad capacity level " + level);
+			JsonObject row = SquadCommands.CapacityLevel(context.Data, level);
+			if (row == null)
+				CommandContext.Refuse("Unknown squad capacity level " + level);
+			account.Squad["capacityLevel"] = level;
+			account.Squad["barracksCapacity"] = Json.GetInt(row, "Capacity", 0);
 		}
 
 		private static JsonObject Rune(Account account, string runeId)

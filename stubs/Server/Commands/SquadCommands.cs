@@ -259,7 +259,7 @@ namespace StandInServer
 			return runes;
 		}
 
-		private static JsonObject CapacityLevel(MasterData data, int level)
+		public static JsonObject CapacityLevel(MasterData data, int level)
 		{
 			foreach (JsonObject row in data.Rows("squadCapacityLevel"))
 			{
