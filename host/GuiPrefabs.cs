@@ -147,6 +147,23 @@ namespace GameHost
 			(typeof(PrivateChatsScrollList), "itemPrefab", new[] { typeof(PrivateChatListItem) }),
 		};
 
+		// Toggles a prefab puts in one ToggleGroup (one on turns the others off): the owner's Toggle fields, or the toggle of
+		// each tab of its tab array. Each toggle is built under the group's object, apart from the tab it shows.
+		public static readonly (Type owner, string[] toggles)[] ToggleGroups =
+		{
+			(typeof(TeamScreen), new[] { "qualityButton", "factionButton", "powerupButton" }),
+			(typeof(GridTeamPopup), new[] { "qualityToggle", "factionToggle", "powerRatingToggle" }),
+			(typeof(MissionsScreen), new[] { "toggleDaily", "toggleMission" }),
+			(typeof(TeamHeroInfoScreen), new[] { "tabs" }),
+			(typeof(TeamHeroInfoRuneTab), new[] { "tabs" }),
+			(typeof(ShopScreen), new[] { "shopTabs" }),
+			(typeof(GameSettingsScreen), new[] { "tabs" }),
+			(typeof(GuildScreen), new[] { "tabs" }),
+			(typeof(FriendScreen), new[] { "tabs" }),
+			(typeof(PvpArenaScreen), new[] { "tabs" }),
+			(typeof(BattleSettingsScreen), new[] { "tabs" }),
+		};
+
 		// Components the prefabs put beside another one on the same object (it looks them up in Awake).
 		public static readonly (Type component, Type beside)[] Companions =
 		{
@@ -278,6 +295,9 @@ namespace GameHost
 			foreach ((Type owner, string field, Type[] parts) part in Parts)
 				if (part.owner.IsAssignableFrom(type))
 					SetParts(component, part.field, part.parts);
+			foreach ((Type owner, string[] toggles) group in ToggleGroups)
+				if (group.owner.IsAssignableFrom(type))
+					SetToggleGroup(component, group.toggles);
 			SetPooledPrefabs(component);
 			Configure(component);
 			return component;
@@ -314,6 +334,38 @@ namespace GameHost
 				values.SetValue(parts[i] == typeof(GameObject) ? (object)child : Add(child, parts[i]), i);
 			}
 			field.SetValue(owner, isArray ? values : values.GetValue(0));
+		}
+
+		// A ToggleGroup object under the owner with one toggle in it for each field (a Toggle, or an array of tabs).
+		static void SetToggleGroup(Component owner, string[] fields)
+		{
+			GameObject groupObject = new GameObject("toggleGroup");
+			groupObject.AddComponent<RectTransform>();
+			groupObject.transform.SetParent(owner.transform, false);
+			ToggleGroup group = groupObject.AddComponent<ToggleGroup>();
+			foreach (string name in fields)
+			{
+				FieldInfo field = owner.GetType().GetField(name);
+				Array tabs = field.GetValue(owner) as Array;
+				if (tabs == null)
+					field.SetValue(owner, GroupToggle(group, name));
+				else
+					for (int i = 0; i < tabs.Length; i++)
+					{
+						Component tab = (Component)tabs.GetValue(i);
+						tab.GetType().GetField("toggle").SetValue(tab, GroupToggle(group, name + i));
+					}
+			}
+		}
+
+		static Toggle GroupToggle(ToggleGroup group, string name)
+		{
+			GameObject toggleObject = new GameObject(name + "Toggle");
+			toggleObject.AddComponent<RectTransform>();
+			toggleObject.transform.SetParent(group.transform, false);
+			Toggle toggle = toggleObject.AddComponent<Toggle>();
+			toggle.group = group;
+			return toggle;
 		}
 
 		// A child object named name holding count children, each with the component.

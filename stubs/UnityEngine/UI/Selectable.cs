@@ -57,8 +57,10 @@ namespace UnityEngine.UI
 
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		bool m_IsOn;
+		ToggleGroup m_Group;
 
-		/// <summary>Setting a new value fires onValueChanged with it.</summary>
+		/// <summary>Setting a new value fires onValueChanged with it. Turned on in a group, it first turns the group's
+		/// other toggles off (each firing its own onValueChanged).</summary>
 		public bool isOn
 		{
 			get { return m_IsOn; }
@@ -67,7 +69,25 @@ namespace UnityEngine.UI
 				if (m_IsOn == value)
 					return;
 				m_IsOn = value;
+				if (m_IsOn && m_Group != null)
+					foreach (Toggle other in m_Group.m_Toggles.ToArray())
+						if (other != this)
+							other.isOn = false;
 				onValueChanged.Invoke(m_IsOn);
+			}
+		}
+
+		/// <summary>The group this toggle is one choice of (null: none).</summary>
+		public ToggleGroup group
+		{
+			get { return m_Group; }
+			set
+			{
+				if (m_Group != null)
+					m_Group.m_Toggles.Remove(this);
+				m_Group = value;
+				if (m_Group != null)
+					m_Group.m_Toggles.Add(this);
 			}
 		}
 
@@ -76,6 +96,12 @@ namespace UnityEngine.UI
 			if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
 				isOn = !isOn;
 		}
+	}
+
+	/// <summary>Toggles that stand for one choice: the toggles whose group is this one.</summary>
+	public class ToggleGroup : UIBehaviour
+	{
+		internal List<Toggle> m_Toggles = new List<Toggle>();
 	}
 
 	public class Slider : Selectable

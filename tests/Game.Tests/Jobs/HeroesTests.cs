@@ -119,10 +119,13 @@ public class HeroesTests
 			TeamScreen team = Gui<TeamScreen>("Team");
 
 			// Quality first (the default), then faction order, then power rating; the choice is kept in the settings.
+			// The sort toggles are one group: the one tapped on turns the other off.
 			Assert.Equal(new[] { 3, 2, 1 }, Ids(team.heroList.Heroes));
 			team.factionButton.isOn = true;
+			Assert.False(team.qualityButton.isOn);
 			Assert.Equal(new[] { 1, 2, 3 }, Ids(team.heroList.Heroes));
 			team.powerupButton.isOn = true;
+			Assert.False(team.factionButton.isOn);
 			Assert.Equal(new[] { 2, 3, 1 }, Ids(team.heroList.Heroes));
 			Assert.Equal((int)SortingHeroesTypes.PowerRating, PlayerPrefs.GetInt("HeroesSortingType", -1));
 
