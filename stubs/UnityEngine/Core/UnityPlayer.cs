@@ -28,6 +28,25 @@ namespace UnityEngine
 				RunFrame();
 		}
 
+		// A tap anywhere on the screen: a key or touch goes down for one frame (Input.anyKeyDown), which runs now.
+		public static void TapScreen()
+		{
+			Input.s_Tapped = true;
+			RunFrame();
+			Input.s_Tapped = false;
+		}
+
+		// Presses the IMGUI button labelled label: runs one frame, in whose OnGUI the first GUILayout.Button with that
+		// label answers true. False if no button with that label was drawn.
+		public static bool PressGUIButton(string label)
+		{
+			GUILayout.s_Pressing = label;
+			RunFrame();
+			bool pressed = GUILayout.s_Pressing == null;
+			GUILayout.s_Pressing = null;
+			return pressed;
+		}
+
 		// Runs frames until condition holds (checked before each frame); false if maxFrames ran out first.
 		public static bool RunUntil(Func<bool> condition, int maxFrames)
 		{

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIUtility, Event), drawing nothing.
+// Stand-in for the Unity engine: immediate-mode GUI (GUI, GUILayout, GUIStyle, GUIUtility, Event), drawing nothing;
+// a button answers a press UnityPlayer.PressGUIButton gives it.
 namespace UnityEngine
 {
 	public sealed class GUILayoutOption
@@ -41,6 +42,8 @@ namespace UnityEngine
 	public static class GUILayout
 	{
 		static readonly GUILayoutOption option = new GUILayoutOption();
+		// The label of the button UnityPlayer.PressGUIButton presses; null once the first button with it took it.
+		internal static string s_Pressing;
 
 		public static GUILayoutOption Width(float width) { return option; }
 		public static GUILayoutOption Height(float height) { return option; }
@@ -64,7 +67,13 @@ namespace UnityEngine
 
 		public static void Label(string text, params GUILayoutOption[] options) { }
 		public static void Label(Texture image, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		public static bool Button(string text, params GUILayoutOption[] options)
+		{
+			if (s_Pressing == null || s_Pressing != text)
+				return false;
+			s_Pressing = null;
+			return true;
+		}
 		public static string TextField(string text, params GUILayoutOption[] options) { return text; }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
 	}

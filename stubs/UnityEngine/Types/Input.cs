@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input, headless (no touches, no mouse, no keys).
+// Stand-in for the Unity engine: Input, headless (no touches, no mouse, no keys but a tap UnityPlayer.TapScreen gives).
 namespace UnityEngine
 {
 	public struct Touch
@@ -11,6 +11,8 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly Touch[] noTouches = new Touch[0];
+		// A tap anywhere (UnityPlayer.TapScreen): down for one frame.
+		internal static bool s_Tapped;
 
 		public static Touch[] touches { get { return noTouches; } }
 		public static int touchCount { get { return 0; } }
@@ -21,7 +23,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
-		public static bool anyKeyDown { get { return false; } }
+		public static bool anyKeyDown { get { return s_Tapped; } }
 		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static float GetAxis(string axisName) { return 0f; }
 	}

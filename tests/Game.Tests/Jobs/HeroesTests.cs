@@ -205,6 +205,14 @@ public class HeroesTests
 			Assert.Equal(1, (int)ServerHero(game, 1)["quality"]);
 			Assert.Equal(0, (int)ServerHero(game, 1)["level"]);
 			Assert.Equal(900, (int)game.ServerPlayer()["gold"]);
+
+			// The star-up cinematic closes on a tap once it offers to, back to the power-up tab.
+			HeroProgressionCinematic cinematic = Gui<HeroProgressionCinematic>("HeroProgressionCinematic");
+			Assert.True(game.RunUntil(() => cinematic.tapAnywhereGO.activeSelf));
+			UnityPlayer.TapScreen();
+			game.Settle();
+			Assert.False(GUI3DManager.Instance.IsActive("HeroProgressionCinematic"));
+			Assert.True(tab.gameObject.activeInHierarchy);
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -342,7 +350,9 @@ public class HeroesTests
 			Assert.Equal(1, Me.SquadData.GetRuneById(1).level);
 			Assert.Equal(1, (int)ServerRunes(game)[0]["Level"]);
 			Assert.Equal("Upgrade successful!", ((GearUpgradeCinematic)Popup("GearUpgradeCinematic")).upgradeResultText.text);
-			Popup("GearUpgradeCinematic").Close(PopupResult.Cancel, true);
+			UnityPlayer.TapScreen();
+			game.Settle();
+			Assert.Null(GUI3DPopupManager.Instance.GetShowingPopup("GearUpgradeCinematic"));
 			Tap(upgrade.closeButton);
 			game.Settle();
 
@@ -354,7 +364,7 @@ public class HeroesTests
 			Assert.Equal(2, Me.SquadData.GetRuneById(2).level);
 			Assert.Equal(2, (int)ServerRunes(game)[1]["Level"]);
 			Assert.Equal("Upgrade failed", ((GearUpgradeCinematic)Popup("GearUpgradeCinematic")).upgradeResultText.text);
-			Popup("GearUpgradeCinematic").Close(PopupResult.Cancel, true);
+			UnityPlayer.TapScreen();
 
 			// With the big lucky stone (+100%) it goes up, and the stone is used.
 			Tap(upgrade.openLuckyStonesButton);

@@ -10,9 +10,9 @@ using Xunit;
 using static TestGame;
 
 // The settings, account, cheats and device jobs from the main screen. The player is past the first tutorial (set on the
-// server, then a later start of the game logs in with it); the jobs are driven through the screens' own controls, and
-// where a control can't be reached (the cheats screen is IMGUI; the platform sign-in stays signed out) through the code
-// the control calls.
+// server, then a later start of the game logs in with it); the jobs are driven through the screens' own controls (the
+// cheats screen's IMGUI buttons pressed by their labels), and where a control can't be reached (the platform sign-in
+// stays signed out) through the code the control calls.
 [Collection("Engine")]
 public class SettingsTests
 {
@@ -318,6 +318,12 @@ public class SettingsTests
 		Assert.True(GUI3DManager.Instance.IsActive(CheatsScreen.GUI_NAME));
 	}
 
+	// A press of the cheats screen's button (IMGUI) labelled label.
+	private static void Press(string label)
+	{
+		Assert.True(UnityPlayer.PressGUIButton(label), label + " is not on the cheats screen");
+	}
+
 	[Fact]
 	public void ADevelopersCheatsChangeThePlayerAtOnceAndOnTheServer()
 	{
@@ -327,13 +333,23 @@ public class SettingsTests
 			PlayerData me = GameData.Instance.PlayerData;
 			int gold = me.Gold;
 			int heroes = me.SquadData.Heroes.Count;
+			string lastAvatar = me.SquadData.Heroes.Last().AvatarId;
 
-			// The cheats screen's buttons (IMGUI) call these.
-			GameServer.Instance.Cheat("addGold", 1000.ToString(), string.Empty, string.Empty, Now, null);
-			GameServer.Instance.Cheat("heroAdd", "warlock", 3.ToString(), string.Empty, Now, null);
-			GameServer.Instance.Cheat("runeAdd", "mainHealth0", "set1", false.ToString(), Now, null);
-			GameServer.Instance.Cheat("addScrolls", "common-scroll", 2.ToString(), string.Empty, Now, null);
-			GameServer.Instance.Cheat("removeScrolls", "common-scroll", 1.ToString(), string.Empty, Now, null);
+			Press("Player Cheats");
+			Press("Edit XP / Level / Gold / Gems / Honor Points / Energy");
+			Press("+1.000");
+			Press("Return");
+			Press("Edit Squad");
+			Press("Add Hero");
+			Press("Return");
+			Press("Edit Runes");
+			Press("Add 1 Rune");
+			Press("Return");
+			Press("Edit Summon scrolls");
+			Press("+1");
+			Press("+1");
+			Press("-1");
+			Press("Return");
 			Assert.Equal(gold + 1000, me.Gold);
 			Assert.Equal(1, me.Inventory.GetScrollsAmount("common-scroll"));
 			Assert.Equal(heroes + 1, me.SquadData.Heroes.Count);
@@ -345,15 +361,16 @@ public class SettingsTests
 			JsonObject player = game.ServerPlayer();
 			Assert.Equal(gold + 1000, (int)player["gold"]);
 			JsonObject serverHero = game.Server.State.FindAccount(me.PlayerId).GetHero(hero.Id);
-			Assert.Equal("warlock", (string)serverHero["avatarId"]);
-			Assert.Equal(3, (int)serverHero["level"]);
+			Assert.Equal(lastAvatar, (string)serverHero["avatarId"]);
+			Assert.Equal(0, (int)serverHero["level"]);
 			JsonObject serverRune = player["squadData"]["runes"].AsArray().Single().AsObject();
 			Assert.Equal(rune.Id, (int)serverRune["Id"]);
-			Assert.Equal(1, rune.slot);
+			Assert.Equal("fury", (string)serverRune["RuneSet"]);
 			Assert.Equal(1, (int)player["inventory"]["Scrolls"][0]["Amount"]);
 
 			// A reset on the server restarts the game with the player from the start.
-			GameServer.Instance.Cheat("resetPlayer", string.Empty, string.Empty, string.Empty, Now, null);
+			Press("View Reset Options");
+			Press("Reset Player (on server)");
 			Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.ServerError));
 			Assert.True(game.RunUntil(() => TestGame.InMain));
 			Assert.Equal(me.PlayerId, GameData.Instance.PlayerData.PlayerId);
@@ -393,21 +410,21 @@ public class SettingsTests
 			StartDeveloperOnCheats(game);
 			Assert.EndsWith("Shard: 1", VersionManager.Instance.CurrentVersion);
 
-			// The cheats screen's shard mode (IMGUI) lists the shards and switches on a tap.
-			SimpleShardData[] shards = null;
-			AccountServer.Instance.ListShards((res, list) => shards = list);
-			Assert.True(game.RunUntil(() => shards != null));
-			Assert.Equal(new[] { "1", "2" }, shards.Select(x => x.shardId));
-
+			// No shard button sends an unknown shard; the server refuses one.
 			LoginStatus? status = null;
 			GameServer.Instance.SwitchShard("9", (res, s) => status = s);
 			Assert.True(game.RunUntil(() => status != null));
 			Assert.Equal(LoginStatus.Error, status);
 			Assert.False(GameServer.Instance.Error);
 
-			GameServer.Instance.SwitchShard(shards[1].shardId, (res, s) => status = s);
+			// The cheats screen's shard mode lists the server's shards; a press on the current one does nothing, on
+			// another one switches to it.
+			Press("Switch Shard");
+			Assert.True(game.RunUntil(() => UnityPlayer.PressGUIButton("1\nName: Shard 1 Description: The stand-in servers on this machine")));
+			game.Settle();
+			Assert.False(GameServer.Instance.Error);
+			Press("2\nName: Shard 2 Description: The stand-in servers on this machine");
 			Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.ServerError));
-			Assert.Equal(LoginStatus.Ok, status);
 			Assert.True(game.RunUntil(() => TestGame.InMain));
 			Assert.Equal("2", GameData.Instance.AccountLoginResponseData.shardId);
 			Assert.Empty(game.Exceptions);
