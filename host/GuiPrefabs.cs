@@ -348,6 +348,18 @@ namespace GameHost
 				Add(capacity, typeof(TeamSquadCapacityButton));
 			}
 
+			// The team screen's guild button (no field of TeamScreen holds it); its Image shows a sprite it swaps while
+			// guilds are locked.
+			TeamScreen team = component as TeamScreen;
+			if (team != null)
+			{
+				GameObject guild = new GameObject("guildButton");
+				guild.AddComponent<RectTransform>();
+				guild.transform.SetParent(team.transform, false);
+				guild.AddComponent<Image>().sprite = new Sprite();
+				guild.AddComponent<TeamGuildButton>().button = guild.AddComponent<Button>();
+			}
+
 			TeamHeroInfoRuneTab runeTab = component as TeamHeroInfoRuneTab;
 			if (runeTab != null)
 				for (int slot = 0; slot < runeTab.runeSlots.Length; slot++)

@@ -89,11 +89,11 @@ public class SocialTests
 		Assert.True(game.Exceptions.Count == 0, string.Join("\n", game.Exceptions.Take(2)));
 	}
 
-	// The guild screen, reached as the team screen's guild button does (the button is a TeamGuildButton the team
-	// prefab holds apart from TeamScreen's fields, which the host does not build).
+	// The guild screen, by the team screen's guild button (a TeamGuildButton the team prefab holds apart from
+	// TeamScreen's fields).
 	private static GuildScreen OpenGuildScreen(TestGame game)
 	{
-		GUI3DManager.Instance.ExecuteTransition("goguild");
+		Tap(Gui<TeamScreen>("Team").GetComponentInChildren<TeamGuildButton>().button);
 		game.Settle();
 		return Gui<GuildScreen>("GuildScreen");
 	}
