@@ -147,6 +147,18 @@ namespace GameHost
 			(typeof(PrivateChatsScrollList), "itemPrefab", new[] { typeof(PrivateChatListItem) }),
 		};
 
+		// The back buttons the prefabs give the screens whose code leaves the player no way back (the missions, arena and
+		// weekly rewards screens have none; the party selector and the opponent screen are left only by a battle):
+		// the inspector wired each to GUI3DManager.ExecuteTransition with "Back", to the screen it was entered from.
+		public static readonly (Type screen, string transition)[] BackButtons =
+		{
+			(typeof(MissionsScreen), "Back"),
+			(typeof(PartySelectorScreen), "Back"),
+			(typeof(PvpArenaScreen), "Back"),
+			(typeof(PvpFindOpponentScreen), "Back"),
+			(typeof(PvpWeeklyRewardsScreen), "Back"),
+		};
+
 		// Components the prefabs put beside another one on the same object (it looks them up in Awake).
 		public static readonly (Type component, Type beside)[] Companions =
 		{
@@ -359,6 +371,16 @@ namespace GameHost
 				guild.AddComponent<Image>().sprite = new Sprite();
 				guild.AddComponent<TeamGuildButton>().button = guild.AddComponent<Button>();
 			}
+
+			foreach ((Type screen, string transition) back in BackButtons)
+				if (back.screen == component.GetType())
+				{
+					GameObject button = new GameObject("backButton");
+					button.AddComponent<RectTransform>();
+					button.transform.SetParent(component.transform, false);
+					button.AddComponent<Button>();
+					button.AddComponent<WiredTransition>().transition = back.transition;
+				}
 
 			TeamHeroInfoRuneTab runeTab = component as TeamHeroInfoRuneTab;
 			if (runeTab != null)

@@ -123,6 +123,13 @@ public sealed class TestGame : IDisposable
 		button.onClick.Invoke();
 	}
 
+	// A tap on the back button the prefab gives a screen whose code has none (GuiPrefabs.BackButtons), then settles.
+	public void TapBack(string gui)
+	{
+		Tap(Gui<GUI3D>(gui).transform.Find("backButton").GetComponent<Button>());
+		Settle();
+	}
+
 	public static T Gui<T>(string name) where T : Component
 	{
 		GUI3D gui = GUI3DManager.Instance.GetActiveGUI(name);

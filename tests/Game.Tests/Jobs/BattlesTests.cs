@@ -191,6 +191,12 @@ public class BattlesTests
 			PartySelectorScreen party = Gui<PartySelectorScreen>("PartySelector");
 			Assert.Equal(MainSubState.CampaignSelector, TestGame.Logic.MainSubState);
 			Assert.Equal(Localized("SinglePlayer", "2_NAME"), party.battleTitleText.text);
+			// Back to the world map (not to the result), and by its team button to the team screen.
+			game.TapBack("PartySelector");
+			Assert.Equal("CampaignSelector", GUI3DManager.Instance.TransitionManager.CurrentState);
+			Tap(Gui<CampaignSelectorScreen>("CampaignSelector").teamButton);
+			game.Settle();
+			Assert.Equal("Team", GUI3DManager.Instance.TransitionManager.CurrentState);
 			Assert.Empty(game.Exceptions);
 		}
 	}

@@ -254,7 +254,10 @@ public class PvpTests
 			Assert.True(game.RunUntil(() => GameData.Instance.ActivePvpWeeklyData.Id != week.Id && GameData.Instance.ActivePlayerNotifications.Any(x => x.NotificationType == PlayerNotificationType.PvpWeeklyReward), 1000));
 			Assert.Equal(0, me.HonorPoints);
 
-			GUI3DManager.Instance.ExecuteTransition("GoTeam");
+			// Back to the arena, then back to the team screen.
+			game.TapBack("PvpWeeklyRewards");
+			Assert.Equal("PvpArena", GUI3DManager.Instance.TransitionManager.CurrentState);
+			game.TapBack("PvpArena");
 			Assert.True(game.RunUntil(() => GUI3DPopupManager.Instance.IsShowing("RewardsClaimPopUp"), 1000));
 			DropEntry[] prizes = MasterList<DropsMasterList, DropEntry>.Instance.GetEntriesByBagId(MasterList<PvpWeeklyPrizeMasterList, PvpWeeklyPrizeEntry>.Instance.GetEntryByPosition(0).DropBagId);
 			Assert.Equal(gems + prizes.Where(x => x.ServerPrize.PrizeType == ServerPrizeType.Gems).Sum(x => x.ServerPrize.PrizeAmount), me.Gems);
@@ -309,6 +312,10 @@ public class PvpTests
 			game.Settle();
 			Assert.True(GUI3DPopupManager.Instance.IsShowing("MessagePopup"));
 			Assert.Empty(game.Server.State.Battles);
+			// With an opponent picked, the screen's back button leaves it for the arena.
+			game.ClosePopups();
+			game.TapBack("PvpFindOpponent");
+			Assert.Equal("PvpArena", GUI3DManager.Instance.TransitionManager.CurrentState);
 
 			game.StartPastTutorial(player =>
 			{

@@ -496,6 +496,8 @@ public class ShopTests
 			Assert.True(daily.IsClaimed);
 			Assert.Equal(gold + 200, GameData.Instance.PlayerData.Gold);
 			AssertSamePurse(game);
+			game.TapBack("Missions");
+			Assert.Equal("Team", GUI3DManager.Instance.TransitionManager.CurrentState);
 			Assert.Empty(game.Exceptions);
 		}
 	}
