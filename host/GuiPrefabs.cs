@@ -104,6 +104,7 @@ namespace GameHost
 			(typeof(TeamHeroList), "heroesForegroundPrefabs", new[] { typeof(GameObject) }),
 			(typeof(TeamHeroList), "heroesBackgroundPrefabs", new[] { typeof(GameObject) }),
 			(typeof(TeamHeroInfoScreen), "tabs", new[] { typeof(TeamHeroInfoPowerUpTab), typeof(TeamHeroInfoPromoteTab), typeof(TeamHeroInfoSkillTab), typeof(TeamHeroInfoRuneTab) }),
+			(typeof(TeamHeroInfoPowerUpTab), "powerUpFakeBar", new[] { typeof(PowerUpFakeBar) }),
 			(typeof(TeamHeroInfoSkillTab), "skillButtons", Times(4, typeof(SkillButton))),
 			(typeof(TeamHeroInfoSkillTab), "skillsContainersTransitions", Times(4, typeof(GUI3DGenericTransition))),
 			(typeof(TeamHeroInfoRuneTab), "tabs", new[] { typeof(RuneInventoryTab), typeof(RuneSellTab) }),
@@ -381,6 +382,17 @@ namespace GameHost
 					button.AddComponent<Button>();
 					button.AddComponent<WiredTransition>().transition = back.transition;
 				}
+
+			// The power-up's level bar fills the Image of its white bar.
+			PowerUpFakeBar fakeBar = component as PowerUpFakeBar;
+			if (fakeBar != null)
+			{
+				GameObject whiteBar = new GameObject("whiteBarTrasition");
+				whiteBar.AddComponent<RectTransform>();
+				whiteBar.transform.SetParent(fakeBar.transform, false);
+				whiteBar.AddComponent<Image>();
+				fakeBar.whiteBarTrasition = (GUI3DGenericTransition)Add(whiteBar, typeof(GUI3DGenericTransition));
+			}
 
 			TeamHeroInfoRuneTab runeTab = component as TeamHeroInfoRuneTab;
 			if (runeTab != null)
