@@ -104,6 +104,7 @@ namespace GameHost
 			(typeof(TeamHeroList), "heroesForegroundPrefabs", new[] { typeof(GameObject) }),
 			(typeof(TeamHeroList), "heroesBackgroundPrefabs", new[] { typeof(GameObject) }),
 			(typeof(TeamHeroInfoScreen), "tabs", new[] { typeof(TeamHeroInfoPowerUpTab), typeof(TeamHeroInfoPromoteTab), typeof(TeamHeroInfoSkillTab), typeof(TeamHeroInfoRuneTab) }),
+			(typeof(TeamHeroInfoPowerUpTab), "powerUpFakeBar", new[] { typeof(PowerUpFakeBar) }),
 			(typeof(TeamHeroInfoSkillTab), "skillButtons", Times(4, typeof(SkillButton))),
 			(typeof(TeamHeroInfoSkillTab), "skillsContainersTransitions", Times(4, typeof(GUI3DGenericTransition))),
 			(typeof(TeamHeroInfoRuneTab), "tabs", new[] { typeof(RuneInventoryTab), typeof(RuneSellTab) }),
@@ -162,6 +163,18 @@ namespace GameHost
 			(typeof(FriendScreen), new[] { "tabs" }),
 			(typeof(PvpArenaScreen), new[] { "tabs" }),
 			(typeof(BattleSettingsScreen), new[] { "tabs" }),
+		};
+
+		// The back buttons the prefabs give the screens whose code leaves the player no way back (the missions, arena and
+		// weekly rewards screens have none; the party selector and the opponent screen are left only by a battle):
+		// the inspector wired each to GUI3DManager.ExecuteTransition with "Back", to the screen it was entered from.
+		public static readonly (Type screen, string transition)[] BackButtons =
+		{
+			(typeof(MissionsScreen), "Back"),
+			(typeof(PartySelectorScreen), "Back"),
+			(typeof(PvpArenaScreen), "Back"),
+			(typeof(PvpFindOpponentScreen), "Back"),
+			(typeof(PvpWeeklyRewardsScreen), "Back"),
 		};
 
 		// Components the prefabs put beside another one on the same object (it looks them up in Awake).
@@ -398,6 +411,39 @@ namespace GameHost
 				heroList.capacityButton = capacity.AddComponent<RectTransform>();
 				capacity.transform.SetParent(heroList.transform, false);
 				Add(capacity, typeof(TeamSquadCapacityButton));
+			}
+
+			// The team screen's guild button (no field of TeamScreen holds it); its Image shows a sprite it swaps while
+			// guilds are locked.
+			TeamScreen team = component as TeamScreen;
+			if (team != null)
+			{
+				GameObject guild = new GameObject("guildButton");
+				guild.AddComponent<RectTransform>();
+				guild.transform.SetParent(team.transform, false);
+				guild.AddComponent<Image>().sprite = new Sprite();
+				guild.AddComponent<TeamGuildButton>().button = guild.AddComponent<Button>();
+			}
+
+			foreach ((Type screen, string transition) back in BackButtons)
+				if (back.screen == component.GetType())
+				{
+					GameObject button = new GameObject("backButton");
+					button.AddComponent<RectTransform>();
+					button.transform.SetParent(component.transform, false);
+					button.AddComponent<Button>();
+					button.AddComponent<WiredTransition>().transition = back.transition;
+				}
+
+			// The power-up's level bar fills the Image of its white bar.
+			PowerUpFakeBar fakeBar = component as PowerUpFakeBar;
+			if (fakeBar != null)
+			{
+				GameObject whiteBar = new GameObject("whiteBarTrasition");
+				whiteBar.AddComponent<RectTransform>();
+				whiteBar.transform.SetParent(fakeBar.transform, false);
+				whiteBar.AddComponent<Image>();
+				fakeBar.whiteBarTrasition = (GUI3DGenericTransition)Add(whiteBar, typeof(GUI3DGenericTransition));
 			}
 
 			TeamHeroInfoRuneTab runeTab = component as TeamHeroInfoRuneTab;

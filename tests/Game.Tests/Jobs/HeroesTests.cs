@@ -180,7 +180,13 @@ public class HeroesTests
 			Assert.Equal(50, (int)ServerHero(game, 1)["xp"]);
 			Assert.Null(ServerHero(game, 2));
 			Assert.Equal(900, (int)game.ServerPlayer()["gold"]);
-			Assert.True(GUI3DManager.Instance.IsActive("HeroProgressionCinematic"));
+
+			// The cinematic closes on a tap and the tab's bar runs to the new xp.
+			HeroProgressionCinematic cinematic = Gui<HeroProgressionCinematic>("HeroProgressionCinematic");
+			Assert.True(game.RunUntil(() => cinematic.tapAnywhereGO.activeSelf));
+			UnityPlayer.TapScreen();
+			game.Settle();
+			Assert.False(GUI3DManager.Instance.IsActive("HeroProgressionCinematic"));
 			Assert.Empty(game.Exceptions);
 		}
 	}
