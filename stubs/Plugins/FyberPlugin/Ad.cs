@@ -23,7 +23,7 @@ namespace FyberPlugin
 		/// <summary>Never reached, as no Ad is made; it reports the ad closed before it finished.</summary>
 		public void Start()
 		{
-			FyberCallback.RaiseAdFinished(new AdResult(AdStatus.OK, "CLOSE_ABORTED", AdFormat));
+			FyberCallback.RaiseAdFinished(new AdResult(AdStatus.OK, "closed before the end", AdFormat));
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace FyberPlugin
 
 		public override void Request()
 		{
-			FyberCallback.RaiseVirtualCurrencyError(new VirtualCurrencyErrorResponse("ERROR_OTHER", "NO_ADS", "No ads are available here"));
+			FyberCallback.RaiseVirtualCurrencyError(new VirtualCurrencyErrorResponse("unavailable", "NO_ADS", "No ads are available here"));
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace Prime31
 
 		public override string ToString()
 		{
-			return string.Format("<GooglePurchase> productId: {0}, originalJson: {1}", productId, originalJson);
+			return "purchase of " + productId + " " + originalJson;
 		}
 	}
 }

@@ -21,7 +21,7 @@ namespace Prime31
 
 		public override string ToString()
 		{
-			return string.Format("<GoogleSkuInfo> productId: {0}, title: {1}, price: {2}", productId, title, price);
+			return "sku " + productId + " (" + title + ", price '" + price + "')";
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace UnityEngine
 		internal static Object Clone(Object original, Transform parent)
 		{
 			if (!original)
-				throw new ArgumentException("The Object you want to instantiate is null.");
+				throw new ArgumentException("Instantiate was given no object to copy");
 			Transform src = TransformOf(original);
 			if (src == null)
 			{

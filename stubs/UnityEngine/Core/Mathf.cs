@@ -36,7 +36,6 @@ namespace UnityEngine
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static float Round(float f) { return (float)Math.Round(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		internal static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
 		public static float Clamp(float value, float min, float max)
 		{
@@ -58,29 +57,34 @@ namespace UnityEngine
 
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
+		/// <summary>t wrapped into [0, length).</summary>
+		public static float Repeat(float t, float length)
+		{
+			float r = t % length;
+			return r < 0f ? r + length : r;
+		}
 
+		/// <summary>
+		/// Moves current toward target like a critically damped spring that takes about smoothTime
+		/// to arrive: the spring's exact motion over deltaTime, no faster than maxSpeed.
+		/// </summary>
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
-			// Critically damped spring (the usual closed-form approximation).
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float x = omega * deltaTime;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target;
-			float originalTo = target;
-			float maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
-			target = current - change;
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float output = target + (change + temp) * exp;
-			if (originalTo - current > 0f == output > originalTo)
+			// With rate k = 2 / smoothTime, the distance d still to go follows
+			// d(t) = (d0 + (v0 + k d0) t) e^(-k t).
+			float k = 2f / smoothTime;
+			float d0 = current - target;
+			float drift = currentVelocity + k * d0;
+			float fade = (float)Math.Exp(-k * deltaTime);
+			float next = target + (d0 + drift * deltaTime) * fade;
+			currentVelocity = (currentVelocity - k * drift * deltaTime) * fade;
+			float reach = maxSpeed * deltaTime;
+			if (Abs(next - current) > reach)
 			{
-				output = originalTo;
-				currentVelocity = (output - originalTo) / deltaTime;
+				next = current + (next > current ? reach : -reach);
+				currentVelocity = next > current ? maxSpeed : -maxSpeed;
 			}
-			return output;
+			return next;
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace UnityEngine
 		{
 			if (m_GameObject == null || !m_GameObject.IsLive)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!", this);
+				Debug.LogError("StartCoroutine on " + name + ": its game object is not active, so the coroutine does not run", this);
 				return null;
 			}
 			return Coroutine.Start(this, routine);

@@ -189,7 +189,7 @@ namespace UnityEngine
 			{
 				if (c is Transform)
 				{
-					Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+					Debug.LogError("Destroy was given a Transform; a Transform goes only with its game object");
 					return;
 				}
 				DestroyComponent(c);

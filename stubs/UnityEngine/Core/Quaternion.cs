@@ -34,10 +34,15 @@ namespace UnityEngine
 
 		internal static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
+		/// <summary>
+		/// Degrees of the turn from a to b, read off the turn's axis part and its w, which stays exact
+		/// for turns too small for a dot product to tell from none.
+		/// </summary>
 		public static float Angle(Quaternion a, Quaternion b)
 		{
-			float d = Mathf.Min(Mathf.Abs(Dot(a, b)), 1f);
-			return d > 0.999999f ? 0f : Mathf.Acos(d) * 2f * Mathf.Rad2Deg;
+			Quaternion t = Inverse(a) * b;
+			float axisPart = Mathf.Sqrt(t.x * t.x + t.y * t.y + t.z * t.z);
+			return 2f * Mathf.Atan2(axisPart, Mathf.Abs(t.w)) * Mathf.Rad2Deg;
 		}
 
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
@@ -45,10 +50,10 @@ namespace UnityEngine
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{
 			Vector3 f = forward.normalized;
-			if (f.sqrMagnitude < 1E-10f)
+			if (f == Vector3.zero)
 				return identity;
 			Vector3 r = Vector3.Cross(upwards, f).normalized;
-			if (r.sqrMagnitude < 1E-10f)
+			if (r == Vector3.zero)
 				r = Vector3.Cross(Mathf.Abs(f.y) < 0.9f ? Vector3.up : Vector3.forward, f).normalized;
 			Vector3 u = Vector3.Cross(f, r);
 			// Rotation matrix with columns r, u, f.
@@ -127,16 +132,5 @@ namespace UnityEngine
 				(xy + wz) * v.x + (1f - (xx + zz)) * v.y + (yz - wx) * v.z,
 				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
 		}
-
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Quaternion))
-				return false;
-			Quaternion q = (Quaternion)other;
-			return x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-		}
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 }

@@ -1,17 +1,17 @@
-// Stand-in for the Unity engine: the small enums src names (the constants it uses, with Unity's numbers).
+// Stand-in for the Unity engine: the small enums src names (only the constants it uses).
 namespace UnityEngine
 {
-	public enum AnimatorCullingMode { AlwaysAnimate = 0, CullCompletely = 2 }
-	public enum AudioRolloffMode { Logarithmic = 0 }
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
-	public enum EventType { Repaint = 7 }
-	public enum FilterMode { Bilinear = 1, Trilinear = 2 }
-	public enum FontStyle { Normal = 0, Italic = 2 }
-	public enum ForceMode { Impulse = 1 }
-	public enum KeyCode { Escape = 27 }
-	public enum RenderTextureFormat { ARGB32 = 0 }
-	public enum ScaleMode { StretchToFill = 0 }
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum TextureWrapMode { Clamp = 1 }
-	public enum TouchPhase { Began = 0, Moved = 1, Ended = 3, Canceled = 4 }
+	public enum AnimatorCullingMode { AlwaysAnimate, CullCompletely }
+	public enum AudioRolloffMode { Logarithmic }
+	public enum CameraClearFlags { Skybox, SolidColor }
+	public enum EventType { Repaint }
+	public enum FilterMode { Bilinear, Trilinear }
+	public enum FontStyle { Normal, Italic }
+	public enum ForceMode { Impulse }
+	public enum KeyCode { Escape }
+	public enum RenderTextureFormat { ARGB32 }
+	public enum ScaleMode { StretchToFill }
+	public enum TextureFormat { RGB24, RGBA32, ARGB32 }
+	public enum TextureWrapMode { Clamp }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 }

@@ -6,22 +6,22 @@ namespace UnityEngine
 	[Serializable]
 	public struct Rect
 	{
-		float m_XMin;
-		float m_YMin;
-		float m_Width;
-		float m_Height;
+		float left;
+		float bottom;
+		float w;
+		float h;
 
-		public Rect(float x, float y, float width, float height) { m_XMin = x; m_YMin = y; m_Width = width; m_Height = height; }
+		public Rect(float x, float y, float width, float height) { left = x; bottom = y; w = width; h = height; }
 
-		public float x { get { return m_XMin; } }
-		public float y { get { return m_YMin; } }
-		public float width { get { return m_Width; } }
-		public float height { get { return m_Height; } }
-		public float xMin { get { return m_XMin; } }
-		public float yMin { get { return m_YMin; } }
-		public float xMax { get { return m_XMin + m_Width; } }
-		public float yMax { get { return m_YMin + m_Height; } }
-		public Vector2 center { get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); } }
+		public float x { get { return left; } }
+		public float y { get { return bottom; } }
+		public float width { get { return w; } }
+		public float height { get { return h; } }
+		public float xMin { get { return left; } }
+		public float yMin { get { return bottom; } }
+		public float xMax { get { return left + w; } }
+		public float yMax { get { return bottom + h; } }
+		public Vector2 center { get { return new Vector2(left + w / 2f, bottom + h / 2f); } }
 
 		public bool Contains(Vector2 point)
 		{
@@ -29,7 +29,5 @@ namespace UnityEngine
 		}
 
 		public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
-
-		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 }

@@ -96,7 +96,7 @@ namespace UnityEngine
 		float m_FieldOfView = 60f;
 		int m_CullingMask = -1;
 		CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
-		Color m_BackgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
+		Color m_BackgroundColor;
 		RenderTexture m_TargetTexture;
 
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }

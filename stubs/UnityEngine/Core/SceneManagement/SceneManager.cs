@@ -57,7 +57,7 @@ namespace UnityEngine.SceneManagement
 			Action build;
 			if (!s_Builders.TryGetValue(sceneName, out build))
 			{
-				Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+				Debug.LogError("No scene " + sceneName + " is registered, so it is not loaded");
 				return;
 			}
 			if (mode == LoadSceneMode.Single)
