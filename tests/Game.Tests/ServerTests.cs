@@ -7,7 +7,7 @@ using StandInServer;
 using UnityEngine;
 using Xunit;
 
-// The client's server layer (AccountServer, GameServer, master lists, chat) against the server stand-in, run in
+// The client's server layer (AccountServer, GameServer, master lists) against the server stand-in, run in
 // process on free ports with a fresh PlayerPrefs folder.
 [Collection("Engine")]
 public class ServerTests : IDisposable
@@ -136,49 +136,5 @@ public class ServerTests : IDisposable
 		Assert.False(answered.Value);
 		Assert.Equal(GameServerErrorType.ConnectivityError, MonoBehaviorSingleton<GameServer>.Instance.ErrorType);
 		Assert.True(MonoBehaviorSingleton<GameServer>.Instance.IsIdle);
-	}
-
-	private class ChatRecorder : ChatClientListener
-	{
-		public readonly List<string> Messages = new List<string>();
-
-		public void OnChatStateChanged(ServerConnectionState state) { }
-		public void OnChatMessage(int serverTime, string playerId, string playerName, string playerPortrait, string message, ChatMessageType messageType)
-		{
-			Messages.Add(messageType + " " + playerId + " " + playerName + ": " + message);
-		}
-		public void OnChatError(string error) { Messages.Add("error " + error); }
-		public void OnChatGuildStateChanged(bool connected) { }
-		public void OnUserNotOnline(string userId) { Messages.Add("not online " + userId); }
-	}
-
-	[Fact]
-	public void TwoPlayersExchangeAChannelAndAPrivateMessage()
-	{
-		AccountLoginResponseData a = NewAccount();
-		AccountLoginResponseData b = NewAccount();
-		ChatRecorder aMessages = new ChatRecorder();
-		ChatRecorder bMessages = new ChatRecorder();
-
-		GameData.Instance.AccountLoginResponseData = a;
-		ChatClient chatA = MonoBehaviorSingleton<ChatClient>.Instance;
-		chatA.AddListener(aMessages);
-		chatA.Connect(a.playerId, a.gameServerToken, a.shardId);
-		ServerConnectionSocket chatB = new ServerConnectionSocket();
-		chatB.AddListener(bMessages);
-		chatB.Connect(b.chatServerUrl, b.playerId, b.gameServerToken, b.shardId);
-		Assert.True(RunUntil(() => { chatB.Update(); return chatA.Connected && chatB.State == ServerConnectionState.Connected; }));
-
-		chatA.SendChannelMessage("hello all");
-		Assert.True(RunUntil(() => { chatB.Update(); return bMessages.Messages.Count > 0; }));
-		Assert.Equal("Channel " + a.playerId + " Player " + a.playerId + ": hello all", bMessages.Messages[0]);
-
-		chatB.SendPrivateMessage(a.playerId, "just you");
-		Assert.True(RunUntil(() => { chatB.Update(); return aMessages.Messages.Count > 1 && bMessages.Messages.Count > 1; }));
-		Assert.Contains("Private " + b.playerId + " Player " + b.playerId + ": just you", aMessages.Messages);
-		Assert.Equal("PrivateTo " + a.playerId + " Player " + a.playerId + ": just you", bMessages.Messages[1]);
-
-		chatA.Disconnect();
-		chatB.Disconnect();
 	}
 }

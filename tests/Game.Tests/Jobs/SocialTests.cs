@@ -820,7 +820,11 @@ public class SocialTests
 			game.Settle();
 
 			EventCenterPopup popup = (EventCenterPopup)GUI3DPopupManager.Instance.GetShowingPopup("EventCenter");
-			Assert.Equal(EventCenterPopup.GetEventsToShow().Select(x => x.Id), popup.eventsScrollList.DataItems.Select(x => x.Id));
+			// data/masterlists: vault 1, pack offer 2 and dungeon 1 run until 2000000000, the server sends no generic
+			// event, and playerLevels unlock the special dungeons (every feature) from level 0. Highest id first.
+			string[] listed = popup.eventsScrollList.DataItems.Select(x => x.GetType().Name + " " + x.Id).ToArray();
+			Assert.Equal("PackOfferData 2", listed[0]);
+			Assert.Equal(new[] { "DungeonData 1", "PackOfferData 2", "VaultData 1" }, listed.OrderBy(x => x));
 			VaultData vault = GameData.Instance.ActiveVaults[0];
 			popup.eventsScrollList.Items.Single(x => x.DataItem == vault).button.onClick.Invoke();
 			game.Settle();
