@@ -22,6 +22,12 @@ public abstract class SimulationSafeView : MonoBehaviour, SimulationViewListener
 	{
 		SimulationView.Instance.AddListener(this);
 		listening = true;
+		// A view made after its battle's simulation started (the battle screen, made on its first
+		// showing once the battle has loaded) gets the entities added before it listened.
+		foreach (EntityView entityView in SimulationView.Instance.EntityViews)
+		{
+			OnSimulationEntityAdded(entityView, SimulationView.Instance.Simulation.Turn);
+		}
 	}
 
 	public virtual void OnDestroy()

@@ -76,8 +76,8 @@ public class TutorialTests : IDisposable
 			// Step 1 waits for the team screen, which the battle has left.
 			Assert.True(TutorialManager.Instance.IsActive);
 
-			GUI3DManager.Instance.GetActiveGUI("BattleScreen").GetComponent<BattleScreen>().autoPlayButton.button.onClick.Invoke();
-			Assert.True(game.RunUntil(() => GUI3DManager.Instance.TransitionManager.CurrentState == "Result", 30000));
+			// Played by taps only: a skill, then an enemy's button.
+			BattlesTests.PlayByTaps(game);
 			Assert.Equal(BattleResultDataType.PlayerWon, TestGame.Logic.BattleMode.BattleData.result.result);
 			GUI3DManager.Instance.GetActiveGUI("Result").GetComponent<ResultScreen>().teamButton.onClick.Invoke();
 

@@ -55,8 +55,8 @@ public class BattlesTests
 	}
 
 	// Both heroes in the party (the best one is in the first slot already), then the battle button: the battle is
-	// created and loads, and the battle screen's autoplay plays it.
-	internal static void Fight(TestGame game, PartySelectorScreen party)
+	// created and loads, and the battle screen's autoplay plays it (unless autoPlay is false).
+	internal static void Fight(TestGame game, PartySelectorScreen party, bool autoPlay = true)
 	{
 		if (party.partySlots[1].Hero == null)
 		{
@@ -67,7 +67,8 @@ public class BattlesTests
 		Assert.True(GUI3DPopupManager.Instance.IsShowing("WaitingServer"));
 		Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.PlayingBattle, 3000));
 		Assert.False(GUI3DPopupManager.Instance.IsShowing("WaitingServer"));
-		AutoPlay();
+		if (autoPlay)
+			AutoPlay();
 	}
 
 	// The battle screen's autoplay button, unless autoplay is on (the pause icon shows) from an earlier battle.
@@ -76,6 +77,29 @@ public class BattlesTests
 		BattleScreen battle = Gui<BattleScreen>("BattleScreen");
 		if (!battle.pauseIcon.activeSelf)
 			Tap(battle.autoPlayButton.button);
+	}
+
+	// Plays the battle to its result by taps only: on each of the player's turns a skill button that hits the other
+	// team, then the first enemy's button that shows.
+	internal static ResultScreen PlayByTaps(TestGame game)
+	{
+		BattleScreen battle = Gui<BattleScreen>("BattleScreen");
+		Func<bool> ended = () => GUI3DManager.Instance.TransitionManager.CurrentState == "Result";
+		Func<BattleSkillButton> skill = () => SimulationView.Instance.Simulation != null && SimulationView.Instance.Simulation.NeedsEntityPlayerInput && !SimulationView.Instance.ProcessingSteps
+			? battle.skillButtons.FirstOrDefault(x => x.gameObject.activeInHierarchy && x.button.interactable && x.Skill.CanBeUsed && x.Skill.TargetTeam == TurnBattleSimulation.EntitySkillTargetTeam.OpponentTeam)
+			: null;
+		Func<Button> enemy = () => battle.enemyButtonsContainer.GetComponentsInChildren<EntityButtonUI>(true).Append(battle.bossEntityButton).Select(x => x.button).FirstOrDefault(x => x.gameObject.activeInHierarchy);
+		int turns = 0;
+		while (game.RunUntil(() => ended() || skill() != null, 30000) && !ended())
+		{
+			Tap(skill().button);
+			Assert.True(game.RunUntil(() => enemy() != null, 5), "No enemy's button shows");
+			Tap(enemy());
+			Assert.True(SimulationView.Instance.ProcessingSteps);
+			turns++;
+		}
+		Assert.True(turns > 0);
+		return WaitForResult(game);
 	}
 
 	internal static ResultScreen WaitForResult(TestGame game)
@@ -130,12 +154,12 @@ public class BattlesTests
 			Assert.Equal(new[] { true, false, false }, stages.scrollList.Items.Select(x => x.button.interactable));
 			Tap(stages.scrollList.Items[0].button);
 			game.Settle();
-			Fight(game, Gui<PartySelectorScreen>("PartySelector"));
+			Fight(game, Gui<PartySelectorScreen>("PartySelector"), false);
 
 			Assert.Equal(energy - 5, Me.GetSinglePlayerEnergy(Now));
 			Assert.Equal("Map1", TestGame.Logic.BattleMode.MapId);
 			Assert.True(SceneManager.GetSceneByName("Map1").isLoaded);
-			ResultScreen result = WaitForResult(game);
+			ResultScreen result = PlayByTaps(game);
 
 			UpdateBattleDataResultResponse rewards = TestGame.Logic.BattleMode.UpdateBattleResultResponse;
 			Assert.Equal(BattleResultDataType.PlayerWon, TestGame.Logic.BattleMode.BattleData.result.result);
