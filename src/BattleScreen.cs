@@ -465,9 +465,8 @@ public class BattleScreen : SimulationSafeView
 				{
 					this.optionsButtonsContainer.SetActive(false);
 
-					// The popup reference is kept for the rest of the screen's life and is never
-					// cleared here, so the revive popup opens at most once while this screen
-					// lives.
+					// The popup reference is kept until the popup closes, so one revive popup
+					// shows per defeat.
 					if (this.revivePopup == null)
 					{
 						this.revivePopup = GUI3DPopupManager.Instance.ShowPopup("RevivePopup", OnRevivePopupClosed);
@@ -533,6 +532,7 @@ public class BattleScreen : SimulationSafeView
 	
 	void OnRevivePopupClosed(GUI3DPopup popup, PopupResult result)
 	{
+		this.revivePopup = null;
 		// If the server is in error, the popup result is ignored and no revive choice is sent.
 		if (GameServer.Instance.Error)
         {

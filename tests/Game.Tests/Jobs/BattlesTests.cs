@@ -227,22 +227,26 @@ public class BattlesTests
 			game.StartPastTutorial(Won("1", "2"));
 			game.ClosePopups();
 			int gold = Me.Gold;
-			Fight(game, OpenStage(game, 2));
+			// Two defeats in one launch: each shows the revive popup.
+			for (int lost = 1; lost <= 2; lost++)
+			{
+				Fight(game, OpenStage(game, 2));
 
-			Assert.True(game.RunUntil(() => GUI3DPopupManager.Instance.IsShowing("RevivePopup"), 30000));
-			Tap(GUI3DPopupManager.Instance.GetShowingPopup("RevivePopup").CloseButton);
-			ResultScreen result = WaitForResult(game);
+				Assert.True(game.RunUntil(() => GUI3DPopupManager.Instance.IsShowing("RevivePopup"), 30000));
+				Tap(GUI3DPopupManager.Instance.GetShowingPopup("RevivePopup").CloseButton);
+				ResultScreen result = WaitForResult(game);
 
-			Assert.Equal(BattleResultDataType.EnemyWon, TestGame.Logic.BattleMode.BattleData.result.result);
-			Assert.Equal("Defeat", result.resultLayout.ActiveLayoutId);
-			Assert.Equal(gold, Me.Gold);
-			Assert.Equal(0, Me.XP);
-			Assert.False(Me.SinglePlayerProgress.GetWon("3"));
-			Assert.Equal(1, Me.Stats.SinglePlayerMatchesLost);
-			Continue(game, result);
-			Tap(result.teamButton);
-			game.Settle();
-			Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
+				Assert.Equal(BattleResultDataType.EnemyWon, TestGame.Logic.BattleMode.BattleData.result.result);
+				Assert.Equal("Defeat", result.resultLayout.ActiveLayoutId);
+				Assert.Equal(gold, Me.Gold);
+				Assert.Equal(0, Me.XP);
+				Assert.False(Me.SinglePlayerProgress.GetWon("3"));
+				Assert.Equal(lost, Me.Stats.SinglePlayerMatchesLost);
+				Continue(game, result);
+				Tap(result.teamButton);
+				game.Settle();
+				Assert.Equal(MainSubState.Team, TestGame.Logic.MainSubState);
+			}
 			Assert.Empty(game.Exceptions);
 		}
 	}
