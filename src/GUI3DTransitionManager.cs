@@ -241,6 +241,11 @@ public class GUI3DTransitionManager : MonoBehaviour
 				Track(manager, gui);
 			}
 		}
+		// A transition to the state it is in shows the state's GUI afresh.
+		if (SameName(from, to))
+		{
+			manager.DeactivateGUI(to, false);
+		}
 		manager.ActivateGUI(to, true, true, true, null, parameters);
 		Track(manager, to);
 	}

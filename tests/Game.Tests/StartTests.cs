@@ -75,4 +75,36 @@ public class StartTests
 			Assert.Empty(game.Exceptions);
 		}
 	}
+
+	[Fact]
+	public void TheErrorScreenRetriesUntilTheServerIsBack()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.StartToMain();
+			string playerId = GameData.Instance.PlayerData.PlayerId;
+			int httpPort = game.Server.HttpPort;
+			int chatPort = game.Server.ChatPort;
+
+			// The server can't be reached: a command leads to the error screen, whose countdown restarts the game at
+			// once; that login fails too and the error screen shows again.
+			game.Server.Stop();
+			GameServer.Instance.ChangeSquadName("Renamed", false);
+			Assert.True(game.RunUntil(() => TestGame.Logic.State == GameState.LoginFailed));
+			Assert.Equal(LoginStatus.Error, TestGame.Logic.LoginFailedReason);
+			game.Settle();
+			ServerErrorScreen screen = TestGame.Gui<ServerErrorScreen>("ServerError");
+
+			// The server is back with the same accounts: Retry logs in to the main screen.
+			game.Server.Settings.HttpPort = httpPort;
+			game.Server.Settings.ChatPort = chatPort;
+			game.Server.Start();
+			Assert.True(game.RunUntil(() => screen.button.interactable));
+			TestGame.Tap(screen.button);
+			Assert.True(game.RunUntil(() => TestGame.InMain));
+			Assert.Equal(playerId, GameData.Instance.PlayerData.PlayerId);
+			AssertMainScreen();
+			Assert.Empty(game.Exceptions);
+		}
+	}
 }
