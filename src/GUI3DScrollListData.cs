@@ -113,9 +113,13 @@ public class GUI3DScrollListData<TItem, TData> : MonoBehaviour where TItem : GUI
 		Content.localPosition = Vector3.zero;
 	}
 
-	/// <summary>Scrolls until the row is at the top, at once or over duration seconds.</summary>
+	/// <summary>Scrolls until the row is at the top, at once or over duration seconds; with no row the list stays.</summary>
 	public void ScrollTo(TItem item, bool immediate, float duration)
 	{
+		if (item == null)
+		{
+			return;
+		}
 		scrollTarget = -item.transform.localPosition;
 		scrollTarget.x = Content.localPosition.x;
 		scrollTarget.z = Content.localPosition.z;

@@ -243,9 +243,19 @@ public class SocialTests
 			int gold = Player.Gold;
 			GuildScreen screen = OpenGuildScreen(game);
 
+			// The location button lists the countries; the one picked is the new guild's.
+			GuildCreateGuildTab create = (GuildCreateGuildTab)screen.tabs[GuildScreen.TAB_CREATE_OR_EDIT_INDEX];
+			Tap(create.locationButton);
+			Assert.Equal(new[] { "DE", "ES", "FR", "GB", "US" }, create.countryScrollList.Items.Select(x => x.DataItem.Id).OrderBy(x => x));
+			Assert.Equal("US", create.countryScrollList.Items.Single(x => x.Selected).DataItem.Id);
+			Tap(create.countryScrollList.Items.Single(x => x.DataItem.Id == "ES").button);
+			Tap(create.countrySelectorOkButton);
+			Assert.False(create.countrySelectorContainer.activeSelf);
 			CreateGuild(game, screen, "Knights", GuildMode.InvitationOnly);
 
 			GuildData guild = Player.GuildData;
+			Assert.Equal("ES", guild.Country);
+			Assert.Equal("ES", (string)ServerGuild(game, guild.Id)["Country"]);
 			Assert.Equal("Knights", guild.Name);
 			Assert.Equal(GuildMode.InvitationOnly, guild.Mode);
 			Assert.True(guild.IsOwner(Player.PlayerId));
