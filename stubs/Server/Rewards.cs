@@ -66,9 +66,10 @@ namespace StandInServer
 		/// <summary>
 		/// Adds xp to the player as the client does (levels from 0; a playerLevels row's NextLevelXp
 		/// leads to the next level; no xp is kept at the top level) and answers the level-ups, each
-		/// with the prizes of the reached level's DropBagId.
+		/// with the prizes of the reached level's DropBagId; a level-up fills the single-player
+		/// energy from the time.
 		/// </summary>
-		public JsonArray AddPlayerXp(JsonObject player, int xpToAdd)
+		public JsonArray AddPlayerXp(JsonObject player, int xpToAdd, int time)
 		{
 			JsonArray levelUps = new JsonArray();
 			int level = Json.GetInt(player, "level", 0);
@@ -90,6 +91,8 @@ namespace StandInServer
 				xp = 0;
 			player["level"] = level;
 			player["xp"] = xp;
+			if (levelUps.Count > 0)
+				SquadCommands.FillSinglePlayerEnergy(data, player, time);
 			return levelUps;
 		}
 

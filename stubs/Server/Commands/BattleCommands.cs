@@ -48,8 +48,9 @@ namespace StandInServer
 		/// <summary>
 		/// "singlePlayerId" names a singlePlayer row whose previous stage (the row before it of its
 		/// campaign and difficulty) the player has won; "playerHeroes" ("3;7;12") at most its
-		/// PlayerHeroes of the player's heroes. The reply's "data" is the battle: its id, a seed,
-		/// and the player's squad with those heroes, which the client simulates.
+		/// PlayerHeroes of the player's heroes; it costs its EnergyCost. The reply's "data" is the
+		/// battle: its id, a seed, and the player's squad with those heroes, which the client
+		/// simulates.
 		/// </summary>
 		private static void CreateSinglePlayerBattle(CommandContext context)
 		{
@@ -69,7 +70,7 @@ namespace StandInServer
 				CommandContext.Refuse("Single player battle " + singlePlayerId + " is locked");
 			CheckPartySize(context, Json.GetInt(stage, "PlayerHeroes", 0));
 
-			Battle battle = CreateBattle(context, CreateSinglePlayer);
+			Battle battle = CreateBattle(context, CreateSinglePlayer, Json.GetInt(stage, "EnergyCost", 0));
 			battle.SinglePlayerId = singlePlayerId;
 
 			JsonObject data = BattleJson(context.Account, battle);
@@ -112,7 +113,8 @@ namespace StandInServer
 
 		/// <summary>
 		/// "dungeonId" of a running dungeon and "stageNumber" of one of its Stages: the first, or
-		/// one after a won stage; a won stage again only when Repeatable. "data" is the battle
+		/// one after a won stage; a won stage again only when Repeatable; it costs its
+		/// EnergyRequirement. "data" is the battle
 		/// with "dungeonId" and "stageNumber".
 		/// </summary>
 		private static void CreateDungeonBattle(CommandContext context)
@@ -127,7 +129,7 @@ namespace StandInServer
 				CommandContext.Refuse("Stage " + stageNumber + " of dungeon " + dungeonId + " is won");
 			CheckPartySize(context, Json.GetInt(stage, "PlayerHeroes", 0));
 
-			Battle battle = CreateBattle(context, CreateDungeon);
+			Battle battle = CreateBattle(context, CreateDungeon, Json.GetInt(stage, "EnergyRequirement", 0));
 			battle.DungeonId = dungeonId;
 			battle.StageNumber = stageNumber;
 
@@ -179,7 +181,8 @@ namespace StandInServer
 		}
 
 		/// <summary>
-		/// "questId" of the running quest and "difficulty" (QuestDifficultyType). "data" is the
+		/// "questId" of the running quest and "difficulty" (QuestDifficultyType); it costs 1
+		/// energy. "data" is the
 		/// battle with "questId", "difficulty" and "wonPlayCount", the player's wins of the quest
 		/// at that difficulty.
 		/// </summary>
@@ -190,7 +193,7 @@ namespace StandInServer
 			int difficulty = context.GetInt("difficulty", 0);
 			CheckPartySize(context, Json.GetInt(Json.GetObject(quest, "Template"), "PlayerHeroes", 0));
 
-			Battle battle = CreateBattle(context, CreateQuest);
+			Battle battle = CreateBattle(context, CreateQuest, 1);
 			battle.QuestId = questId;
 			battle.QuestDifficulty = difficulty;
 
@@ -236,9 +239,10 @@ namespace StandInServer
 		}
 
 		/// <summary>
-		/// Checks that every hero of "playerHeroes" is the player's and records the new battle.
+		/// Checks that every hero of "playerHeroes" is the player's, takes the single-player energy
+		/// the battle costs at its time and records the new battle.
 		/// </summary>
-		public static Battle CreateBattle(CommandContext context, string createdBy)
+		public static Battle CreateBattle(CommandContext context, string createdBy, int energyCost = 0)
 		{
 			Battle battle = new Battle();
 			battle.BattleId = context.State.NewBattleId();
@@ -257,6 +261,8 @@ namespace StandInServer
 			}
 			if (battle.HeroIds.Count == 0)
 				CommandContext.Refuse("No heroes for the battle");
+			if (energyCost > 0)
+				SquadCommands.SpendSinglePlayerEnergy(context.Data, context.Account.Player, energyCost, battle.BattleTime);
 			context.State.Battles[battle.BattleId] = battle;
 			return battle;
 		}
@@ -325,7 +331,7 @@ namespace StandInServer
 					HeroCommands.AddXp(context.Data, hero, wonXp);
 					wonXpByHero.Add(new JsonObject { ["heroId"] = heroId, ["wonXp"] = wonXp });
 				}
-				playerLevelUps = rewards.AddPlayerXp(player, playerXp);
+				playerLevelUps = rewards.AddPlayerXp(player, playerXp, context.Now);
 				foreach (JsonNode levelUp in playerLevelUps)
 				{
 					foreach (JsonNode prize in Json.GetArray((JsonObject)levelUp, "prizes"))

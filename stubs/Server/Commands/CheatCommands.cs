@@ -75,7 +75,7 @@ namespace StandInServer
 				player["honorPoints"] = Math.Min(Math.Max(Json.GetInt(player, "honorPoints", 0) - Number(param1), 0), MaxHonorPoints);
 				break;
 			case "addPlayerXp":
-				new Rewards(context.Data, context.State.Random).AddPlayerXp(player, Number(param1));
+				new Rewards(context.Data, context.State.Random).AddPlayerXp(player, Number(param1), context.GetInt("serverTime", context.Now));
 				break;
 			case "playerSetLevel":
 				SetLevel(context, player, Number(param1));

@@ -20,6 +20,7 @@ namespace StandInServer
 		private const int PrizeScroll = 9;
 		private const int PrizePvpCurrency = 10;
 		private const int PrizeLuckyStone = 12;
+		private const int PrizeRefillEnergy = 13;
 
 		private const int SecondsInDay = 86400;
 		// SummonScrollsEntry.FIRST_GEM_SUMMON_ID
@@ -377,7 +378,8 @@ namespace StandInServer
 		/// <summary>
 		/// Gives a prize to the player the server keeps, as PlayerData.AddPrize does: currencies,
 		/// inventory items, and heroes, drawn here (HeroPrizes, Amount of them) from the
-		/// serverHeroPrize row PrizeId. Energies and boosts are the client's own. A battle's heroes
+		/// serverHeroPrize row PrizeId, and the refill of single-player energy. Other energies and
+		/// boosts are the client's own. A battle's heroes
 		/// that don't fit in the squad are held pending (holdIfNoRoom), as the client drops them.
 		/// </summary>
 		public static JsonObject Grant(CommandContext context, JsonObject prize, bool holdIfNoRoom = false)
@@ -405,6 +407,9 @@ namespace StandInServer
 			case PrizeLuckyStone:
 				SquadCommands.AddInventory(player, "LuckyStones", id, amount);
 				break;
+			case PrizeRefillEnergy:
+				SquadCommands.FillSinglePlayerEnergy(context.Data, player, context.GetInt("serverTime", context.Now));
+				break;
 			case PrizeHero:
 			{
 				JsonArray heroes = new JsonArray();
@@ -423,7 +428,7 @@ namespace StandInServer
 
 		/// <summary>
 		/// A hero (HeroPrizeData keys) of the row's AvatarId, or of any enabled avatar that is no
-		/// boss and not awakened when it has none, with a level and a quality in the row's ranges
+		/// boss, not awakened and no defence when it has none, with a level and a quality in the row's ranges
 		/// and a personality of the personality list.
 		/// </summary>
 		private static JsonObject DrawHero(CommandContext context, string heroPrizeId)
@@ -437,7 +442,7 @@ namespace StandInServer
 				List<string> avatars = new List<string>();
 				foreach (JsonObject avatar in context.Data.Rows("avatars"))
 				{
-					if (Json.GetBool(avatar, "Enabled", false) && !Json.GetBool(avatar, "IsBoss", false) && !Json.GetBool(avatar, "IsAwaken", false))
+					if (Json.GetBool(avatar, "Enabled", false) && !Json.GetBool(avatar, "IsBoss", false) && !Json.GetBool(avatar, "IsAwaken", false) && !Json.GetBool(avatar, "IsDefense", false))
 						avatars.Add(Json.GetString(avatar, "Id", string.Empty));
 				}
 				if (avatars.Count == 0)

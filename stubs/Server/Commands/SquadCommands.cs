@@ -292,6 +292,51 @@ namespace StandInServer
 		}
 
 		/// <summary>
+		/// The single-player energy at a time, as PlayerData.GetSinglePlayerEnergy counts it: the
+		/// stored energy and one more each singlePlayerEnergyRecoveryTime seconds since its time, up
+		/// to the level's MaxEnergy (all of it after a year); a store at or above it stays.
+		/// </summary>
+		public static int SinglePlayerEnergy(MasterData data, JsonObject player, int time)
+		{
+			int energy = Json.GetInt(player, "energySinglePlayer", 0);
+			int max = MaxEnergy(data, player);
+			if (energy >= max)
+				return energy;
+			int elapsed = time - Json.GetInt(player, "energySinglePlayerTime", 0);
+			return elapsed > 31536000 ? max : System.Math.Min(energy + elapsed / Constant(data, "singlePlayerEnergyRecoveryTime", 60), max);
+		}
+
+		/// <summary>
+		/// Takes a battle's energy as ConsumeSinglePlayerEnergy does: settled first (the time moves by
+		/// the whole slots recovered, or to now when full); refused when the player has less.
+		/// </summary>
+		public static void SpendSinglePlayerEnergy(MasterData data, JsonObject player, int amount, int time)
+		{
+			int energy = SinglePlayerEnergy(data, player, time);
+			if (energy < amount)
+				CommandContext.Refuse("Not enough energy: " + energy + " of " + amount);
+			int recovered = energy - Json.GetInt(player, "energySinglePlayer", 0);
+			player["energySinglePlayerTime"] = energy >= MaxEnergy(data, player) ? time : Json.GetInt(player, "energySinglePlayerTime", 0) + recovered * Constant(data, "singlePlayerEnergyRecoveryTime", 60);
+			player["energySinglePlayer"] = energy - amount;
+			ShopCommands.AddStat(player, "es", amount);
+		}
+
+		/// <summary>
+		/// Fills the single-player energy to the level's MaxEnergy from a time, as
+		/// FillSinglePlayerEnergy does (the refill prize, a level-up).
+		/// </summary>
+		public static void FillSinglePlayerEnergy(MasterData data, JsonObject player, int time)
+		{
+			player["energySinglePlayer"] = System.Math.Max(Json.GetInt(player, "energySinglePlayer", 0), MaxEnergy(data, player));
+			player["energySinglePlayerTime"] = time;
+		}
+
+		private static int MaxEnergy(MasterData data, JsonObject player)
+		{
+			return Json.GetInt(Rewards.PlayerLevel(data, Json.GetInt(player, "level", 0)), "MaxEnergy", 0);
+		}
+
+		/// <summary>
 		/// Adds to (or takes from) one item of an inventory list ({Id, Amount} rows); an item that
 		/// runs out leaves the list.
 		/// </summary>

@@ -156,6 +156,7 @@ public class BattlesTests
 				JsonObject player = game.ServerPlayer();
 				Assert.Equal(Me.Gold, (int)player["gold"]);
 				Assert.Equal(5, (int)player["xp"]);
+				Assert.Equal(energy - 5, (int)player["energySinglePlayer"]);
 				Assert.Equal(50, (int)player["squadData"]["heroes"][0]["xp"]);
 				Assert.Equal("1", (string)player["singlePlayerProgress"]["Battles"][0]["SinglePlayerId"]);
 			}
@@ -184,6 +185,8 @@ public class BattlesTests
 			Assert.Equal(new[] { 1 }, TestGame.Logic.BattleMode.UpdateBattleResultResponse.playerLevelUps.Select(x => x.level));
 			Assert.Equal(1, Me.Level);
 			Assert.Equal(Me.GetMaxEnergy(), Me.GetSinglePlayerEnergy(Now));
+			lock (game.Server.State.Sync)
+				Assert.Equal(Me.GetMaxEnergy(), (int)game.ServerPlayer()["energySinglePlayer"]);
 			Assert.True(Continue(game, result).levelUp);
 
 			Tap(result.nextLevelButton);
@@ -291,7 +294,9 @@ public class BattlesTests
 			lock (game.Server.State.Sync)
 			{
 				Assert.True(game.Server.State.Battles[battleId].Finished);
-				Assert.Null(game.ServerPlayer()["stats"]);
+				// Not counted as played; its energy is spent all the same.
+				Assert.Null(game.ServerPlayer()["stats"]["sp"]);
+				Assert.Equal(Me.Stats.SinglePlayerEnergyUsed, (int)game.ServerPlayer()["stats"]["es"]);
 			}
 			Assert.Empty(game.Exceptions);
 		}
@@ -425,7 +430,7 @@ public class BattlesTests
 	}
 
 	[Fact]
-	public void TheServerRefusesALockedStageAndTooManyHeroes()
+	public void TheServerRefusesALockedStageTooManyHeroesAndTooLittleEnergy()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -435,13 +440,24 @@ public class BattlesTests
 			int energy = Me.GetSinglePlayerEnergy(Now);
 			bool? locked = null;
 			bool? crowded = null;
+			bool? unpaid = null;
+
+			// The server keeps the energy: 4 there pays for no stage of 5, whatever the client shows.
+			lock (game.Server.State.Sync)
+			{
+				game.ServerPlayer()["energySinglePlayer"] = 4;
+				game.ServerPlayer()["energySinglePlayerTime"] = Now;
+			}
 
 			GameServer.Instance.CreateSinglePlayerBattle(stages.GetEntryById("2"), Me.SquadData.Heroes, null, false, Now, (res, battle) => locked = res);
 			GameServer.Instance.CreateSinglePlayerBattle(stages.GetEntryById("1"), new[] { Me.SquadData.Heroes[0], Me.SquadData.Heroes[1], Me.SquadData.Heroes[0] }.ToList(), null, false, Now, (res, battle) => crowded = res);
-			Assert.True(game.RunUntil(() => locked.HasValue && crowded.HasValue));
+			GameServer.Instance.CreateSinglePlayerBattle(stages.GetEntryById("1"), Me.SquadData.Heroes, null, false, Now, (res, battle) => unpaid = res);
+			Assert.True(game.RunUntil(() => locked.HasValue && crowded.HasValue && unpaid.HasValue));
 
 			Assert.False(locked.Value);
 			Assert.False(crowded.Value);
+			Assert.False(unpaid.Value);
+			Assert.Equal(4, (int)game.ServerPlayer()["energySinglePlayer"]);
 			Assert.Equal(energy, Me.GetSinglePlayerEnergy(Now));
 			Assert.Empty(game.Server.State.Battles);
 			Assert.Empty(game.Exceptions);

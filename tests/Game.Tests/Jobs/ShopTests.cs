@@ -67,7 +67,7 @@ public class ShopTests
 		return null;
 	}
 
-	// Waits for the summoned hero's screen after the cinematic and closes it.
+	// Waits for the summoned hero's screen after the cinematic and closes it; a summon is never a defence (the tower).
 	private static HeroData FinishSummon(TestGame game)
 	{
 		Assert.True(game.RunUntil(() => GUI3DManager.Instance.IsActive("HeroGenericPopUp")));
@@ -76,6 +76,7 @@ public class ShopTests
 		heroScreen.closeButtons[0].onClick.Invoke();
 		game.Settle(5);
 		Assert.False(GUI3DManager.Instance.IsActive("SummonCinematicScreen"));
+		Assert.False(GameData.Instance.PlayerData.SquadData.Heroes.Last().Parameters.IsDefense);
 		return GameData.Instance.PlayerData.SquadData.Heroes.Last();
 	}
 
@@ -254,6 +255,7 @@ public class ShopTests
 
 			BuyFromTab(game, ShopScreenTabIndex.Energy, "energy-refill");
 			Assert.Equal(player.GetMaxEnergy(), player.GetSinglePlayerEnergy(GameServer.Instance.GetServerTimeNow()));
+			Assert.Equal(player.GetMaxEnergy(), (int)game.ServerPlayer()["energySinglePlayer"]);
 			Assert.Equal(gems - 10, player.Gems);
 
 			// With the energy full the row only refreshes: no confirmation, nothing paid.
