@@ -36,7 +36,8 @@ namespace StandInServer
 
 		/// <summary>
 		/// An empty player id makes a new account, unless the alias (a signed-in platform account)
-		/// already has one; a known player id must come with its token.
+		/// already has one; a known player id must come with its token. The account is synchronized
+		/// in the platform when it is linked to the alias the request names.
 		/// </summary>
 		private JsonObject Login(JsonObject data)
 		{
@@ -92,7 +93,7 @@ namespace StandInServer
 				reply["playerId"] = account.PlayerId;
 				reply["accountServerToken"] = account.AccountToken;
 				reply["gameServerToken"] = account.GameServerToken;
-				reply["synchronizedInCurrentPlatform"] = true;
+				reply["synchronizedInCurrentPlatform"] = hasAlias && account.AliasType == aliasType && account.AliasId == aliasId;
 				reply["retryInTime"] = 0;
 				return reply;
 			}

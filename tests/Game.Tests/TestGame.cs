@@ -95,6 +95,15 @@ public sealed class TestGame : IDisposable
 		RunUntil(() => false, frames);
 	}
 
+	// Declines the team screen's first prompt, to link the account that is linked to no signed-in platform account: No,
+	// then Ok on the second question.
+	public void DeclineSyncAccount()
+	{
+		Popup("AskSyncAccountFirst").Close(PopupResult.No);
+		Popup("AskSyncAccountSecond").Close(PopupResult.Yes);
+		Settle(5);
+	}
+
 	// Closes what the team screen shows on its own at the start (daily rewards, offers).
 	public void ClosePopups()
 	{

@@ -189,12 +189,19 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void SignedOutTheOptionsTabOffersNoLinkAndTheServerLinksNothing()
+	public void SignedOutTheTeamScreenAsksToLinkTheOptionsTabOffersNoLinkAndTheServerLinksNothing()
 	{
 		using (TestGame game = new TestGame())
 		{
+			// Linked to no signed-in platform account, the account is not synchronized: the team screen asks to link
+			// it, and Yes opens the options tab, which signs in and fails.
 			game.StartPastTutorial();
-			GameSettingsOptionsTab options = OpenSettingsTab<GameSettingsOptionsTab>(game);
+			Assert.False(GameData.Instance.AccountLoginResponseData.synchronizedInCurrentPlatform);
+			Popup("AskSyncAccountFirst").Close(PopupResult.Yes);
+			Assert.True(game.RunUntil(() => GUI3DPopupManager.Instance.IsShowing("WaitingServer")));
+			Assert.True(game.RunUntil(() => !GUI3DPopupManager.Instance.IsShowing("WaitingServer")));
+			GameSettingsOptionsTab options = Popup(GameSettingsScreen.GUI_NAME).GetComponent<GameSettingsScreen>().tabs.OfType<GameSettingsOptionsTab>().Single();
+			Assert.True(options.gameObject.activeInHierarchy);
 			Assert.True(options.notLoggedInContainer.activeSelf);
 			Assert.False(options.linkAcccountButton.gameObject.activeSelf);
 
@@ -500,6 +507,7 @@ public class SettingsTests
 		{
 			// A hero at its top level is a milestone: the team screen asks.
 			game.StartPastTutorial(player => player["squadData"]["heroes"][0]["level"] = 9);
+			game.DeclineSyncAccount();
 			Popup("AppRaterPopup").Close(PopupResult.Yes);
 			Assert.Contains(GamePlatform.AndroidStoreUrl, UnityPlayer.OpenedUrls);
 			Assert.Equal(0, PlayerPrefsWrapper.GetInt("hasToShowAppRater", 1));
@@ -523,6 +531,7 @@ public class SettingsTests
 		using (TestGame game = new TestGame())
 		{
 			game.StartPastTutorial();
+			game.DeclineSyncAccount();
 			CloseDailyRewards(game);
 			VisitCollection(game);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("AppRaterPopup"));
@@ -531,6 +540,7 @@ public class SettingsTests
 				game.ServerPlayer()["squadData"]["heroes"][0]["level"] = 9;
 			game.StartToMain();
 			game.Settle();
+			game.DeclineSyncAccount();
 			Popup("AppRaterPopup").Close(PopupResult.No);
 			Assert.Equal(GUI3DLocalization.Instance.GetText("ConfirmationPopup", "OFFER_HELPSHIFT"), Popup("ConfirmationPopup").Body.text);
 			Assert.Empty(UnityPlayer.OpenedUrls);

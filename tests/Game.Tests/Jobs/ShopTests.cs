@@ -275,6 +275,7 @@ public class ShopTests
 		using (TestGame game = new TestGame())
 		{
 			game.StartPastTutorial(p => p["firstTimeOfferStartedTimer"] = Now() - 60, settleFrames: 5);
+			game.DeclineSyncAccount();
 			PlayerData player = GameData.Instance.PlayerData;
 			int gold = player.Gold;
 			int gems = player.Gems;
@@ -454,6 +455,7 @@ public class ShopTests
 		{
 			// The first login gave the first day's reward; the next is due a day later.
 			game.StartPastTutorial(p => p["dailyRewardData"]["lastRewardTime"] = Now() - 86400, settleFrames: 5);
+			game.DeclineSyncAccount();
 			PlayerData player = GameData.Instance.PlayerData;
 
 			Assert.Equal(1, GameData.Instance.DailyRewardDay);
