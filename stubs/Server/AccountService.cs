@@ -37,7 +37,8 @@ namespace StandInServer
 		/// <summary>
 		/// An empty player id makes a new account, unless the alias (a signed-in platform account)
 		/// already has one; a known player id must come with its token. The account is synchronized
-		/// in the platform when it is linked to the alias the request names.
+		/// in the platform when it is linked to the alias the request names. Each shard has its own
+		/// game server URL (the one game server, with the shard in its query).
 		/// </summary>
 		private JsonObject Login(JsonObject data)
 		{
@@ -88,7 +89,7 @@ namespace StandInServer
 				reply["status"] = StatusOk;
 				reply["errorDescription"] = string.Empty;
 				reply["shardId"] = account.ShardId;
-				reply["gameServerUrl"] = server.GameServerUrl;
+				reply["gameServerUrl"] = server.GameServerUrl + "?shard=" + account.ShardId;
 				reply["chatServerUrl"] = server.ChatServerUrl;
 				reply["playerId"] = account.PlayerId;
 				reply["accountServerToken"] = account.AccountToken;

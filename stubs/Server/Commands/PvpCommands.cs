@@ -109,8 +109,9 @@ namespace StandInServer
 		}
 
 		/// <summary>
-		/// "forceNew" false: the opponents offered before, or new ones when none are kept; true: new
-		/// ones, for pvpFindOpponentCost gold. Opponents are the other players nearest in honor.
+		/// "forceNew" false: the opponents offered before, or new ones when none are kept or the
+		/// offer kept is empty; true: new ones, for pvpFindOpponentCost gold. Opponents are the other
+		/// players nearest in honor.
 		/// "data": [{playerId, squad (the defense), honorPoints, level, leaderboardPosition (-1
 		/// unranked), honorPointsDeltaOnDefeat}].
 		/// </summary>
@@ -122,7 +123,7 @@ namespace StandInServer
 			bool forceNew = context.GetBool("forceNew");
 			List<string> offered;
 			pvp.OfferedOpponentIds.TryGetValue(account.PlayerId, out offered);
-			if (forceNew || offered == null)
+			if (forceNew || offered == null || offered.Count == 0)
 			{
 				if (forceNew)
 					SquadCommands.Pay(account.Player, SquadCommands.Constant(context.Data, "pvpFindOpponentCost", 100), 0);

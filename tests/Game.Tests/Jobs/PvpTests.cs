@@ -270,14 +270,20 @@ public class PvpTests
 	public void ANewOpponentSearchCostsGoldAndIsRefusedWithoutIt()
 	{
 		using (TestGame game = new TestGame())
-		using (SecondPlayer rival = NewRival(game, 0))
 		{
 			game.StartPastTutorial(player => player["gold"] = GameConstants.PvpFindOpponentCost + 50);
+			game.ClosePopups();
+			// Alone on the servers, the first search offers nobody; once another player is there, the search of the
+			// next start (free again) offers that player.
+			Tap(OpenArena(game).attackButton);
+			game.Settle();
+			Assert.Equal(0, Gui<PvpFindOpponentSelectorPopup>("PvpFindOpponentSelectorPopup").findOpponentResultList.GetItemsCount());
+			using SecondPlayer rival = NewRival(game, 0);
+			game.StartToMain();
 			game.ClosePopups();
 			Tap(OpenArena(game).attackButton);
 			game.Settle();
 			PvpFindOpponentSelectorPopup popup = Gui<PvpFindOpponentSelectorPopup>("PvpFindOpponentSelectorPopup");
-			// The first search is free.
 			Assert.Equal(1, popup.findOpponentResultList.GetItemsCount());
 			Assert.Equal(GameConstants.PvpFindOpponentCost + 50, GameData.Instance.PlayerData.Gold);
 

@@ -417,6 +417,7 @@ public class SettingsTests
 			Assert.Equal(LoginStatus.Ok, status);
 			Assert.True(game.RunUntil(() => TestGame.InMain));
 			Assert.Equal("2", GameData.Instance.AccountLoginResponseData.shardId);
+			Assert.EndsWith("Shard: 2", VersionManager.Instance.CurrentVersion);
 			Assert.Empty(game.Exceptions);
 		}
 	}
