@@ -93,9 +93,9 @@ public class PvpTests
 		using (TestGame game = new TestGame())
 		using (SecondPlayer rival = NewRival(game, 100))
 		{
-			// The rival defends with one goblin.
-			Change(game.Server, rival.PlayerId, player => player["squadData"]["heroes"] = new JsonArray(new JsonObject { ["id"] = 1, ["avatarId"] = "goblin", ["level"] = 0, ["xp"] = 0, ["quality"] = 0 }));
-			game.StartPastTutorial();
+			// The rival's paladin defends against the player's paladin of level 5: both heal, and the battle ends.
+			Change(game.Server, rival.PlayerId, player => player["squadData"]["heroes"] = new JsonArray(new JsonObject { ["id"] = 1, ["avatarId"] = "paladin", ["level"] = 0, ["xp"] = 0, ["quality"] = 0 }));
+			game.StartPastTutorial(player => player["squadData"]["heroes"][0]["level"] = 5);
 			game.ClosePopups();
 			PlayerData me = GameData.Instance.PlayerData;
 			int gold = me.Gold;
@@ -104,12 +104,14 @@ public class PvpTests
 
 			PvpFindOpponentScreen screen = FindOpponent(game, rival.PlayerId);
 			Assert.Equal("Rival", screen.opponentNameText.text);
-			Assert.Equal("goblin", screen.opponentSlots[0].Hero.AvatarId);
+			Assert.Equal("paladin", screen.opponentSlots[0].Hero.AvatarId);
 			int rewardGold = Number(screen.rewardGoldText);
 			int rewardPvpCurrency = Number(screen.rewardPvpCurrencyText);
 			int rewardHonor = Number(screen.rewardHonorPointsText);
-			AddHeroes(game, screen);
+			Tap(screen.playerSlots[0].addHeroButton);
+			Tap(screen.playerHeroList.Items.Single(x => x.DataItem.Id == 1).button);
 			Fight(game, screen);
+			Assert.Equal(new[] { "paladin" }, TestGame.Logic.BattleMode.BattleData.playerSquadData.Heroes.Select(x => x.AvatarId));
 
 			MultiplayerBattleData battle = (MultiplayerBattleData)TestGame.Logic.BattleMode.BattleData;
 			Assert.Equal("Arena", TestGame.Logic.BattleMode.MapId);
