@@ -15,9 +15,6 @@ namespace StandInServer
 	{
 		private const int MaxHonorPoints = 5000;
 
-		// RuneStatType
-		private const int Main = 0;
-
 		private static readonly string[] StatKeys = { "sp", "ws", "sno", "sh", "sni", "mp", "wm", "qm", "wq", "dm", "wd", "gm", "gb", "gs", "up", "hs", "hh", "hp", "cg", "rr", "es", "em" };
 
 		private static readonly string[] NotKept =
@@ -302,22 +299,14 @@ namespace StandInServer
 		}
 
 		/// <summary>
-		/// A level 0 rune of the set with the main stat of a runeMainStats row (its slot and
-		/// quality), as RuneData.CreateRune makes it.
+		/// A level 0 rune of the set with the main stat of a runeMainStats row.
 		/// </summary>
 		private static JsonObject AddRune(CommandContext context, Account account, string mainStatId, string runeSet)
 		{
 			JsonObject mainStat = context.Data.GetRow("runeMainStats", mainStatId);
 			if (mainStat == null)
 				CommandContext.Refuse("Unknown rune main stat " + mainStatId);
-			JsonObject rune = new JsonObject();
-			rune["Slot"] = Json.GetInt(mainStat, "Slot", 0);
-			rune["RuneSet"] = runeSet;
-			rune["Level"] = 0;
-			rune["Quality"] = Json.GetInt(mainStat, "Quality", 0);
-			rune["Rarity"] = 0;
-			rune["InitialRarity"] = 0;
-			rune["RuneStats"] = new JsonArray(new JsonObject { ["Type"] = Main, ["EntryId"] = mainStatId, ["BasePercentageValue"] = 100 });
+			JsonObject rune = RuneCommands.CreateRune(mainStat, runeSet);
 			SquadCommands.AddRune(account.Squad, rune);
 			ShopCommands.AddStat(account.Player, "rr", 1);
 			return rune;

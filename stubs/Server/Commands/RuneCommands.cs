@@ -12,6 +12,7 @@ namespace StandInServer
 	public static class RuneCommands
 	{
 		// RuneStatType
+		private const int Main = 0;
 		private const int Secondary = 2;
 
 		public static void Register(CommandRegistry commands)
@@ -20,6 +21,23 @@ namespace StandInServer
 			commands.Add("unequip_rune", UnequipRune);
 			commands.Add("sell_rune", SellRunes);
 			commands.Add("powerup_rune", PowerupRune);
+		}
+
+		/// <summary>
+		/// A level 0 rune (RuneData keys, no id yet) of the set with the main stat of a
+		/// runeMainStats row (its slot and quality), as RuneData.CreateRune makes it.
+		/// </summary>
+		public static JsonObject CreateRune(JsonObject mainStat, string runeSet)
+		{
+			JsonObject rune = new JsonObject();
+			rune["Slot"] = Json.GetInt(mainStat, "Slot", 0);
+			rune["RuneSet"] = runeSet;
+			rune["Level"] = 0;
+			rune["Quality"] = Json.GetInt(mainStat, "Quality", 0);
+			rune["Rarity"] = 0;
+			rune["InitialRarity"] = 0;
+			rune["RuneStats"] = new JsonArray(new JsonObject { ["Type"] = Main, ["EntryId"] = Json.GetString(mainStat, "Id", string.Empty), ["BasePercentageValue"] = 100 });
+			return rune;
 		}
 
 		/// <summary>

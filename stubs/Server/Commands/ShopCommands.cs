@@ -19,6 +19,7 @@ namespace StandInServer
 		private const int PrizeHero = 6;
 		private const int PrizeScroll = 9;
 		private const int PrizePvpCurrency = 10;
+		private const int PrizeRune = 11;
 		private const int PrizeLuckyStone = 12;
 		private const int PrizeRefillEnergy = 13;
 
@@ -377,10 +378,10 @@ namespace StandInServer
 
 		/// <summary>
 		/// Gives a prize to the player the server keeps, as PlayerData.AddPrize does: currencies,
-		/// inventory items, and heroes, drawn here (HeroPrizes, Amount of them) from the
-		/// serverHeroPrize row PrizeId, and the refill of single-player energy. Other energies and
-		/// boosts are the client's own. A battle's heroes
-		/// that don't fit in the squad are held pending (holdIfNoRoom), as the client drops them.
+		/// inventory items, heroes and runes, drawn here (HeroPrizes or RunePrizes, Amount of them)
+		/// from the serverHeroPrize or serverRunePrize row PrizeId, and the refill of single-player
+		/// energy. Other energies and boosts are the client's own. A battle's heroes and runes that
+		/// don't fit in the squad are held pending (holdIfNoRoom), as the client drops them.
 		/// </summary>
 		public static JsonObject Grant(CommandContext context, JsonObject prize, bool holdIfNoRoom = false)
 		{
@@ -422,6 +423,21 @@ namespace StandInServer
 					SquadCommands.AddHero(context, (JsonObject)hero);
 				break;
 			}
+			case PrizeRune:
+			{
+				JsonArray runes = new JsonArray();
+				for (int i = 0; i < System.Math.Max(amount, 1); i++)
+					runes.Add(DrawRune(context, id));
+				prize["RunePrizes"] = runes;
+				if (holdIfNoRoom && SquadCommands.HoldIfNoRoom(context, prize))
+					break;
+				foreach (JsonNode rune in runes)
+				{
+					SquadCommands.AddRune(context.Account.Squad, (JsonObject)rune.DeepClone());
+					AddStat(player, "rr", 1);
+				}
+				break;
+			}
 			}
 			return prize;
 		}
@@ -460,6 +476,28 @@ namespace StandInServer
 			hero["Personality"] = personalities.Count > 0 ? personalities[context.State.Random.Next(personalities.Count)] : 0;
 			hero["Shiny"] = false;
 			return hero;
+		}
+
+		/// <summary>
+		/// A rune of the serverRunePrize row: level 0, of one of its PossibleSets ("fury;guard"),
+		/// with the main stat of a runeMainStats row of a quality in its range.
+		/// </summary>
+		private static JsonObject DrawRune(CommandContext context, string runePrizeId)
+		{
+			JsonObject row = context.Data.GetRow("serverRunePrize", runePrizeId);
+			if (row == null)
+				CommandContext.Refuse("Unknown rune prize " + runePrizeId);
+			int quality = context.State.Random.Next(Json.GetInt(row, "PrizeMinQuality", 0), Json.GetInt(row, "PrizeMaxQuality", 0) + 1);
+			List<JsonObject> mainStats = new List<JsonObject>();
+			foreach (JsonObject mainStat in context.Data.Rows("runeMainStats"))
+			{
+				if (Json.GetInt(mainStat, "Quality", -1) == quality)
+					mainStats.Add(mainStat);
+			}
+			string[] sets = Json.GetString(row, "PossibleSets", string.Empty).Split(';', System.StringSplitOptions.RemoveEmptyEntries);
+			if (mainStats.Count == 0 || sets.Length == 0)
+				CommandContext.Refuse("No rune for rune prize " + runePrizeId);
+			return RuneCommands.CreateRune(mainStats[context.State.Random.Next(mainStats.Count)], sets[context.State.Random.Next(sets.Length)]);
 		}
 
 		/// <summary>

@@ -85,8 +85,15 @@ public class BattlesTests
 		return Gui<ResultScreen>("Result");
 	}
 
-	// Continue through the level-up screen and the reward chest with its prize to the result's buttons; answers
-	// whether the level-up screen showed and the name of the prize shown.
+	// The prize screen the reward chest opens (a prize, a rune or a hero), or null.
+	private static GenericDataScreen PrizeScreen()
+	{
+		GUI3D screen = new[] { GenericPrizeDataScreen.GUI_NAME, GenericRuneDataScreen.GUI_NAME, GenericHeroDataScreen.GUI_NAME }.Select(x => GUI3DManager.Instance.GetActiveGUI(x)).FirstOrDefault(x => x != null);
+		return screen != null ? screen.GetComponent<GenericDataScreen>() : null;
+	}
+
+	// Continue through the level-up screen and the reward chest with its prizes to the result's buttons; answers
+	// whether the level-up screen showed and the name of the last (not rune or hero) prize shown.
 	private static (bool levelUp, string prize) Continue(TestGame game, ResultScreen result)
 	{
 		(bool levelUp, string prize) shown = (false, null);
@@ -102,17 +109,37 @@ public class BattlesTests
 				game.RunUntil(() => false, 40);
 				Tap(levelUp.GetComponent<LevelUpScreen>().closeButton);
 			}
-			if (GUI3DManager.Instance.GetActiveGUI("RewardScreen") != null)
+			while (GUI3DManager.Instance.GetActiveGUI("RewardScreen") != null)
 			{
-				Assert.True(game.RunUntil(() => GUI3DManager.Instance.GetActiveGUI("PrizeGenericPopup") != null, 300));
-				GenericPrizeDataScreen prizeScreen = Gui<GenericPrizeDataScreen>("PrizeGenericPopup");
-				shown.prize = prizeScreen.prizeNameText.text;
+				Assert.True(game.RunUntil(() => PrizeScreen() != null, 300));
+				GenericDataScreen prizeScreen = PrizeScreen();
+				if (prizeScreen is GenericPrizeDataScreen)
+					shown.prize = ((GenericPrizeDataScreen)prizeScreen).prizeNameText.text;
 				Tap(prizeScreen.closeButtons[0]);
+				game.Settle();
 			}
 			game.RunUntil(() => TestGame.Logic.State == GameState.PostEndGamePrizeShown, 200);
 		}
 		Assert.Equal(GameState.PostEndGamePrizeShown, TestGame.Logic.State);
 		return shown;
+	}
+
+	// Wins a stage of the special dungeon (Team › map › dungeon button › stage › party › battle), goes through its
+	// prizes and back to the team screen.
+	internal static void WinDungeonStage(TestGame game, int stage)
+	{
+		Tap(Gui<TeamScreen>("Team").mapButton);
+		game.Settle();
+		Tap(Gui<CampaignSelectorScreen>("CampaignSelector").dungeonButton.button);
+		game.Settle();
+		Tap(Gui<SpecialDungeonsScreen>("SpecialDungeons").specialDungeonStageScrollList.Items[stage].button);
+		game.Settle();
+		Fight(game, Gui<PartySelectorScreen>("PartySelector"));
+		ResultScreen result = WaitForResult(game);
+		Assert.Equal(BattleResultDataType.PlayerWon, TestGame.Logic.BattleMode.BattleData.result.result);
+		Continue(game, result);
+		Tap(result.teamButton);
+		game.Settle();
 	}
 
 	[Fact]

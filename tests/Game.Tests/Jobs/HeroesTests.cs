@@ -59,6 +59,12 @@ public class HeroesTests
 		};
 	}
 
+	// The special dungeon's first stage won, as the server keeps it: its second stage is open.
+	private static void CaveEntranceWon(JsonObject player)
+	{
+		player["dungeonProgressData"] = new JsonObject { ["Battles"] = new JsonArray(new JsonObject { ["DungeonId"] = 1, ["StagesWon"] = 1 }) };
+	}
+
 	// ---- The client ----
 
 	private static PlayerData Me
@@ -211,7 +217,11 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			game.StartPastTutorial(Funded(player => player["inventory"] = new JsonObject { ["Resources"] = Items(("awakenCrystal", 3)) }));
+			// The crystals are a prize of the special dungeon's second stage.
+			game.StartPastTutorial(Funded(CaveEntranceWon));
+			game.ClosePopups();
+			BattlesTests.WinDungeonStage(game, 1);
+			Assert.Equal(3, Me.Inventory.GetResourcesAmount("awakenCrystal"));
 			TeamHeroInfoPromoteTab tab = OpenTab<TeamHeroInfoPromoteTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Promote);
 
 			Tap(tab.promoteButton);
@@ -257,18 +267,24 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			game.StartPastTutorial(Funded(player => player["squadData"]["runes"] = new JsonArray(Rune(1, 0, "fury", 0))));
+			// The rune is a prize of the special dungeon's second stage.
+			game.StartPastTutorial(Funded(CaveEntranceWon));
+			game.ClosePopups();
+			BattlesTests.WinDungeonStage(game, 1);
+			RuneData won = Me.SquadData.Runes.Single();
+			Assert.Equal(won.Id, (int)ServerRunes(game).Single()["Id"]);
 			TeamHeroInfoRuneTab tab = OpenTab<TeamHeroInfoRuneTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Gear);
 
-			TapRune(((RuneInventoryTab)tab.tabs[0]).runeScrollList, 1);
+			TapRune(((RuneInventoryTab)tab.tabs[0]).runeScrollList, won.Id);
 			GenericRuneDataScreen rune = Gui<GenericRuneDataScreen>("RuneGenericPopUp");
 			Tap(rune.equipRuneButton);
 			game.Settle();
-			Assert.Equal(1, MyHero(1).GetEquippedRuneAtSlot(0).runeId);
-			Assert.Equal(1, (int)ServerHero(game, 1)["equippedRunes"][0]["runeId"]);
+			Assert.Equal(won.Id, MyHero(1).GetEquippedRuneAtSlot(won.slot).runeId);
+			Assert.Equal(won.Id, (int)ServerHero(game, 1)["equippedRunes"][0]["runeId"]);
 
-			// The worn rune shows in its slot; taking it off costs its unequip price (50 gold at level 1).
-			Tap(tab.runeSlots[0].button);
+			// The worn rune shows in its slot; taking it off costs its unequip price (50 gold at level 0).
+			int gold = Me.Gold;
+			Tap(tab.runeSlots[won.slot].button);
 			Tap(Gui<GenericRuneDataScreen>("RuneGenericPopUp").unequipRuneButton);
 			GUI3DPopup unequip = Popup("UnequipRunePopup");
 			Assert.Equal("50", ((UnequipRunePopup)unequip).costText.text);
@@ -276,9 +292,9 @@ public class HeroesTests
 			game.Settle();
 
 			Assert.Null(MyHero(1).EquippedRunes);
-			Assert.Equal(950, Me.Gold);
+			Assert.Equal(gold - 50, Me.Gold);
 			Assert.Empty(ServerHero(game, 1)["equippedRunes"].AsArray());
-			Assert.Equal(950, (int)game.ServerPlayer()["gold"]);
+			Assert.Equal(gold - 50, (int)game.ServerPlayer()["gold"]);
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -394,18 +410,21 @@ public class HeroesTests
 		}
 	}
 
-	// A full squad of 20 wins the first stage, whose drops have a goblin this time: the server holds the hero as pending
-	// and the result screen shows it with the full squad's choices.
-	private static void ShowPendingHeroPrize(TestGame game)
+	// A full squad of 20 wins the second stage, whose drops have a hero: the server holds the hero as pending and the
+	// result screen shows it with the full squad's choices. Answers the hero's avatar.
+	private static string ShowPendingHeroPrize(TestGame game)
 	{
-		game.Server.MasterData.GetList("drops").Add(new JsonObject { ["BagId"] = "stage1", ["PrizeType"] = (int)PrizeType.Hero, ["PrizeId"] = "goblin", ["PrizeAmount"] = 1 });
-		game.Server.MasterData.GetList("serverHeroPrize").Add(new JsonObject { ["Id"] = "goblin", ["AvatarId"] = "goblin", ["PrizeMinQuality"] = 1, ["PrizeMaxQuality"] = 1 });
 		game.StartPastTutorial(Funded(player =>
 		{
+			player["singlePlayerProgress"] = new JsonObject { ["Battles"] = new JsonArray(new JsonObject { ["SinglePlayerId"] = "1", ["WonCount"] = 1 }) };
 			for (int id = 3; id <= 20; id++)
 				player["squadData"]["heroes"].AsArray().Add(Hero(id, "warlock", 0, 0));
 		}));
-		BattlesTests.Fight(game, BattlesTests.OpenStage(game, 0));
+		// The stage takes three heroes.
+		PartySelectorScreen party = BattlesTests.OpenStage(game, 1);
+		Tap(party.partySlots[2].addHeroButton);
+		Tap(party.playerHeroList.Items[0].button);
+		BattlesTests.Fight(game, party);
 		ResultScreen result = BattlesTests.WaitForResult(game);
 		PrizeData prize = TestGame.Logic.BattleMode.UpdateBattleResultResponse.prizes.Single(x => x.PrizeType == PrizeType.Hero);
 		Assert.True(prize.Pending);
@@ -420,6 +439,7 @@ public class HeroesTests
 		}
 		Assert.True(game.RunUntil(() => GUI3DManager.Instance.GetActiveGUI(GenericHeroDataScreen.GUI_NAME) != null, 300));
 		Assert.Equal("HeroSlotsFull", Gui<GenericHeroDataScreen>(GenericHeroDataScreen.GUI_NAME).infoLayout.ActiveLayoutId);
+		return prize.HeroPrizes.Single().AvatarId;
 	}
 
 	[Fact]
@@ -427,7 +447,7 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			ShowPendingHeroPrize(game);
+			string avatarId = ShowPendingHeroPrize(game);
 			GenericHeroDataScreen screen = Gui<GenericHeroDataScreen>(GenericHeroDataScreen.GUI_NAME);
 			Assert.Equal("50", screen.expandCostText.text);
 
@@ -435,11 +455,11 @@ public class HeroesTests
 			game.Settle();
 
 			Assert.Equal(21, Me.SquadData.Heroes.Count);
-			Assert.Equal("goblin", Me.SquadData.Heroes.Last().AvatarId);
+			Assert.Equal(avatarId, Me.SquadData.Heroes.Last().AvatarId);
 			Assert.Equal(25, Me.SquadData.BarracksCapacity);
 			Assert.Equal(0, Me.Gems);
 			Assert.Equal(21, game.Server.State.Accounts.Values.Single().Heroes.Count);
-			Assert.Equal("goblin", (string)ServerHero(game, 21)["avatarId"]);
+			Assert.Equal(avatarId, (string)ServerHero(game, 21)["avatarId"]);
 			Assert.Empty(game.ServerPlayer()["pendingPrizes"].AsArray());
 			Assert.Empty(game.Exceptions);
 		}
@@ -453,14 +473,14 @@ public class HeroesTests
 			ShowPendingHeroPrize(game);
 			int gold = Me.Gold;
 			GenericHeroDataScreen screen = Gui<GenericHeroDataScreen>(GenericHeroDataScreen.GUI_NAME);
-			Assert.Equal("200", screen.sellAmountText.text);
+			Assert.Equal("100", screen.sellAmountText.text);
 
 			Tap(screen.sellButton);
 			game.Settle();
 
 			Assert.Equal(20, Me.SquadData.Heroes.Count);
-			Assert.Equal(gold + 200, Me.Gold);
-			Assert.Equal(gold + 200, (int)game.ServerPlayer()["gold"]);
+			Assert.Equal(gold + 100, Me.Gold);
+			Assert.Equal(gold + 100, (int)game.ServerPlayer()["gold"]);
 			Assert.Empty(game.ServerPlayer()["pendingPrizes"].AsArray());
 			Assert.Empty(game.Exceptions);
 		}

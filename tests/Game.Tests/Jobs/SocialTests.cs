@@ -781,7 +781,7 @@ public class SocialTests
 			int gold = Player.Gold;
 			lock (game.Server.State.Sync)
 			{
-				NotificationCommands.Add(game.Server.State, Player.PlayerId, (int)PlayerNotificationType.Gift, ServerState.Now())["bagId"] = "stage2";
+				NotificationCommands.Add(game.Server.State, Player.PlayerId, (int)PlayerNotificationType.Gift, ServerState.Now())["bagId"] = "daily-1";
 				NotificationCommands.Add(game.Server.State, Player.PlayerId, (int)PlayerNotificationType.Announcement, ServerState.Now())["title"] = "Maintenance";
 			}
 
@@ -802,8 +802,8 @@ public class SocialTests
 			game.Settle();
 
 			Assert.Empty(GameData.Instance.ActivePlayerNotifications);
-			Assert.Equal(gold + 150, Player.Gold);
-			Assert.Equal(gold + 150, (int)game.ServerPlayer()["gold"]);
+			Assert.Equal(gold + 100, Player.Gold);
+			Assert.Equal(gold + 100, (int)game.ServerPlayer()["gold"]);
 			Assert.Empty(game.Server.State.Notifications);
 			NoExceptions(game);
 		}
