@@ -114,8 +114,7 @@ namespace StandInServer
 		/// <summary>
 		/// "dungeonId" of a running dungeon and "stageNumber" of one of its Stages: the first, or
 		/// one after a won stage; a won stage again only when Repeatable; it costs its
-		/// EnergyRequirement. "data" is the battle
-		/// with "dungeonId" and "stageNumber".
+		/// EnergyRequirement. "data" is the battle with "dungeonId" and "stageNumber".
 		/// </summary>
 		private static void CreateDungeonBattle(CommandContext context)
 		{
@@ -182,9 +181,8 @@ namespace StandInServer
 
 		/// <summary>
 		/// "questId" of the running quest and "difficulty" (QuestDifficultyType); it costs 1
-		/// energy. "data" is the
-		/// battle with "questId", "difficulty" and "wonPlayCount", the player's wins of the quest
-		/// at that difficulty.
+		/// energy. "data" is the battle with "questId", "difficulty" and "wonPlayCount", the
+		/// player's wins of the quest at that difficulty.
 		/// </summary>
 		private static void CreateQuestBattle(CommandContext context)
 		{
