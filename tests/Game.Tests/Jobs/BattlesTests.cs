@@ -109,8 +109,15 @@ public class BattlesTests
 		return Gui<ResultScreen>("Result");
 	}
 
-	// Continue through the level-up screen and the reward chest with its prize to the result's buttons; answers
-	// whether the level-up screen showed and the name of the prize shown.
+	// The prize screen the reward chest opens (a prize, a rune or a hero), or null.
+	private static GenericDataScreen PrizeScreen()
+	{
+		GUI3D screen = new[] { GenericPrizeDataScreen.GUI_NAME, GenericRuneDataScreen.GUI_NAME, GenericHeroDataScreen.GUI_NAME }.Select(x => GUI3DManager.Instance.GetActiveGUI(x)).FirstOrDefault(x => x != null);
+		return screen != null ? screen.GetComponent<GenericDataScreen>() : null;
+	}
+
+	// Continue through the level-up screen and the reward chest with its prizes to the result's buttons; answers
+	// whether the level-up screen showed and the name of the last (not rune or hero) prize shown.
 	private static (bool levelUp, string prize) Continue(TestGame game, ResultScreen result)
 	{
 		(bool levelUp, string prize) shown = (false, null);
@@ -126,17 +133,37 @@ public class BattlesTests
 				game.RunUntil(() => false, 40);
 				Tap(levelUp.GetComponent<LevelUpScreen>().closeButton);
 			}
-			if (GUI3DManager.Instance.GetActiveGUI("RewardScreen") != null)
+			while (GUI3DManager.Instance.GetActiveGUI("RewardScreen") != null)
 			{
-				Assert.True(game.RunUntil(() => GUI3DManager.Instance.GetActiveGUI("PrizeGenericPopup") != null, 300));
-				GenericPrizeDataScreen prizeScreen = Gui<GenericPrizeDataScreen>("PrizeGenericPopup");
-				shown.prize = prizeScreen.prizeNameText.text;
+				Assert.True(game.RunUntil(() => PrizeScreen() != null, 300));
+				GenericDataScreen prizeScreen = PrizeScreen();
+				if (prizeScreen is GenericPrizeDataScreen)
+					shown.prize = ((GenericPrizeDataScreen)prizeScreen).prizeNameText.text;
 				Tap(prizeScreen.closeButtons[0]);
+				game.Settle();
 			}
 			game.RunUntil(() => TestGame.Logic.State == GameState.PostEndGamePrizeShown, 200);
 		}
 		Assert.Equal(GameState.PostEndGamePrizeShown, TestGame.Logic.State);
 		return shown;
+	}
+
+	// Wins a stage of the special dungeon (Team › map › dungeon button › stage › party › battle), goes through its
+	// prizes and back to the team screen.
+	internal static void WinDungeonStage(TestGame game, int stage)
+	{
+		Tap(Gui<TeamScreen>("Team").mapButton);
+		game.Settle();
+		Tap(Gui<CampaignSelectorScreen>("CampaignSelector").dungeonButton.button);
+		game.Settle();
+		Tap(Gui<SpecialDungeonsScreen>("SpecialDungeons").specialDungeonStageScrollList.Items[stage].button);
+		game.Settle();
+		Fight(game, Gui<PartySelectorScreen>("PartySelector"));
+		ResultScreen result = WaitForResult(game);
+		Assert.Equal(BattleResultDataType.PlayerWon, TestGame.Logic.BattleMode.BattleData.result.result);
+		Continue(game, result);
+		Tap(result.teamButton);
+		game.Settle();
 	}
 
 	[Fact]
@@ -180,6 +207,7 @@ public class BattlesTests
 				JsonObject player = game.ServerPlayer();
 				Assert.Equal(Me.Gold, (int)player["gold"]);
 				Assert.Equal(5, (int)player["xp"]);
+				Assert.Equal(energy - 5, (int)player["energySinglePlayer"]);
 				Assert.Equal(50, (int)player["squadData"]["heroes"][0]["xp"]);
 				Assert.Equal("1", (string)player["singlePlayerProgress"]["Battles"][0]["SinglePlayerId"]);
 			}
@@ -208,6 +236,8 @@ public class BattlesTests
 			Assert.Equal(new[] { 1 }, TestGame.Logic.BattleMode.UpdateBattleResultResponse.playerLevelUps.Select(x => x.level));
 			Assert.Equal(1, Me.Level);
 			Assert.Equal(Me.GetMaxEnergy(), Me.GetSinglePlayerEnergy(Now));
+			lock (game.Server.State.Sync)
+				Assert.Equal(Me.GetMaxEnergy(), (int)game.ServerPlayer()["energySinglePlayer"]);
 			Assert.True(Continue(game, result).levelUp);
 
 			Tap(result.nextLevelButton);
@@ -325,7 +355,9 @@ public class BattlesTests
 			lock (game.Server.State.Sync)
 			{
 				Assert.True(game.Server.State.Battles[battleId].Finished);
-				Assert.Null(game.ServerPlayer()["stats"]);
+				// Not counted as played; its energy is spent all the same.
+				Assert.Null(game.ServerPlayer()["stats"]["sp"]);
+				Assert.Equal(Me.Stats.SinglePlayerEnergyUsed, (int)game.ServerPlayer()["stats"]["es"]);
 			}
 			Assert.Empty(game.Exceptions);
 		}
@@ -459,7 +491,7 @@ public class BattlesTests
 	}
 
 	[Fact]
-	public void TheServerRefusesALockedStageAndTooManyHeroes()
+	public void TheServerRefusesALockedStageTooManyHeroesAndTooLittleEnergy()
 	{
 		using (TestGame game = new TestGame())
 		{
@@ -469,13 +501,24 @@ public class BattlesTests
 			int energy = Me.GetSinglePlayerEnergy(Now);
 			bool? locked = null;
 			bool? crowded = null;
+			bool? unpaid = null;
+
+			// The server keeps the energy: 4 there pays for no stage of 5, whatever the client shows.
+			lock (game.Server.State.Sync)
+			{
+				game.ServerPlayer()["energySinglePlayer"] = 4;
+				game.ServerPlayer()["energySinglePlayerTime"] = Now;
+			}
 
 			GameServer.Instance.CreateSinglePlayerBattle(stages.GetEntryById("2"), Me.SquadData.Heroes, null, false, Now, (res, battle) => locked = res);
 			GameServer.Instance.CreateSinglePlayerBattle(stages.GetEntryById("1"), new[] { Me.SquadData.Heroes[0], Me.SquadData.Heroes[1], Me.SquadData.Heroes[0] }.ToList(), null, false, Now, (res, battle) => crowded = res);
-			Assert.True(game.RunUntil(() => locked.HasValue && crowded.HasValue));
+			GameServer.Instance.CreateSinglePlayerBattle(stages.GetEntryById("1"), Me.SquadData.Heroes, null, false, Now, (res, battle) => unpaid = res);
+			Assert.True(game.RunUntil(() => locked.HasValue && crowded.HasValue && unpaid.HasValue));
 
 			Assert.False(locked.Value);
 			Assert.False(crowded.Value);
+			Assert.False(unpaid.Value);
+			Assert.Equal(4, (int)game.ServerPlayer()["energySinglePlayer"]);
 			Assert.Equal(energy, Me.GetSinglePlayerEnergy(Now));
 			Assert.Empty(game.Server.State.Battles);
 			Assert.Empty(game.Exceptions);

@@ -67,7 +67,7 @@ public class ShopTests
 		return null;
 	}
 
-	// Waits for the summoned hero's screen after the cinematic and closes it.
+	// Waits for the summoned hero's screen after the cinematic and closes it; a summon is never a defence (the tower).
 	private static HeroData FinishSummon(TestGame game)
 	{
 		Assert.True(game.RunUntil(() => GUI3DManager.Instance.IsActive("HeroGenericPopUp")));
@@ -76,6 +76,7 @@ public class ShopTests
 		heroScreen.closeButtons[0].onClick.Invoke();
 		game.Settle(5);
 		Assert.False(GUI3DManager.Instance.IsActive("SummonCinematicScreen"));
+		Assert.False(GameData.Instance.PlayerData.SquadData.Heroes.Last().Parameters.IsDefense);
 		return GameData.Instance.PlayerData.SquadData.Heroes.Last();
 	}
 
@@ -254,6 +255,7 @@ public class ShopTests
 
 			BuyFromTab(game, ShopScreenTabIndex.Energy, "energy-refill");
 			Assert.Equal(player.GetMaxEnergy(), player.GetSinglePlayerEnergy(GameServer.Instance.GetServerTimeNow()));
+			Assert.Equal(player.GetMaxEnergy(), (int)game.ServerPlayer()["energySinglePlayer"]);
 			Assert.Equal(gems - 10, player.Gems);
 
 			// With the energy full the row only refreshes: no confirmation, nothing paid.
@@ -273,6 +275,7 @@ public class ShopTests
 		using (TestGame game = new TestGame())
 		{
 			game.StartPastTutorial(p => p["firstTimeOfferStartedTimer"] = Now() - 60, settleFrames: 5);
+			game.DeclineSyncAccount();
 			PlayerData player = GameData.Instance.PlayerData;
 			int gold = player.Gold;
 			int gems = player.Gems;
@@ -452,6 +455,7 @@ public class ShopTests
 		{
 			// The first login gave the first day's reward; the next is due a day later.
 			game.StartPastTutorial(p => p["dailyRewardData"]["lastRewardTime"] = Now() - 86400, settleFrames: 5);
+			game.DeclineSyncAccount();
 			PlayerData player = GameData.Instance.PlayerData;
 
 			Assert.Equal(1, GameData.Instance.DailyRewardDay);
