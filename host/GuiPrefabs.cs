@@ -341,9 +341,7 @@ namespace GameHost
 			Array values = Array.CreateInstance(isArray ? field.FieldType.GetElementType() : field.FieldType, parts.Length);
 			for (int i = 0; i < parts.Length; i++)
 			{
-				GameObject child = new GameObject(isArray ? fieldName + i : fieldName);
-				child.AddComponent<RectTransform>();
-				child.transform.SetParent(owner.transform, false);
+				GameObject child = Child(owner.transform, isArray ? fieldName + i : fieldName);
 				values.SetValue(parts[i] == typeof(GameObject) ? (object)child : Add(child, parts[i]), i);
 			}
 			field.SetValue(owner, isArray ? values : values.GetValue(0));
@@ -352,9 +350,7 @@ namespace GameHost
 		// A ToggleGroup object under the owner with one toggle in it for each field (a Toggle, or an array of tabs).
 		static void SetToggleGroup(Component owner, string[] fields)
 		{
-			GameObject groupObject = new GameObject("toggleGroup");
-			groupObject.AddComponent<RectTransform>();
-			groupObject.transform.SetParent(owner.transform, false);
+			GameObject groupObject = Child(owner.transform, "toggleGroup");
 			ToggleGroup group = groupObject.AddComponent<ToggleGroup>();
 			foreach (string name in fields)
 			{
@@ -373,25 +369,28 @@ namespace GameHost
 
 		static Toggle GroupToggle(ToggleGroup group, string name)
 		{
-			GameObject toggleObject = new GameObject(name + "Toggle");
-			toggleObject.AddComponent<RectTransform>();
-			toggleObject.transform.SetParent(group.transform, false);
+			GameObject toggleObject = Child(group.transform, name + "Toggle");
 			Toggle toggle = toggleObject.AddComponent<Toggle>();
 			toggle.group = group;
 			return toggle;
 		}
 
+		// A UI object named name under the parent.
+		static GameObject Child(Transform parent, string name)
+		{
+			GameObject child = new GameObject(name);
+			child.AddComponent<RectTransform>();
+			child.transform.SetParent(parent, false);
+			return child;
+		}
+
 		// A child object named name holding count children, each with the component.
 		static Transform Children(Component owner, string name, int count, Type component)
 		{
-			GameObject parent = new GameObject(name);
-			parent.AddComponent<RectTransform>();
-			parent.transform.SetParent(owner.transform, false);
+			GameObject parent = Child(owner.transform, name);
 			for (int i = 0; i < count; i++)
 			{
-				GameObject child = new GameObject(name + i);
-				child.AddComponent<RectTransform>();
-				child.transform.SetParent(parent.transform, false);
+				GameObject child = Child(parent.transform, name + i);
 				Add(child, component);
 			}
 			return parent.transform;
@@ -407,9 +406,8 @@ namespace GameHost
 				heroList.heroesForegroundWidth = 27.5f;
 				heroList.heroesBackgroundWidth = 96.8f;
 				// The squad capacity button that follows the last hero.
-				GameObject capacity = new GameObject("capacityButton");
-				heroList.capacityButton = capacity.AddComponent<RectTransform>();
-				capacity.transform.SetParent(heroList.transform, false);
+				GameObject capacity = Child(heroList.transform, "capacityButton");
+				heroList.capacityButton = capacity.GetComponent<RectTransform>();
 				Add(capacity, typeof(TeamSquadCapacityButton));
 			}
 
@@ -418,9 +416,7 @@ namespace GameHost
 			TeamScreen team = component as TeamScreen;
 			if (team != null)
 			{
-				GameObject guild = new GameObject("guildButton");
-				guild.AddComponent<RectTransform>();
-				guild.transform.SetParent(team.transform, false);
+				GameObject guild = Child(team.transform, "guildButton");
 				guild.AddComponent<Image>().sprite = new Sprite();
 				guild.AddComponent<TeamGuildButton>().button = guild.AddComponent<Button>();
 			}
@@ -428,9 +424,7 @@ namespace GameHost
 			foreach ((Type screen, string transition) back in BackButtons)
 				if (back.screen == component.GetType())
 				{
-					GameObject button = new GameObject("backButton");
-					button.AddComponent<RectTransform>();
-					button.transform.SetParent(component.transform, false);
+					GameObject button = Child(component.transform, "backButton");
 					button.AddComponent<Button>();
 					button.AddComponent<WiredTransition>().transition = back.transition;
 				}
@@ -439,9 +433,7 @@ namespace GameHost
 			PowerUpFakeBar fakeBar = component as PowerUpFakeBar;
 			if (fakeBar != null)
 			{
-				GameObject whiteBar = new GameObject("whiteBarTrasition");
-				whiteBar.AddComponent<RectTransform>();
-				whiteBar.transform.SetParent(fakeBar.transform, false);
+				GameObject whiteBar = Child(fakeBar.transform, "whiteBarTrasition");
 				whiteBar.AddComponent<Image>();
 				fakeBar.whiteBarTrasition = (GUI3DGenericTransition)Add(whiteBar, typeof(GUI3DGenericTransition));
 			}
@@ -467,9 +459,7 @@ namespace GameHost
 				collection.factionToggles = new CollectionScreen.FactionToggle[factions.Length];
 				for (int i = 0; i < factions.Length; i++)
 				{
-					GameObject toggle = new GameObject("factionToggle" + i);
-					toggle.AddComponent<RectTransform>();
-					toggle.transform.SetParent(collection.transform, false);
+					GameObject toggle = Child(collection.transform, "factionToggle" + i);
 					collection.factionToggles[i] = new CollectionScreen.FactionToggle { factionId = factions[i], toggle = toggle.AddComponent<Toggle>() };
 					collection.factionToggles[i].toggle.isOn = true;
 				}
@@ -479,9 +469,7 @@ namespace GameHost
 			ResultScreen result = component as ResultScreen;
 			if (result != null)
 			{
-				GameObject layout = new GameObject("heroesLayout");
-				layout.AddComponent<RectTransform>();
-				layout.transform.SetParent(result.transform, false);
+				GameObject layout = Child(result.transform, "heroesLayout");
 				result.heroesLayout = layout.AddComponent<GUI3DLayout>();
 				result.heroesLayout.layoutObjects = new GUI3DLayout.LayoutObjects[result.heroProgressGUIs.Length];
 				for (int n = 1; n <= result.heroProgressGUIs.Length; n++)
