@@ -148,15 +148,21 @@ public class BattlesTests
 		return shown;
 	}
 
-	// Wins a stage of the special dungeon (Team › map › dungeon button › stage › party › battle), goes through its
-	// prizes and back to the team screen.
-	internal static void WinDungeonStage(TestGame game, int stage)
+	// The special dungeons screen: Team › map › dungeon button.
+	private static SpecialDungeonsScreen OpenDungeons(TestGame game)
 	{
 		Tap(Gui<TeamScreen>("Team").mapButton);
 		game.Settle();
 		Tap(Gui<CampaignSelectorScreen>("CampaignSelector").dungeonButton.button);
 		game.Settle();
-		Tap(Gui<SpecialDungeonsScreen>("SpecialDungeons").specialDungeonStageScrollList.Items[stage].button);
+		return Gui<SpecialDungeonsScreen>("SpecialDungeons");
+	}
+
+	// Wins a stage of the special dungeon (the dungeons screen › stage › party › battle), goes through its prizes and
+	// back to the team screen.
+	internal static void WinDungeonStage(TestGame game, int stage)
+	{
+		Tap(OpenDungeons(game).specialDungeonStageScrollList.Items[stage].button);
 		game.Settle();
 		Fight(game, Gui<PartySelectorScreen>("PartySelector"));
 		ResultScreen result = WaitForResult(game);
@@ -372,12 +378,8 @@ public class BattlesTests
 			game.ClosePopups();
 			int gold = Me.Gold;
 			int energy = Me.GetSinglePlayerEnergy(Now);
-			Tap(Gui<TeamScreen>("Team").mapButton);
-			game.Settle();
-			Tap(Gui<CampaignSelectorScreen>("CampaignSelector").dungeonButton.button);
-			game.Settle();
 
-			SpecialDungeonsScreen dungeons = Gui<SpecialDungeonsScreen>("SpecialDungeons");
+			SpecialDungeonsScreen dungeons = OpenDungeons(game);
 			Assert.Equal("Goblin cave", dungeons.specialDungeonScrollList.Items[0].DataItem.dungeonData.DungeonName);
 			Assert.Equal(new[] { true, false }, dungeons.specialDungeonStageScrollList.Items.Select(x => x.button.interactable));
 			Tap(dungeons.specialDungeonStageScrollList.Items[0].button);

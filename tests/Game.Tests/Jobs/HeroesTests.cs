@@ -59,10 +59,13 @@ public class HeroesTests
 		};
 	}
 
-	// The special dungeon's first stage won, as the server keeps it: its second stage is open.
-	private static void CaveEntranceWon(JsonObject player)
+	// A funded player with the special dungeon's first stage won (as the server keeps it) wins its second stage, whose
+	// prizes are a rune and 3 awaken crystals.
+	private static void WinTheCavesSecondStage(TestGame game)
 	{
-		player["dungeonProgressData"] = new JsonObject { ["Battles"] = new JsonArray(new JsonObject { ["DungeonId"] = 1, ["StagesWon"] = 1 }) };
+		game.StartPastTutorial(Funded(player => player["dungeonProgressData"] = new JsonObject { ["Battles"] = new JsonArray(new JsonObject { ["DungeonId"] = 1, ["StagesWon"] = 1 }) }));
+		game.ClosePopups();
+		BattlesTests.WinDungeonStage(game, 1);
 	}
 
 	// ---- The client ----
@@ -235,9 +238,7 @@ public class HeroesTests
 		using (TestGame game = new TestGame())
 		{
 			// The crystals are a prize of the special dungeon's second stage.
-			game.StartPastTutorial(Funded(CaveEntranceWon));
-			game.ClosePopups();
-			BattlesTests.WinDungeonStage(game, 1);
+			WinTheCavesSecondStage(game);
 			Assert.Equal(3, Me.Inventory.GetResourcesAmount("awakenCrystal"));
 			TeamHeroInfoPromoteTab tab = OpenTab<TeamHeroInfoPromoteTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Promote);
 
@@ -285,9 +286,7 @@ public class HeroesTests
 		using (TestGame game = new TestGame())
 		{
 			// The rune is a prize of the special dungeon's second stage.
-			game.StartPastTutorial(Funded(CaveEntranceWon));
-			game.ClosePopups();
-			BattlesTests.WinDungeonStage(game, 1);
+			WinTheCavesSecondStage(game);
 			RuneData won = Me.SquadData.Runes.Single();
 			Assert.Equal(won.Id, (int)ServerRunes(game).Single()["Id"]);
 			TeamHeroInfoRuneTab tab = OpenTab<TeamHeroInfoRuneTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Gear);
