@@ -424,26 +424,16 @@ namespace StandInServer
 		}
 
 		/// <summary>
-		/// The BattleData keys every battle kind shares.
+		/// The BattleData keys every battle kind shares; the player's squad holds the runes its heroes wear.
 		/// </summary>
-		private static JsonObject BattleJson(Account account, Battle battle)
+		internal static JsonObject BattleJson(Account account, Battle battle)
 		{
-			JsonArray heroes = new JsonArray();
-			foreach (int heroId in battle.HeroIds)
-				heroes.Add(account.GetHero(heroId).DeepClone());
-
-			JsonObject squad = new JsonObject();
-			squad["playerId"] = account.PlayerId;
-			squad["name"] = account.Name;
-			squad["portraitId"] = account.PortraitId;
-			squad["heroes"] = heroes;
-
 			JsonObject data = new JsonObject();
 			data["battleId"] = battle.BattleId;
 			data["seed"] = battle.Seed;
 			data["battleTime"] = battle.BattleTime;
 			data["playerPartyBuff"] = string.Empty;
-			data["playerSquadData"] = squad;
+			data["playerSquadData"] = PvpCommands.Squad(account, battle.HeroIds);
 			data["result"] = new JsonObject();
 			data["userEvents"] = new JsonArray();
 			data["dropByKilledEnemy"] = new JsonArray();

@@ -182,15 +182,7 @@ namespace StandInServer
 				CommandContext.Refuse("Unknown opponent " + context.GetString("opponentId"));
 			Battle battle = BattleCommands.CreateBattle(context, CreateMultiplayer);
 
-			JsonObject data = new JsonObject();
-			data["battleId"] = battle.BattleId;
-			data["seed"] = battle.Seed;
-			data["battleTime"] = battle.BattleTime;
-			data["playerPartyBuff"] = string.Empty;
-			data["playerSquadData"] = Squad(context.Account, battle.HeroIds);
-			data["result"] = new JsonObject();
-			data["userEvents"] = new JsonArray();
-			data["dropByKilledEnemy"] = new JsonArray();
+			JsonObject data = BattleCommands.BattleJson(context.Account, battle);
 			data["playerHonorPoints"] = HonorPoints(context.Account);
 			data["playerLevel"] = Level(context.Account);
 			data["enemyHonorPoints"] = HonorPoints(opponent);
@@ -423,7 +415,7 @@ namespace StandInServer
 		/// <summary>
 		/// The player's squad with only these heroes and the runes they wear.
 		/// </summary>
-		private static JsonObject Squad(Account account, List<int> heroIds)
+		internal static JsonObject Squad(Account account, List<int> heroIds)
 		{
 			JsonArray heroes = new JsonArray();
 			JsonArray runes = new JsonArray();

@@ -118,7 +118,7 @@ public class BattlesTests
 
 	// Continue through the level-up screen and the reward chest with its prizes to the result's buttons; answers
 	// whether the level-up screen showed and the name of the last (not rune or hero) prize shown.
-	private static (bool levelUp, string prize) Continue(TestGame game, ResultScreen result)
+	internal static (bool levelUp, string prize) Continue(TestGame game, ResultScreen result)
 	{
 		(bool levelUp, string prize) shown = (false, null);
 		Assert.True(game.RunUntil(() => result.heroProgressGUIs.All(x => !x.IsAnimatingExperience), 3000));

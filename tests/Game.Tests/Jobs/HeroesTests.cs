@@ -298,6 +298,23 @@ public class HeroesTests
 			Assert.Equal(won.Id, MyHero(1).GetEquippedRuneAtSlot(won.slot).runeId);
 			Assert.Equal(won.Id, (int)ServerHero(game, 1)["equippedRunes"][0]["runeId"]);
 
+			// The wearer plays the campaign's first stage beside the warlock: the rune's modifiers are the wearer's alone.
+			Tap(Gui<TeamHeroInfoScreen>("TeamHeroInfo").backButton);
+			game.Settle();
+			BattlesTests.Fight(game, BattlesTests.OpenStage(game, 0));
+			TurnBattleSimulation.Entity[] party = SimulationView.Instance.Simulation.Entities.Where(x => x.Team == TurnBattleSimulation.EntityTeam.Player).ToArray();
+			foreach (RuneAttributeModifier modifier in won.GetAllAttributesModifiers())
+			{
+				TurnBattleSimulation.Attribute attribute = SimulationView.Instance.Simulation.AttributeDefinitions.GetAttribute(modifier.attributeId);
+				Assert.NotEqual(party.Single(x => x.Id == 2).AttributeModifiers.Apply(attribute, 1000), party.Single(x => x.Id == 1).AttributeModifiers.Apply(attribute, 1000));
+			}
+			ResultScreen result = BattlesTests.WaitForResult(game);
+			Assert.Equal(BattleResultDataType.PlayerWon, TestGame.Logic.BattleMode.BattleData.result.result);
+			BattlesTests.Continue(game, result);
+			Tap(result.teamButton);
+			game.Settle();
+			tab = OpenTab<TeamHeroInfoRuneTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Gear);
+
 			// The worn rune shows in its slot; taking it off costs its unequip price (50 gold at level 0).
 			int gold = Me.Gold;
 			Tap(tab.runeSlots[won.slot].button);
