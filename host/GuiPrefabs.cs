@@ -105,6 +105,8 @@ namespace GameHost
 			(typeof(TeamHeroList), "heroesBackgroundPrefabs", new[] { typeof(GameObject) }),
 			(typeof(TeamHeroInfoScreen), "tabs", new[] { typeof(TeamHeroInfoPowerUpTab), typeof(TeamHeroInfoPromoteTab), typeof(TeamHeroInfoSkillTab), typeof(TeamHeroInfoRuneTab) }),
 			(typeof(TeamHeroInfoPowerUpTab), "powerUpFakeBar", new[] { typeof(PowerUpFakeBar) }),
+			// One view per resource of the largest ResourcesToAwaken in the avatars (awakenCrystal).
+			(typeof(TeamHeroInfoPromoteTab), "promoteResources", new[] { typeof(PromoteResourceGUI) }),
 			(typeof(TeamHeroInfoSkillTab), "skillButtons", Times(4, typeof(SkillButton))),
 			(typeof(TeamHeroInfoSkillTab), "skillsContainersTransitions", Times(4, typeof(GUI3DGenericTransition))),
 			(typeof(TeamHeroInfoRuneTab), "tabs", new[] { typeof(RuneInventoryTab), typeof(RuneSellTab) }),
@@ -166,7 +168,8 @@ namespace GameHost
 		};
 
 		// The back buttons the prefabs give the screens whose code leaves the player no way back (the missions, arena and
-		// weekly rewards screens have none; the party selector and the opponent screen are left only by a battle):
+		// weekly rewards screens have none; the party selector is left only by a battle, and the opponent screen also
+		// when its opponent popup closes with no opponent chosen):
 		// the inspector wired each to GUI3DManager.ExecuteTransition with "Back", to the screen it was entered from.
 		public static readonly (Type screen, string transition)[] BackButtons =
 		{
@@ -396,6 +399,21 @@ namespace GameHost
 			return parent.transform;
 		}
 
+		// A party slot's layout: "addhero" shows the add button, "selected" the portrait and remove buttons, and
+		// "notavailable" and "selecthero" none. Each layout's child is hidden until the layout is loaded.
+		static GUI3DLayout SlotLayout(Component slot, out Button addHero, out Button portrait, out Button removeHero)
+		{
+			GameObject layout = Child(slot.transform, "layout");
+			GameObject add = Child(layout.transform, "addhero");
+			GameObject selected = Child(layout.transform, "selected");
+			addHero = Child(add.transform, "addHeroButton").AddComponent<Button>();
+			portrait = Child(selected.transform, "portraitButton").AddComponent<Button>();
+			removeHero = Child(selected.transform, "removeHeroButton").AddComponent<Button>();
+			add.SetActive(false);
+			selected.SetActive(false);
+			return layout.AddComponent<GUI3DLayout>();
+		}
+
 		// Settings the prefabs gave their components.
 		static void Configure(Component component)
 		{
@@ -437,6 +455,14 @@ namespace GameHost
 				whiteBar.AddComponent<Image>();
 				fakeBar.whiteBarTrasition = (GUI3DGenericTransition)Add(whiteBar, typeof(GUI3DGenericTransition));
 			}
+
+			// A party slot's buttons stand under the children of its layout that show them.
+			PartySelectorSlot partySlot = component as PartySelectorSlot;
+			if (partySlot != null)
+				partySlot.layout = SlotLayout(partySlot, out partySlot.addHeroButton, out partySlot.portraitButton, out partySlot.removeHeroButton);
+			PvpDefensesSlot defensesSlot = component as PvpDefensesSlot;
+			if (defensesSlot != null)
+				defensesSlot.layout = SlotLayout(defensesSlot, out defensesSlot.addHeroButton, out defensesSlot.portraitButton, out defensesSlot.removeHeroButton);
 
 			TeamHeroInfoRuneTab runeTab = component as TeamHeroInfoRuneTab;
 			if (runeTab != null)

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Controller of a popup GUI, shown through GUI3DPopupManager.ShowPopup. It shows the title and
-/// text it was given; its OK button closes it with Yes and its Close button with Cancel. Close
+/// text it was given; its OK button closes it with Yes and its Close button with No. Close
 /// takes it off the popup stack, hides it and calls the close handler with the result.
 /// </summary>
 [RequireComponent(typeof(GUI3D))]
@@ -99,7 +99,7 @@ public class GUI3DPopup : MonoBehaviour
 
 	private void OnCloseButtonClick()
 	{
-		Close(PopupResult.Cancel);
+		Close(PopupResult.No);
 	}
 
 	private static void SetText(GUI3DText field, string text)

@@ -5,6 +5,7 @@ using System.Text.Json.Nodes;
 using GameHost;
 using StandInServer;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -95,12 +96,14 @@ public sealed class TestGame : IDisposable
 		RunUntil(() => false, frames);
 	}
 
-	// Declines the team screen's first prompt, to link the account that is linked to no signed-in platform account: No,
-	// then Ok on the second question.
+	// Declines the team screen's first prompt, to link the account that is linked to no signed-in platform account: its
+	// Close button, then OK on the second question, which counts a refusal.
 	public void DeclineSyncAccount()
 	{
-		Popup("AskSyncAccountFirst").Close(PopupResult.No);
-		Popup("AskSyncAccountSecond").Close(PopupResult.Yes);
+		int refusals = PlayerPrefsWrapper.GetInt("SyncAccountRefusalCount", 0);
+		Tap(Popup("AskSyncAccountFirst").CloseButton);
+		Tap(Popup("AskSyncAccountSecond").OkButton);
+		Assert.Equal(refusals + 1, PlayerPrefsWrapper.GetInt("SyncAccountRefusalCount", 0));
 		Settle(5);
 	}
 
@@ -130,6 +133,13 @@ public sealed class TestGame : IDisposable
 	{
 		Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " can't be tapped");
 		button.onClick.Invoke();
+	}
+
+	// A tap on a toggle that shows and takes taps.
+	public static void Tap(Toggle toggle)
+	{
+		Assert.True(toggle.gameObject.activeInHierarchy && toggle.interactable, toggle.name + " can't be tapped");
+		toggle.OnPointerClick(new PointerEventData(null) { button = PointerEventData.InputButton.Left });
 	}
 
 	// A tap on the back button the prefab gives a screen whose code has none (GuiPrefabs.BackButtons), then settles.

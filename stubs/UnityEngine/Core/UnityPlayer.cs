@@ -36,11 +36,12 @@ namespace UnityEngine
 			Input.s_Tapped = false;
 		}
 
-		// Presses the IMGUI button labelled label: runs one frame, in whose OnGUI the first GUILayout.Button with that
-		// label answers true. False if no button with that label was drawn.
-		public static bool PressGUIButton(string label)
+		// Presses the IMGUI button labelled label: runs one frame, in whose OnGUI the GUILayout.Button drawn index-th
+		// (from 0) with that label answers true. False if no such button was drawn.
+		public static bool PressGUIButton(string label, int index = 0)
 		{
 			GUILayout.s_Pressing = label;
+			GUILayout.s_PressingSkip = index;
 			RunFrame();
 			bool pressed = GUILayout.s_Pressing == null;
 			GUILayout.s_Pressing = null;

@@ -42,8 +42,10 @@ namespace UnityEngine
 	public static class GUILayout
 	{
 		static readonly GUILayoutOption option = new GUILayoutOption();
-		// The label of the button UnityPlayer.PressGUIButton presses; null once the first button with it took it.
+		// The label of the button UnityPlayer.PressGUIButton presses, and how many buttons with it to pass first; null
+		// once the button took it.
 		internal static string s_Pressing;
+		internal static int s_PressingSkip;
 
 		public static GUILayoutOption Width(float width) { return option; }
 		public static GUILayoutOption Height(float height) { return option; }
@@ -69,7 +71,7 @@ namespace UnityEngine
 		public static void Label(Texture image, params GUILayoutOption[] options) { }
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
-			if (s_Pressing == null || s_Pressing != text)
+			if (s_Pressing == null || s_Pressing != text || s_PressingSkip-- > 0)
 				return false;
 			s_Pressing = null;
 			return true;

@@ -91,9 +91,10 @@ namespace UnityEngine.UI
 			}
 		}
 
+		/// <summary>A tap flips the toggle; one that is on in a group stays on.</summary>
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
-			if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
+			if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable() && !(m_IsOn && m_Group != null))
 				isOn = !isOn;
 		}
 	}

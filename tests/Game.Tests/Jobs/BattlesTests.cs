@@ -476,6 +476,7 @@ public class BattlesTests
 			});
 			game.ClosePopups();
 			PartySelectorScreen party = OpenStage(game, 0);
+			Assert.False(party.partySlots[2].addHeroButton.gameObject.activeInHierarchy);
 			Tap(party.partySlots[0].removeHeroButton);
 			Tap(party.battleButton);
 			Assert.Equal("Not enough player heroes", GUI3DPopupManager.Instance.GetShowingPopup("MessagePopup").Body.text);

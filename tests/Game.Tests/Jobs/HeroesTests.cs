@@ -130,10 +130,10 @@ public class HeroesTests
 			// Quality first (the default), then faction order, then power rating; the choice is kept in the settings.
 			// The sort toggles are one group: the one tapped on turns the other off.
 			Assert.Equal(new[] { 3, 2, 1 }, Ids(team.heroList.Heroes));
-			team.factionButton.isOn = true;
+			Tap(team.factionButton);
 			Assert.False(team.qualityButton.isOn);
 			Assert.Equal(new[] { 1, 2, 3 }, Ids(team.heroList.Heroes));
-			team.powerupButton.isOn = true;
+			Tap(team.powerupButton);
 			Assert.False(team.factionButton.isOn);
 			Assert.Equal(new[] { 2, 3, 1 }, Ids(team.heroList.Heroes));
 			Assert.Equal((int)SortingHeroesTypes.PowerRating, PlayerPrefs.GetInt("HeroesSortingType", -1));
@@ -141,7 +141,9 @@ public class HeroesTests
 			Tap(team.gridViewButton);
 			GridTeamPopup grid = (GridTeamPopup)Popup("GridTeamPopup");
 			Assert.Equal(new[] { 2, 3, 1 }, Ids(grid.heroList.DataItems));
-			grid.qualityToggle.isOn = true;
+			Tap(grid.qualityToggle);
+			Tap(grid.qualityToggle);
+			Assert.True(grid.qualityToggle.isOn);
 			Assert.Equal(new[] { 3, 2, 1 }, Ids(grid.heroList.DataItems));
 			TapHero(grid.heroList, 2);
 			game.Settle();
@@ -242,6 +244,11 @@ public class HeroesTests
 			Assert.Equal(3, Me.Inventory.GetResourcesAmount("awakenCrystal"));
 			TeamHeroInfoPromoteTab tab = OpenTab<TeamHeroInfoPromoteTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Promote);
 
+			// The tab shows the cost: the 3 awaken crystals the player has.
+			PromoteResourceGUI cost = tab.promoteResources.Single();
+			Assert.True(cost.gameObject.activeInHierarchy);
+			Assert.Equal("3/3", cost.resourcesText.text);
+			Assert.Equal("enough", cost.enoughLayout.ActiveLayoutId);
 			Tap(tab.promoteButton);
 			game.Settle();
 

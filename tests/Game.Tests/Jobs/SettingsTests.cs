@@ -197,7 +197,7 @@ public class SettingsTests
 			// it, and Yes opens the options tab, which signs in and fails.
 			game.StartPastTutorial();
 			Assert.False(GameData.Instance.AccountLoginResponseData.synchronizedInCurrentPlatform);
-			Popup("AskSyncAccountFirst").Close(PopupResult.Yes);
+			Tap(Popup("AskSyncAccountFirst").OkButton);
 			Assert.True(game.RunUntil(() => GUI3DPopupManager.Instance.IsShowing("WaitingServer")));
 			Assert.True(game.RunUntil(() => !GUI3DPopupManager.Instance.IsShowing("WaitingServer")));
 			GameSettingsOptionsTab options = Popup(GameSettingsScreen.GUI_NAME).GetComponent<GameSettingsScreen>().tabs.OfType<GameSettingsOptionsTab>().Single();
@@ -325,10 +325,10 @@ public class SettingsTests
 		Assert.True(GUI3DManager.Instance.IsActive(CheatsScreen.GUI_NAME));
 	}
 
-	// A press of the cheats screen's button (IMGUI) labelled label.
-	private static void Press(string label)
+	// A press of the cheats screen's button (IMGUI) labelled label, the index-th (from 0) with that label.
+	private static void Press(string label, int index = 0)
 	{
-		Assert.True(UnityPlayer.PressGUIButton(label), label + " is not on the cheats screen");
+		Assert.True(UnityPlayer.PressGUIButton(label, index), label + " is not on the cheats screen");
 	}
 
 	[Fact]
@@ -339,12 +339,14 @@ public class SettingsTests
 			StartDeveloperOnCheats(game);
 			PlayerData me = GameData.Instance.PlayerData;
 			int gold = me.Gold;
+			int gems = me.Gems;
 			int heroes = me.SquadData.Heroes.Count;
 			string lastAvatar = me.SquadData.Heroes.Last().AvatarId;
 
 			Press("Player Cheats");
 			Press("Edit XP / Level / Gold / Gems / Honor Points / Energy");
 			Press("+1.000");
+			Press("+100", 2);
 			Press("Return");
 			Press("Edit Squad");
 			Press("Add Hero");
@@ -358,6 +360,7 @@ public class SettingsTests
 			Press("-1");
 			Press("Return");
 			Assert.Equal(gold + 1000, me.Gold);
+			Assert.Equal(gems + 100, me.Gems);
 			Assert.Equal(1, me.Inventory.GetScrollsAmount("common-scroll"));
 			Assert.Equal(heroes + 1, me.SquadData.Heroes.Count);
 			HeroData hero = me.SquadData.Heroes.Last();
@@ -367,6 +370,7 @@ public class SettingsTests
 			Assert.False(GameServer.Instance.Error);
 			JsonObject player = game.ServerPlayer();
 			Assert.Equal(gold + 1000, (int)player["gold"]);
+			Assert.Equal(gems + 100, (int)player["gems"]);
 			JsonObject serverHero = game.Server.State.FindAccount(me.PlayerId).GetHero(hero.Id);
 			Assert.Equal(lastAvatar, (string)serverHero["avatarId"]);
 			Assert.Equal(0, (int)serverHero["level"]);
@@ -526,7 +530,7 @@ public class SettingsTests
 			// A hero at its top level is a milestone: the team screen asks.
 			game.StartPastTutorial(player => player["squadData"]["heroes"][0]["level"] = 9);
 			game.DeclineSyncAccount();
-			Popup("AppRaterPopup").Close(PopupResult.Yes);
+			Tap(Popup("AppRaterPopup").OkButton);
 			Assert.Contains(GamePlatform.AndroidStoreUrl, UnityPlayer.OpenedUrls);
 			Assert.Equal(0, PlayerPrefsWrapper.GetInt("hasToShowAppRater", 1));
 
@@ -559,7 +563,7 @@ public class SettingsTests
 			game.StartToMain();
 			game.Settle();
 			game.DeclineSyncAccount();
-			Popup("AppRaterPopup").Close(PopupResult.No);
+			Tap(Popup("AppRaterPopup").CloseButton);
 			Assert.Equal(GUI3DLocalization.Instance.GetText("ConfirmationPopup", "OFFER_HELPSHIFT"), Popup("ConfirmationPopup").Body.text);
 			Assert.Empty(UnityPlayer.OpenedUrls);
 			Assert.Empty(game.Exceptions);

@@ -840,7 +840,11 @@ public class SocialTests
 			game.Settle();
 
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("EventCenter"));
-			Assert.True(GUI3DPopupManager.Instance.IsShowing("ShopGatchaInfoPopup"));
+
+			// The vault's info popup closed by its Close button: the event center again.
+			Tap(Popup("ShopGatchaInfoPopup").CloseButton);
+			game.Settle();
+			Assert.True(GUI3DPopupManager.Instance.IsShowing("EventCenter"));
 			NoExceptions(game);
 		}
 	}
