@@ -118,7 +118,7 @@ public class BattlesTests
 
 	// Continue through the level-up screen and the reward chest with its prizes to the result's buttons; answers
 	// whether the level-up screen showed and the name of the last (not rune or hero) prize shown.
-	internal static (bool levelUp, string prize) Continue(TestGame game, ResultScreen result)
+	private static (bool levelUp, string prize) Continue(TestGame game, ResultScreen result)
 	{
 		(bool levelUp, string prize) shown = (false, null);
 		Assert.True(game.RunUntil(() => result.heroProgressGUIs.All(x => !x.IsAnimatingExperience), 3000));
@@ -165,6 +165,12 @@ public class BattlesTests
 		Tap(OpenDungeons(game).specialDungeonStageScrollList.Items[stage].button);
 		game.Settle();
 		Fight(game, Gui<PartySelectorScreen>("PartySelector"));
+		WinToTheTeam(game);
+	}
+
+	// The battle being played ends in a win; its prizes are gone through and the result's team button is tapped.
+	internal static void WinToTheTeam(TestGame game)
+	{
 		ResultScreen result = WaitForResult(game);
 		Assert.Equal(BattleResultDataType.PlayerWon, TestGame.Logic.BattleMode.BattleData.result.result);
 		Continue(game, result);

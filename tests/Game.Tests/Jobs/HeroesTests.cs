@@ -315,11 +315,7 @@ public class HeroesTests
 				TurnBattleSimulation.Attribute attribute = SimulationView.Instance.Simulation.AttributeDefinitions.GetAttribute(modifier.attributeId);
 				Assert.NotEqual(party.Single(x => x.Id == 2).AttributeModifiers.Apply(attribute, 1000), party.Single(x => x.Id == 1).AttributeModifiers.Apply(attribute, 1000));
 			}
-			ResultScreen result = BattlesTests.WaitForResult(game);
-			Assert.Equal(BattleResultDataType.PlayerWon, TestGame.Logic.BattleMode.BattleData.result.result);
-			BattlesTests.Continue(game, result);
-			Tap(result.teamButton);
-			game.Settle();
+			BattlesTests.WinToTheTeam(game);
 			tab = OpenTab<TeamHeroInfoRuneTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.Gear);
 
 			// The worn rune shows in its slot; taking it off costs its unequip price (50 gold at level 0).
