@@ -28,7 +28,7 @@ public class AchievementPlatformMasterList : MasterList<AchievementPlatformMaste
             platform = "android";
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
             platform = "ios";
-        else if (Application.isWebPlayer || Application.platform == RuntimePlatform.WindowsWebPlayer)
+        else if (Application.isWebPlayer || Application.platform == RuntimePlatform.WindowsWebPlayer || Application.platform == RuntimePlatform.WebGLPlayer)
             platform = "web";
         else platform = "unknown";
 
