@@ -26,12 +26,12 @@ public class ActiveBoostData
 	}
 
 	/// <summary>
-	/// Both bounds are exclusive: at serverTime equal to StartTime or ExpirationTime the boost
-	/// counts as inactive.
+	/// The start bound is inclusive and the expiration bound exclusive: at serverTime equal to
+	/// ExpirationTime the boost counts as inactive.
 	/// </summary>
 	public bool IsActive( int serverTime )
 	{
-		return StartTime < serverTime && serverTime < ExpirationTime;
+		return StartTime <= serverTime && serverTime < ExpirationTime;
 	}
 	
 	public int GetRemainingTime( int serverTime )
