@@ -160,7 +160,7 @@ public class ActiveBoostsData
         for (int i = 0; i < activeBoosts.Count; i++)
         {
             ActiveBoostData activeBoost = activeBoosts[i];
-            if (activeBoost.BoostEntry.BoostType == BoostType.ExperienceMultiplier && activeBoost.IsActive(serverTime))
+            if (activeBoost.BoostEntry != null && activeBoost.BoostEntry.BoostType == BoostType.ExperienceMultiplier && activeBoost.IsActive(serverTime))
             {
                 return activeBoost;
             }
