@@ -445,16 +445,7 @@ public class AdNetworkManager : MonoBehaviorSingleton<AdNetworkManager>
 			return;
 		}
 
-		// This checks the cached offer wall, not a currency result, so while an offer wall is
-		// cached the callback gets true without any currency request being sent.
-		if ( lastOfferWall != null )
-		{
-			if ( onVirtualCurrencyReceived != null )
-			{
-				onVirtualCurrencyReceived( true );
-			}
-		}
-		else if ( UseFyberSDK )
+		if ( UseFyberSDK )
 		{
 			this.onVirtualCurrencyReceived = onVirtualCurrencyReceived;
 			receivingVirtualCurrency = true;
