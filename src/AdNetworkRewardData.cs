@@ -77,7 +77,7 @@ public class AdNetworkRewardData
     #endregion
 
     /// <summary>
-    /// Returns 0 when usable now, the seconds until the blocking window resets, or int.MaxValue
+    /// Returns 0 when usable now, the seconds until the blocking window resets or the cooldown ends, or int.MaxValue
     /// when no window reset will help.
     /// </summary>
     public int GetNextUseInTime(int serverTime)
@@ -105,6 +105,12 @@ public class AdNetworkRewardData
                 {
                     return totalUsesLast24hsServerTime + DAY_SECONDS - serverTime;
                 }
+            }
+
+            int minTimeBetweenUses = GetMinTimeBetweenUses();
+            if (serverTime >= lastUseServerTime && (serverTime - lastUseServerTime) < minTimeBetweenUses)
+            {
+                return lastUseServerTime + minTimeBetweenUses - serverTime;
             }
         }
 
