@@ -152,12 +152,14 @@ public class AppRaterManager : MonoBehaviorSingleton<AppRaterManager>
         {
             // Both answers turn the popup off for good; only cancelling or closing another way
             // leaves it eligible.
+            hasToShowAppRater = false;
             PlayerPrefsWrapper.SetInt("hasToShowAppRater", 0);
             PlayerPrefsWrapper.Save();
             MonoBehaviorSingleton<GamePlatform>.Instance.OpenRateMyApp();
         }
         else if (popupResult == PopupResult.No)
         {
+            hasToShowAppRater = false;
             PlayerPrefsWrapper.SetInt("hasToShowAppRater", 0);
             PlayerPrefsWrapper.Save();
             // A No is followed by an offer to contact support instead of a store review.
