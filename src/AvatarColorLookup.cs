@@ -12,7 +12,7 @@ public class AvatarColorLookup : MonoBehaviour
 		
 		// A nine-by-one strip with three texels per colour, so bilinear sampling near a band
 		// centre stays inside one colour.
-		Texture2D tex = new Texture2D(width * height, 1, TextureFormat.RGB24, false);
+		Texture2D tex = new Texture2D(width * height, 1, TextureFormat.RGBA32, false);
 		tex.wrapMode = TextureWrapMode.Clamp;
 		tex.filterMode = FilterMode.Bilinear;
 		
