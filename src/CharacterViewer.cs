@@ -399,7 +399,10 @@ public class CharacterViewer<T> : MonoBehaviour where T : MonoBehaviour
 		selectedAsset.transform.localScale = Vector3.one;
 
 		selectedAssetAnimator = GetAnimatorFromSelectedAsset(selectedAsset);
-		selectedAssetAnimator.speed = currentSpeed;
+		if (selectedAssetAnimator)
+		{
+			selectedAssetAnimator.speed = currentSpeed;
+		}
 		selectedAssetClips = GetAnimationClipsFromSelectedAsset(assetList[currentIndex]);
 		// Null clips are dropped, so the animation index only walks real clips.
 		selectedAssetClips.RemoveAll(x => x == null);

@@ -20,7 +20,8 @@ public class PlunderousCharacterViewer : CharacterViewer<AvatarViewInfo>
 	protected override void OnInstantiateAsset(AvatarViewInfo assetInstance, Animator assetAnimator)
 	{
 		// Give us some event receivers
-		assetAnimator.gameObject.AddComponent<HeroViewAnimationEventsReceiver>();
+		if (assetAnimator)
+			assetAnimator.gameObject.AddComponent<HeroViewAnimationEventsReceiver>();
 
 		if(assetInstance.characterTexture)
 		{
@@ -35,7 +36,8 @@ public class PlunderousCharacterViewer : CharacterViewer<AvatarViewInfo>
 		shadow.Initialize(root ? root : assetInstance.transform, background.transform, gameObject.layer);
 		
 		// Make sure nothing is optimized away, particularly weapons that the AvatarData controlls
-		AnimatorUtility.DeoptimizeTransformHierarchy(assetAnimator.gameObject);
+		if (assetAnimator)
+			AnimatorUtility.DeoptimizeTransformHierarchy(assetAnimator.gameObject);
 	}
 
 	protected override List<AnimationClip> GetAnimationClipsFromSelectedAsset(AvatarViewInfo asset)
