@@ -169,7 +169,7 @@ public class CheatsBattleEditor
             case EditMode.PlayerHeroes:
                 // Party edits are saved to PlayerPrefs rather than being part of the stage JSON
                 // compared above, so they have to request the rebuild themselves.
-                recalculate = recalculate || ShowPlayerHeroes(entry, new Rect(0, mainAreaRect.height / 2, mainAreaRect.width, mainAreaRect.height / 2));
+                recalculate = ShowPlayerHeroes(entry, new Rect(0, mainAreaRect.height / 2, mainAreaRect.width, mainAreaRect.height / 2)) || recalculate;
                 break;
 
             case EditMode.Prizes:
@@ -244,6 +244,7 @@ public class CheatsBattleEditor
                 string json = MiniJSON.jsonEncode(entry.ToJson()); 
                 GUIUtility.systemCopyBuffer = json;
             }
+            GUILayout.EndArea();
             return false;
         }
         
@@ -403,7 +404,7 @@ public class CheatsBattleEditor
 
         if (GUILayout.Button("From Player"))
         {
-            heroes = new List<HeroData>(GameData.Instance.PlayerData.SquadData.Heroes);
+            heroes = new List<HeroData>(GameData.Instance.PlayerData.SquadData.Heroes).ConvertAll((x) => x.Clone());
         }
 
         if (heroes.Count > 0 && GUILayout.Button("Copy Heroes", GUILayout.MinHeight(35)))
@@ -455,7 +456,7 @@ public class CheatsBattleEditor
                 heroCopy = h.Clone();
             }
 
-            if (GUILayout.Button("Paste"))
+            if (GUILayout.Button("Paste") && heroCopy != null)
             {
                 h = heroCopy.Clone();
                 heroes[i] = h;
