@@ -1965,7 +1965,7 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.Space(20f);
 			this.EditStat("Single player matches played in hard", "sh", GameData.Instance.PlayerData.Stats.sh, 1, 10);
 			GUILayout.Space(20f);
-			this.EditStat("Single player matches played in nightmare", "sni", GameData.Instance.PlayerData.Stats.sh, 1, 10);
+			this.EditStat("Single player matches played in nightmare", "sni", GameData.Instance.PlayerData.Stats.sni, 1, 10);
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 			this.EditStat("Multiplayer matches played", "mp", GameData.Instance.PlayerData.Stats.mp, 1, 10);
@@ -2363,8 +2363,8 @@ public partial class CheatsScreen : GUI3DScreen
 						GUILayout.MinHeight(50f)
 					}) && (int)heroData.Quality > 0)
 					{
-						// The check after lowering quality compares against heroData.Quality,
-						// which is read from the local data as it was before the server answered.
+						// The check after lowering quality compares against heroData.Quality, which the
+						// cheat command has already lowered in the local data when it was made.
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetQuality", heroData.Id.ToString(), ((int)(heroData.Quality - 1)).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 						if (heroData.Level > MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetMaxLevel(heroData.Quality))
 						{
