@@ -88,7 +88,7 @@ public class GameServerCommand
 			// Falls back to an empty description when the server omits the key; the cast assumes
 			// the value is a string when present.
 			string errorDescription = string.Empty;
-			if ( response.Parameters.ContainsKey( PARAMETER_ERROR_DESCRIPTION ) )
+			if ( response.Parameters != null && response.Parameters.ContainsKey( PARAMETER_ERROR_DESCRIPTION ) )
 			{
 				errorDescription = (string)response.Parameters[ PARAMETER_ERROR_DESCRIPTION ];
 			}
