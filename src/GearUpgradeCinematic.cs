@@ -33,6 +33,7 @@ public class GearUpgradeCinematic : GUI3DPopup
 
 	protected override void OnPopupInit(GUI3DPopupParameters parameters)
 	{
+		waiting = true;
 		Parameters parameterObj = null;
 
 		if (parameters is Parameters)
