@@ -31,6 +31,7 @@ public class GenericHeroDataScreen : GenericDataScreen
 	private HeroData hero;
 	private GUI3DTransition transition;
 	private PrizeData prizeData;
+	private HeroGUI currentHeroGUI;
 
 	protected override void OnAwake()
 	{
@@ -62,7 +63,12 @@ public class GenericHeroDataScreen : GenericDataScreen
 		hero = parameters.hero;
 		prizeData = parameters.prize;
 		// A new HeroGUI is created on each init and centred in its container.
+		if (currentHeroGUI != null)
+		{
+			Destroy(currentHeroGUI.gameObject);
+		}
 		HeroGUI heroGUI = Instantiate<HeroGUI>(heroGUIPrefab).GetComponent<HeroGUI>();
+		currentHeroGUI = heroGUI;
 		heroGUI.transform.SetParent(heroGUIContainer.transform);
 		heroGUI.transform.localRotation = Quaternion.identity;
 		heroGUI.transform.localScale = Vector3.one;
