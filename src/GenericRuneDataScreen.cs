@@ -52,6 +52,8 @@ public class GenericRuneDataScreen : GenericDataScreen
 
 	private GUI3DTransition transition;
 
+	private RuneGUI currentRuneGUI;
+
 	/// <summary>
 	/// Each button is optional, so a prefab may leave any of them unassigned.
 	/// </summary>
@@ -123,8 +125,13 @@ public class GenericRuneDataScreen : GenericDataScreen
 		this.unequipCallback = parameters.unequipRuneCallback;
 		this.powerupCallback = parameters.powerupRuneCallback;
 
-		// A new icon is instantiated on every init and nothing here removes the previous one.
+		// A new icon is instantiated on every init and the previous one is removed first.
+		if (this.currentRuneGUI != null)
+		{
+			Destroy(this.currentRuneGUI.gameObject);
+		}
 		RuneGUI runeGUI = Instantiate(this.runeGUIPrefab).GetComponent<RuneGUI>();
+		this.currentRuneGUI = runeGUI;
 		runeGUI.transform.SetParent(this.runeGUIContainer.transform);
         runeGUI.transform.localRotation = Quaternion.identity;
         runeGUI.transform.localScale = Vector3.one;
