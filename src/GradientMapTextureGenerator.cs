@@ -55,8 +55,8 @@ public class GradientMapTextureGenerator : TextureGenerator
 
 	public static Texture2D GetTextureForAvatar(AvatarViewInfo info, string sourceName)
 	{
-		// A missing info still dereferences info here.
-		if (!info) return info.characterTexture;
+		// A missing info yields no texture.
+		if (!info) return null;
 
 		if (cache.ContainsKey(sourceName))
 		{
