@@ -86,6 +86,7 @@ public class GuildCreateGuildTab : GuildScreenTab
 		else
 		{
 			guildNameField.text = string.Empty;
+			guildNameField.interactable = true;
 			// A country picked on an earlier visit is kept; the player's own country is used only
 			// when none was set.
 			if(string.IsNullOrEmpty(guildCountry))
