@@ -23,6 +23,7 @@ public class GuildHelpRequestListItem : GUI3DScrollListItem<GuildHelpRequestData
 		if(dataItem.IsResponded())
 		{
 			respondedText.SetTags(GameData.Instance.PlayerData.GuildData.GetMemberNameByPlayerId(dataItem.response.playerId));
+			icon.sprite = MonoBehaviorSingleton<PlayerPortraitFactory>.Instance.GetIcon(GameData.Instance.PlayerData.GuildData.GetMemberPortraitIdByPlayerId(dataItem.response.playerId));
 		}
 	
 		UpdateButtons();
