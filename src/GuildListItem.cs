@@ -20,10 +20,10 @@ public class GuildListItem : GUI3DScrollListItem<GuildData>
 		powerRatingText.SetTags(dataItem.TotalPowerRating);
 		membersText.SetTags(dataItem.Members.Count, dataItem.GetMaxMembers(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()));
 		
-		// The request-sent marker needs a pending request aimed at this guild whose IsExpired
-		// check passes.
+		// The request-sent marker needs a pending request aimed at this guild that has not
+		// expired.
 		requestSentContainer.SetActive(GameData.Instance.PlayerData.PendingJoinGuildRequest!=null
 			&& GameData.Instance.PlayerData.PendingJoinGuildRequest.guildId == dataItem.Id
-			&& GameData.Instance.PlayerData.PendingJoinGuildRequest.IsExpired(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()));
+			&& !GameData.Instance.PlayerData.PendingJoinGuildRequest.IsExpired(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()));
 	}
 }
