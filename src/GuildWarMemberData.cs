@@ -97,7 +97,7 @@ public class GuildWarMemberData
         // example, value 20 pays 3 five times, then 20-15=5.
         if (value < 32)
         {
-            if (defenseDefeats < 6)
+            if (defenseDefeats < 5)
                 return value / 6;
             return value - 5 * (value / 6);
         }
