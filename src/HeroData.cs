@@ -565,7 +565,7 @@ public class HeroData
 		return array;
 	}
 	/// <summary>
-	/// Qualities 4 and 5 reuse the quality 3 sage text.
+	/// Qualities 4 to 6 reuse the quality 3 sage text.
 	/// </summary>
 	public static string GetQualitySageName(HeroQuality heroQuality)
 	{
@@ -580,6 +580,8 @@ public class HeroData
 		case HeroQuality.Quality4:
 			return GUI3DLocalization.Instance.GetText("Texts", "SageQuality3", string.Empty);
 		case HeroQuality.Quality5:
+			return GUI3DLocalization.Instance.GetText("Texts", "SageQuality3", string.Empty);
+		case HeroQuality.Quality6:
 			return GUI3DLocalization.Instance.GetText("Texts", "SageQuality3", string.Empty);
 		default:
 			return string.Empty;
@@ -599,6 +601,8 @@ public class HeroData
 			return GUI3DLocalization.Instance.GetText("Texts", "HeroQuality4", string.Empty);
 		case HeroQuality.Quality5:
 			return GUI3DLocalization.Instance.GetText("Texts", "HeroQuality5", string.Empty);
+		case HeroQuality.Quality6:
+			return GUI3DLocalization.Instance.GetText("Texts", "HeroQuality6", string.Empty);
 		default:
 			return string.Empty;
 		}
