@@ -50,6 +50,7 @@ public class HeroPowerUpSlotButton : MonoBehaviour
             }
 
             addHeroText.gameObject.SetActive(true);
+            starsContainer.gameObject.SetActive(true);
 
             // Pooled stars are only rebuilt when the count changes, so repeated empty inits with
             // the same stars reuse them.
