@@ -87,6 +87,12 @@ public class HeroProgressionCinematic : GUI3DScreenWithParameters<HeroProgressio
 		waitingCinematic = true;
 		// The screen instance is reused, so timer and state are reset on every show.
 		timer = 0;
+		tapAnywhereGO.SetActive(false);
+		if(instancedHero)
+		{
+			Destroy(instancedHero.gameObject);
+			instancedHero = null;
+		}
         starUpHero.gameObject.SetActive(false);
         powerUpHero.gameObject.SetActive(false);
         promoteHero.gameObject.SetActive(false);

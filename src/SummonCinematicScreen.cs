@@ -54,6 +54,8 @@ public class SummonCinematicScreen : GUI3DScreenWithParameters<SummonCinematicSc
     /// </summary>
     private HeroData hero;
 
+    private HeroView summonedHero;
+
     public float reward1SoundDelay = 0.25f;		//this is the time (in seconds) since the beginning of the animation
     public float reward2SoundDelay = 0.75f;	//this is the time (in seconds) since the beginning of the animation
 
@@ -63,6 +65,9 @@ public class SummonCinematicScreen : GUI3DScreenWithParameters<SummonCinematicSc
     protected override void OnGui3DInit(SummonCinematicScreen.Parameters parameters) {
         callback = parameters.callback;
         hero = parameters.hero;
+        if (summonedHero) {
+            Destroy(summonedHero.gameObject);
+        }
         timer = new CounterTimer(animationLength);
         summonHeroTimer = new CounterTimer(timeToSummon);
         reward1SoundPlayed = false;
@@ -76,7 +81,7 @@ public class SummonCinematicScreen : GUI3DScreenWithParameters<SummonCinematicSc
         // The hero preview is created once, when the summon timer ends, under the summon transform
         // at one and a half times size.
         if (summonHeroTimer && summonHeroTimer.Finished) {
-            var hv = MonoBehaviorSingleton<HeroFactory>.Instance.GetHeroPreview(hero);
+            var hv = summonedHero = MonoBehaviorSingleton<HeroFactory>.Instance.GetHeroPreview(hero);
             hv.transform.SetParent(summonTransform, false);
             hv.transform.localPosition = Vector3.zero;
             hv.transform.localRotation = Quaternion.identity;
