@@ -96,11 +96,14 @@ public class HeroViewManager : MonoBehaviour
 			}
 		}
 		
-		// Limit the time to delete dead heroes so they don't get in the way
+		// Drop dead heroes whose views are gone, and cap the rest so they don't get in the way
 		// in case of many successive battles.
 		for (int i = deadHeroes.Count - 1; i >= 0; i--)
 		{
-			deadHeroes.RemoveAt(i);
+			if (deadHeroes[i] == null)
+			{
+				deadHeroes.RemoveAt(i);
+			}
 		}
 		
 		if (deadHeroes.Count > MAX_SIMULTANEOUS_DEAD_AVATARS)
