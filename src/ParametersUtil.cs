@@ -65,7 +65,9 @@ public class ParametersUtil
         }
 
         string str = GetString(parameters, name);
-        // An empty value yields one empty token, and int.Parse throws on it; every token must be a
+        if (str.Length == 0)
+            return new int[0];
+        // An empty value gives an empty array; otherwise every token must be a
         // plain integer.
         string[] tokens = str.Split(new char[] { ',' });
         int[] array = new int[tokens.Length];
