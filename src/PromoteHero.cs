@@ -64,8 +64,8 @@ public class PromoteHero : MonoBehaviour
 
 		totalDuration += delayBetweenStates;
 
-		// Estimates the colour phase from one frame's delta.
-		totalDuration += colorSpeed * Time.unscaledDeltaTime * qhero;
+		// Estimates the colour phase: each awaken star fills in 1/colorSpeed seconds.
+		totalDuration += awakenStars.Count / colorSpeed;
 		totalDuration += particleSystemDuration;
 	}
 	
