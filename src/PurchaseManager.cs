@@ -257,7 +257,7 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
             if ((options & PurchaseOptions.ShowConfirmation) == PurchaseOptions.ShowConfirmation)
             {
                 // The server call waits for the confirmation popup; closing it with anything but
-                // Ok leaves the stored callback unanswered.
+                // Ok reports failure to the stored callback.
                 ShopItemInfoPopup.ShowShopPopup(entry, OnConfirmShopEntryPurchaseClosed);
             }
             else
@@ -310,6 +310,8 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
             waitingServer = true;
             ShowWaitingServer();
             MonoBehaviorSingleton<GameServer>.Instance.BuyShop(buyingShopEntry, timestamp, string.Empty, OnShopEntryBought);
+        }else{
+            DispatchBuyShopEntryComplete(false, null);
         }
     }
     
@@ -419,6 +421,8 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
             waitingServer = true;
             ShowWaitingServer();
             MonoBehaviorSingleton<GameServer>.Instance.RollVault(rollingVaultData, false, timestamp, OnRollVaultComplete);            
+        }else{
+            DispatchRollVaultComplete(false, null);
         }
     }
     
@@ -527,6 +531,8 @@ public class PurchaseManager : MonoBehaviorSingleton<PurchaseManager> {
             waitingServer = true;
             ShowWaitingServer();
             MonoBehaviorSingleton<GameServer>.Instance.BuyPackOffer(buyingPackOfferData, timestamp, OnPackOfferBought);
+        }else{
+            DispatchBuyPackOfferDataComplete(false, null);
         }
     }
     
