@@ -37,12 +37,12 @@ public class QuestProgressData
     }
 
     /// <summary>
-    /// Difficulty is left unchanged here, so a later lookup matches only if the stored difficulty
-    /// already equals the requested one.
+    /// Stores the quest id, difficulty and win count, so a later lookup with the same pair matches.
     /// </summary>
     public void SetWonCount(string questId, QuestDifficultyType difficulty, int val)
     {
         this.Id = questId;
+        this.Difficulty = difficulty;
         this.WonCount = val;
     }
 
