@@ -22,14 +22,15 @@ public class RayProjectileView : ProjectileView
 
         // A factor of 0 sets the scale to fromScale, so the ray starts collapsed to its authored
         // size.
-        transform.localScale = Vector3.Lerp(fromScale, targetScale, 0f);
+        scalableRayTransform.transform.localScale = Vector3.Lerp(fromScale, targetScale, 0f);
     }
 
     protected override void OnUpdate()
     {
-        // Unlike the base class, shotDuration is not checked for zero here.
-        float scaleValue = rayScaleCurve.Evaluate(1 - (animationTime / shotDuration));
+        // A shotDuration of zero is treated as an already finished animation.
+        float progress = shotDuration > 0f ? animationTime / shotDuration : 1f;
+        float scaleValue = rayScaleCurve.Evaluate(1 - progress);
 
-        transform.localScale = Vector3.Lerp(fromScale, targetScale, scaleValue);
+        scalableRayTransform.transform.localScale = Vector3.Lerp(fromScale, targetScale, scaleValue);
     }
 }
