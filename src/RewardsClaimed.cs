@@ -26,6 +26,8 @@ public class RewardsClaimed :
 	protected override void OnGui3DInit(RewardsClaimedParameters parameters)
 	{
 		this.prizeData = parameters.prizeData;
+		CloseButton.onClick.RemoveListener(OnClosePopUp);
+		CloseButton.onClick.AddListener(OnClosePopUp);
 
 		var prizes = parameters.serverPrizeData;
 		normalTitle.gameObject.SetActive(parameters.claimType == RewardsClaimedType.Normal);
