@@ -127,8 +127,9 @@ public class RunePowerupStatBar : MonoBehaviour
 		statCurrentValueText.gameObject.SetActive(false);
 		statAfterValueText.gameObject.SetActive(false);
 		upgradeArrow.gameObject.SetActive(false);
-		// Unlike the other Show methods, this one does not check statIcon for null first.
-		statIcon.gameObject.SetActive(false);
+		// Like the other Show methods, this one checks statIcon for null first.
+		if (statIcon)
+			statIcon.gameObject.SetActive(false);
 		newStatText.SetActive(true);
 	}
 
