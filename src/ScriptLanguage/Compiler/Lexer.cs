@@ -380,6 +380,9 @@ namespace ScriptLanguage.Compiler {
                                 }
                             }
 
+                        } else {
+                            res = false;
+                            PrvGetChar();
                         }
                         break;
                 }

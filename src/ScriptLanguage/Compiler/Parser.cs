@@ -172,7 +172,10 @@ namespace ScriptLanguage.Compiler
             else
             {
                 //Get lexem from the lexer
-                this.lexer.GetLexem(this.lexem);
+                if (!this.lexer.GetLexem(this.lexem))
+                {
+                    throw this.CreateParserError("Unexpected character");
+                }
             }
         }
 
