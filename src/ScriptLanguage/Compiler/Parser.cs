@@ -1438,7 +1438,7 @@ namespace ScriptLanguage.Compiler
                         Lexem.LexTypeEnum opLexType = this.lexem.Type;
 
                         //Check if expresion can be assigned (must be a variable)
-                        if (root.Type != SyntTree.SyntTypeEnum.SYNT_VARIABLE && root.Type != SyntTree.SyntTypeEnum.SYNT_OBJECT_VARIABLE)
+                        if (root == null || (root.Type != SyntTree.SyntTypeEnum.SYNT_VARIABLE && root.Type != SyntTree.SyntTypeEnum.SYNT_OBJECT_VARIABLE))
                         {
                             throw this.CreateParserError("Left side must be a variable");
                         }
@@ -1588,6 +1588,10 @@ namespace ScriptLanguage.Compiler
         {
             // This consumes the operator lexem. The left operand must be int, float, string, an
             // object type, or null.
+            if (nodo == null)
+            {
+                throw this.CreateParserError("Syntax error");
+            }
             this.PrvGetLexem();
 
             //Check type
@@ -2046,7 +2050,7 @@ namespace ScriptLanguage.Compiler
                     case Lexem.LexTypeEnum.LEX_BRACKETS_OPEN:
                         {
                             //Check if node can be indexed (is an object with an indexer function)
-                            if (root.ReturnType.DataType.Type != DataType.DataTypeEnum.TYPE_OBJECT)
+                            if (root == null || root.ReturnType.DataType.Type != DataType.DataTypeEnum.TYPE_OBJECT)
                             {
                                 throw CreateParserError("Expected object");
                             }
@@ -2099,7 +2103,7 @@ namespace ScriptLanguage.Compiler
                         }
                         break;
                     case Lexem.LexTypeEnum.LEX_OP_MEMBER:
-                        if (root.ReturnType.DataType.Type != DataType.DataTypeEnum.TYPE_OBJECT)
+                        if (root == null || root.ReturnType.DataType.Type != DataType.DataTypeEnum.TYPE_OBJECT)
                         {
                             throw this.CreateParserError("Expected object");
                         }
