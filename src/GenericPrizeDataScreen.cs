@@ -46,6 +46,8 @@ public class GenericPrizeDataScreen : GenericDataScreen
 			case PrizeType.Boost:
 			{
 				BoostEntry boost = MasterList<BoostMasterList, BoostEntry>.Instance.GetEntryById(prizeData.PrizeId);
+				if (boost == null)
+					break;
 				prizeNameText.SetTags(new GUI3DLocalizationTextProxy("Prizes",boost.BoostType.ToString()+"_NAME", string.Empty));
 				if (boost.BoostType == BoostType.ExperienceMultiplier)
 				{

@@ -189,7 +189,7 @@ public class ServerPrizeGUI : MonoBehaviour
 		switch (serverPrize.PrizeType)
 		{
 		case ServerPrizeType.Rune:
-			ServerRunePrizeEntry entry = MasterList<ServerRunePrizeMasterList, ServerRunePrizeEntry>.Instance.GetEntryById(serverPrize.PrizeId);
+			ServerRunePrizeEntry entry = serverPrize.GetServerRunePrizeEntry();
 
 			if (entry.PossibleSets.Length == 1) 
 			{
@@ -230,7 +230,7 @@ public class ServerPrizeGUI : MonoBehaviour
 			// Find the hero entry
 			if (!string.IsNullOrEmpty(serverPrize.PrizeId))
 			{
-				ServerHeroPrizeEntry heroPrize = MasterList<ServerHeroPrizeMasterList, ServerHeroPrizeEntry>.Instance.GetEntryById(serverPrize.PrizeId);
+				ServerHeroPrizeEntry heroPrize = serverPrize.GetServerHeroPrizeEntry();
 
 				if (heroPrize != null)
 				{
@@ -256,14 +256,14 @@ public class ServerPrizeGUI : MonoBehaviour
 		case ServerPrizeType.Boost:
 			BoostEntry entryBoost = MasterList<BoostMasterList, BoostEntry>.Instance.GetEntryById(serverPrize.PrizeId);
 
-			if (entryBoost.BoostType == BoostType.ExperienceMultiplier)
+			if (entryBoost != null && entryBoost.BoostType == BoostType.ExperienceMultiplier)
 			{
 				text = GUI3DLocalization.Instance.GetText("Prizes", "ExperienceMultiplier_DESCRIPTION", string.Empty);
 				// Duration is in seconds and shown as whole hours by integer division, e.g. 5400
 				// shows as 1.
 				text = text.Replace("{0}", (entryBoost.Duration / 3600).ToString());
 			}
-			else
+			else if (entryBoost != null)
 			{
 				// Other boost types leave the text empty, so their tooltip is never shown.
 				Debug.LogError("Description not implemented for boost type " + entryBoost.BoostType);
@@ -282,7 +282,7 @@ public class ServerPrizeGUI : MonoBehaviour
 		switch (serverPrize.PrizeType)
 		{
 		case ServerPrizeType.Rune:
-			ServerRunePrizeEntry entry = MasterList<ServerRunePrizeMasterList, ServerRunePrizeEntry>.Instance.GetEntryById(serverPrize.PrizeId);
+			ServerRunePrizeEntry entry = serverPrize.GetServerRunePrizeEntry();
 
 			if (entry.PossibleSets.Length == 1) 
 			{
@@ -322,7 +322,7 @@ public class ServerPrizeGUI : MonoBehaviour
 			// Find the hero entry
 			if (!string.IsNullOrEmpty(serverPrize.PrizeId))
 			{
-				ServerHeroPrizeEntry heroPrize = MasterList<ServerHeroPrizeMasterList, ServerHeroPrizeEntry>.Instance.GetEntryById(serverPrize.PrizeId);
+				ServerHeroPrizeEntry heroPrize = serverPrize.GetServerHeroPrizeEntry();
 
 				if (heroPrize != null)
 				{
@@ -346,7 +346,8 @@ public class ServerPrizeGUI : MonoBehaviour
 			break;
 		case ServerPrizeType.Boost:
 			BoostEntry entryBoost = MasterList<BoostMasterList, BoostEntry>.Instance.GetEntryById(serverPrize.PrizeId);
-			text = GUI3DLocalization.Instance.GetText("Prizes", entryBoost.BoostType.ToString() + "_NAME", string.Empty);
+			if (entryBoost != null)
+				text = GUI3DLocalization.Instance.GetText("Prizes", entryBoost.BoostType.ToString() + "_NAME", string.Empty);
 			break;	
 		}		
 		
