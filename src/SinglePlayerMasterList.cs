@@ -247,11 +247,12 @@ public class SinglePlayerEntry : MasterListEntry
 			MiniJSONUtils.SetString(ht, "Wave" + wave.WaveNumber, wave.Enemies.ToString());
 		}
 
-		// Pads the remaining keys with empty strings up to the ten-wave limit; this counts from
-		// the number of waves, not their numbers, so with gaps a real wave key can be overwritten.
-		for (int i = Waves.Length; i < 10 /*Max Waves of a battle*/; i++)
+		// Pads the remaining keys with empty strings up to the ten-wave limit; keys already set by
+		// a wave are left as they are.
+		for (int i = 0; i < 10 /*Max Waves of a battle*/; i++)
 		{
-			MiniJSONUtils.SetString(ht, "Wave" + (i + 1), string.Empty);
+			if (!ht.ContainsKey("Wave" + (i + 1)))
+				MiniJSONUtils.SetString(ht, "Wave" + (i + 1), string.Empty);
 		}
 
 		return ht;
