@@ -278,6 +278,8 @@ public class CmdCheat : GameServerCommand
                     // The avatar is set again after creation, then the level is applied to the new
                     // hero.
                     var newHero = squadData.AddHero(true, avatarId);
+                    if (newHero == null)
+                        break;
                     newHero.SetAvatarId(avatarId);
                     newHero.SetLevel(heroLevel);
                 }

@@ -2012,6 +2012,10 @@ public class PlayerData
 				{
 					heroData = squadData.AddHero(true, string.Empty);
 				}
+				if (heroData == null)
+				{
+					break;
+				}
 				// A new name is picked only when the avatar changes, so a hero that already
 				// matches keeps its name.
 				if (heroData.AvatarId != entryById.Id)

@@ -172,9 +172,12 @@ public class SquadData {
 
 	//Add a hero that's based off a template hero object
 	public HeroData AddHeroFromTemplate(HeroData heroTemplate, bool validateCapacity) {
-		// AddHero returns null when the barracks are full and validateCapacity is true, and the
-		// next line then throws.
+		// AddHero returns null when the barracks are full and validateCapacity is true, and null
+		// is then returned here.
 		HeroData newHero = this.AddHero(validateCapacity, heroTemplate.AvatarId);
+		if (newHero == null) {
+			return null;
+		}
 		newHero.SetAvatarId(heroTemplate.AvatarId);
 		newHero.SetLevel(heroTemplate.Level);
 		newHero.SetQuality(heroTemplate.Quality);
