@@ -229,8 +229,8 @@ public class TeamHeroInfoPowerUpTab : TeamHeroInfoTab
             if (hero.CanEvolveFromHeroes(sourceHeroes))
             {
                 // After star-up the level returns to its first value, so the level delta here is
-                // one minus the current level.
-                ShowStats(1 - hero.Level, 1);
+                // the negative of the current level.
+                ShowStats(-hero.Level, 1);
                 ShowQualityUpgrade(true);
             } else
             {
