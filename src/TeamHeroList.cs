@@ -426,7 +426,11 @@ public class TeamHeroList : MonoBehaviour, IDragHandler
 
     private void UpdateCapacityButtonPosition()
     {
-        // Expects at least one hero view. The button sits one slot past the last hero.
+        // Nothing is placed without a hero view. The button sits one slot past the last hero.
+        if (heroesViews.Count == 0)
+        {
+            return;
+        }
         HeroView lastHero = heroesViews[heroesViews.Count - 1];
         Camera parentCanvasCamera = MonoBehaviorSingleton<GUI3DManager>.Instance.GetParentCanvasCamera(capacityButton.gameObject);
         Vector3 position = lastHero.transform.position + Vector3.right * heroContainerWidth;
@@ -440,6 +444,10 @@ public class TeamHeroList : MonoBehaviour, IDragHandler
 
     private void UpdateCollectionButtonPosition()
     {
+        if (heroesViews.Count == 0)
+        {
+            return;
+        }
         HeroView firstHero = heroesViews[0];
         Camera parentCanvasCamera = MonoBehaviorSingleton<GUI3DManager>.Instance.GetParentCanvasCamera(collectionButton.gameObject);
         // Places the button one slot before the first hero, the same slot the scroll can snap to
