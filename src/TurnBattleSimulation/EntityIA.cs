@@ -259,7 +259,7 @@ namespace TurnBattleSimulation
 				{
 					foreach ( EntityEffect effect in entity.Simulation.Entities[ j ].Effects )
 					{
-						if ( effect.Caster.Team != entity.Team )
+						if ( effect.Caster != null && effect.Caster.Team != entity.Team )
 						{
 							validTargets.Add( entity.Simulation.Entities[ j ] );
 							break;
