@@ -62,7 +62,7 @@ namespace TurnBattleSimulation
 			this.scriptPrograms = configuration.scriptPrograms;
 			for ( int i = 0; i < scriptPrograms.Count; ++i )
 			{
-				// A null program adds no entries, which would break that alignment for later
+				// A null program adds null entries, which keeps that alignment for later
 				// programs.
 				if ( scriptPrograms[ i ] != null )
 				{
@@ -86,6 +86,12 @@ namespace TurnBattleSimulation
 					{
 						hasOnEntityKilledFunctions = true;
 					}
+				}
+				else
+				{
+					onSkillActivatedFunctions.Add( null );
+					onSkillCounterAttackFunctions.Add( null );
+					onEntityKilledFunctions.Add( null );
 				}
 			}
 			// Passive skills need an activation or kill handler and active skills need an
