@@ -47,7 +47,7 @@ namespace TurnBattleSimulation
 			variableDefinitions.Add (new VariableDefinition (DataType.DataTypeInt, "Id", true));
 			variableDefinitions.Add (new VariableDefinition (DataType.DataTypeInt, "Team", true));
 			variableDefinitions.Add (new VariableDefinition (DataType.DataTypeInt, "OpponentTeam", true));
-			variableDefinitions.Add (new VariableDefinition (DataType.DataTypeInt, "Faction", true));
+			variableDefinitions.Add (new VariableDefinition (DataType.DataTypeString, "Faction", true));
 			variableDefinitions.Add (new VariableDefinition (DataType.DataTypeInt, "Alive", true));
 			variableDefinitions.Add (new VariableDefinition (scriptObjectDefinitions.Find(x => x.Name == "EffectArray").DataType, "Effects", true));
 			variableDefinitions.Add (new VariableDefinition (scriptObjectDefinitions.Find(x => x.Name == "EffectArray").DataType, "PassiveEffects", true));
