@@ -41,10 +41,14 @@ public class TutorialActionStartSinglePlayerBattle : TutorialAction
 	}
 	
 	/// <summary>
-	/// Plays the battle without checking the result flag.
+	/// Plays the battle only when creation succeeded.
 	/// </summary>
 	private void OnTutorialBattleCreated(bool res, GameBattleMode battleMode)
 	{
+		if (!res)
+		{
+			return;
+		}
 		GameLogic.Instance.PlayBattleMode(battleMode, true);
 	}
 }
