@@ -106,12 +106,12 @@ public class TutorialStepEntry : MasterListEntry
 			MiniJSONUtils.GetString(ht,"GiftRunes",string.Empty)
 		);
 
-		// Only four reset flags are read here; ResetRunes keeps its initializer value, false, for
-		// every row.
+		// All five reset flags are read here; each defaults to false when its column is absent.
 		this.ResetInventory = MiniJSONUtils.GetBool(ht, "ResetInventory", false);
 		this.ResetSinglePlayer = MiniJSONUtils.GetBool(ht, "ResetSinglePlayer", false);
 		this.ResetSquad = MiniJSONUtils.GetBool(ht, "ResetSquad", false);
 		this.ResetStats = MiniJSONUtils.GetBool(ht, "ResetStats", false);
+		this.ResetRunes = MiniJSONUtils.GetBool(ht, "ResetRunes", false);
 
 		this.Boosts = KeyValueCollection.FromString (MiniJSONUtils.GetString (ht, "Boosts", string.Empty));
 		this.GiftBoosts = KeyValueCollection.FromString (MiniJSONUtils.GetString (ht, "GiftBoosts", string.Empty));
