@@ -25,13 +25,14 @@ class WorldFilterNode
 		char next = char.ToLower(word[offset]);
 
 		// Whitespace in list entries is skipped, so "bad word" also matches "badword". An entry
-		// that is all whitespace past this point adds nothing.
+		// that is all whitespace past this point ends at this node.
 		while (char.IsWhiteSpace(next))
 		{
 			++offset;
 
 			if (offset == word.Length)
 			{
+				isMatch = true;
 				return;
 			}
 
