@@ -204,8 +204,14 @@ public class WorldMap : SimulationSafeView
         if (MonoBehaviorSingleton<BattleCamera>.IsAvailable())
         {
             bool shouldHideCharacters = !MonoBehaviorSingleton<BattleCamera>.Instance.ShouldShowInGameCharacters;
-            playerSlotsContainer.gameObject.SetActive(!shouldHideCharacters);
-            enemySlotsContainer.gameObject.SetActive(!shouldHideCharacters);
+            if (playerSlotsContainer)
+            {
+                playerSlotsContainer.gameObject.SetActive(!shouldHideCharacters);
+            }
+            if (enemySlotsContainer)
+            {
+                enemySlotsContainer.gameObject.SetActive(!shouldHideCharacters);
+            }
         }
     }
 
