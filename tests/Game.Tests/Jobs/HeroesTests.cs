@@ -174,7 +174,7 @@ public class HeroesTests
 	{
 		using (TestGame game = new TestGame())
 		{
-			game.StartPastTutorial(Funded(player => { }));
+			game.StartPastTutorial(Funded(player => player["squadData"]["heroes"].AsArray().Add(Hero(3, "warlock", 0, 1))));
 			TeamHeroInfoPowerUpTab tab = OpenTab<TeamHeroInfoPowerUpTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.PowerUp);
 
 			TapHero(tab.heroScrollList, 2);
@@ -198,6 +198,14 @@ public class HeroesTests
 			UnityPlayer.TapScreen();
 			game.Settle();
 			Assert.False(GUI3DManager.Instance.IsActive("HeroProgressionCinematic"));
+
+			// A second power-up plays the cinematic from its start: a tap at once does not end it.
+			TapHero(tab.heroScrollList, 3);
+			Tap(tab.powerUpButton);
+			Tap(Popup("PowerUpConfirmationPopup").OkButton);
+			game.Settle();
+			UnityPlayer.TapScreen();
+			Assert.True(GUI3DManager.Instance.IsActive("HeroProgressionCinematic"));
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -401,6 +409,9 @@ public class HeroesTests
 			upgrade = OpenGearUpgrade(game, tab, 1);
 			Assert.Equal("0", upgrade.upgradeChanceText.text);
 			Tap(upgrade.goldPowerupButton);
+			// The reused popup waits for the server again: a tap before the answer does not close it.
+			UnityPlayer.TapScreen();
+			Assert.NotNull(GUI3DPopupManager.Instance.GetShowingPopup("GearUpgradeCinematic"));
 			game.Settle();
 			Assert.Equal(2, Me.SquadData.GetRuneById(2).level);
 			Assert.Equal(2, (int)ServerRunes(game)[1]["Level"]);

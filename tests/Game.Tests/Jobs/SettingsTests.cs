@@ -359,6 +359,12 @@ public class SettingsTests
 			Press("+1");
 			Press("-1");
 			Press("Return");
+			// The hard and nightmare rows (the fourth and fifth) step their own stats.
+			Press("Edit Stats");
+			Press("+1", 3);
+			Press("+1", 4);
+			Press("Return");
+			Assert.Equal(1, me.Stats.sni);
 			Assert.Equal(gold + 1000, me.Gold);
 			Assert.Equal(gems + 100, me.Gems);
 			Assert.Equal(1, me.Inventory.GetScrollsAmount("common-scroll"));
@@ -534,8 +540,16 @@ public class SettingsTests
 			Assert.Contains(GamePlatform.AndroidStoreUrl, UnityPlayer.OpenedUrls);
 			Assert.Equal(0, PlayerPrefsWrapper.GetInt("hasToShowAppRater", 1));
 
-			// Answered: not asked again, not even on a later start.
+			// Answered: not asked again, not even after a new milestone (a purchase begun) or on a later start.
 			CloseDailyRewards(game);
+			Tap(Gui<TeamScreen>("Team").shopButton);
+			game.Settle();
+			ShopScreen shop = (ShopScreen)Popup(ShopScreen.POPUP_ID);
+			Tap(shop.shopTabs[(int)ShopScreenTabIndex.Gems].toggle);
+			Tap(((ShopGemsTab)shop.shopTabs[(int)ShopScreenTabIndex.Gems]).shopScrollList.Items.Single(x => x.DataItem.Id == "gems-small").button);
+			game.Settle();
+			Tap(shop.backButton);
+			game.Settle();
 			VisitCollection(game);
 			Assert.False(GUI3DPopupManager.Instance.IsShowing("AppRaterPopup"));
 			game.StartToMain();

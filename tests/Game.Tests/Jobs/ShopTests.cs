@@ -167,6 +167,9 @@ public class ShopTests
 			Assert.Equal(0, player.Inventory.GetScrollsAmount("common-scroll"));
 
 			TapSummon(game, "first-gem-scroll");
+			// The second summon shows its own hero alone, the first one's gone.
+			Assert.True(game.RunUntil(() => GUI3DManager.Instance.IsActive("HeroGenericPopUp")));
+			Assert.Single(Gui<SummonCinematicScreen>("SummonCinematicScreen").summonTransform.GetComponentsInChildren<HeroView>());
 			FinishSummon(game);
 			Assert.Equal(gems - 20, player.Gems);
 			Assert.True(player.firstTimeGemScrollUsed);

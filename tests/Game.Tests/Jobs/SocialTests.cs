@@ -222,6 +222,9 @@ public class SocialTests
 			GuildPendingJoinRequestTab pending = (GuildPendingJoinRequestTab)screen.tabs[GuildScreen.TAB_PENDING_JOIN_REQUEST_INDEX];
 			Assert.True(pending.gameObject.activeSelf);
 			Assert.Equal("Let me in", (string)ServerGuild(game, guildId)["PendingJoinGuildRequests"][0]["message"]);
+			// The guild's row in the join list marks the request as sent.
+			Assert.True(TapTab<GuildJoinGuildTab>(game, screen, GuildScreen.TAB_JOIN_INDEX).guildScrollList.Items.Single().requestSentContainer.activeSelf);
+			TapTab<GuildPendingJoinRequestTab>(game, screen, GuildScreen.TAB_PENDING_JOIN_REQUEST_INDEX);
 
 			pending.cancelButton.onClick.Invoke();
 			game.Settle();
