@@ -261,15 +261,15 @@ public class HeroData
 	public bool CanEvolveFromHeroes(HeroData[] sourceHeroes)
 	{
 		int sameQualityHeroesRequiredToEvolve = this.SameQualityHeroesRequiredToEvolve;
-		int num = 0;
+		int qualifyingCount = 0;
 		for (int i = 0; i < sourceHeroes.Length; i++)
 		{
 			if (sourceHeroes[i].Quality >= this.Quality)
 			{
-				num++;
+				qualifyingCount++;
 			}
 		}
-		return num == sameQualityHeroesRequiredToEvolve;
+		return qualifyingCount == sameQualityHeroesRequiredToEvolve;
 	}
 	/// <summary>
 	/// Returns null for non-Hashtable input. An avatarId absent from the master list is replaced by
@@ -425,9 +425,7 @@ public class HeroData
 	}
 	public int CapXpToAdd(int wonXp)
 	{
-		int num;
-		int num2;
-		return this.CapXpToAdd(wonXp, out num, out num2);
+		return this.CapXpToAdd(wonXp, out _, out _);
 	}
 	public int CapXpToAdd(int wonXp, out int newLevel, out int newXp)
 	{
@@ -467,21 +465,21 @@ public class HeroData
 		{
 			return 0;
 		}
-		int num = 0;
+		int totalXp = 0;
 		string factionType = this.Parameters.FactionType;
 		for (int i = 0; i < sourceHeroes.Length; i++)
 		{
-			int num2 = sourceHeroes[i].GetSacrificeXp();
+			int sacrificeXp = sourceHeroes[i].GetSacrificeXp();
 			int sacrificePercentByTargetFaction = MasterList<AvatarSacrificeExperienceMasterList, AvatarSacrificeExperienceEntry>.Instance.GetSacrificePercentByTargetFaction(sourceHeroes[i].AvatarId, factionType);
-			num2 = num2 * sacrificePercentByTargetFaction / 100;
-			num += num2;
+			sacrificeXp = sacrificeXp * sacrificePercentByTargetFaction / 100;
+			totalXp += sacrificeXp;
 		}
-		if (num < 1)
+		if (totalXp < 1)
 		{
-			num = 1;
+			totalXp = 1;
 		}
-		num = this.CapXpToAdd(num);
-		return num;
+		totalXp = this.CapXpToAdd(totalXp);
+		return totalXp;
 	}
 	/// <summary>
 	/// Each call adds between 0 and 5 kills.
@@ -522,47 +520,47 @@ public class HeroData
 	/// </summary>
 	public static HeroData[] BuildHeroesTemplate(KeyValueCollection kvCollection)
 	{
-		HeroData[] array = new HeroData[kvCollection.Values.Count];
+		HeroData[] heroes = new HeroData[kvCollection.Values.Count];
 		for (int i = 0; i < kvCollection.Values.Count; i++)
 		{
-			string text = kvCollection.Values[i].Key;
-			int value = kvCollection.Values[i].Value;
-			int num = -1;
-			if (text.IndexOf('_') > 0)
+			string avatarId = kvCollection.Values[i].Key;
+			int level = kvCollection.Values[i].Value;
+			int qualityIndex = -1;
+			if (avatarId.IndexOf('_') > 0)
 			{
-				string[] array2 = text.Split(new char[]
+				string[] idParts = avatarId.Split(new char[]
 				{
 					'_'
 				});
-				text = array2[0];
-				num = int.Parse(array2[1]);
+				avatarId = idParts[0];
+				qualityIndex = int.Parse(idParts[1]);
 			}
 			else
 			{
-				AvatarEntry entryById = MasterList<AvatarMasterList, AvatarEntry>.Instance.GetEntryById(text);
+				AvatarEntry entryById = MasterList<AvatarMasterList, AvatarEntry>.Instance.GetEntryById(avatarId);
 				if (entryById != null)
 				{
-					num = (int)entryById.NaturalQuality;
+					qualityIndex = (int)entryById.NaturalQuality;
 				}
 			}
 			HeroData heroData = new HeroData(-1);
-			heroData.SetAvatarId(text);
-			heroData.SetLevel(value);
-			if (num >= 6)
+			heroData.SetAvatarId(avatarId);
+			heroData.SetLevel(level);
+			if (qualityIndex >= 6)
 			{
-				num = 5;
+				qualityIndex = 5;
 			}
-			if (num >= 0)
+			if (qualityIndex >= 0)
 			{
-				heroData.SetQuality((HeroQuality)num);
+				heroData.SetQuality((HeroQuality)qualityIndex);
 			}
 			else
 			{
 				heroData.SetQuality(HeroQuality.Quality1);
 			}
-			array[i] = heroData;
+			heroes[i] = heroData;
 		}
-		return array;
+		return heroes;
 	}
 	/// <summary>
 	/// Qualities 4 to 6 reuse the quality 3 sage text.
@@ -617,12 +615,12 @@ public class HeroData
 		{
 			return 0;
 		}
-		int num = 0;
+		int levelSum = 0;
 		for (int i = 0; i < heroes.Count; i++)
 		{
-			num += heroes[i].level;
+			levelSum += heroes[i].level;
 		}
-		return num / heroes.Count;
+		return levelSum / heroes.Count;
 	}
 	public EquippedRuneData GetEquippedRuneAtSlot(int slot)
 	{
@@ -721,31 +719,31 @@ public class HeroData
 		{
 			return null;
 		}
-		List<RuneSetEntry> list = null;
-		Dictionary<string, int> dictionary = new Dictionary<string, int>();
+		List<RuneSetEntry> activeSets = null;
+		Dictionary<string, int> equippedCountBySet = new Dictionary<string, int>();
 		for (int i = 0; i < this.EquippedRunes.Count; i++)
 		{
 			RuneData runeById = squad.GetRuneById(this.EquippedRunes[i].runeId);
-			if (!dictionary.ContainsKey(runeById.runeSet))
+			if (!equippedCountBySet.ContainsKey(runeById.runeSet))
 			{
-				dictionary.Add(runeById.runeSet, 0);
+				equippedCountBySet.Add(runeById.runeSet, 0);
 			}
-			dictionary[runeById.runeSet]++;
+			equippedCountBySet[runeById.runeSet]++;
 		}
-		foreach (var current in dictionary)
+		foreach (var setCount in equippedCountBySet)
 		{
-			RuneSetEntry entryById = MasterList<RuneSetMasterList, RuneSetEntry>.Instance.GetEntryById(current.Key);
-			int num = current.Value / entryById.RequiredCount;
-			for (int j = 0; j < num; j++)
+			RuneSetEntry entryById = MasterList<RuneSetMasterList, RuneSetEntry>.Instance.GetEntryById(setCount.Key);
+			int completeSets = setCount.Value / entryById.RequiredCount;
+			for (int j = 0; j < completeSets; j++)
 			{
-				if (list == null)
+				if (activeSets == null)
 				{
-					list = new List<RuneSetEntry>();
+					activeSets = new List<RuneSetEntry>();
 				}
-				list.Add(entryById);
+				activeSets.Add(entryById);
 			}
 		}
-		return list;
+		return activeSets;
 	}
 	public List<RuneAttributeModifier> GetAllRuneAttributeModifiers(SquadData squad)
 	{
@@ -778,17 +776,17 @@ public class HeroData
 		{
 			this.skillLevels = new List<HeroSkillLevel>();
 		}
-		bool flag = false;
+		bool found = false;
 		for (int i = 0; i < this.skillLevels.Count; i++)
 		{
 			if (this.skillLevels[i].skillId == skillId)
 			{
-				flag = true;
+				found = true;
 				this.skillLevels[i].level = level;
 				break;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			HeroSkillLevel heroSkillLevel = new HeroSkillLevel();
 			heroSkillLevel.skillId = skillId;
@@ -820,17 +818,17 @@ public class HeroData
 	/// </summary>
 	public int GetHeroStat(HeroStat stat, bool includeRunes = false, SquadData squad = null, int levelDelta = 0, int qualityDelta = 0, bool awakened = false)
 	{
-		int num = this.level + levelDelta;
+		int cappedLevel = this.level + levelDelta;
 		HeroQuality heroQuality = this.quality + qualityDelta;
 		if ((int)heroQuality >= 6)
 		{
 			heroQuality = HeroQuality.Quality6;
 		}
-		if (num > MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetMaxLevel(this.quality))
+		if (cappedLevel > MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetMaxLevel(this.quality))
 		{
-			num = MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetMaxLevel(this.quality);
+			cappedLevel = MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetMaxLevel(this.quality);
 		}
-		AvatarLevelParametersEntry entryByQualityAndLevel = MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetEntryByQualityAndLevel(heroQuality, num);
+		AvatarLevelParametersEntry entryByQualityAndLevel = MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetEntryByQualityAndLevel(heroQuality, cappedLevel);
 		AvatarEntry avatarEntry;
 		if (awakened && this.Parameters.AwakenAvatarEntry != null)
 		{
@@ -840,34 +838,34 @@ public class HeroData
 		{
 			avatarEntry = this.Parameters;
 		}
-		int num2 = 0;
+		int statValue = 0;
 		switch (stat)
 		{
 		case HeroStat.Health:
-			num2 = avatarEntry.Health * entryByQualityAndLevel.HealthMultiplier / 100 * this.PersonalityParameters.HealthMultiplier / 100;
+			statValue = avatarEntry.Health * entryByQualityAndLevel.HealthMultiplier / 100 * this.PersonalityParameters.HealthMultiplier / 100;
 			break;
 		case HeroStat.Damage:
-			num2 = avatarEntry.Damage * entryByQualityAndLevel.DamageMultiplier / 100 * this.PersonalityParameters.DamageMultiplier / 100;
+			statValue = avatarEntry.Damage * entryByQualityAndLevel.DamageMultiplier / 100 * this.PersonalityParameters.DamageMultiplier / 100;
 			break;
 		case HeroStat.Defense:
-			num2 = avatarEntry.Defense * entryByQualityAndLevel.DefenseMultiplier / 100 * this.PersonalityParameters.DefenseMultiplier / 100;
+			statValue = avatarEntry.Defense * entryByQualityAndLevel.DefenseMultiplier / 100 * this.PersonalityParameters.DefenseMultiplier / 100;
 			break;
 		case HeroStat.Speed:
-			num2 = avatarEntry.Speed * entryByQualityAndLevel.SpeedMultiplier / 100 * this.PersonalityParameters.SpeedMultiplier / 100;
+			statValue = avatarEntry.Speed * entryByQualityAndLevel.SpeedMultiplier / 100 * this.PersonalityParameters.SpeedMultiplier / 100;
 			break;
 		case HeroStat.CriticalChance:
-			num2 = avatarEntry.CriticalChance * this.PersonalityParameters.CriticalChanceMultiplier / 100;
+			statValue = avatarEntry.CriticalChance * this.PersonalityParameters.CriticalChanceMultiplier / 100;
 			break;
 		case HeroStat.CriticalDamage:
-			num2 = avatarEntry.CriticalDamage * this.PersonalityParameters.CriticalDamageMultiplier / 100;
+			statValue = avatarEntry.CriticalDamage * this.PersonalityParameters.CriticalDamageMultiplier / 100;
 			break;
 		}
 		if (includeRunes && this.equippedRunes != null && this.equippedRunes.Count > 0)
 		{
 			if (squad != null)
 			{
-				int num3 = 0;
-				int num4 = 100;
+				int flatBonus = 0;
+				int percentBonus = 100;
 				if (this.equippedRunes != null)
 				{
 					List<RuneAttributeModifier> allRuneAttributeModifiers = this.GetAllRuneAttributeModifiers(squad);
@@ -882,32 +880,32 @@ public class HeroData
 								int value = allRuneAttributeModifiers[i].value;
 								if (modifierType == TurnBattleSimulation.AttributeModifierType.Flat)
 								{
-									num3 += value;
+									flatBonus += value;
 								}
 								else if (modifierType == TurnBattleSimulation.AttributeModifierType.Percent)
 								{
-									num4 += value;
+									percentBonus += value;
 								}
 							}
 						}
 					}
 				}
 				AttributeEntry entryByStatType = MasterList<AttributeMasterList, AttributeEntry>.Instance.GetEntryByStatType(stat);
-				num2 += num3;
-				num2 = Mathf.Clamp(num2, entryByStatType.MinValue, entryByStatType.MaxValue);
-				if (num4 < 0)
+				statValue += flatBonus;
+				statValue = Mathf.Clamp(statValue, entryByStatType.MinValue, entryByStatType.MaxValue);
+				if (percentBonus < 0)
 				{
-					num4 = 0;
+					percentBonus = 0;
 				}
-				num2 = num2 * num4 / 100;
-				num2 = Mathf.Clamp(num2, entryByStatType.MinValue, entryByStatType.MaxValue);
+				statValue = statValue * percentBonus / 100;
+				statValue = Mathf.Clamp(statValue, entryByStatType.MinValue, entryByStatType.MaxValue);
 			}
 			else
 			{
 				Debug.LogWarning("HeroData.GetHeroStat(): Runes not included, squad was null");
 			}
 		}
-		return num2;
+		return statValue;
 	}
 	public long GetPowerRating(SquadData squadData)
 	{
@@ -934,14 +932,13 @@ public class HeroData
 	/// </summary>
 	public long CalculatePowerRating(RuneData[] runes)
 	{
-		long num = this.Parameters.PowerRating;
-		long num2 = 0L;
-		num2 = num * (this.level + 1);
-		num2 *= (int)this.quality + 1;
+		long basePowerRating = this.Parameters.PowerRating;
+		long rating = basePowerRating * (this.level + 1);
+		rating *= (int)this.quality + 1;
 		for (int i = 0; i < this.Parameters.AllSkills.Count; i++)
 		{
-			int num3 = this.GetSkillLevel(this.Parameters.AllSkills[i].Id) + 1;
-			num2 += num3 * num3 * num / 50L;
+			int skillFactor = this.GetSkillLevel(this.Parameters.AllSkills[i].Id) + 1;
+			rating += skillFactor * skillFactor * basePowerRating / 50L;
 		}
 		if (runes != null)
 		{
@@ -950,16 +947,16 @@ public class HeroData
 				RuneData runeData = runes[j];
 				if (runeData != null)
 				{
-					int num4 = runeData.level + 1;
-					num2 += num4 * num4 * num * (runeData.quality + 1) / 75L;
+					int runeFactor = runeData.level + 1;
+					rating += runeFactor * runeFactor * basePowerRating * (runeData.quality + 1) / 75L;
 				}
 			}
 		}
 		if (this.Parameters.IsAwaken)
 		{
-			num2 = num2 * 130L / 100L;
+			rating = rating * 130L / 100L;
 		}
-		return num2;
+		return rating;
 	}
 	/// <summary>
 	/// Sorts a copy; the list passed in keeps its order.
