@@ -116,8 +116,8 @@ public class AvatarLevelParametersMasterList : MasterList<AvatarLevelParametersM
     protected override void OnInit()
     {
         // Only qualities 0 through 5 are indexed; rows with any other quality are ignored.
-        levels = new AvatarLevelParametersEntry[6][];
-        for(int quality = 0; quality < 6; quality++)
+        levels = new AvatarLevelParametersEntry[(int)HeroQuality.COUNT][];
+        for(int quality = 0; quality < (int)HeroQuality.COUNT; quality++)
         {
             List<AvatarLevelParametersEntry> entries = new List<AvatarLevelParametersEntry>();
             for(int i = 0 ; i < Entries.Count; i++)

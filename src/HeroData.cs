@@ -546,9 +546,9 @@ public class HeroData
 			HeroData heroData = new HeroData(-1);
 			heroData.SetAvatarId(avatarId);
 			heroData.SetLevel(level);
-			if (qualityIndex >= 6)
+			if (qualityIndex >= (int)HeroQuality.COUNT)
 			{
-				qualityIndex = 5;
+				qualityIndex = (int)HeroQuality.Quality6;
 			}
 			if (qualityIndex >= 0)
 			{
@@ -820,7 +820,7 @@ public class HeroData
 	{
 		int cappedLevel = this.level + levelDelta;
 		HeroQuality heroQuality = this.quality + qualityDelta;
-		if ((int)heroQuality >= 6)
+		if (heroQuality >= HeroQuality.COUNT)
 		{
 			heroQuality = HeroQuality.Quality6;
 		}
