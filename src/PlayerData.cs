@@ -1567,19 +1567,19 @@ public class PlayerData
 			if (singlePlayerBattleData.result.result != BattleResultDataType.PlayerSurrender)
 			{
 				stats.sp++;
-				SinglePlayerEntry entryById = MasterList<SinglePlayerMasterList, SinglePlayerEntry>.Instance.GetEntryById(singlePlayerBattleData.singlePlayerId);
-				CampaignEntry entryById2 = MasterList<CampaignMasterList, CampaignEntry>.Instance.GetEntryById(entryById.CampaignId);
-				if (entryById2.CampaignType == CampaignType.Normal)
+				SinglePlayerEntry stage = MasterList<SinglePlayerMasterList, SinglePlayerEntry>.Instance.GetEntryById(singlePlayerBattleData.singlePlayerId);
+				CampaignEntry campaign = MasterList<CampaignMasterList, CampaignEntry>.Instance.GetEntryById(stage.CampaignId);
+				if (campaign.CampaignType == CampaignType.Normal)
 				{
-					if (entryById.Difficulty == SinglePlayerDifficulty.Normal)
+					if (stage.Difficulty == SinglePlayerDifficulty.Normal)
 					{
 						stats.sno++;
 					}
-					else if (entryById.Difficulty == SinglePlayerDifficulty.Hard)
+					else if (stage.Difficulty == SinglePlayerDifficulty.Hard)
 					{
 						stats.sh++;
 					}
-					else if (entryById.Difficulty == SinglePlayerDifficulty.Nightmare)
+					else if (stage.Difficulty == SinglePlayerDifficulty.Nightmare)
 					{
 						stats.sni++;
 					}
@@ -2063,16 +2063,16 @@ public class PlayerData
 			playerData.inventory.RemoveAllBoosts();
 			for (int l = 0; l < boosts.Values.Count; l++)
 			{
-				string key = boosts.Values[l].Key;
-				int value = boosts.Values[l].Value;
-				BoostEntry entryById2 = MasterList<BoostMasterList, BoostEntry>.Instance.GetEntryById(key);
-				if (entryById2 == null)
+				string boostId = boosts.Values[l].Key;
+				int count = boosts.Values[l].Value;
+				BoostEntry boost = MasterList<BoostMasterList, BoostEntry>.Instance.GetEntryById(boostId);
+				if (boost == null)
 				{
 					continue;
 				}
-				for (int m = 0; m < value; m++)
+				for (int m = 0; m < count; m++)
 				{
-					playerData.inventory.AddBoost(entryById2);
+					playerData.inventory.AddBoost(boost);
 				}
 			}
 		}
@@ -2081,16 +2081,16 @@ public class PlayerData
 		{
 			for (int n = 0; n < giftBoosts.Values.Count; n++)
 			{
-				string key2 = giftBoosts.Values[n].Key;
-				int value2 = giftBoosts.Values[n].Value;
-				BoostEntry entryById3 = MasterList<BoostMasterList, BoostEntry>.Instance.GetEntryById(key2);
-				if (entryById3 == null)
+				string boostId = giftBoosts.Values[n].Key;
+				int count = giftBoosts.Values[n].Value;
+				BoostEntry boost = MasterList<BoostMasterList, BoostEntry>.Instance.GetEntryById(boostId);
+				if (boost == null)
 				{
 					continue;
 				}
-				for (int boostIndex = 0; boostIndex < value2; boostIndex++)
+				for (int boostIndex = 0; boostIndex < count; boostIndex++)
 				{
-					playerData.inventory.AddBoost(entryById3);
+					playerData.inventory.AddBoost(boost);
 				}
 			}
 		}
@@ -2099,12 +2099,12 @@ public class PlayerData
 		{
 			for (int resourceIndex = 0; resourceIndex < giftResources.Values.Count; resourceIndex++)
 			{
-				string key3 = giftResources.Values[resourceIndex].Key;
-				int value3 = giftResources.Values[resourceIndex].Value;
-				ResourceEntry entryById4 = MasterList<ResourceMasterList, ResourceEntry>.Instance.GetEntryById(key3);
-				if (entryById4 != null)
+				string resourceId = giftResources.Values[resourceIndex].Key;
+				int amount = giftResources.Values[resourceIndex].Value;
+				ResourceEntry resource = MasterList<ResourceMasterList, ResourceEntry>.Instance.GetEntryById(resourceId);
+				if (resource != null)
 				{
-					playerData.inventory.AddResources(entryById4.Id, value3);
+					playerData.inventory.AddResources(resource.Id, amount);
 				}
 			}
 		}
@@ -2115,10 +2115,10 @@ public class PlayerData
 			for (int activeBoostIndex = 0; activeBoostIndex < activeBoosts.Length; activeBoostIndex++)
 			{
 				string id = activeBoosts[activeBoostIndex];
-				BoostEntry entryById5 = MasterList<BoostMasterList, BoostEntry>.Instance.GetEntryById(id);
-				if (entryById5 != null)
+				BoostEntry boost = MasterList<BoostMasterList, BoostEntry>.Instance.GetEntryById(id);
+				if (boost != null)
 				{
-					playerData.activeBoostsData.ActivateBoost(entryById5, serverTime);
+					playerData.activeBoostsData.ActivateBoost(boost, serverTime);
 				}
 			}
 		}
@@ -2132,12 +2132,12 @@ public class PlayerData
 		playerData.inventory.RemoveAllScrolls();
 		for (int scrollIndex = 0; scrollIndex < scrolls.Values.Count; scrollIndex++)
 		{
-			string key4 = scrolls.Values[scrollIndex].Key;
-			int value4 = scrolls.Values[scrollIndex].Value;
-			SummonScrollsEntry entryById6 = MasterList<SummonScrollsMasterList, SummonScrollsEntry>.Instance.GetEntryById(key4);
-			if (entryById6 != null)
+			string scrollId = scrolls.Values[scrollIndex].Key;
+			int count = scrolls.Values[scrollIndex].Value;
+			SummonScrollsEntry scroll = MasterList<SummonScrollsMasterList, SummonScrollsEntry>.Instance.GetEntryById(scrollId);
+			if (scroll != null)
 			{
-				playerData.inventory.AddScroll(key4, value4);
+				playerData.inventory.AddScroll(scrollId, count);
 			}
 		}
 	}
