@@ -105,11 +105,11 @@ public class ShopEntry : MasterListEntry
 	{
 		if (CostGold > 0)
 		{
-			int num = ((!includeLimitedTimeSales) ? 100 : GetPricePercent(serverTime));
+			int pricePercent = ((!includeLimitedTimeSales) ? 100 : GetPricePercent(serverTime));
 			// Integer math truncates, then the floor of 1 keeps a positive base price from
 			// becoming free; e.g. 3 gold at 30% gives 90/100 = 0, returned as 1. A base of 0 or
 			// less skips this and returns 0.
-			return Math.Max(CostGold * num / 100, 1);
+			return Math.Max(CostGold * pricePercent / 100, 1);
 		}
 		return 0;
 	}
@@ -118,8 +118,8 @@ public class ShopEntry : MasterListEntry
 	{
 		if (CostGems > 0)
 		{
-			int num = ((!includeLimitedTimeSales) ? 100 : GetPricePercent(serverTime));
-			return Math.Max(CostGems * num / 100, 1);
+			int pricePercent = ((!includeLimitedTimeSales) ? 100 : GetPricePercent(serverTime));
+			return Math.Max(CostGems * pricePercent / 100, 1);
 		}
 		return 0;
 	}
@@ -157,10 +157,10 @@ public class ShopEntry : MasterListEntry
 		}
 		string platformMarketCostPreffix = GetPlatformMarketCostPreffix();
 		string platformMarketCostSuffix = GetPlatformMarketCostSuffix();
-		double num = (double)GetCostMarket() / 100.0;
+		double marketPrice = (double)GetCostMarket() / 100.0;
 		// Market cost is stored in hundredths; 499 is shown as "$ 4.99". A separating space is
 		// only added next to a prefix or suffix that is not empty.
-		string obj = platformMarketCostPreffix + ((platformMarketCostPreffix != string.Empty) ? " " : string.Empty) + string.Format("{0:0.00}", num) + ((platformMarketCostSuffix != string.Empty) ? " " : string.Empty) + platformMarketCostSuffix;
+		string obj = platformMarketCostPreffix + ((platformMarketCostPreffix != string.Empty) ? " " : string.Empty) + string.Format("{0:0.00}", marketPrice) + ((platformMarketCostSuffix != string.Empty) ? " " : string.Empty) + platformMarketCostSuffix;
 		return obj;
 	}
 
@@ -199,22 +199,22 @@ public class ShopEntry : MasterListEntry
 
 	private static string FormatPrice(string formattedPrice, string currencyCode, string currencySymbol)
 	{
-		string text = string.Empty;
+		string displayPrice = string.Empty;
 		if (string.Equals(currencyCode, "USD", StringComparison.InvariantCultureIgnoreCase))
 		{
 			// For USD, every dollar marker is removed from the text, which is then given a single
 			// "$ " in front, so all USD variants display the same way.
-			string text2 = formattedPrice.ToUpperInvariant().Replace("USD", string.Empty).Replace("US$", string.Empty)
+			string amount = formattedPrice.ToUpperInvariant().Replace("USD", string.Empty).Replace("US$", string.Empty)
 				.Replace("$", string.Empty);
 			if (!string.IsNullOrEmpty(currencySymbol))
 			{
-				text2 = text2.Replace(currencySymbol.ToUpperInvariant(), string.Empty);
+				amount = amount.Replace(currencySymbol.ToUpperInvariant(), string.Empty);
 			}
 			if (!string.IsNullOrEmpty(currencyCode))
 			{
-				text2 = text2.Replace(currencyCode.ToUpperInvariant(), string.Empty);
+				amount = amount.Replace(currencyCode.ToUpperInvariant(), string.Empty);
 			}
-			text = "$ " + text2;
+			displayPrice = "$ " + amount;
 		}
 		else if (!string.IsNullOrEmpty(currencySymbol) && (formattedPrice.StartsWith(currencySymbol) || formattedPrice.EndsWith(currencySymbol)))
 		{
@@ -222,26 +222,26 @@ public class ShopEntry : MasterListEntry
 			{
 				if (formattedPrice.StartsWith(currencySymbol))
 				{
-					string text3 = formattedPrice.Replace(currencySymbol, string.Empty);
-					text = currencySymbol + " " + text3.Trim();
+					string amount = formattedPrice.Replace(currencySymbol, string.Empty);
+					displayPrice = currencySymbol + " " + amount.Trim();
 				}
 				else
 				{
-					string text4 = formattedPrice.Replace(currencySymbol, string.Empty);
-					text = text4.Trim() + " " + currencySymbol;
+					string amount = formattedPrice.Replace(currencySymbol, string.Empty);
+					displayPrice = amount.Trim() + " " + currencySymbol;
 				}
 			}
 			catch (Exception ex)
 			{
 				Debug.LogError("Price formatting error, using default formatted price. Error: " + ex.ToString());
-				text = formattedPrice;
+				displayPrice = formattedPrice;
 			}
 		}
 		else
 		{
-			text = formattedPrice;
+			displayPrice = formattedPrice;
 		}
-		return text;
+		return displayPrice;
 	}
 
 	public string GetPlatformMarketCostPreffix()
