@@ -157,11 +157,10 @@ public class ShopEntry : MasterListEntry
 		}
 		string platformMarketCostPreffix = GetPlatformMarketCostPreffix();
 		string platformMarketCostSuffix = GetPlatformMarketCostSuffix();
-		double marketPrice = (double)GetCostMarket() / 100.0;
+		double marketPrice = GetCostMarket() / 100.0;
 		// Market cost is stored in hundredths; 499 is shown as "$ 4.99". A separating space is
 		// only added next to a prefix or suffix that is not empty.
-		string obj = platformMarketCostPreffix + ((platformMarketCostPreffix != string.Empty) ? " " : string.Empty) + string.Format("{0:0.00}", marketPrice) + ((platformMarketCostSuffix != string.Empty) ? " " : string.Empty) + platformMarketCostSuffix;
-		return obj;
+		return platformMarketCostPreffix + ((platformMarketCostPreffix != string.Empty) ? " " : string.Empty) + string.Format("{0:0.00}", marketPrice) + ((platformMarketCostSuffix != string.Empty) ? " " : string.Empty) + platformMarketCostSuffix;
 	}
 
 	public bool ValidateCanBePurchased()
