@@ -26,35 +26,35 @@ public class RunePowerupStatBar : MonoBehaviour
 
 		RuneStat mainStat = rune.MainStat;
 		HeroStat stat = AttributeMasterList.GetHeroStatFromAttributeId(mainStat.StatId);
-		int value = mainStat.GetValue(rune.level);
+		int currentValue = mainStat.GetValue(rune.level);
 
 		statNameText.SetTags(HeroStatGUI.GetStatName(stat));
 		if (mainStat.ModifierType == RuneStatModifierType.Percent ||
 			stat == HeroStat.CriticalChance ||
 			stat == HeroStat.CriticalDamage)
 		{
-			statCurrentValueText.SetTags("+" + value + " %");
+			statCurrentValueText.SetTags("+" + currentValue + " %");
 		}
 		else
 		{
-			statCurrentValueText.SetTags("+" + value);
+			statCurrentValueText.SetTags("+" + currentValue);
 		}
 
 		if (!rune.IsMaxLevel)
 		{
 			upgradeArrow.gameObject.SetActive(true);
 
-			int value2 = mainStat.GetValue(rune.level + 1);
+			int nextLevelValue = mainStat.GetValue(rune.level + 1);
 			if (mainStat.ModifierType == RuneStatModifierType.Percent ||
 				stat == HeroStat.CriticalChance ||
 				stat == HeroStat.CriticalDamage)
 			{
 				// The after value has a space after the plus sign; the current value does not.
-				statAfterValueText.SetTags("+ " + value2 + " %");
+				statAfterValueText.SetTags("+ " + nextLevelValue + " %");
 			}
 			else
 			{
-				statAfterValueText.SetTags("+ " + value2);
+				statAfterValueText.SetTags("+ " + nextLevelValue);
 			}
 		}
 		else

@@ -15,13 +15,13 @@ public class SpecialDungeonsScreen : GUI3DScreen
 
 	protected override void OnGui3DInit()
 	{
-		List<SpecialDungeonData> list = new List<SpecialDungeonData>();
+		List<SpecialDungeonData> dungeons = new List<SpecialDungeonData>();
 
 		// Campaign entries are ordered by how soon their weekday comes round from the current
 		// server time, with the server time read once so every comparison uses the same instant.
-		List<CampaignEntry> list2 = MasterList<CampaignMasterList, CampaignEntry>.Instance.Entries.FindAll(x => x.CampaignType == CampaignType.SpecialDungeon);
+		List<CampaignEntry> specialCampaigns = MasterList<CampaignMasterList, CampaignEntry>.Instance.Entries.FindAll(x => x.CampaignType == CampaignType.SpecialDungeon);
 		int serverTime = MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow();
-		list2.Sort((x, y) =>
+		specialCampaigns.Sort((x, y) =>
 		{
 			int a = MonoBehaviorSingleton<GameServer>.Instance.GetTimeUntilDayOfWeek(serverTime, x.DayRequirement);
 			int b = MonoBehaviorSingleton<GameServer>.Instance.GetTimeUntilDayOfWeek(serverTime, y.DayRequirement);
@@ -52,9 +52,9 @@ public class SpecialDungeonsScreen : GUI3DScreen
 			}
 		});
 
-		foreach (var campaign in list2)
+		foreach (var campaign in specialCampaigns)
 		{
-			list.Add(new SpecialDungeonData(campaign));
+			dungeons.Add(new SpecialDungeonData(campaign));
 		}
 
 		// Active dungeons are inserted at index 0 one by one, so they end up above all campaigns
@@ -65,18 +65,18 @@ public class SpecialDungeonsScreen : GUI3DScreen
 			{
 				if (dungeon.IsActive(serverTime))
 				{
-					list.Insert(0, new SpecialDungeonData(dungeon));
+					dungeons.Insert(0, new SpecialDungeonData(dungeon));
 				}
 			}
 		}
 
-		specialDungeonScrollList.Init(list, OnSpecialDungeonSelected);
+		specialDungeonScrollList.Init(dungeons, OnSpecialDungeonSelected);
 
 		// The first entry is selected automatically, so when active dungeons exist the last active
 		// one in ActiveDungeonsData is selected.
-		if (list.Count > 0)
+		if (dungeons.Count > 0)
 		{
-			OnSpecialDungeonSelected(list[0]);
+			OnSpecialDungeonSelected(dungeons[0]);
 		}
 	}
 

@@ -29,15 +29,15 @@ public class UpdateBattleDataResultResponse
 		/// </summary>
 		public int GetTotalWonGold()
 		{
-			int num = this.wonGold;
+			int total = this.wonGold;
 			for (int i = 0; i < this.prizes.Length; i++)
 			{
 				if (this.prizes[i].PrizeType == PrizeType.Gold)
 				{
-					num += this.prizes[i].Amount;
+					total += this.prizes[i].Amount;
 				}
 			}
-		    return num;
+		    return total;
 		}
 
 		/// <summary>
@@ -45,16 +45,16 @@ public class UpdateBattleDataResultResponse
 		/// </summary>
 		public int GetTotalWonGems()
 		{
-			int num = this.wonGems;
+			int total = this.wonGems;
 			for (int i = 0; i < this.prizes.Length; i++)
 			{
 				if (this.prizes[i].PrizeType == PrizeType.Gems)
 				{
-					num += this.prizes[i].Amount;
+					total += this.prizes[i].Amount;
 				}
 			}
 
-            return num;
+            return total;
 		}
 
 		/// <summary>
@@ -62,16 +62,16 @@ public class UpdateBattleDataResultResponse
 		/// </summary>
 		public int GetTotalWonEnergy()
 		{
-			int num = this.wonEnergy;
+			int total = this.wonEnergy;
 			for (int i = 0; i < this.prizes.Length; i++)
 			{
 				if (this.prizes[i].PrizeType == PrizeType.Energy)
 				{
-					num += this.prizes[i].Amount;
+					total += this.prizes[i].Amount;
 				}
 			}
 
-            return num;
+            return total;
 		}
 
 		/// <summary>
@@ -132,9 +132,9 @@ public class UpdateBattleDataResultResponse
 		public static List<UpdateBattleDataResultResponseWonHeroXp> FromJsonArray(ArrayList jsonArray)
 		{
 			List<UpdateBattleDataResultResponseWonHeroXp> list = new List<UpdateBattleDataResultResponseWonHeroXp>();
-			foreach (object current in jsonArray)
+			foreach (object jsonObj in jsonArray)
 			{
-				UpdateBattleDataResultResponseWonHeroXp updateBattleDataResultResponseWonHeroXp = UpdateBattleDataResultResponseWonHeroXp.FromJson(current);
+				UpdateBattleDataResultResponseWonHeroXp updateBattleDataResultResponseWonHeroXp = UpdateBattleDataResultResponseWonHeroXp.FromJson(jsonObj);
 				if (updateBattleDataResultResponseWonHeroXp != null)
 				{
 					list.Add(updateBattleDataResultResponseWonHeroXp);
