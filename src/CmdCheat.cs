@@ -136,24 +136,24 @@ public class CmdCheat : GameServerCommand
 
             case "addResources":
                 {
-                    string id1 = param1;
+                    string resourceId = param1;
                     int count = int.Parse(param2);
-                    playerData.Inventory.AddResources(id1, count);
+                    playerData.Inventory.AddResources(resourceId, count);
                 }
                 break;
 
             case "removeResources":
                 {
-                    string id2 = param1;
+                    string resourceId = param1;
                     int count = int.Parse(param2);
-                    playerData.Inventory.RemoveResources(id2, count);
+                    playerData.Inventory.RemoveResources(resourceId, count);
                 }
                 break;
 
             case "setTransmutationPoints":
                 {
-                    int tp = int.Parse(param1);
-                    playerData.SetTransmutationPoints(tp);
+                    int transmutationPoints = int.Parse(param1);
+                    playerData.SetTransmutationPoints(transmutationPoints);
                 }
                 break;
 
@@ -400,8 +400,8 @@ public class CmdCheat : GameServerCommand
                 break;
 
             case "boostAdd":
-                string addBoostId1 = param1;
-                playerData.Inventory.AddBoost(MasterList<BoostMasterList, BoostEntry>.Instance.GetEntryById(addBoostId1));
+                string addBoostId = param1;
+                playerData.Inventory.AddBoost(MasterList<BoostMasterList, BoostEntry>.Instance.GetEntryById(addBoostId));
                 break;
 
             case "boostRemove":
