@@ -29,7 +29,7 @@ public class HeroPhysicObjects : MonoBehaviour
             rigidbody.detectCollisions = true;
             rigidbody.AddForce(lastHitVector, ForceMode.Impulse);
             rigidbody.angularVelocity = Random.onUnitSphere * 360.0f;
-            rigidbody.gameObject.layer = 10;
+            rigidbody.gameObject.layer = (int)LayerEnum.Ragdoll;
         }
     }
 
