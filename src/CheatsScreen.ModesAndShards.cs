@@ -103,11 +103,11 @@ public partial class CheatsScreen
     /// The login status name is stored as display text; any failure becomes "Error", and the
     /// switching flag is cleared either way.
     /// </summary>
-    private void ReceivedSwitchShardResult(bool res, LoginStatus arg2)
+    private void ReceivedSwitchShardResult(bool res, LoginStatus loginStatus)
     {
         if (res)
         {
-            this.switchingShardResult = arg2.ToString();
+            this.switchingShardResult = loginStatus.ToString();
         }
         else
         {

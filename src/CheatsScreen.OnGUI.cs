@@ -820,11 +820,11 @@ public partial class CheatsScreen : GUI3DScreen
 						// until the callback clears it, so a second switch cannot be started
 						// meanwhile.
 						this.switchingShard = true;
-						MonoBehaviorSingleton<GameServer>.Instance.SwitchShard(simpleShardData.shardId, delegate(bool res, LoginStatus arg2)
+						MonoBehaviorSingleton<GameServer>.Instance.SwitchShard(simpleShardData.shardId, delegate(bool res, LoginStatus loginStatus)
 						{
 							if (res)
 							{
-								this.switchingShardResult = arg2.ToString();
+								this.switchingShardResult = loginStatus.ToString();
 							}
 							else
 							{
@@ -1865,7 +1865,7 @@ public partial class CheatsScreen : GUI3DScreen
 				this.scrollPosition = this.EditGuildWarMembers(GameData.Instance.PlayerData.GuildData.ActiveWarData.CurrentGuildMembers, GameData.Instance.PlayerData.GuildData.ActiveWarData.CurrentGuildId, this.scrollPosition);
 				GUILayout.EndArea();
 				GUILayout.BeginArea(new Rect(rect.width / 2f + 10f, 300f, rect.width / 2f - 20f, rect.height - 280f));
-				this.scrollPosition2 = this.EditGuildWarMembers(GameData.Instance.PlayerData.GuildData.ActiveWarData.OpponentGuildMembers, GameData.Instance.PlayerData.GuildData.ActiveWarData.OpponentGuildId, this.scrollPosition2);
+				this.opponentMembersScrollPosition = this.EditGuildWarMembers(GameData.Instance.PlayerData.GuildData.ActiveWarData.OpponentGuildMembers, GameData.Instance.PlayerData.GuildData.ActiveWarData.OpponentGuildId, this.opponentMembersScrollPosition);
 				GUILayout.EndArea();
 			}
 			break;

@@ -7,23 +7,23 @@ using TurnBattleSimulation;
 public partial class CheatsScreen : GUI3DScreen {
 
 	/// <summary>
-	/// Sends the absolute new value, not a delta: with value 10 and inc1 1, "+1" sends 11. The
+	/// Sends the absolute new value, not a delta: with value 10 and smallStep 1, "+1" sends 11. The
 	/// shown value lags until the server updates the stats.
 	/// </summary>
-	private void EditStat(string description, string id, int value, int inc1, int inc2) {
+	private void EditStat(string description, string id, int value, int smallStep, int largeStep) {
 		GUILayout.BeginHorizontal();
-		if (GUILayout.Button("-" + inc2, GUILayout.MinHeight(50))) {
-			MonoBehaviorSingleton<GameServer>.Instance.Cheat("setStats", (value - inc2).ToString(), id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
+		if (GUILayout.Button("-" + largeStep, GUILayout.MinHeight(50))) {
+			MonoBehaviorSingleton<GameServer>.Instance.Cheat("setStats", (value - largeStep).ToString(), id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 		}
-		if (GUILayout.Button("-" + inc1, GUILayout.MinHeight(50))) {
-			MonoBehaviorSingleton<GameServer>.Instance.Cheat("setStats", (value - inc1).ToString(), id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
+		if (GUILayout.Button("-" + smallStep, GUILayout.MinHeight(50))) {
+			MonoBehaviorSingleton<GameServer>.Instance.Cheat("setStats", (value - smallStep).ToString(), id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 		}
 		GUILayout.Label(description + ": " + value, GUILayout.Height(50), GUILayout.Width(200));
-		if (GUILayout.Button("+" + inc1, GUILayout.MinHeight(50))) {
-			MonoBehaviorSingleton<GameServer>.Instance.Cheat("setStats", (value + inc1).ToString(), id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
+		if (GUILayout.Button("+" + smallStep, GUILayout.MinHeight(50))) {
+			MonoBehaviorSingleton<GameServer>.Instance.Cheat("setStats", (value + smallStep).ToString(), id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 		}
-		if (GUILayout.Button("+" + inc2, GUILayout.MinHeight(50))) {
-			MonoBehaviorSingleton<GameServer>.Instance.Cheat("setStats", (value + inc2).ToString(), id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
+		if (GUILayout.Button("+" + largeStep, GUILayout.MinHeight(50))) {
+			MonoBehaviorSingleton<GameServer>.Instance.Cheat("setStats", (value + largeStep).ToString(), id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 		}
 		GUILayout.EndHorizontal();
 	}
@@ -302,7 +302,7 @@ public partial class CheatsScreen : GUI3DScreen {
 		mode = nextMode;
 		// Both scroll offsets reset so a new mode never opens scrolled from the previous one.
 		scrollPosition = Vector2.zero;
-		scrollPosition2 = Vector2.zero;
+		opponentMembersScrollPosition = Vector2.zero;
 	}
 
 	private void Init() {

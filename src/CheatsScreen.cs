@@ -35,7 +35,7 @@ public partial class CheatsScreen : GUI3DScreen {
 
 	/** Scroll positions, needed because of the way that OnGUI rendering works. */
 	private UnityEngine.Vector2 scrollPosition;
-	private UnityEngine.Vector2 scrollPosition2;
+	private UnityEngine.Vector2 opponentMembersScrollPosition;
 
 	private List<HeroData> testMatchPlayerHeroes;
 	private List<HeroData> testMatchEnemyHeroes;
