@@ -2361,7 +2361,7 @@ public partial class CheatsScreen : GUI3DScreen
 					if (GUILayout.Button("<<", new GUILayoutOption[]
 					{
 						GUILayout.MinHeight(50f)
-					}) && (int)heroData.Quality > 0)
+					}) && heroData.Quality > HeroQuality.Quality1)
 					{
 						// The check after lowering quality compares against heroData.Quality, which the
 						// cheat command has already lowered in the local data when it was made.
