@@ -169,13 +169,13 @@ namespace ScriptLanguage.Compiler
 			// Marks a block scope. Every local declared inside the block is dropped when the block
 			// ends, so a later block can reuse those slot numbers.
 			case SyntTree.SyntTypeEnum.SYNT_INSTRUCTIONS_LIST:
-				int pqv = variablesTable.GetNumberOfLocalVariables ();
+				int localsBefore = variablesTable.GetNumberOfLocalVariables ();
 				
 				for (i=0; i<node.GetChilds(); i++) {
 					PrvAddInstruction (node.GetChild (i));
 
 				}
-				while (variablesTable.GetNumberOfLocalVariables () != pqv) {
+				while (variablesTable.GetNumberOfLocalVariables () != localsBefore) {
 					variablesTable.RemoveLastVariable ();
 				}
 				break;
@@ -551,11 +551,11 @@ namespace ScriptLanguage.Compiler
 				PrvAddInstruction (node.GetChild (0));
 				// The jump target is not known yet, so 0 is emitted as a placeholder and patched
 				// once the branch has been generated.
-				int pos1 = instructionsList.AddInstruction (InstructionsList.InstructionsEnum.INST_JUMP_IF_ZERO, 0);
+				int jumpIfZeroPos = instructionsList.AddInstruction (InstructionsList.InstructionsEnum.INST_JUMP_IF_ZERO, 0);
 				PrvAddInstruction (node.GetChild (1));
-				int pos2 = 0;
+				int jumpOverElsePos = 0;
 				if (node.GetChilds() == 3) {
-					pos2 = instructionsList.AddInstruction (InstructionsList.InstructionsEnum.INST_JUMP, 0);
+					jumpOverElsePos = instructionsList.AddInstruction (InstructionsList.InstructionsEnum.INST_JUMP, 0);
 				} 
 						
 				int currentInstructions = instructionsList.GetInstructions ();
@@ -564,12 +564,12 @@ namespace ScriptLanguage.Compiler
 				// else part starting at 20 gets 20 - 10 - 1 - 2 = 7. With an else, the target is
 				// the slot just after the unconditional jump emitted above, so the then part skips
 				// the else.
-				instructionsList.SetParameter (pos1, (short)(currentInstructions - pos1 - 1 - 2));
+				instructionsList.SetParameter (jumpIfZeroPos, (short)(currentInstructions - jumpIfZeroPos - 1 - 2));
 						
 				if (node.GetChilds() == 3) {
 					PrvAddInstruction (node.GetChild (2));
 					currentInstructions = instructionsList.GetInstructions ();
-					instructionsList.SetParameter (pos2, (short)(currentInstructions - pos2 - 1 - 2));
+					instructionsList.SetParameter (jumpOverElsePos, (short)(currentInstructions - jumpOverElsePos - 1 - 2));
 				}
 				break;
 			case SyntTree.SyntTypeEnum.SYNT_WHILE:
@@ -581,11 +581,11 @@ namespace ScriptLanguage.Compiler
 				int posEndWhile = instructionsList.GetInstructions ();
 				// Backward offset to the condition. It is negative. Example: start 5, with the
 				// jump placed at 30, gives 5 - 30 - 3 = -28.
-				int rrr = posWhile - posEndWhile - 1 - 2;
-				instructionsList.AddInstruction (InstructionsList.InstructionsEnum.INST_JUMP, (short)rrr);
-				int lalala = instructionsList.GetInstructions ();
+				int backJumpOffset = posWhile - posEndWhile - 1 - 2;
+				instructionsList.AddInstruction (InstructionsList.InstructionsEnum.INST_JUMP, (short)backJumpOffset);
+				int loopExitPos = instructionsList.GetInstructions ();
 				// The exit jump lands just after the backward jump, which leaves the loop.
-				instructionsList.SetParameter (posIf, (short)(lalala - posIf - 1 - 2));
+				instructionsList.SetParameter (posIf, (short)(loopExitPos - posIf - 1 - 2));
 				
 				break;
 			case SyntTree.SyntTypeEnum.SYNT_FOR:
@@ -605,7 +605,7 @@ namespace ScriptLanguage.Compiler
 				}
 						
 				// The loop re-enters here, at the condition, so the initializer runs only once.
-				int p2 = instructionsList.GetInstructions ();
+				int conditionPos = instructionsList.GetInstructions ();
 						
 				PrvAddInstruction (node.GetChild (2));
 				int jz = instructionsList.AddInstruction (InstructionsList.InstructionsEnum.INST_JUMP_IF_ZERO, 0);
@@ -618,13 +618,13 @@ namespace ScriptLanguage.Compiler
 					instructionsList.AddInstruction (InstructionsList.InstructionsEnum.INST_STACK_POP);
 				}
 						
-				int pp2 = instructionsList.GetInstructions ();
-				int parametro = p2 - pp2 - 1 - 2;
-				instructionsList.AddInstruction (InstructionsList.InstructionsEnum.INST_JUMP, (short)parametro);
+				int currentPos = instructionsList.GetInstructions ();
+				int jumpOffset = conditionPos - currentPos - 1 - 2;
+				instructionsList.AddInstruction (InstructionsList.InstructionsEnum.INST_JUMP, (short)jumpOffset);
 						
-				pp2 = instructionsList.GetInstructions ();
-				parametro = pp2 - jz - 1 - 2;
-				instructionsList.SetParameter (jz, (short)parametro);
+				currentPos = instructionsList.GetInstructions ();
+				jumpOffset = currentPos - jz - 1 - 2;
+				instructionsList.SetParameter (jz, (short)jumpOffset);
 						
 				while (variablesTable.GetNumberOfLocalVariables () != forVariables) {
 					variablesTable.RemoveLastVariable ();
