@@ -3020,7 +3020,7 @@ public partial class CheatsScreen : GUI3DScreen
 			}))
 			{
 				// Each step moves the daily reward time by 86400 seconds, which is one day.
-				MonoBehaviorSingleton<GameServer>.Instance.Cheat("dailyRewardChangeTime", (-86400).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
+				MonoBehaviorSingleton<GameServer>.Instance.Cheat("dailyRewardChangeTime", (-GameServerConstants.SecondsInDay).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.Label("LastRewardDate" + DateUtil.ConvertToDateTime(GameData.Instance.PlayerData.DailyRewardData.lastRewardTime), new GUILayoutOption[]
 			{
@@ -3033,7 +3033,7 @@ public partial class CheatsScreen : GUI3DScreen
 				GUILayout.Width(50f)
 			}))
 			{
-				MonoBehaviorSingleton<GameServer>.Instance.Cheat("dailyRewardChangeTime", 86400.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
+				MonoBehaviorSingleton<GameServer>.Instance.Cheat("dailyRewardChangeTime", GameServerConstants.SecondsInDay.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
 			break;

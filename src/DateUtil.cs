@@ -30,8 +30,8 @@ public static class DateUtil
 	public static string FormatTimeToDHMS(int seconds)
 	{
 		seconds = Math.Max(seconds, 0);
-		int days = seconds / 86400;
-		string hms = Format("{0:00}:{1:00}:{2:00}", (seconds % 86400) / 3600, (seconds % 3600) / 60, seconds % 60);
+		int days = seconds / GameServerConstants.SecondsInDay;
+		string hms = Format("{0:00}:{1:00}:{2:00}", (seconds % GameServerConstants.SecondsInDay) / 3600, (seconds % 3600) / 60, seconds % 60);
 		if (days > 0)
 			return Format("{0}d {1}", days, hms);
 		return hms;
@@ -61,8 +61,8 @@ public static class DateUtil
 	public static string FormatTimeToSmallDHMS(int seconds)
 	{
 		seconds = Math.Max(seconds, 0);
-		int days = seconds / 86400;
-		int hours = (seconds % 86400) / 3600;
+		int days = seconds / GameServerConstants.SecondsInDay;
+		int hours = (seconds % GameServerConstants.SecondsInDay) / 3600;
 		int minutes = (seconds % 3600) / 60;
 		int secs = seconds % 60;
 		if (days > 0)
@@ -80,8 +80,8 @@ public static class DateUtil
 	public static string FormatTimeToTinyDHMS(int seconds)
 	{
 		seconds = Math.Max(seconds, 0);
-		if (seconds >= 86400)
-			return Format("{0}d", seconds / 86400);
+		if (seconds >= GameServerConstants.SecondsInDay)
+			return Format("{0}d", seconds / GameServerConstants.SecondsInDay);
 		if (seconds >= 3600)
 			return Format("{0}h", seconds / 3600);
 		if (seconds >= 60)

@@ -199,7 +199,7 @@ public class MissionsScreen : GUI3DScreen
     {
         // Dailies last 86400 s (24 h) from their start time. For example, a start 3600 s ago
         // leaves 82800 s, shown as 23:00:00.
-        int timeToFinish = GameData.Instance.PlayerData.DailyMissionsStartTime + 86400 - MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow();
+        int timeToFinish = GameData.Instance.PlayerData.DailyMissionsStartTime + GameServerConstants.SecondsInDay - MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow();
         string timeString = string.Empty;
         if (timeToFinish > 0)
         {

@@ -13,7 +13,7 @@ public class UnlockDailyMissionsCron : Cron
 		return MonoBehaviorSingleton<GameLogic>.Instance.State == GameState.Main && 
 			GameData.Instance.PlayerData.IsStartTutorialFinished &&
 				!( GameData.Instance.PlayerData.DailyMissionsStartTime +
-				  86400 - 
+				  GameServerConstants.SecondsInDay - 
 					MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow() > 0 );
 	}
 
