@@ -294,13 +294,13 @@ public class GuildCreateGuildTab : GuildScreenTab
 		
 		if(res)
 		{
-			guildScreen.ShowTab(0);
+			guildScreen.ShowTab(GuildScreen.TAB_GUILD_INDEX);
 		}		
 	}
 	
 	void OnCancelUpdateButtonClicked()
 	{
-		guildScreen.ShowTab(0);
+		guildScreen.ShowTab(GuildScreen.TAB_GUILD_INDEX);
 	}
 	
 	/// <summary>

@@ -146,16 +146,16 @@ public class GuildGuildTab : GuildScreenTab
 	/// </summary>
 	void OnNotificationsButtonClick()
 	{
-		GUI3DScreenSingleton<CommunicationsScreen>.Instance.ShowTab(3);
+		GUI3DScreenSingleton<CommunicationsScreen>.Instance.ShowTab(CommunicationsScreen.TAB_NOTIFICATIONS);
 	}
 	
 	void OnChatButtonClick()
 	{
-		GUI3DScreenSingleton<CommunicationsScreen>.Instance.ShowTab(1);
+		GUI3DScreenSingleton<CommunicationsScreen>.Instance.ShowTab(CommunicationsScreen.TAB_GUILD_CHAT);
 	}
 	
 	void OnEditButtonClick()
 	{
-		guildScreen.ShowTab(1);
+		guildScreen.ShowTab(GuildScreen.TAB_CREATE_OR_EDIT_INDEX);
 	}
 }
