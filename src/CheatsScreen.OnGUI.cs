@@ -52,231 +52,138 @@ public partial class CheatsScreen : GUI3DScreen
 		switch (this.mode)
 		{
 		case CheatsScreen.Mode.MainPlayer:
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(60f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(60f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
 			GUILayout.BeginArea(leftColumn);
-			if (GUILayout.Button("Edit XP / Level / Gold / Gems / Honor Points / Energy", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit XP / Level / Gold / Gems / Honor Points / Energy", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditXpLevelGoldGemsHonorPointsEnergy);
 			}
-			if (GUILayout.Button("Edit Squad", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Squad", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditSquad);
 			}
-			if (GUILayout.Button("Edit Training Squad", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Training Squad", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditTrainingSquad);
 			}
-			if (GUILayout.Button("Edit Boosts", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Boosts", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditBoosts);
 			}
-			if (GUILayout.Button("Edit Resources", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Resources", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditResources);
 			}
-			if (GUILayout.Button("Edit Summon scrolls", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Summon scrolls", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditSummonScrolls);
 			}
-			if (GUILayout.Button("Edit Lucky stones", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Lucky stones", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditLuckyStones);
 			}
-			if (GUILayout.Button("Edit Campaign Progress", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Campaign Progress", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditCampaignProgress);
 			}
-			if (GUILayout.Button("Edit Runes", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Runes", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditRunes);
 			}
 			GUILayout.EndArea();
 			GUILayout.BeginArea(rightColumn);
-			if (GUILayout.Button("Edit Quest Progress", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Quest Progress", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditQuestProgress);
 			}
-			if (GUILayout.Button("Edit Missions Progress", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Missions Progress", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditMissionProgress);
 			}
-			if (GUILayout.Button("Edit Stats", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Stats", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditStats);
 			}
-			if (GUILayout.Button("Edit Finished Tutorial", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Finished Tutorial", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditFinishedTutorials);
 			}
-			if (GUILayout.Button("Edit Daily Rewards", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Daily Rewards", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditDailyRewards);
 			}
-			if (GUILayout.Button("Edit Next PvP Matchmaking Player Id", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Next PvP Matchmaking Player Id", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditPvpMatchmakingPlayerId);
 			}
-			if (GUILayout.Button("View Reset Options", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("View Reset Options", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainResetOptions);
 			}
 			GUILayout.EndArea();
 			break;
 		case CheatsScreen.Mode.MainResetOptions:
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(60f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(60f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
 			GUILayout.BeginArea(leftColumn);
-			if (GUILayout.Button("Reset Player (on server)", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Reset Player (on server)", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("resetPlayer", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("Reset Vault Progress", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Reset Vault Progress", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("resetVaultProgress", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("Reset Event Limits", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Reset Event Limits", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("clearEventLimits", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("Reset Event Dungeon Progress", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Reset Event Dungeon Progress", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("clearDungeonProgress", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("Reset Ad Network Data", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Reset Ad Network Data", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("resetAdNetwork", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("Reset Multiplayer Prizes Progress", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Reset Multiplayer Prizes Progress", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("clearMultiPlayerPrizeProgress", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("Reset First Time Offers", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Reset First Time Offers", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("resetFirstTimeOffers", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndArea();
 			break;
 		case CheatsScreen.Mode.MainGuild:
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(60f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(60f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
 			GUILayout.BeginArea(leftColumn);
-			if (GUILayout.Button("Edit Guild", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Guild", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditGuild);
 			}
-			if (GUILayout.Button("Edit Guild Upgrades", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Guild Upgrades", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditGuildUpgrades);
 			}
-			if (GUILayout.Button("Edit Guild War", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Edit Guild War", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditGuildWar);
 			}
-			if (GUILayout.Button("Force Update Guild Stats", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Force Update Guild Stats", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("forceUpdateGuildState", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("Read Lastest Guild War Season Data", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Read Lastest Guild War Season Data", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<CronManager>.Instance.ForceUpdateCron<UpdateActiveWarSeasonDataCron>(null);
 			}
@@ -284,58 +191,37 @@ public partial class CheatsScreen : GUI3DScreen
 			// guild and holds a pending, unexpired join request. Because the condition is
 			// re-evaluated on every IMGUI event, a change in state between Layout and Repaint can
 			// shift the layout for that frame.
-			if (GameData.Instance.PlayerData.GuildData == null && GameData.Instance.PlayerData.PendingJoinGuildRequest != null && !GameData.Instance.PlayerData.PendingJoinGuildRequest.IsExpired(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) && GUILayout.Button("Force Update Pending Join Guild Request Data", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GameData.Instance.PlayerData.GuildData == null && GameData.Instance.PlayerData.PendingJoinGuildRequest != null && !GameData.Instance.PlayerData.PendingJoinGuildRequest.IsExpired(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) && GUILayout.Button("Force Update Pending Join Guild Request Data", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<CronManager>.Instance.ForceUpdateCron<UpdateJoinGuildRequestCron>(null);
 			}
-			if (GameData.Instance.PlayerData.GuildData != null && GUILayout.Button("Read Latest Guild Data", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GameData.Instance.PlayerData.GuildData != null && GUILayout.Button("Read Latest Guild Data", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<CronManager>.Instance.ForceUpdateCron<UpdateGuildDataCron>(null);
 			}
-			if (GameData.Instance.PlayerData.GuildData != null && GameData.Instance.PlayerData.GuildData.ActiveWarData != null && GUILayout.Button("Read Latest Guild War Data", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GameData.Instance.PlayerData.GuildData != null && GameData.Instance.PlayerData.GuildData.ActiveWarData != null && GUILayout.Button("Read Latest Guild War Data", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.ReadGuildWarUpdate(null);
 			}
-			if (GameData.Instance.PlayerData.GuildData == null && GUILayout.Button("Edit Join Guild Cooldown Time", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GameData.Instance.PlayerData.GuildData == null && GUILayout.Button("Edit Join Guild Cooldown Time", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditJoinGuildCooldownTime);
 			}
 			// Shown only for a guild that has at least one help request, so there is always
 			// something to reset.
-			if (GameData.Instance.PlayerData.GuildData != null && GameData.Instance.PlayerData.GuildData.HelpRequests.Count > 0 && GUILayout.Button("Reset guild help", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GameData.Instance.PlayerData.GuildData != null && GameData.Instance.PlayerData.GuildData.HelpRequests.Count > 0 && GUILayout.Button("Reset guild help", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("resetGuildHelp", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndArea();
 			break;
 		case CheatsScreen.Mode.MainTestGUI:
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(60f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(60f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
 			GUILayout.BeginArea(leftColumn);
-			if (GUILayout.Button("Test Ad Network - Video Reward", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Test Ad Network - Video Reward", GUILayout.MinHeight((float)minHeight)))
 			{
 				// The panel is hidden before the ad starts and shown again only from the ad's
 				// completion callback. If that callback never fires, the panel stays hidden.
@@ -345,10 +231,7 @@ public partial class CheatsScreen : GUI3DScreen
 					this.hideGui = false;
 				});
 			}
-			if (GUILayout.Button("Test Ad Network - Offer Wall", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Test Ad Network - Offer Wall", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.hideGui = true;
 				MonoBehaviorSingleton<AdNetworkManager>.Instance.ShowOfferWall(delegate(bool a)
@@ -358,10 +241,7 @@ public partial class CheatsScreen : GUI3DScreen
 			}
 			GUILayout.EndArea();
 			GUILayout.BeginArea(rightColumn);
-			if (GUILayout.Button("View Hero Portraits", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("View Hero Portraits", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.hideGui = true;
 				// The sprite list is copied into a new List so the popup cannot change the
@@ -374,10 +254,7 @@ public partial class CheatsScreen : GUI3DScreen
 					Resources.UnloadUnusedAssets();
 				});
 			}
-			if (GUILayout.Button("View Skill Icons", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("View Skill Icons", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.hideGui = true;
 				ViewSpritesPopup.Show(new List<Sprite>(MonoBehaviorSingleton<SkillIconFactory>.Instance.icons), delegate(GUI3DPopup a, PopupResult b)
@@ -386,10 +263,7 @@ public partial class CheatsScreen : GUI3DScreen
 					Resources.UnloadUnusedAssets();
 				});
 			}
-			if (GUILayout.Button("View Hero Stat Icons", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("View Hero Stat Icons", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.hideGui = true;
 				ViewSpritesPopup.Show(new List<Sprite>(MonoBehaviorSingleton<HeroStatIconFactory>.Instance.icons), delegate(GUI3DPopup a, PopupResult b)
@@ -398,10 +272,7 @@ public partial class CheatsScreen : GUI3DScreen
 					Resources.UnloadUnusedAssets();
 				});
 			}
-			if (GUILayout.Button("View Resource Icons", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("View Resource Icons", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.hideGui = true;
 				ViewSpritesPopup.Show(new List<Sprite>(MonoBehaviorSingleton<ResourcesIconFactory>.Instance.icons), delegate(GUI3DPopup a, PopupResult b)
@@ -410,10 +281,7 @@ public partial class CheatsScreen : GUI3DScreen
 					Resources.UnloadUnusedAssets();
 				});
 			}
-			if (GUILayout.Button("View Luck Stone Icons", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("View Luck Stone Icons", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.hideGui = true;
 				ViewSpritesPopup.Show(new List<Sprite>(MonoBehaviorSingleton<LuckyStonesIconFactory>.Instance.icons), delegate(GUI3DPopup a, PopupResult b)
@@ -422,10 +290,7 @@ public partial class CheatsScreen : GUI3DScreen
 					Resources.UnloadUnusedAssets();
 				});
 			}
-			if (GUILayout.Button("View Shop Icons", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("View Shop Icons", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.hideGui = true;
 				ViewSpritesPopup.Show(new List<Sprite>(MonoBehaviorSingleton<ShopIconFactory>.Instance.icons), delegate(GUI3DPopup a, PopupResult b)
@@ -434,10 +299,7 @@ public partial class CheatsScreen : GUI3DScreen
 					Resources.UnloadUnusedAssets();
 				});
 			}
-			if (GUILayout.Button("View Flag Icons", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("View Flag Icons", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.hideGui = true;
 				ViewSpritesPopup.Show(new List<Sprite>(MonoBehaviorSingleton<FlagIconFactory>.Instance.icons), delegate(GUI3DPopup a, PopupResult b)
@@ -446,10 +308,7 @@ public partial class CheatsScreen : GUI3DScreen
 					Resources.UnloadUnusedAssets();
 				});
 			}
-			if (GUILayout.Button("View Player Portraits", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("View Player Portraits", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.hideGui = true;
 				ViewSpritesPopup.Show(new List<Sprite>(MonoBehaviorSingleton<PlayerPortraitFactory>.Instance.icons), delegate(GUI3DPopup a, PopupResult b)
@@ -458,10 +317,7 @@ public partial class CheatsScreen : GUI3DScreen
 					Resources.UnloadUnusedAssets();
 				});
 			}
-			if (GUILayout.Button("View Special Dungeon Icons", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("View Special Dungeon Icons", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.hideGui = true;
 				ViewSpritesPopup.Show(new List<Sprite>(MonoBehaviorSingleton<SpecialDungeonsIconFactory>.Instance.icons), delegate(GUI3DPopup a, PopupResult b)
@@ -475,93 +331,57 @@ public partial class CheatsScreen : GUI3DScreen
 		case CheatsScreen.Mode.Main:
 			this.ShowStats();
 			GUILayout.BeginArea(leftColumn);
-			if (GUILayout.Button("Player Cheats", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Player Cheats", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			if (GUILayout.Button("Friend cheats", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Friend cheats", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditFriends);
 			}
-			if (GUILayout.Button("Guild Cheats", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Guild Cheats", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainGuild);
 			}
-			if (GUILayout.Button("Switch Shard", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Switch Shard", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.SwitchShard);
 			}
-			if (GUILayout.Button("Test GUI", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Test GUI", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainTestGUI);
 			}
-			if (GUILayout.Button("Debug Options", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Debug Options", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.DebugOptions);
 			}
 			// Editor account editing exists only when running inside the Unity editor.
-			if (Application.isEditor && GUILayout.Button("Edit Editor Account", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (Application.isEditor && GUILayout.Button("Edit Editor Account", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditEditorAccount);
 			}
-			if (GUILayout.Button("Avatar Tests", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Avatar Tests", GUILayout.MinHeight((float)minHeight)))
 			{
 				// The testing mode is reset before entering, so the avatar test screen always
 				// opens on the start buttons, never in the middle of a previous run.
 				this.testingMode = CheatsScreen.TestingMode.None;
 				this.SwitchTo(CheatsScreen.Mode.AvatarTests);
 			}
-			if (GUILayout.Button("Localization Options", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Localization Options", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainLocalization);
 			}
 			GUILayout.EndArea();
 			GUILayout.BeginArea(rightColumn);
-			if (GUILayout.Button("Test Match", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Test Match", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.TestMatch);
 			}
-			if (GUILayout.Button("Battle Editor", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Battle Editor", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.BattleEditor);
 			}
-			if (GUILayout.Button("Clear Asset Bundle Cache (download: " + (int)MonoBehaviorSingleton<AssetBundlesManager>.Instance.DownloadProgress + "%)", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Clear Asset Bundle Cache (download: " + (int)MonoBehaviorSingleton<AssetBundlesManager>.Instance.DownloadProgress + "%)", GUILayout.MinHeight((float)minHeight)))
 			{
 				// The team screen's heroes are cleared and the bundles unloaded before the cache
 				// is cleaned. Assets still in use from a bundle would otherwise keep it loaded,
@@ -575,41 +395,26 @@ public partial class CheatsScreen : GUI3DScreen
 				Caching.expirationDelay = 0;
 				Debug.Log("Deleted asset bundle cache: " + Caching.CleanCache());
 			}
-			if (GUILayout.Button("Restart Game", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Restart Game", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.SetError("User Requested Restart", GameServerErrorType.Restart);
 			}
-			if (GUILayout.Button("Clear Player Prefs And Quit Game", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Clear Player Prefs And Quit Game", GUILayout.MinHeight((float)minHeight)))
 			{
 				// Only the stored preferences are deleted and saved. The label mentions quitting,
 				// but this handler does not quit the app.
 				PlayerPrefsWrapper.DeleteAll();
 				PlayerPrefsWrapper.Save();
 			}
-			if (GUILayout.Button("Test Tutorial", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Test Tutorial", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.TestTutorial);
 			}
-			if (GUILayout.Button((!CheatsScreen.showEditors) ? "Show Editors" : "Hide Editors", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button((!CheatsScreen.showEditors) ? "Show Editors" : "Hide Editors", GUILayout.MinHeight((float)minHeight)))
 			{
 				CheatsScreen.showEditors = !CheatsScreen.showEditors;
 			}
-			if (GUILayout.Button("Crash Game", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Crash Game", GUILayout.MinHeight((float)minHeight)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.CrashGame);
 			}
@@ -618,20 +423,14 @@ public partial class CheatsScreen : GUI3DScreen
 			// new setting.
 			if (PlayerPrefsWrapper.GetInt("developerMasterList", 0) == 1)
 			{
-				if (GUILayout.Button("Disable Developer Master List", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight((float)minHeight)
-				}))
+				if (GUILayout.Button("Disable Developer Master List", GUILayout.MinHeight((float)minHeight)))
 				{
 					PlayerPrefsWrapper.SetInt("developerMasterList", 0);
 					PlayerPrefsWrapper.Save();
 					MonoBehaviorSingleton<GameServer>.Instance.SetError("User Requested Restart", GameServerErrorType.Restart);
 				}
 			}
-			else if (GUILayout.Button("Enable Developer Master List", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			else if (GUILayout.Button("Enable Developer Master List", GUILayout.MinHeight((float)minHeight)))
 			{
 				PlayerPrefsWrapper.SetInt("developerMasterList", 1);
 				PlayerPrefsWrapper.Save();
@@ -640,22 +439,13 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.EndArea();
 			break;
 		case CheatsScreen.Mode.EditPvpMatchmakingPlayerId:
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(60f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(60f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
 			GUILayout.Label("Next matchmaking player id:", new GUILayoutOption[0]);
-			this.nextMatchmakingPlayerId = GUILayout.TextField(this.nextMatchmakingPlayerId, new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			});
-			if (GUILayout.Button("Set as next matchmaking player id", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			this.nextMatchmakingPlayerId = GUILayout.TextField(this.nextMatchmakingPlayerId, GUILayout.MinHeight(50f));
+			if (GUILayout.Button("Set as next matchmaking player id", GUILayout.MinHeight(50f)))
 			{
 				// The id is trimmed before the length check, so a field holding only spaces is
 				// ignored and nothing is sent.
@@ -671,10 +461,7 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.AvatarTests:
 		{
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(60f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(60f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
@@ -686,26 +473,17 @@ public partial class CheatsScreen : GUI3DScreen
 			switch (this.testingMode)
 			{
 			case CheatsScreen.TestingMode.None:
-				if (GUILayout.Button("Start Testing All Avatars In Battle", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(60f)
-				}))
+				if (GUILayout.Button("Start Testing All Avatars In Battle", GUILayout.MinHeight(60f)))
 				{
 					this.StartTestingAllAvatarsInBattle();
 				}
-				if (GUILayout.Button("Start Testing All Avatars Instantiation", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(60f)
-				}))
+				if (GUILayout.Button("Start Testing All Avatars Instantiation", GUILayout.MinHeight(60f)))
 				{
 					this.StartTestingAllAvatarsInstantiation();
 				}
 				break;
 			case CheatsScreen.TestingMode.AllAvatarsInBattle:
-				if (GUILayout.Button("Stop Testing", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(60f)
-				}))
+				if (GUILayout.Button("Stop Testing", GUILayout.MinHeight(60f)))
 				{
 					this.StopTesting();
 				}
@@ -719,10 +497,7 @@ public partial class CheatsScreen : GUI3DScreen
 				GUILayout.Label(string.Format("Testing avatar battle {0}/{1} : {2}", this.testingAvatarNumber, this.testingAvatarCount, this.testingAvatarId), new GUILayoutOption[0]);
 				break;
 			case CheatsScreen.TestingMode.AllAvatarsInstantiation:
-				if (GUILayout.Button("Stop Testing", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(60f)
-				}))
+				if (GUILayout.Button("Stop Testing", GUILayout.MinHeight(60f)))
 				{
 					this.StopTesting();
 				}
@@ -743,10 +518,7 @@ public partial class CheatsScreen : GUI3DScreen
 		}
 		case CheatsScreen.Mode.SwitchShard:
 		{
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(60f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(60f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
@@ -811,10 +583,7 @@ public partial class CheatsScreen : GUI3DScreen
 					// The button is still drawn for the current shard so the layout stays the
 					// same, but a click on it is ignored. Switching only starts for a different
 					// shard.
-					if (GUILayout.Button(shardLabel, new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && simpleShardData.shardId != GameData.Instance.AccountLoginResponseData.shardId)
+					if (GUILayout.Button(shardLabel, GUILayout.MinHeight(50f)) && simpleShardData.shardId != GameData.Instance.AccountLoginResponseData.shardId)
 					{
 						// While this is set, the list is replaced by a "Switching shard.." label
 						// until the callback clears it, so a second switch cannot be started
@@ -841,70 +610,43 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		}
 		case CheatsScreen.Mode.DebugOptions:
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(60f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(60f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
 			GUILayout.BeginArea(leftColumn);
-			if (GUILayout.Button("Show performance: " + CheatsScreen.showPerformance, new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Show performance: " + CheatsScreen.showPerformance, GUILayout.MinHeight((float)minHeight)))
 			{
 				CheatsScreen.showPerformance = !CheatsScreen.showPerformance;
 			}
-			if (GUILayout.Button("Ignore idle: " + CheatsScreen.ignoreIdle, new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Ignore idle: " + CheatsScreen.ignoreIdle, GUILayout.MinHeight((float)minHeight)))
 			{
 				CheatsScreen.ignoreIdle = !CheatsScreen.ignoreIdle;
 				// NeverSleep keeps the screen on during long tests; switching the option off
 				// restores the device's own sleep setting.
 				Screen.sleepTimeout = ((!CheatsScreen.ignoreIdle) ? SleepTimeout.SystemSetting : SleepTimeout.NeverSleep);
 			}
-			if (GUILayout.Button("Send Analytics: " + CheatsScreen.analyticsEnabledForDeveloper, new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Send Analytics: " + CheatsScreen.analyticsEnabledForDeveloper, GUILayout.MinHeight((float)minHeight)))
 			{
 				CheatsScreen.analyticsEnabledForDeveloper = !CheatsScreen.analyticsEnabledForDeveloper;
 			}
-			if (GUILayout.Button("Show Battle Debug Options: " + CheatsScreen.showBattleDebug, new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Show Battle Debug Options: " + CheatsScreen.showBattleDebug, GUILayout.MinHeight((float)minHeight)))
 			{
 				CheatsScreen.showBattleDebug = !CheatsScreen.showBattleDebug;
 			}
-			if (GUILayout.Button("Show Version: " + CheatsScreen.showVersionText, new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Show Version: " + CheatsScreen.showVersionText, GUILayout.MinHeight((float)minHeight)))
 			{
 				CheatsScreen.showVersionText = !CheatsScreen.showVersionText;
 			}
-			if (GUILayout.Button("Force Update CRON Now (Notifications, etc..)", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Force Update CRON Now (Notifications, etc..)", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<CronManager>.Instance.ForceUpdateCrons();
 			}
-			if (GUILayout.Button("Show Errors: " + GameLogic.debugShowErrors, new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Show Errors: " + GameLogic.debugShowErrors, GUILayout.MinHeight((float)minHeight)))
 			{
 				GameLogic.debugShowErrors = !GameLogic.debugShowErrors;
 			}
-			if (GUILayout.Button("Show Cheats Button: " + GUI3DScreenSingleton<TeamScreen>.Instance.cheatsButtonVisible, new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Show Cheats Button: " + GUI3DScreenSingleton<TeamScreen>.Instance.cheatsButtonVisible, GUILayout.MinHeight((float)minHeight)))
 			{
 				GUI3DScreenSingleton<TeamScreen>.Instance.cheatsButtonVisible = !GUI3DScreenSingleton<TeamScreen>.Instance.cheatsButtonVisible;
 			}
@@ -914,10 +656,7 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditEditorAccount:
 			GUILayout.Label("Edit Editor Account", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(60f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(60f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
@@ -934,25 +673,16 @@ public partial class CheatsScreen : GUI3DScreen
 			}
 			break;
 		case CheatsScreen.Mode.MainLocalization:
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(60f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(60f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
 			GUILayout.BeginArea(leftColumn);
-			if (GUILayout.Button("Show Text Field Localization Ids: " + GUI3DLocalization.Instance.DebugFieldsVisible, new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Show Text Field Localization Ids: " + GUI3DLocalization.Instance.DebugFieldsVisible, GUILayout.MinHeight((float)minHeight)))
 			{
 				GUI3DLocalization.Instance.SetShowDebugFields(!GUI3DLocalization.Instance.DebugFieldsVisible);
 			}
-			if (GUILayout.Button("Show Localization Debug Controls: " + GUI3DLocalizationDebug.DebugShowControls, new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Show Localization Debug Controls: " + GUI3DLocalizationDebug.DebugShowControls, GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GUI3DLocalizationDebug>.Instance.SetDebugShowControls(!GUI3DLocalizationDebug.DebugShowControls);
 			}
@@ -964,10 +694,7 @@ public partial class CheatsScreen : GUI3DScreen
 			{
 				languageIndex = 0;
 			}
-			if (GUILayout.Button("<--", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(75f)
-			}))
+			if (GUILayout.Button("<--", GUILayout.MinHeight(75f)))
 			{
 				// Stepping wraps at both ends. With 5 languages, going left from index 0 gives 4,
 				// and going right from 4 gives 0.
@@ -985,15 +712,9 @@ public partial class CheatsScreen : GUI3DScreen
 			// The label is drawn in black and the colour is restored to white right after, because
 			// GUI.contentColor affects every control drawn later.
 			GUI.contentColor = Color.black;
-			GUILayout.Label("Language: " + GUI3DLocalization.Instance.GetCurrentLanguage(), new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(75f)
-			});
+			GUILayout.Label("Language: " + GUI3DLocalization.Instance.GetCurrentLanguage(), GUILayout.MinHeight(75f));
 			GUI.contentColor = Color.white;
-			if (GUILayout.Button("-->", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(75f)
-			}))
+			if (GUILayout.Button("-->", GUILayout.MinHeight(75f)))
 			{
 				languageIndex++;
 				if (languageIndex >= GUI3DLocalization.Instance.Languages.Length)
@@ -1017,18 +738,12 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.TestMatch:
 			GUILayout.Label("Test Match", new GUILayoutOption[0]);
-			if (GUILayout.Button("Cancel", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(75f)
-			}))
+			if (GUILayout.Button("Cancel", GUILayout.MinHeight(75f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("Play Test Match", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(75f)
-			}))
+			if (GUILayout.Button("Play Test Match", GUILayout.MinHeight(75f)))
 			{
 				this.PlayTestMatch();
 			}
@@ -1047,17 +762,11 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditBoosts:
 			GUILayout.Label("Edit Boosts", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			if (GUILayout.Button("Clear all active boosts", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(75f)
-			}))
+			if (GUILayout.Button("Clear all active boosts", GUILayout.MinHeight(75f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("boostDeactivateAll", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
@@ -1076,36 +785,24 @@ public partial class CheatsScreen : GUI3DScreen
 						if (boostEntry != null)
 						{
 							GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-							if (GUILayout.Button("< 1 h", new GUILayoutOption[]
-							{
-								GUILayout.MinHeight(50f)
-							}))
+							if (GUILayout.Button("< 1 h", GUILayout.MinHeight(50f)))
 							{
 								// The expiration time is changed by a signed number of seconds:
 								// -3600 is one hour earlier and 60 is one minute later.
 								MonoBehaviorSingleton<GameServer>.Instance.Cheat("boostEditExpirationTime", activeBoostData.BoostId, (-3600).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 							}
-							if (GUILayout.Button("< 1 m", new GUILayoutOption[]
-							{
-								GUILayout.MinHeight(50f)
-							}))
+							if (GUILayout.Button("< 1 m", GUILayout.MinHeight(50f)))
 							{
 								MonoBehaviorSingleton<GameServer>.Instance.Cheat("boostEditExpirationTime", activeBoostData.BoostId, (-60).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 							}
 							// The remaining time is the expiration minus now, both in seconds. For
 							// example, 7260 - 3600 = 3660 seconds, about 1h 1m.
 							GUILayout.Label(boostEntry.BoostType.ToString() + " Remaining duration : " + DateUtil.FormatTimeToHMS(activeBoostData.ExpirationTime - serverTimeNow), new GUILayoutOption[0]);
-							if (GUILayout.Button(" 1 m >", new GUILayoutOption[]
-							{
-								GUILayout.MinHeight(50f)
-							}))
+							if (GUILayout.Button(" 1 m >", GUILayout.MinHeight(50f)))
 							{
 								MonoBehaviorSingleton<GameServer>.Instance.Cheat("boostEditExpirationTime", activeBoostData.BoostId, 60.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 							}
-							if (GUILayout.Button("1 h >", new GUILayoutOption[]
-							{
-								GUILayout.MinHeight(50f)
-							}))
+							if (GUILayout.Button("1 h >", GUILayout.MinHeight(50f)))
 							{
 								MonoBehaviorSingleton<GameServer>.Instance.Cheat("boostEditExpirationTime", activeBoostData.BoostId, 3600.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 							}
@@ -1122,17 +819,10 @@ public partial class CheatsScreen : GUI3DScreen
 				// Counts the active instances of this boost id. The lambda asks the server for the
 				// time again, once for each active boost.
 				int activeCount = GameData.Instance.PlayerData.ActiveBoosts.ActiveBoosts.FindAll((ActiveBoostData x) => x.IsActive(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) && x.BoostId == boost.Id).Count;
-				GUILayout.Label(boost.Id, new GUILayoutOption[]
-				{
-					GUILayout.Height(50f),
-					GUILayout.Width(400f)
-				});
+				GUILayout.Label(boost.Id, GUILayout.Height(50f), GUILayout.Width(400f));
 				// A label such as "(2 active)" appears only when the count is non-zero. The button
 				// activates one more instance each time.
-				if (GUILayout.Button("ACTIVATE" + ((activeCount != 0) ? ("\n(" + activeCount + " active)") : string.Empty), new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("ACTIVATE" + ((activeCount != 0) ? ("\n(" + activeCount + " active)") : string.Empty), GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("boostActivate", boost.Id, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
@@ -1143,66 +833,39 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditXpLevelGoldGemsHonorPointsEnergy:
 			GUILayout.Label("Edit Xp / Level / Gold / Gems / Honor Points / Energy", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			GUILayout.Label("XP: " + GameData.Instance.PlayerData.XP + " / " + GameData.Instance.PlayerData.NextLevelXP, new GUILayoutOption[]
-			{
-				GUILayout.Height(50f)
-			});
-			if (GUILayout.Button("+10", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			GUILayout.Label("XP: " + GameData.Instance.PlayerData.XP + " / " + GameData.Instance.PlayerData.NextLevelXP, GUILayout.Height(50f));
+			if (GUILayout.Button("+10", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addPlayerXp", 10.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("+100", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("+100", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addPlayerXp", 100.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("-10", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-10", GUILayout.MinHeight(50f)))
 			{
 				// The decrease by 10 never goes below level 0 (for example, level 7 becomes 0).
 				// The single steps of -1 and +1 are not clamped here.
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("playerSetLevel", Mathf.Max(GameData.Instance.PlayerData.Level - 10, 0).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("-1", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-1", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("playerSetLevel", (GameData.Instance.PlayerData.Level - 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			GUILayout.Label("Level: " + GameData.Instance.PlayerData.Level, new GUILayoutOption[]
-			{
-				GUILayout.Height(50f)
-			});
-			if (GUILayout.Button("+1", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			GUILayout.Label("Level: " + GameData.Instance.PlayerData.Level, GUILayout.Height(50f));
+			if (GUILayout.Button("+1", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("playerSetLevel", (GameData.Instance.PlayerData.Level + 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("+10", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("+10", GUILayout.MinHeight(50f)))
 			{
 				// The increase by 10 is capped at the level master list maximum. For example, with
 				// a max of 60, level 55 becomes 60.
@@ -1211,103 +874,58 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.EndHorizontal();
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("-100.000", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-100.000", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeGold", 100000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("-1.000", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-1.000", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeGold", 1000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			GUILayout.Label("Gold: " + GameData.Instance.PlayerData.Gold, new GUILayoutOption[]
-			{
-				GUILayout.Height(50f)
-			});
-			if (GUILayout.Button("+1.000", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			GUILayout.Label("Gold: " + GameData.Instance.PlayerData.Gold, GUILayout.Height(50f));
+			if (GUILayout.Button("+1.000", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addGold", 1000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("+100.000", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("+100.000", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addGold", 100000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("-10.000", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-10.000", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removePvpCurrency", 10000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("-100", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-100", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removePvpCurrency", 100.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			GUILayout.Label("PVP Currency: " + GameData.Instance.PlayerData.PvpCurrency, new GUILayoutOption[]
-			{
-				GUILayout.Height(50f)
-			});
-			if (GUILayout.Button("+100", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			GUILayout.Label("PVP Currency: " + GameData.Instance.PlayerData.PvpCurrency, GUILayout.Height(50f));
+			if (GUILayout.Button("+100", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addPvpCurrency", 100.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("+10.000", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("+10.000", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addPvpCurrency", 10000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("-10.000", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-10.000", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeGems", 10000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("-100", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-100", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeGems", 100.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			GUILayout.Label("Gems: " + GameData.Instance.PlayerData.Gems, new GUILayoutOption[]
-			{
-				GUILayout.Height(50f)
-			});
-			if (GUILayout.Button("+100", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			GUILayout.Label("Gems: " + GameData.Instance.PlayerData.Gems, GUILayout.Height(50f));
+			if (GUILayout.Button("+100", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addGems", 100.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("+10.000", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("+10.000", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addGems", 10000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
@@ -1315,10 +933,7 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 			// The decrease is sent only when energy is above 0. The check runs after the button,
 			// so the button is still drawn and laid out when it has no effect.
-			if (GUILayout.Button("<<", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}) && GameData.Instance.PlayerData.GetSinglePlayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) > 0)
+			if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && GameData.Instance.PlayerData.GetSinglePlayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) > 0)
 			{
 				// Energy is set as an absolute value computed from the current energy at server
 				// time, so each press is a step of one based on the energy regenerated so far.
@@ -1330,24 +945,14 @@ public partial class CheatsScreen : GUI3DScreen
 				GameData.Instance.PlayerData.GetSinglePlayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()),
 				" / ",
 				GameData.Instance.PlayerData.GetMaxEnergy()
-			}), new GUILayoutOption[]
-			{
-				GUILayout.Height(50f),
-				GUILayout.Width(400f)
-			});
-			if (GUILayout.Button(">>", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			}), GUILayout.Height(50f), GUILayout.Width(400f));
+			if (GUILayout.Button(">>", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setSinglePlayerEnergy", (GameData.Instance.PlayerData.GetSinglePlayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) + 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("<<", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}) && GameData.Instance.PlayerData.GetMultiplayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) > 0)
+			if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && GameData.Instance.PlayerData.GetMultiplayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) > 0)
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMultiplayerEnergy", (GameData.Instance.PlayerData.GetMultiplayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) - 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
@@ -1357,24 +962,14 @@ public partial class CheatsScreen : GUI3DScreen
 				GameData.Instance.PlayerData.GetMultiplayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()),
 				" / ",
 				GameData.Instance.PlayerData.GetMaxMultiplayerEnergy()
-			}), new GUILayoutOption[]
-			{
-				GUILayout.Height(50f),
-				GUILayout.Width(400f)
-			});
-			if (GUILayout.Button(">>", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			}), GUILayout.Height(50f), GUILayout.Width(400f));
+			if (GUILayout.Button(">>", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMultiplayerEnergy", (GameData.Instance.PlayerData.GetMultiplayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) + 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("<<", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("<<", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildEnergy", (GameData.Instance.PlayerData.GetGuildEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) - 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
@@ -1384,99 +979,56 @@ public partial class CheatsScreen : GUI3DScreen
 				GameData.Instance.PlayerData.GetGuildEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()),
 				" / ",
 				GameConstants.GuildMaxEnergy
-			}), new GUILayoutOption[]
-			{
-				GUILayout.Height(50f),
-				GUILayout.Width(400f)
-			});
-			if (GUILayout.Button(">>", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			}), GUILayout.Height(50f), GUILayout.Width(400f));
+			if (GUILayout.Button(">>", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildEnergy", (GameData.Instance.PlayerData.GetGuildEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) + 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("-100", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-100", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeHonorPoints", 100.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("-10", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-10", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeHonorPoints", 10.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("-1", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-1", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeHonorPoints", 1.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			GUILayout.Label("Honor Points: " + GameData.Instance.PlayerData.HonorPoints, new GUILayoutOption[]
-			{
-				GUILayout.Height(50f)
-			});
-			if (GUILayout.Button("+1", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			GUILayout.Label("Honor Points: " + GameData.Instance.PlayerData.HonorPoints, GUILayout.Height(50f));
+			if (GUILayout.Button("+1", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addHonorPoints", 1.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("+10", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("+10", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addHonorPoints", 10.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("+100", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("+100", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addHonorPoints", 100.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("-100", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-100", GUILayout.MinHeight(50f)))
 			{
 				// Transmutation points are set to an absolute value. Unlike the currencies above,
 				// there is no separate remove command, so the delta is applied on the client.
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setTransmutationPoints", (GameData.Instance.PlayerData.TransmutationPoints - 100).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("-1", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-1", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setTransmutationPoints", (GameData.Instance.PlayerData.TransmutationPoints - 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			GUILayout.Label("Transmutation Points: " + GameData.Instance.PlayerData.TransmutationPoints, new GUILayoutOption[]
-			{
-				GUILayout.Height(50f)
-			});
-			if (GUILayout.Button("+1", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			GUILayout.Label("Transmutation Points: " + GameData.Instance.PlayerData.TransmutationPoints, GUILayout.Height(50f));
+			if (GUILayout.Button("+1", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setTransmutationPoints", (GameData.Instance.PlayerData.TransmutationPoints + 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("+100", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("+100", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setTransmutationPoints", (GameData.Instance.PlayerData.TransmutationPoints + 100).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
@@ -1484,10 +1036,7 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditGuild:
 			GUILayout.Label("Edit Guild", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainGuild);
 			}
@@ -1498,49 +1047,28 @@ public partial class CheatsScreen : GUI3DScreen
 			else
 			{
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-				if (GUILayout.Button("-10.000", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-10.000", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeGuildCurrency", 10000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("-1.000", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-1.000", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeGuildCurrency", 1000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("-10", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-10", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeGuildCurrency", 10.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				GUILayout.Label("Guild Currency: " + GameData.Instance.PlayerData.GuildData.Currency, new GUILayoutOption[]
-				{
-					GUILayout.Height(50f)
-				});
-				if (GUILayout.Button("+10", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				GUILayout.Label("Guild Currency: " + GameData.Instance.PlayerData.GuildData.Currency, GUILayout.Height(50f));
+				if (GUILayout.Button("+10", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("addGuildCurrency", 10.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("+1.000", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("+1.000", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("addGuildCurrency", 1000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("+10.000", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("+10.000", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("addGuildCurrency", 10000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
@@ -1554,37 +1082,25 @@ public partial class CheatsScreen : GUI3DScreen
 				{
 					GuildMemberData guildMemberData = GameData.Instance.PlayerData.GuildData.Members[memberIndex];
 					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-					GUILayout.Label(guildMemberData.Name + " HP: " + guildMemberData.PowerRating, new GUILayoutOption[]
-					{
-						GUILayout.Height(50f)
-					});
+					GUILayout.Label(guildMemberData.Name + " HP: " + guildMemberData.PowerRating, GUILayout.Height(50f));
 					// The player's own entry gets an inert button in place of Remove. Its return
 					// value is ignored, so the row keeps the same layout.
 					if (guildMemberData.PlayerId != GameData.Instance.PlayerData.PlayerId)
 					{
-						if (GUILayout.Button("REMOVE", new GUILayoutOption[]
-						{
-							GUILayout.MinHeight(50f)
-						}))
+						if (GUILayout.Button("REMOVE", GUILayout.MinHeight(50f)))
 						{
 							MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeGuildPlayer", guildMemberData.PlayerId, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 						}
 					}
 					else
 					{
-						GUILayout.Button("PLAYER\n(can't remove)", new GUILayoutOption[]
-						{
-							GUILayout.MinHeight(50f)
-						});
+						GUILayout.Button("PLAYER\n(can't remove)", GUILayout.MinHeight(50f));
 					}
 					GUILayout.EndHorizontal();
 				}
 				// Fake players can be added only while the guild is under its member limit at the
 				// current server time.
-				if (GameData.Instance.PlayerData.GuildData.Members.Count < GameData.Instance.PlayerData.GuildData.GetMaxMembers(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) && GUILayout.Button("Add Fake Player", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GameData.Instance.PlayerData.GuildData.Members.Count < GameData.Instance.PlayerData.GuildData.GetMaxMembers(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) && GUILayout.Button("Add Fake Player", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("addGuildFakePlayer", GameData.Instance.PlayerData.GuildData.Id, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
@@ -1595,10 +1111,7 @@ public partial class CheatsScreen : GUI3DScreen
 		case CheatsScreen.Mode.EditGuildUpgrades:
 		{
 			GUILayout.Label("Edit Guild Upgrades", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainGuild);
 			}
@@ -1614,33 +1127,21 @@ public partial class CheatsScreen : GUI3DScreen
 				// upgradeEntry below from being null.
 				if (!string.IsNullOrEmpty(GameData.Instance.PlayerData.GuildData.LastUpgradeId) && MasterList<GuildUpgradeMasterList, GuildUpgradeEntry>.Instance.GetEntryByUpgradeIdAndLevel(GameData.Instance.PlayerData.GuildData.LastUpgradeId, GameData.Instance.PlayerData.GuildData.LastUpgradeLevel) != null && GameData.Instance.PlayerData.GuildData.LastUpgradeFinishTime > 0)
 				{
-					if (GUILayout.Button("-6 hours", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("-6 hours", GUILayout.MinHeight(50f)))
 					{
 						// Every time button sets an absolute finish time. The steps in seconds are
 						// 21600 = 6 h, 3600 = 1 h, 1800 = 30 min and 60 = 1 min.
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildLastUpgradeFinishTime", (GameData.Instance.PlayerData.GuildData.LastUpgradeFinishTime - 21600).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("-1 hour", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("-1 hour", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildLastUpgradeFinishTime", (GameData.Instance.PlayerData.GuildData.LastUpgradeFinishTime - 3600).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("-30 minutes", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("-30 minutes", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildLastUpgradeFinishTime", (GameData.Instance.PlayerData.GuildData.LastUpgradeFinishTime - 1800).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("-1 minute", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("-1 minute", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildLastUpgradeFinishTime", (GameData.Instance.PlayerData.GuildData.LastUpgradeFinishTime - 60).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
@@ -1655,35 +1156,20 @@ public partial class CheatsScreen : GUI3DScreen
 						(upgradeEntry.UpgradeLevel + 1).ToString(),
 						"\nRemaining Time: ",
 						DateUtil.FormatTimeToSmallDHMS(GameData.Instance.PlayerData.GuildData.LastUpgradeFinishTime - MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow())
-					}), new GUILayoutOption[]
-					{
-						GUILayout.Height(50f)
-					});
-					if (GUILayout.Button("+1 minute", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					}), GUILayout.Height(50f));
+					if (GUILayout.Button("+1 minute", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildLastUpgradeFinishTime", (GameData.Instance.PlayerData.GuildData.LastUpgradeFinishTime + 60).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("+30 minutes", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("+30 minutes", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildLastUpgradeFinishTime", (GameData.Instance.PlayerData.GuildData.LastUpgradeFinishTime + 1800).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("+1 hour", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("+1 hour", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildLastUpgradeFinishTime", (GameData.Instance.PlayerData.GuildData.LastUpgradeFinishTime + 3600).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("+6 hours", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("+6 hours", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildLastUpgradeFinishTime", (GameData.Instance.PlayerData.GuildData.LastUpgradeFinishTime + 21600).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
@@ -1703,24 +1189,14 @@ public partial class CheatsScreen : GUI3DScreen
 					GUILayout.Label("Upgrade " + upgradePair.Key, new GUILayoutOption[0]);
 					// The decrease is allowed down to level -1: when the bought level is 0,
 					// pressing sends -1.
-					if (GUILayout.Button("<<", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && boughtUpgradeLevel >= 0)
+					if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && boughtUpgradeLevel >= 0)
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildUpgradeBoughtLevel", upgradeId, (boughtUpgradeLevel - 1).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					GUILayout.Label("Level:" + boughtUpgradeLevel, new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(50f)
-					});
+					GUILayout.Label("Level:" + boughtUpgradeLevel, GUILayout.Height(50f), GUILayout.Width(50f));
 					// The increase stops at the last defined level. With 5 levels, the highest
 					// level that can be set is 4.
-					if (GUILayout.Button(">>", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && boughtUpgradeLevel + 1 < levelCount)
+					if (GUILayout.Button(">>", GUILayout.MinHeight(50f)) && boughtUpgradeLevel + 1 < levelCount)
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildUpgradeBoughtLevel", upgradeId, (boughtUpgradeLevel + 1).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
@@ -1738,10 +1214,7 @@ public partial class CheatsScreen : GUI3DScreen
 				(GameData.Instance.PlayerData.GuildData != null && GameData.Instance.PlayerData.GuildData.ActiveWarData != null) ? GameData.Instance.PlayerData.GuildData.ActiveWarData.Id : "NO ACTIVE WAR",
 				")"
 			}), new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainGuild);
 			}
@@ -1753,10 +1226,7 @@ public partial class CheatsScreen : GUI3DScreen
 			{
 				GUILayout.Label("Player isn't in any guild war!!", new GUILayoutOption[0]);
 			}
-			else if (GUILayout.Button("Delete War", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			else if (GUILayout.Button("Delete War", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("deleteGuildWar", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
@@ -1766,28 +1236,19 @@ public partial class CheatsScreen : GUI3DScreen
 				GUILayout.Label("State:", new GUILayoutOption[0]);
 				// The button for the current war state is drawn green and the others black.
 				GUI.backgroundColor = ((GameData.Instance.PlayerData.GuildData.ActiveWarData.State != GuildWarState.Preparation) ? Color.black : Color.green);
-				if (GUILayout.Button("Preparation", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("Preparation", GUILayout.MinHeight(50f)))
 				{
 					// The state is sent as its number (0, 1, 2 for the three buttons) together
 					// with the current state end time, so changing the state keeps the timer.
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildWarStateAndTime", 0.ToString(), GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
 				GUI.backgroundColor = ((GameData.Instance.PlayerData.GuildData.ActiveWarData.State != GuildWarState.War) ? Color.black : Color.green);
-				if (GUILayout.Button("War", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("War", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildWarStateAndTime", 1.ToString(), GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
 				GUI.backgroundColor = ((GameData.Instance.PlayerData.GuildData.ActiveWarData.State != GuildWarState.End) ? Color.black : Color.green);
-				if (GUILayout.Button("End", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("End", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildWarStateAndTime", 2.ToString(), GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
@@ -1796,65 +1257,38 @@ public partial class CheatsScreen : GUI3DScreen
 				// time buttons.
 				GUI.backgroundColor = Color.black;
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-				if (GUILayout.Button("-6 hours", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-6 hours", GUILayout.MinHeight(50f)))
 				{
 					// The time buttons resend the current state, cast to int, with a shifted end
 					// time, so only the time changes.
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildWarStateAndTime", ((int)GameData.Instance.PlayerData.GuildData.ActiveWarData.State).ToString(), (GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime - 21600).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("-1 hour", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-1 hour", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildWarStateAndTime", ((int)GameData.Instance.PlayerData.GuildData.ActiveWarData.State).ToString(), (GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime - 3600).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("-30 minutes", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-30 minutes", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildWarStateAndTime", ((int)GameData.Instance.PlayerData.GuildData.ActiveWarData.State).ToString(), (GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime - 1800).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("-1 minute", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-1 minute", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildWarStateAndTime", ((int)GameData.Instance.PlayerData.GuildData.ActiveWarData.State).ToString(), (GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime - 60).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				GUILayout.Label("Remaining State Time: " + DateUtil.FormatTimeToSmallDHMS(GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime - MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()), new GUILayoutOption[]
-				{
-					GUILayout.Height(50f)
-				});
-				if (GUILayout.Button("+1 minute", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				GUILayout.Label("Remaining State Time: " + DateUtil.FormatTimeToSmallDHMS(GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime - MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()), GUILayout.Height(50f));
+				if (GUILayout.Button("+1 minute", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildWarStateAndTime", ((int)GameData.Instance.PlayerData.GuildData.ActiveWarData.State).ToString(), (GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime + 60).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("+30 minutes", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("+30 minutes", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildWarStateAndTime", ((int)GameData.Instance.PlayerData.GuildData.ActiveWarData.State).ToString(), (GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime + 1800).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("+1 hour", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("+1 hour", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildWarStateAndTime", ((int)GameData.Instance.PlayerData.GuildData.ActiveWarData.State).ToString(), (GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime + 3600).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("+6 hours", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("+6 hours", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildWarStateAndTime", ((int)GameData.Instance.PlayerData.GuildData.ActiveWarData.State).ToString(), (GameData.Instance.PlayerData.GuildData.ActiveWarData.StateEndTime + 21600).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
@@ -1871,73 +1305,43 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditJoinGuildCooldownTime:
 			GUILayout.Label("Edit Join Guild Cooldown Time", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainGuild);
 			}
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("-6 hours", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-6 hours", GUILayout.MinHeight(50f)))
 			{
 				// The cooldown is driven by the time of the last join: moving that time earlier
 				// shortens the remaining cooldown, and moving it later lengthens it.
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setLastJoinGuildTime", (GameData.Instance.PlayerData.LastJoinGuildTime - 21600).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("-1 hour", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-1 hour", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setLastJoinGuildTime", (GameData.Instance.PlayerData.LastJoinGuildTime - 3600).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("-30 minutes", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-30 minutes", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setLastJoinGuildTime", (GameData.Instance.PlayerData.LastJoinGuildTime - 1800).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("-1 minute", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("-1 minute", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setLastJoinGuildTime", (GameData.Instance.PlayerData.LastJoinGuildTime - 60).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			GUILayout.Label("Join Guild Remaining Cooldown Time: " + DateUtil.FormatTimeToSmallDHMS(GameData.Instance.PlayerData.GetJoinGuildRemainingCooldownTime(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow())), new GUILayoutOption[]
-			{
-				GUILayout.Height(50f)
-			});
-			if (GUILayout.Button("+1 minute", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			GUILayout.Label("Join Guild Remaining Cooldown Time: " + DateUtil.FormatTimeToSmallDHMS(GameData.Instance.PlayerData.GetJoinGuildRemainingCooldownTime(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow())), GUILayout.Height(50f));
+			if (GUILayout.Button("+1 minute", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setLastJoinGuildTime", (GameData.Instance.PlayerData.LastJoinGuildTime + 60).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("+30 minutes", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("+30 minutes", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setLastJoinGuildTime", (GameData.Instance.PlayerData.LastJoinGuildTime + 1800).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("+1 hour", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("+1 hour", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setLastJoinGuildTime", (GameData.Instance.PlayerData.LastJoinGuildTime + 3600).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("+6 hours", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("+6 hours", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setLastJoinGuildTime", (GameData.Instance.PlayerData.LastJoinGuildTime + 21600).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
@@ -1945,10 +1349,7 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditStats:
 			GUILayout.Label("Edit Stats", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
@@ -2010,59 +1411,35 @@ public partial class CheatsScreen : GUI3DScreen
 		case CheatsScreen.Mode.EditMines:
 		{
 			GUILayout.Label("Edit Mines", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			if (GUILayout.Button("All Mines to 0%", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All Mines to 0%", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMinesFull", 0.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("All Mines to 20%", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All Mines to 20%", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMinesFull", 20.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("All Mines to 40%", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All Mines to 40%", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMinesFull", 40.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("All Mines to 60%", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All Mines to 60%", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMinesFull", 60.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("All Mines to 80%", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All Mines to 80%", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMinesFull", 80.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("All Mines to 98%", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All Mines to 98%", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMinesFull", 98.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GUILayout.Button("All Mines to 100%", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All Mines to 100%", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMinesFull", 100.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
@@ -2071,18 +1448,12 @@ public partial class CheatsScreen : GUI3DScreen
 		case CheatsScreen.Mode.EditResources:
 		{
 			GUILayout.Label("Edit Resources", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("All to 0", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All to 0", GUILayout.MinHeight(50f)))
 			{
 				// The foreach sends one removal for every resource above zero. The amount is read
 				// from local data, so it reflects the state before any of these commands are
@@ -2096,10 +1467,7 @@ public partial class CheatsScreen : GUI3DScreen
 					}
 				}
 			}
-			if (GUILayout.Button("All to 1", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All to 1", GUILayout.MinHeight(50f)))
 			{
 				foreach (ResourceEntry resourceEntry in MasterList<ResourceMasterList, ResourceEntry>.Instance.Entries)
 				{
@@ -2116,10 +1484,7 @@ public partial class CheatsScreen : GUI3DScreen
 					}
 				}
 			}
-			if (GUILayout.Button("All to 100.000", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All to 100.000", GUILayout.MinHeight(50f)))
 			{
 				foreach (ResourceEntry resourceEntry in MasterList<ResourceMasterList, ResourceEntry>.Instance.Entries)
 				{
@@ -2142,35 +1507,20 @@ public partial class CheatsScreen : GUI3DScreen
 			{
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
 				ResourceEntry entry = MasterList<ResourceMasterList, ResourceEntry>.Instance.Entries[resourceIndex];
-				if (GUILayout.Button("-1.000", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-1.000", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeResources", entry.Id, 1000.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("-1", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-1", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeResources", entry.Id, 1.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				GUILayout.Label(entry.Id + " : " + GameData.Instance.PlayerData.Inventory.GetResourcesAmount(entry.Id), new GUILayoutOption[]
-				{
-					GUILayout.Height(50f)
-				});
-				if (GUILayout.Button("+1", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				GUILayout.Label(entry.Id + " : " + GameData.Instance.PlayerData.Inventory.GetResourcesAmount(entry.Id), GUILayout.Height(50f));
+				if (GUILayout.Button("+1", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("addResources", entry.Id, 1.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("+1.000", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("+1.000", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("addResources", entry.Id, 1000.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
@@ -2182,10 +1532,7 @@ public partial class CheatsScreen : GUI3DScreen
 		}
 		case CheatsScreen.Mode.EditSquad:
 			GUILayout.Label("Edit Squad", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
@@ -2193,10 +1540,7 @@ public partial class CheatsScreen : GUI3DScreen
 			{
 				SquadData squadData = GameData.Instance.PlayerData.SquadData;
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-				if (GUILayout.Button("<<", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("<<", GUILayout.MinHeight(50f)))
 				{
 					// The capacity level changes only if the master list has an entry for the
 					// target level, so both ends of the level table are respected.
@@ -2215,10 +1559,7 @@ public partial class CheatsScreen : GUI3DScreen
 					"/",
 					squadData.BarracksCapacity
 				}), new GUILayoutOption[0]);
-				if (GUILayout.Button(">>", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button(">>", GUILayout.MinHeight(50f)))
 				{
 					int higherLevel = squadData.CapacityLevel + 1;
 					if (MasterList<SquadCapacityLevelMasterList, SquadCapacityLevelEntry>.Instance.GetEntryByLevel(higherLevel) != null)
@@ -2235,10 +1576,7 @@ public partial class CheatsScreen : GUI3DScreen
 					GUILayout.BeginHorizontal((heroIndex % 2 != 0) ? string.Empty : "TextField", new GUILayoutOption[0]);
 					HeroData heroData = GameData.Instance.PlayerData.SquadData.Heroes[heroIndex];
 					AvatarEntry parameters = heroData.Parameters;
-					if (GUILayout.Button("<<", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("<<", GUILayout.MinHeight(50f)))
 					{
 						// "<<" and ">>" cycle through hero types and pick the first avatar id of
 						// the type; "<" and ">" cycle through avatar ids within the current type.
@@ -2251,10 +1589,7 @@ public partial class CheatsScreen : GUI3DScreen
 						}
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetAvatarId", heroData.Id.ToString(), this.heroIdsByType[this.heroTypes[prevTypeIndex]][0], string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("<", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("<", GUILayout.MinHeight(50f)))
 					{
 						int prevAvatarIndex = this.heroIdsByType[parameters.BaseAvatarId].IndexOf(parameters.Id);
 						prevAvatarIndex--;
@@ -2275,24 +1610,13 @@ public partial class CheatsScreen : GUI3DScreen
 							heroData.Xp,
 							"/",
 							MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetEntryByQualityAndLevel(heroData.Quality, heroData.Level).NextLevelXp
-						}), new GUILayoutOption[]
-						{
-							GUILayout.Height(50f),
-							GUILayout.Width(100f)
-						});
+						}), GUILayout.Height(50f), GUILayout.Width(100f));
 					}
 					else
 					{
-						GUILayout.Label(heroData.AvatarId + "\n XP: " + heroData.Xp + "/ INVALID LEVEL", new GUILayoutOption[]
-						{
-							GUILayout.Height(50f),
-							GUILayout.Width(100f)
-						});
+						GUILayout.Label(heroData.AvatarId + "\n XP: " + heroData.Xp + "/ INVALID LEVEL", GUILayout.Height(50f), GUILayout.Width(100f));
 					}
-					if (GUILayout.Button(">", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button(">", GUILayout.MinHeight(50f)))
 					{
 						int nextAvatarIndex = this.heroIdsByType[parameters.BaseAvatarId].IndexOf(parameters.Id);
 						nextAvatarIndex++;
@@ -2302,10 +1626,7 @@ public partial class CheatsScreen : GUI3DScreen
 						}
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetAvatarId", heroData.Id.ToString(), this.heroIdsByType[parameters.BaseAvatarId][nextAvatarIndex], string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button(">>", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button(">>", GUILayout.MinHeight(50f)))
 					{
 						int nextTypeIndex = this.heroTypes.IndexOf(parameters.BaseAvatarId);
 						nextTypeIndex++;
@@ -2316,52 +1637,33 @@ public partial class CheatsScreen : GUI3DScreen
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetAvatarId", heroData.Id.ToString(), this.heroIdsByType[this.heroTypes[nextTypeIndex]][0], string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
 					GUILayout.Space(10f);
-					if (GUILayout.Button("min", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("min", GUILayout.MinHeight(50f)))
 					{
 						// Every level change is followed by resetting XP to 0, so the XP stays
 						// within the new level's range.
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetLevel", heroData.Id.ToString(), 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetXp", heroData.Id.ToString(), 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("<<", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && heroData.Level > 0)
+					if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && heroData.Level > 0)
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetLevel", heroData.Id.ToString(), (heroData.Level - 1).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetXp", heroData.Id.ToString(), 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
 					// Levels are stored from 0 and shown from 1, so a stored level of 4 appears as
 					// "Level 5".
-					GUILayout.Label("Level\n" + (heroData.Level + 1), new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(50f)
-					});
-					if (GUILayout.Button(">>", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && heroData.Level + 1 <= MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetMaxLevel(heroData.Quality))
+					GUILayout.Label("Level\n" + (heroData.Level + 1), GUILayout.Height(50f), GUILayout.Width(50f));
+					if (GUILayout.Button(">>", GUILayout.MinHeight(50f)) && heroData.Level + 1 <= MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetMaxLevel(heroData.Quality))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetLevel", heroData.Id.ToString(), (heroData.Level + 1).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetXp", heroData.Id.ToString(), 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("max", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("max", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetLevel", heroData.Id.ToString(), MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetMaxLevel(heroData.Quality).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetXp", heroData.Id.ToString(), 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
 					GUILayout.Space(10f);
-					if (GUILayout.Button("<<", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && heroData.Quality > HeroQuality.Quality1)
+					if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && heroData.Quality > HeroQuality.Quality1)
 					{
 						// The check after lowering quality compares against heroData.Quality, which the
 						// cheat command has already lowered in the local data when it was made.
@@ -2372,57 +1674,35 @@ public partial class CheatsScreen : GUI3DScreen
 							MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetXp", heroData.Id.ToString(), 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 						}
 					}
-					GUILayout.Label("Quality\n" + heroData.Quality, new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(50f)
-					});
-					if (GUILayout.Button(">>", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && heroData.HasNextQuality)
+					GUILayout.Label("Quality\n" + heroData.Quality, GUILayout.Height(50f), GUILayout.Width(50f));
+					if (GUILayout.Button(">>", GUILayout.MinHeight(50f)) && heroData.HasNextQuality)
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetQuality", heroData.Id.ToString(), ((int)(heroData.Quality + 1)).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
 					GUILayout.Space(10f);
-					if (GUILayout.Button("0\nXP", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("0\nXP", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetXp", heroData.Id.ToString(), 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("Half\nXP", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("Half\nXP", GUILayout.MinHeight(50f)))
 					{
 						// Half XP is half of the XP needed for the next level (for example 1000 /
 						// 2 = 500). Max XP is one below that value, 999, so the hero does not
 						// level up.
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetXp", heroData.Id.ToString(), (MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetEntryByQualityAndLevel(heroData.Quality, heroData.Level).NextLevelXp / 2).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("Max\nXP", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("Max\nXP", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetXp", heroData.Id.ToString(), (MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetEntryByQualityAndLevel(heroData.Quality, heroData.Level).NextLevelXp - 1).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
 					GUILayout.Space(10f);
 					// Removal is allowed only while the squad holds more than one hero, so it
 					// never becomes empty through this button.
-					if (GUILayout.Button("Remove", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && GameData.Instance.PlayerData.SquadData.Heroes.Count > 1)
+					if (GUILayout.Button("Remove", GUILayout.MinHeight(50f)) && GameData.Instance.PlayerData.SquadData.Heroes.Count > 1)
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroRemove", heroData.Id.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("Shiny?\n" + heroData.Shiny, new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("Shiny?\n" + heroData.Shiny, GUILayout.MinHeight(50f)))
 					{
 						// Shiny is changed on the local hero data only; unlike the other buttons,
 						// it sends no cheat command to the server.
@@ -2430,10 +1710,7 @@ public partial class CheatsScreen : GUI3DScreen
 					}
 					if (!string.IsNullOrEmpty(heroData.Parameters.AwakenId))
 					{
-						if (GUILayout.Button("Awake", new GUILayoutOption[]
-						{
-							GUILayout.MinHeight(50f)
-						}))
+						if (GUILayout.Button("Awake", GUILayout.MinHeight(50f)))
 						{
 							MonoBehaviorSingleton<GameServer>.Instance.Cheat("awakeHero", heroData.Id.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 						}
@@ -2443,24 +1720,15 @@ public partial class CheatsScreen : GUI3DScreen
 						// Heroes without an awaken id get a red, inert Awake button, so every row
 						// keeps the same layout.
 						GUI.color = Color.red;
-						GUILayout.Button("Awake", new GUILayoutOption[]
-						{
-							GUILayout.MinHeight(50f)
-						});
+						GUILayout.Button("Awake", GUILayout.MinHeight(50f));
 						GUI.color = Color.white;
 					}
-					if (GUILayout.Button("Runes", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("Runes", GUILayout.MinHeight(50f)))
 					{
 						this.selectedHero = heroData;
 						this.SwitchTo(CheatsScreen.Mode.EquipRunes);
 					}
-					if (GUILayout.Button("Skills", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("Skills", GUILayout.MinHeight(50f)))
 					{
 						this.selectedHero = heroData;
 						this.SwitchTo(CheatsScreen.Mode.EditSkills);
@@ -2469,10 +1737,7 @@ public partial class CheatsScreen : GUI3DScreen
 					GUILayout.EndHorizontal();
 				}
 				GUI.color = Color.white;
-				if (GameData.Instance.PlayerData.SquadData.CanAddHero() && GUILayout.Button("Add Hero", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GameData.Instance.PlayerData.SquadData.CanAddHero() && GUILayout.Button("Add Hero", GUILayout.MinHeight(50f)))
 				{
 					if (GameData.Instance.PlayerData.SquadData.Heroes.Count > 0)
 					{
@@ -2485,10 +1750,7 @@ public partial class CheatsScreen : GUI3DScreen
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroAdd", this.heroIdsByType[this.heroTypes[0]][0], 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
 				}
-				if (GUILayout.Button("Add until max", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("Add until max", GUILayout.MinHeight(50f)))
 				{
 					// The loop ends only when CanAddHero becomes false from local data. If issuing
 					// the cheat does not update that data, the loop will not end.
@@ -2504,10 +1766,7 @@ public partial class CheatsScreen : GUI3DScreen
 						}
 					}
 				}
-				if (GUILayout.Button("Set heroes at max level", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("Set heroes at max level", GUILayout.MinHeight(50f)))
 				{
 					foreach (HeroData squadHero in GameData.Instance.PlayerData.SquadData.Heroes)
 					{
@@ -2520,10 +1779,7 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditTrainingSquad:
 			GUILayout.Label("Edit Training Squad", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
@@ -2541,38 +1797,20 @@ public partial class CheatsScreen : GUI3DScreen
 					trainingHeroBySlot.Xp,
 					"/",
 					MasterList<AvatarLevelParametersMasterList, AvatarLevelParametersEntry>.Instance.GetEntryByQualityAndLevel(trainingHeroBySlot.Quality, trainingHeroBySlot.Level).NextLevelXp
-				}), new GUILayoutOption[]
-				{
-					GUILayout.Height(50f),
-					GUILayout.Width(100f)
-				});
+				}), GUILayout.Height(50f), GUILayout.Width(100f));
 				GUILayout.Space(10f);
-				GUILayout.Label("Level\n" + (trainingHeroBySlot.Level + 1), new GUILayoutOption[]
-				{
-					GUILayout.Height(50f),
-					GUILayout.Width(100f)
-				});
+				GUILayout.Label("Level\n" + (trainingHeroBySlot.Level + 1), GUILayout.Height(50f), GUILayout.Width(100f));
 				GUILayout.Space(10f);
-				GUILayout.Label("Slot\n" + trainingHeroData.TrainingSlot, new GUILayoutOption[]
-				{
-					GUILayout.Height(50f),
-					GUILayout.Width(100f)
-				});
+				GUILayout.Label("Slot\n" + trainingHeroData.TrainingSlot, GUILayout.Height(50f), GUILayout.Width(100f));
 				GUILayout.Space(10f);
-				if (GUILayout.Button("<<", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("<<", GUILayout.MinHeight(50f)))
 				{
 					// A positive amount sent to the forward-time cheat is paired with the "<<" and
 					// "<" buttons, and a negative amount with ">" and ">>". Steps are 3600 and 100
 					// seconds.
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("trainingHeroForwardTime", trainingHeroData.TrainingSlot.ToString(), 3600.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("<", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("<", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("trainingHeroForwardTime", trainingHeroData.TrainingSlot.ToString(), 100.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
@@ -2585,29 +1823,16 @@ public partial class CheatsScreen : GUI3DScreen
 					"Endtime\n",
 					(!isOverdue) ? string.Empty : "-",
 					DateUtil.FormatTimeToSmallDHMS(timeDifference)
-				}), new GUILayoutOption[]
-				{
-					GUILayout.Height(50f),
-					GUILayout.Width(100f)
-				});
-				if (GUILayout.Button(">", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				}), GUILayout.Height(50f), GUILayout.Width(100f));
+				if (GUILayout.Button(">", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("trainingHeroForwardTime", trainingHeroData.TrainingSlot.ToString(), (-100).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button(">>", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button(">>", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("trainingHeroForwardTime", trainingHeroData.TrainingSlot.ToString(), (-3600).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				if (GUILayout.Button("Remove", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("Remove", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("trainingHeroRemove", trainingHeroBySlot.Id.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
@@ -2618,41 +1843,26 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.TestTutorial:
 			GUILayout.Label("Test Tutorial", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
-			if (GUILayout.Button("Test Part 1 (Start)", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("Test Part 1 (Start)", GUILayout.MinHeight(50f)))
 			{
 				this.TestTutorial("TutorialStart", 0);
 			}
-			if (GUILayout.Button("Test Part 1b (Lollipop Battle)", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("Test Part 1b (Lollipop Battle)", GUILayout.MinHeight(50f)))
 			{
 				this.TestTutorial("TutorialStart", 1);
 			}
-			if (GUILayout.Button("Test Part 2 (Summoning)", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("Test Part 2 (Summoning)", GUILayout.MinHeight(50f)))
 			{
 				this.TestTutorial("TutorialStart", 2);
 			}
 			break;
 		case CheatsScreen.Mode.EditFinishedTutorials:
 			GUILayout.Label("Edit Finished Tutorials", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
@@ -2671,11 +1881,7 @@ public partial class CheatsScreen : GUI3DScreen
 						tutorialStepEntry.TutorialId,
 						" Finished: ",
 						GameData.Instance.PlayerData.IsTutorialFinished(tutorialStepEntry.TutorialId)
-					}), new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(400f)
-					});
+					}), GUILayout.Height(50f), GUILayout.Width(400f));
 					if (GameData.Instance.PlayerData.IsTutorialFinished(tutorialStepEntry.TutorialId))
 					{
 						GUI.backgroundColor = Color.green;
@@ -2686,10 +1892,7 @@ public partial class CheatsScreen : GUI3DScreen
 					}
 					// Each button sends its command only when the state would change; the green
 					// one marks the current state.
-					if (GUILayout.Button("FINISHED", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && !GameData.Instance.PlayerData.IsTutorialFinished(tutorialStepEntry.TutorialId))
+					if (GUILayout.Button("FINISHED", GUILayout.MinHeight(50f)) && !GameData.Instance.PlayerData.IsTutorialFinished(tutorialStepEntry.TutorialId))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setTutorialFinished", tutorialStepEntry.TutorialId, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
@@ -2701,10 +1904,7 @@ public partial class CheatsScreen : GUI3DScreen
 					{
 						GUI.backgroundColor = Color.black;
 					}
-					if (GUILayout.Button("NOT FINISHED", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && GameData.Instance.PlayerData.IsTutorialFinished(tutorialStepEntry.TutorialId))
+					if (GUILayout.Button("NOT FINISHED", GUILayout.MinHeight(50f)) && GameData.Instance.PlayerData.IsTutorialFinished(tutorialStepEntry.TutorialId))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setTutorialNotFinished", tutorialStepEntry.TutorialId, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
@@ -2718,26 +1918,17 @@ public partial class CheatsScreen : GUI3DScreen
 		case CheatsScreen.Mode.CrashGame:
 		{
 			GUILayout.Label("Crash Game", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
-			if (GUILayout.Button("Throw NullReferenceException", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("Throw NullReferenceException", GUILayout.MinHeight(50f)))
 			{
 				// Pressing this throws straight out of OnGUI on purpose, so the crash path of the
 				// game can be exercised; nothing after it in this frame runs.
 				throw new NullReferenceException();
 			}
-			if (GUILayout.Button("Divide by zero", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("Divide by zero", GUILayout.MinHeight(50f)))
 			{
 				// The divisor is built from a variable and decremented rather than written as a
 				// literal zero, because a constant integer division by zero is rejected at compile
@@ -2752,28 +1943,19 @@ public partial class CheatsScreen : GUI3DScreen
 		}
 		case CheatsScreen.Mode.EditCampaignProgress:
 			GUILayout.Label("Edit Campaign Progress", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("All to not won", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All to not won", GUILayout.MinHeight(50f)))
 			{
 				foreach (SinglePlayerEntry singlePlayer in MasterList<SinglePlayerMasterList, SinglePlayerEntry>.Instance.Entries)
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setSinglePlayerWonCount", singlePlayer.Id, 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
 			}
-			if (GUILayout.Button("All to won", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All to won", GUILayout.MinHeight(50f)))
 			{
 				foreach (SinglePlayerEntry singlePlayer in MasterList<SinglePlayerMasterList, SinglePlayerEntry>.Instance.Entries)
 				{
@@ -2791,10 +1973,7 @@ public partial class CheatsScreen : GUI3DScreen
 				{
 					bool won = GameData.Instance.PlayerData.SinglePlayerProgress.GetWon(singlePlayerEntry.Id);
 					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-					if (GUILayout.Button("<<", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && won)
+					if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && won)
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setSinglePlayerWonCount", singlePlayerEntry.Id, 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
@@ -2804,15 +1983,8 @@ public partial class CheatsScreen : GUI3DScreen
 						singlePlayerEntry.Id,
 						" - Won: ",
 						won
-					}), new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(400f)
-					});
-					if (GUILayout.Button(">>", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}) && !won)
+					}), GUILayout.Height(50f), GUILayout.Width(400f));
+					if (GUILayout.Button(">>", GUILayout.MinHeight(50f)) && !won)
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setSinglePlayerWonCount", singlePlayerEntry.Id, 1.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
@@ -2825,10 +1997,7 @@ public partial class CheatsScreen : GUI3DScreen
 		case CheatsScreen.Mode.EditQuestProgress:
 		{
 			GUILayout.Label("Edit Quest Progress", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
@@ -2837,26 +2006,17 @@ public partial class CheatsScreen : GUI3DScreen
 			{
 				int wonCount = GameData.Instance.PlayerData.QuestProgress.GetWonCount(GameData.Instance.ActiveQuest.Id, GameData.Instance.PlayerData.QuestProgress.GetDifficulty(GameData.Instance.ActiveQuest.Id));
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-				if (GUILayout.Button("-100", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-100", GUILayout.MinHeight(50f)))
 				{
 					// Decreases are clamped at 0 (for example, 7 - 10 becomes 0); increases are
 					// not capped here.
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setActiveQuestWonCount", Mathf.Max(wonCount - 100, 0).ToString(), string.Empty, string.Empty, questTimeNow, null);
 				}
-				if (GUILayout.Button("-10", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-10", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setActiveQuestWonCount", Mathf.Max(wonCount - 10, 0).ToString(), string.Empty, string.Empty, questTimeNow, null);
 				}
-				if (GUILayout.Button("-1", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-1", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setActiveQuestWonCount", Mathf.Max(wonCount - 1, 0).ToString(), string.Empty, string.Empty, questTimeNow, null);
 				}
@@ -2870,29 +2030,16 @@ public partial class CheatsScreen : GUI3DScreen
 					wonCount,
 					" of ",
 					GameData.Instance.ActiveQuest.Template.GetMaxWonCount()
-				}), new GUILayoutOption[]
-				{
-					GUILayout.Height(50f),
-					GUILayout.Width(400f)
-				});
-				if (GUILayout.Button("+1", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				}), GUILayout.Height(50f), GUILayout.Width(400f));
+				if (GUILayout.Button("+1", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setActiveQuestWonCount", (wonCount + 1).ToString(), string.Empty, string.Empty, questTimeNow, null);
 				}
-				if (GUILayout.Button("+10", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("+10", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setActiveQuestWonCount", (wonCount + 10).ToString(), string.Empty, string.Empty, questTimeNow, null);
 				}
-				if (GUILayout.Button("+100", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("+100", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setActiveQuestWonCount", (wonCount + 100).ToString(), string.Empty, string.Empty, questTimeNow, null);
 				}
@@ -2906,18 +2053,12 @@ public partial class CheatsScreen : GUI3DScreen
 		}
 		case CheatsScreen.Mode.EditMissionProgress:
 			GUILayout.Label("Edit Mission Progress", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("Clear ALL", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("Clear ALL", GUILayout.MinHeight(50f)))
 			{
 				foreach (MissionEntry mission in MasterList<MissionMasterList, MissionEntry>.Instance.Entries)
 				{
@@ -2926,20 +2067,14 @@ public partial class CheatsScreen : GUI3DScreen
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMissionProgress", mission.Id, (-2).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
 			}
-			if (GUILayout.Button("All to UNLOCKED", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All to UNLOCKED", GUILayout.MinHeight(50f)))
 			{
 				foreach (MissionEntry mission in MasterList<MissionMasterList, MissionEntry>.Instance.Entries)
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMissionProgress", mission.Id, 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
 			}
-			if (GUILayout.Button("All to CLAIMED", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("All to CLAIMED", GUILayout.MinHeight(50f)))
 			{
 				foreach (MissionEntry mission in MasterList<MissionMasterList, MissionEntry>.Instance.Entries)
 				{
@@ -2952,10 +2087,7 @@ public partial class CheatsScreen : GUI3DScreen
 			{
 				int startingValue = GameData.Instance.PlayerData.MissionsProgress.GetStartingValue(mission.Id);
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-				if (GUILayout.Button("<<", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}) && startingValue > 0)
+				if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && startingValue > 0)
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMissionProgress", mission.Id, (startingValue - 1).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
@@ -2965,15 +2097,8 @@ public partial class CheatsScreen : GUI3DScreen
 					mission.Id,
 					" - Starting Value: ",
 					startingValue
-				}), new GUILayoutOption[]
-				{
-					GUILayout.Height(50f),
-					GUILayout.Width(400f)
-				});
-				if (GUILayout.Button(">>", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				}), GUILayout.Height(50f), GUILayout.Width(400f));
+				if (GUILayout.Button(">>", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMissionProgress", mission.Id, (startingValue + 1).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
@@ -2984,54 +2109,30 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditFriends:
 			GUILayout.Label("Edit Friends", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
-			if (GUILayout.Button("Reset friends help", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight((float)minHeight)
-			}))
+			if (GUILayout.Button("Reset friends help", GUILayout.MinHeight((float)minHeight)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("clearFriendsHelp", string.Empty, string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			break;
 		case CheatsScreen.Mode.EditDailyRewards:
 			GUILayout.Label("Edit daily rewards", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			GUILayout.Label("Change Time:", new GUILayoutOption[]
-			{
-				GUILayout.Width(50f)
-			});
-			if (GUILayout.Button("<<", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f),
-				GUILayout.Width(50f)
-			}))
+			GUILayout.Label("Change Time:", GUILayout.Width(50f));
+			if (GUILayout.Button("<<", GUILayout.MinHeight(50f), GUILayout.Width(50f)))
 			{
 				// Each step moves the daily reward time by 86400 seconds, which is one day.
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("dailyRewardChangeTime", (-GameServerConstants.SecondsInDay).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			GUILayout.Label("LastRewardDate" + DateUtil.ConvertToDateTime(GameData.Instance.PlayerData.DailyRewardData.lastRewardTime), new GUILayoutOption[]
-			{
-				GUILayout.Height(50f),
-				GUILayout.Width(100f)
-			});
-			if (GUILayout.Button(">>", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f),
-				GUILayout.Width(50f)
-			}))
+			GUILayout.Label("LastRewardDate" + DateUtil.ConvertToDateTime(GameData.Instance.PlayerData.DailyRewardData.lastRewardTime), GUILayout.Height(50f), GUILayout.Width(100f));
+			if (GUILayout.Button(">>", GUILayout.MinHeight(50f), GUILayout.Width(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("dailyRewardChangeTime", GameServerConstants.SecondsInDay.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
@@ -3039,27 +2140,18 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditSummonScrolls:
 			GUILayout.Label("Edit Summon Scrolls", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GUILayout.Button("<<", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("<<", GUILayout.MinHeight(50f)))
 			{
 				// Both arrows do the same thing: they send the negation of the current flag.
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setFirstGemScrollUsed", (!GameData.Instance.PlayerData.firstTimeGemScrollUsed).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.Label("First time Gem Scroll used: " + GameData.Instance.PlayerData.firstTimeGemScrollUsed, new GUILayoutOption[0]);
-			if (GUILayout.Button(">>", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button(">>", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setFirstGemScrollUsed", (!GameData.Instance.PlayerData.firstTimeGemScrollUsed).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
@@ -3072,28 +2164,16 @@ public partial class CheatsScreen : GUI3DScreen
 				if (summonScrollsEntry.NeedScroll)
 				{
 					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-					if (GUILayout.Button("-1", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("-1", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeScrolls", summonScrollsEntry.Id, 1.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					GUILayout.Label(summonScrollsEntry.Id + " : " + GameData.Instance.PlayerData.Inventory.GetScrollsAmount(summonScrollsEntry.Id), new GUILayoutOption[]
-					{
-						GUILayout.Height(50f)
-					});
-					if (GUILayout.Button("+1", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					GUILayout.Label(summonScrollsEntry.Id + " : " + GameData.Instance.PlayerData.Inventory.GetScrollsAmount(summonScrollsEntry.Id), GUILayout.Height(50f));
+					if (GUILayout.Button("+1", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("addScrolls", summonScrollsEntry.Id, 1.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("Use", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f)
-					}))
+					if (GUILayout.Button("Use", GUILayout.MinHeight(50f)))
 					{
 						// Summoning goes through the normal summon call rather than a cheat, and
 						// only when the player is allowed to summon; otherwise a warning is
@@ -3116,10 +2196,7 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditLuckyStones:
 			GUILayout.Label("Edit Lucky Stones", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
@@ -3129,21 +2206,12 @@ public partial class CheatsScreen : GUI3DScreen
 			{
 				LuckyStoneEntry luckyStoneEntry = MasterList<LuckyStonesMasterList, LuckyStoneEntry>.Instance.Entries[stoneIndex];
 				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-				if (GUILayout.Button("-1", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				if (GUILayout.Button("-1", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeLuckyStones", luckyStoneEntry.Id, 1.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				GUILayout.Label(luckyStoneEntry.Id + " : " + GameData.Instance.PlayerData.Inventory.GetLuckyStonesAmount(luckyStoneEntry.Id), new GUILayoutOption[]
-				{
-					GUILayout.Height(50f)
-				});
-				if (GUILayout.Button("+1", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}))
+				GUILayout.Label(luckyStoneEntry.Id + " : " + GameData.Instance.PlayerData.Inventory.GetLuckyStonesAmount(luckyStoneEntry.Id), GUILayout.Height(50f));
+				if (GUILayout.Button("+1", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("addLuckyStones", luckyStoneEntry.Id, 1.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
@@ -3156,27 +2224,18 @@ public partial class CheatsScreen : GUI3DScreen
 		case CheatsScreen.Mode.EditRunes:
 		{
 			GUILayout.Label("Edit Runes", new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
 			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			if (GameData.Instance.PlayerData.SquadData.CanAddRune() && GUILayout.Button("Add 1 Rune", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GameData.Instance.PlayerData.SquadData.CanAddRune() && GUILayout.Button("Add 1 Rune", GUILayout.MinHeight(50f)))
 			{
 				// Every rune added here uses the first main stat entry and the first set from the
 				// master lists, unawakened.
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("runeAdd", MasterList<RuneMainStatsMasterList, RuneMainStatEntry>.Instance.Entries[0].Id, MasterList<RuneSetMasterList, RuneSetEntry>.Instance.Entries[0].Id, false.ToString(), MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			if (GameData.Instance.PlayerData.SquadData.CanAddRune() && GUILayout.Button("Add 10 Runes", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GameData.Instance.PlayerData.SquadData.CanAddRune() && GUILayout.Button("Add 10 Runes", GUILayout.MinHeight(50f)))
 			{
 				// Up to 10 runes are added, stopping early once the rune limit is reached.
 				for (int added = 0; added < 10; added++)
@@ -3188,20 +2247,14 @@ public partial class CheatsScreen : GUI3DScreen
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("runeAdd", MasterList<RuneMainStatsMasterList, RuneMainStatEntry>.Instance.Entries[0].Id, MasterList<RuneSetMasterList, RuneSetEntry>.Instance.Entries[0].Id, false.ToString(), MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
 			}
-			if (GUILayout.Button("Add until max", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("Add until max", GUILayout.MinHeight(50f)))
 			{
 				while (GameData.Instance.PlayerData.SquadData.CanAddRune())
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("runeAdd", MasterList<RuneMainStatsMasterList, RuneMainStatEntry>.Instance.Entries[0].Id, MasterList<RuneSetMasterList, RuneSetEntry>.Instance.Entries[0].Id, false.ToString(), MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
 			}
-			if (GameData.Instance.PlayerData.SquadData.CanAddRune() && GUILayout.Button("Add 1 Rune of Each Type", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GameData.Instance.PlayerData.SquadData.CanAddRune() && GUILayout.Button("Add 1 Rune of Each Type", GUILayout.MinHeight(50f)))
 			{
 				// Main stats are reduced to unique slot/stat pairs, keeping the first entry of
 				// each pair. Each pair is added once for every set, first awakened (pass 0) and
@@ -3229,10 +2282,7 @@ public partial class CheatsScreen : GUI3DScreen
 					}
 				}
 			}
-			if (GUILayout.Button("Remove All Runes", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			}))
+			if (GUILayout.Button("Remove All Runes", GUILayout.MinHeight(50f)))
 			{
 				// The rune list is copied before looping, so the removals cannot change the
 				// collection being iterated.
@@ -3260,11 +2310,7 @@ public partial class CheatsScreen : GUI3DScreen
 					GUILayout.BeginHorizontal((runeIndex % 2 != 0) ? string.Empty : "TextField", new GUILayoutOption[0]);
 					RuneData rune = GameData.Instance.PlayerData.SquadData.Runes[runeIndex];
 					RuneMainStatEntry runeMainAttribute = MasterList<RuneMainStatsMasterList, RuneMainStatEntry>.Instance.GetEntryById(rune.MainStat.entryId);
-					GUILayout.Label("RuneId\n" + rune.Id, new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(50f)
-					});
+					GUILayout.Label("RuneId\n" + rune.Id, GUILayout.Height(50f), GUILayout.Width(50f));
 					GUILayout.Space(10f);
 					// Constant modifiers are shown as a plain number; other types get a "%"
 					// suffix.
@@ -3276,11 +2322,7 @@ public partial class CheatsScreen : GUI3DScreen
 							rune.MainStat.StatId,
 							" + ",
 							rune.MainStat.GetValue(rune.level)
-						}), new GUILayoutOption[]
-						{
-							GUILayout.Height(50f),
-							GUILayout.Width(100f)
-						});
+						}), GUILayout.Height(50f), GUILayout.Width(100f));
 					}
 					else
 					{
@@ -3291,18 +2333,10 @@ public partial class CheatsScreen : GUI3DScreen
 							" + ",
 							rune.MainStat.GetValue(rune.level),
 							"%"
-						}), new GUILayoutOption[]
-						{
-							GUILayout.Height(50f),
-							GUILayout.Width(100f)
-						});
+						}), GUILayout.Height(50f), GUILayout.Width(100f));
 					}
 					GUILayout.Space(10f);
-					if (GUILayout.Button("<<", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f),
-						GUILayout.Width(50f)
-					}))
+					if (GUILayout.Button("<<", GUILayout.MinHeight(50f), GUILayout.Width(50f)))
 					{
 						// The set cycles with wrap-around. If the rune's set is not in the master
 						// list, FindIndex returns -1; stepping back then wraps to the last set,
@@ -3316,16 +2350,8 @@ public partial class CheatsScreen : GUI3DScreen
 						RuneSetEntry prevSet = MasterList<RuneSetMasterList, RuneSetEntry>.Instance.Entries[prevSetIndex];
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("runeEditSet", rune.Id.ToString(), prevSet.Id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					GUILayout.Label("Set\n" + rune.runeSet, new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(50f)
-					});
-					if (GUILayout.Button(">>", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f),
-						GUILayout.Width(50f)
-					}))
+					GUILayout.Label("Set\n" + rune.runeSet, GUILayout.Height(50f), GUILayout.Width(50f));
+					if (GUILayout.Button(">>", GUILayout.MinHeight(50f), GUILayout.Width(50f)))
 					{
 						int nextSetIndex = MasterList<RuneSetMasterList, RuneSetEntry>.Instance.Entries.FindIndex((RuneSetEntry obj) => obj.Id == rune.runeSet);
 						nextSetIndex++;
@@ -3336,11 +2362,7 @@ public partial class CheatsScreen : GUI3DScreen
 						RuneSetEntry nextSet = MasterList<RuneSetMasterList, RuneSetEntry>.Instance.Entries[nextSetIndex];
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("runeEditSet", rune.Id.ToString(), nextSet.Id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					if (GUILayout.Button("<<", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f),
-						GUILayout.Width(50f)
-					}))
+					if (GUILayout.Button("<<", GUILayout.MinHeight(50f), GUILayout.Width(50f)))
 					{
 						// The slot is clamped to 0..RunesSlotsCount-1 and nothing is sent at an
 						// end. Changing slot picks the first main stat registered for the target
@@ -3357,16 +2379,8 @@ public partial class CheatsScreen : GUI3DScreen
 							MonoBehaviorSingleton<GameServer>.Instance.Cheat("runeEditMainStat", rune.Id.ToString(), prevSlotEntry.Id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 						}
 					}
-					GUILayout.Label("Slot\n" + rune.slot, new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(50f)
-					});
-					if (GUILayout.Button(">>", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f),
-						GUILayout.Width(50f)
-					}))
+					GUILayout.Label("Slot\n" + rune.slot, GUILayout.Height(50f), GUILayout.Width(50f));
+					if (GUILayout.Button(">>", GUILayout.MinHeight(50f), GUILayout.Width(50f)))
 					{
 						int nextSlot = Mathf.Clamp(rune.slot + 1, 0, GameConstants.RunesSlotsCount - 1);
 						if (nextSlot != rune.slot)
@@ -3381,11 +2395,7 @@ public partial class CheatsScreen : GUI3DScreen
 						}
 					}
 					GUILayout.Space(10f);
-					if (GUILayout.Button("<<", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f),
-						GUILayout.Width(50f)
-					}))
+					if (GUILayout.Button("<<", GUILayout.MinHeight(50f), GUILayout.Width(50f)))
 					{
 						// The quality is clamped to 0..RunesMaxQuality-1. The main stat entry is
 						// looked up again for the same slot and stat at the new quality.
@@ -3396,16 +2406,8 @@ public partial class CheatsScreen : GUI3DScreen
 							MonoBehaviorSingleton<GameServer>.Instance.Cheat("runeEditMainStat", rune.Id.ToString(), lowerQualityEntry.Id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 						}
 					}
-					GUILayout.Label("Quality\n" + rune.quality, new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(50f)
-					});
-					if (GUILayout.Button(">>", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f),
-						GUILayout.Width(50f)
-					}))
+					GUILayout.Label("Quality\n" + rune.quality, GUILayout.Height(50f), GUILayout.Width(50f));
+					if (GUILayout.Button(">>", GUILayout.MinHeight(50f), GUILayout.Width(50f)))
 					{
 						int higherQuality = Mathf.Clamp(rune.quality + 1, 0, GameConstants.RunesMaxQuality - 1);
 						if (higherQuality != rune.quality)
@@ -3415,26 +2417,14 @@ public partial class CheatsScreen : GUI3DScreen
 						}
 					}
 					GUILayout.Space(10f);
-					if (GUILayout.Button("<<", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f),
-						GUILayout.Width(50f)
-					}))
+					if (GUILayout.Button("<<", GUILayout.MinHeight(50f), GUILayout.Width(50f)))
 					{
 						// "<<" on the level resets the rune. ">>" adds a single level, and only
 						// while the rune is below its max level.
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("runeReset", rune.Id.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					GUILayout.Label("Level\n" + rune.level, new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(50f)
-					});
-					if (GUILayout.Button(">>", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f),
-						GUILayout.Width(50f)
-					}))
+					GUILayout.Label("Level\n" + rune.level, GUILayout.Height(50f), GUILayout.Width(50f));
+					if (GUILayout.Button(">>", GUILayout.MinHeight(50f), GUILayout.Width(50f)))
 					{
 						if (!rune.IsMaxLevel)
 						{
@@ -3442,11 +2432,7 @@ public partial class CheatsScreen : GUI3DScreen
 						}
 					}
 					GUILayout.Space(10f);
-					if (GUILayout.Button("<<", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f),
-						GUILayout.Width(50f)
-					}) && this.runeMainStatsPerSlot[rune.slot].Count > 0)
+					if (GUILayout.Button("<<", GUILayout.MinHeight(50f), GUILayout.Width(50f)) && this.runeMainStatsPerSlot[rune.slot].Count > 0)
 					{
 						// The main stat cycles through the stats allowed for the rune's slot, with
 						// wrap-around at both ends.
@@ -3459,16 +2445,8 @@ public partial class CheatsScreen : GUI3DScreen
 						RuneMainStatEntry prevStatEntry = MasterList<RuneMainStatsMasterList, RuneMainStatEntry>.Instance.GetEntryByParameters(rune.slot, rune.quality, this.runeMainStatsPerSlot[rune.slot][prevStatIndex]);
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("runeEditMainStat", rune.Id.ToString(), prevStatEntry.Id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
-					GUILayout.Label("Main Stat:\n" + runeMainAttribute.StatId, new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(100f)
-					});
-					if (GUILayout.Button(">>", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f),
-						GUILayout.Width(50f)
-					}) && this.runeMainStatsPerSlot[rune.slot].Count > 0)
+					GUILayout.Label("Main Stat:\n" + runeMainAttribute.StatId, GUILayout.Height(50f), GUILayout.Width(100f));
+					if (GUILayout.Button(">>", GUILayout.MinHeight(50f), GUILayout.Width(50f)) && this.runeMainStatsPerSlot[rune.slot].Count > 0)
 					{
 						int nextStatIndex = this.runeMainStatsPerSlot[rune.slot].FindIndex((string obj) => obj == runeMainAttribute.StatId);
 						nextStatIndex++;
@@ -3480,17 +2458,9 @@ public partial class CheatsScreen : GUI3DScreen
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("runeEditMainStat", rune.Id.ToString(), nextStatEntry.Id, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
 					GUILayout.Space(10f);
-					GUILayout.Label("StatEntry\n" + runeMainAttribute.Id, new GUILayoutOption[]
-					{
-						GUILayout.Height(50f),
-						GUILayout.Width(100f)
-					});
+					GUILayout.Label("StatEntry\n" + runeMainAttribute.Id, GUILayout.Height(50f), GUILayout.Width(100f));
 					GUILayout.Space(10f);
-					if (GUILayout.Button("Remove", new GUILayoutOption[]
-					{
-						GUILayout.MinHeight(50f),
-						GUILayout.Width(75f)
-					}))
+					if (GUILayout.Button("Remove", GUILayout.MinHeight(50f), GUILayout.Width(75f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("runeRemove", rune.Id.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 					}
@@ -3512,10 +2482,7 @@ public partial class CheatsScreen : GUI3DScreen
 				" ",
 				this.selectedHero.Name
 			}), new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditSquad);
 			}
@@ -3532,18 +2499,12 @@ public partial class CheatsScreen : GUI3DScreen
 				" ",
 				this.selectedHero.Name
 			}), new GUILayoutOption[0]);
-			if (GUILayout.Button("Return", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(100f)
-			}))
+			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditSquad);
 			}
 			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
-			GUILayout.Label("Skills", new GUILayoutOption[]
-			{
-				GUILayout.MinHeight(50f)
-			});
+			GUILayout.Label("Skills", GUILayout.MinHeight(50f));
 			// Skill levels are stored from 0 and shown from 1. An increase is allowed only while
 			// level + 1 stays below MaxLevel; for example, with a MaxLevel of 5, stored levels
 			// stop at 4.
@@ -3553,22 +2514,12 @@ public partial class CheatsScreen : GUI3DScreen
 				GUI.backgroundColor = ((skillIndex % 2 != 0) ? Color.white : new Color(1f, 1f, 1f, 0.75f));
 				GUILayout.BeginHorizontal((skillIndex % 2 != 0) ? string.Empty : "TextField", new GUILayoutOption[0]);
 				int skillLevel = this.selectedHero.GetSkillLevel(skillEntry.Id);
-				if (GUILayout.Button("<<", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}) && skillLevel > 0)
+				if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && skillLevel > 0)
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetSkillLevel", this.selectedHero.Id.ToString(), skillEntry.Id, (skillLevel - 1).ToString(), MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
-				GUILayout.Label(skillEntry.Id + " Level: " + (skillLevel + 1), new GUILayoutOption[]
-				{
-					GUILayout.Height(50f),
-					GUILayout.Width(400f)
-				});
-				if (GUILayout.Button(">>", new GUILayoutOption[]
-				{
-					GUILayout.MinHeight(50f)
-				}) && skillLevel + 1 < skillEntry.MaxLevel)
+				GUILayout.Label(skillEntry.Id + " Level: " + (skillLevel + 1), GUILayout.Height(50f), GUILayout.Width(400f));
+				if (GUILayout.Button(">>", GUILayout.MinHeight(50f)) && skillLevel + 1 < skillEntry.MaxLevel)
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("heroSetSkillLevel", this.selectedHero.Id.ToString(), skillEntry.Id, (skillLevel + 1).ToString(), MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 				}
