@@ -241,16 +241,14 @@ public class CampaignSelectorScreen : GUI3DScreenWithParameters<CampaignSelector
 		this.mapContainer.position = new Vector3(this.targetPosition.Value.x, this.targetPosition.Value.y, 0);
 
 		Rect mapRect = GUI3DRectUtils.GetWorldCornersRect(this.mapContainer);
-		float mappWidth = mapRect.width;
-		float mappHeight = mapRect.height;
-		// Despite the names, bottomLeft is the top-right screen corner in world space and
-		// bottomRight the bottom-left.
-		Vector2 bottomLeft = cam.ScreenToWorldPoint( new Vector2(Screen.width, Screen.height) );
-		Vector2 bottomRight = cam.ScreenToWorldPoint( Vector2.zero );
+		float mapWidth = mapRect.width;
+		float mapHeight = mapRect.height;
+		Vector2 topRight = cam.ScreenToWorldPoint( new Vector2(Screen.width, Screen.height) );
+		Vector2 bottomLeft = cam.ScreenToWorldPoint( Vector2.zero );
 
 		// When the view is wider than the map there is nothing to pan, so the map is pinned to its
 		// original position.
-		if(bottomLeft.x-bottomRight.x > mappWidth) {
+		if(topRight.x-bottomLeft.x > mapWidth) {
 			this.mapContainer.position = this.originalMapPosition;
 			this.targetPosition.Target = this.originalMapPosition;
 			this.targetPosition.Value = this.originalMapPosition;
@@ -260,18 +258,18 @@ public class CampaignSelectorScreen : GUI3DScreenWithParameters<CampaignSelector
 		Vector3 currentPos = this.mapContainer.position;
 		// Clamps so the map's half-width always covers the view's edges; the same bounds are
 		// applied to position, target and smoothed value so none can drift out.
-		currentPos.x = Mathf.Clamp(currentPos.x, bottomLeft.x - mappWidth/2, bottomRight.x + mappWidth/2);
-		currentPos.y = Mathf.Clamp(currentPos.y, bottomLeft.y - mappHeight/2, bottomRight.y + mappHeight/2);
+		currentPos.x = Mathf.Clamp(currentPos.x, topRight.x - mapWidth/2, bottomLeft.x + mapWidth/2);
+		currentPos.y = Mathf.Clamp(currentPos.y, topRight.y - mapHeight/2, bottomLeft.y + mapHeight/2);
 		this.mapContainer.position = currentPos;
 
 		Vector3 targetPos = this.targetPosition.Target;
-		targetPos.x = Mathf.Clamp(targetPos.x, bottomLeft.x - mappWidth/2, bottomRight.x + mappWidth/2);
-		targetPos.y = Mathf.Clamp(targetPos.y, bottomLeft.y - mappHeight/2, bottomRight.y + mappHeight/2);
+		targetPos.x = Mathf.Clamp(targetPos.x, topRight.x - mapWidth/2, bottomLeft.x + mapWidth/2);
+		targetPos.y = Mathf.Clamp(targetPos.y, topRight.y - mapHeight/2, bottomLeft.y + mapHeight/2);
 		this.targetPosition.Target = targetPos;
 
 		Vector3 valuePos = this.targetPosition.Value;
-		valuePos.x = Mathf.Clamp(valuePos.x, bottomLeft.x - mappWidth/2, bottomRight.x + mappWidth/2);
-		valuePos.y = Mathf.Clamp(valuePos.y, bottomLeft.y - mappHeight/2, bottomRight.y + mappHeight/2);
+		valuePos.x = Mathf.Clamp(valuePos.x, topRight.x - mapWidth/2, bottomLeft.x + mapWidth/2);
+		valuePos.y = Mathf.Clamp(valuePos.y, topRight.y - mapHeight/2, bottomLeft.y + mapHeight/2);
 		// Writes Value only when clamping changed it, leaving the smoothing untouched otherwise.
 		if(valuePos != this.targetPosition.Value) {
 			this.targetPosition.Value = valuePos;
