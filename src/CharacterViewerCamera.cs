@@ -40,19 +40,18 @@ public class CharacterViewerCamera : MonoBehaviour
 
 	public virtual Vector3 GetCameraPosition()
 	{
-		float hr = verticalAngle.Value;
-		float vr = horizontalAngle.Value;
-		// Spherical coordinates with Y up: hr is the polar angle, vr the azimuth, despite the
-		// names.
-		Vector3 relative = new Vector3(Mathf.Sin(hr) * Mathf.Cos(vr), Mathf.Cos(hr), Mathf.Sin(hr) * Mathf.Sin(vr)) * cameraOrbitRadius.Value;
+		float polarAngle = verticalAngle.Value;
+		float azimuth = horizontalAngle.Value;
+		// Spherical coordinates with Y up.
+		Vector3 relative = new Vector3(Mathf.Sin(polarAngle) * Mathf.Cos(azimuth), Mathf.Cos(polarAngle), Mathf.Sin(polarAngle) * Mathf.Sin(azimuth)) * cameraOrbitRadius.Value;
 		return relative;
 	}
 
 	public virtual Quaternion GetCameraRotation()
 	{
-		float hr = verticalAngle.Value;
-		float vr = horizontalAngle.Value;
-		Vector3 relative = new Vector3(Mathf.Sin(hr) * Mathf.Cos(vr), Mathf.Cos(hr), Mathf.Sin(hr) * Mathf.Sin(vr)) * cameraOrbitRadius.Value;
+		float polarAngle = verticalAngle.Value;
+		float azimuth = horizontalAngle.Value;
+		Vector3 relative = new Vector3(Mathf.Sin(polarAngle) * Mathf.Cos(azimuth), Mathf.Cos(polarAngle), Mathf.Sin(polarAngle) * Mathf.Sin(azimuth)) * cameraOrbitRadius.Value;
 		// Looks from the offset back toward the target.
 		return Quaternion.LookRotation(-relative.normalized);
 	}
