@@ -130,11 +130,9 @@ public class CollectionScreen : GUI3DScreenWithParameters<GUI3DScreenParameters>
 
 	public void ShowHeroes(bool refreshPortraits=true)
 	{
-		// The two counters look swapped by name: totalAmount counts unlocked heroes and
-		// ownedCounter counts every hero shown. Their tag order stays unlocked then shown.
 		List<string> heroesAvatar = GameData.Instance.PlayerData.Collection.AvatarIds;
-		int totalAmount = 0;
-		int ownedCounter = 0;
+		int unlockedCount = 0;
+		int shownCount = 0;
 		for (int i=0; i<heroGUIList.Count; ++i)
 		{
 			HeroGUI currentHero = heroGUIList[i];
@@ -142,14 +140,14 @@ public class CollectionScreen : GUI3DScreenWithParameters<GUI3DScreenParameters>
 			{
 				currentHero.gameObject.SetActive(true);
 				bool unlocked = heroesAvatar.Contains(currentHero.HeroData.AvatarId);
-				ownedCounter++;
+				shownCount++;
 				
 				if (refreshPortraits)
 					currentHero.RefreshPortrait();
 				
 				if (unlocked)
 				{
-					totalAmount++;
+					unlockedCount++;
 					currentHero.SetEnabledColor();
 				}
 				else
@@ -163,7 +161,7 @@ public class CollectionScreen : GUI3DScreenWithParameters<GUI3DScreenParameters>
 			}
 		}
 		
-		progressionText.SetTags(new object[]{totalAmount,ownedCounter});
+		progressionText.SetTags(new object[]{unlockedCount,shownCount});
 	}
 
 	/// <summary>
