@@ -322,7 +322,7 @@ public abstract class GameBattleMode
 			entity.startingValues.Add( new TurnBattleSimulation.AttributeValue( simulationConfiguration.attributeDefinitions.DamageAttribute, hero.Damage ) );
 			entity.startingValues.Add( new TurnBattleSimulation.AttributeValue( simulationConfiguration.attributeDefinitions.DefenseAttribute, hero.Defense ) );
 			entity.startingValues.Add( new TurnBattleSimulation.AttributeValue( simulationConfiguration.attributeDefinitions.ActionPointsRecoveryPerTurnAttribute, hero.Speed ) );
-			entity.startingValues.Add( new TurnBattleSimulation.AttributeValue( simulationConfiguration.attributeDefinitions.CriticalChangeAttribute, hero.CriticalChance ) );
+			entity.startingValues.Add( new TurnBattleSimulation.AttributeValue( simulationConfiguration.attributeDefinitions.CriticalChanceAttribute, hero.CriticalChance ) );
 			entity.startingValues.Add( new TurnBattleSimulation.AttributeValue( simulationConfiguration.attributeDefinitions.CriticalDamageAttribute, hero.CriticalDamage ) );
 
 			for( int skillIndex = 0; skillIndex < hero.Parameters.ActiveSkills.Count; skillIndex++ )

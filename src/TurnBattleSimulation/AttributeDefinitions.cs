@@ -182,10 +182,7 @@ namespace TurnBattleSimulation
 			}
 		}
 		
-		/// <summary>
-		/// Returns the critical chance attribute despite the property's spelling.
-		/// </summary>
-		public Attribute CriticalChangeAttribute {
+		public Attribute CriticalChanceAttribute {
 			get {
 				return criticalChanceAttribute;
 			}

@@ -364,7 +364,7 @@ namespace TurnBattleSimulation
                 //only consider damage critical if target is an enemy, even if entity is confused
                 return false;
             }
-            return this.Simulation.Random.Range(0, 100) < GetAttributeValue(this.Simulation.AttributeDefinitions.CriticalChangeAttribute);
+            return this.Simulation.Random.Range(0, 100) < GetAttributeValue(this.Simulation.AttributeDefinitions.CriticalChanceAttribute);
         }
 
         public int GetDamageAgainst(Entity target, bool critical)
