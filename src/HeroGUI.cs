@@ -47,12 +47,12 @@ public class HeroGUI : GUI3DScrollListItem<HeroData>
 		if (button is HoldButton)
 		{
 			HoldButton hButton = (HoldButton)button;
-			hButton.AddOnHoldCallback(OnHoldButton);
+			hButton.SetOnHoldCallback(OnHoldButton);
 		}
 		else if (button is HoldTutorialButton)
 		{
 			HoldTutorialButton hTutorialButton = (HoldTutorialButton)button;
-			hTutorialButton.AddOnHoldCallback(OnHoldButton);
+			hTutorialButton.SetOnHoldCallback(OnHoldButton);
 		}
 		// Records the designer colours so SetEnabledColor can restore them after a disabled tint.
 		if (graphicsToTint.Length > 0)

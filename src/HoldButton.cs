@@ -65,13 +65,13 @@ public class HoldButton : Button
 	}
 
 	/// <summary>Sets the callback of a completed hold (replacing the one before).</summary>
-	public void AddOnHoldCallback(Action callback)
+	public void SetOnHoldCallback(Action callback)
 	{
 		holdCallback = callback;
 	}
 
 	/// <summary>Sets the callback of a press (replacing the one before).</summary>
-	public void AddOnPointerDownCallback(Action callback)
+	public void SetOnPointerDownCallback(Action callback)
 	{
 		onPointerDownCallback = callback;
 	}

@@ -102,15 +102,13 @@ public class HoldTutorialButton : TutorialButton {
 		holding = false;
 	}
 
-	///<summary>Adds the on hold callback, which is called fired when the button has been held the necessary time.</summary>
-	public void AddOnHoldCallback(System.Action callback) {
-		// Replaces any earlier callback instead of adding to it, despite the name.
+	///<summary>Sets the on hold callback, which is called fired when the button has been held the necessary time.</summary>
+	public void SetOnHoldCallback(System.Action callback) {
 		holdCallback = callback;
 	}
 	
-	/// <summary>Adds the on pointer down callback, which is called fired when the button has detected a Pointer Down.</summary>
-	public void AddOnPointerDownCallback(System.Action callback) {
-		// Replaces any earlier callback. Only one pointer-down handler is kept.
+	/// <summary>Sets the on pointer down callback, which is called fired when the button has detected a Pointer Down.</summary>
+	public void SetOnPointerDownCallback(System.Action callback) {
 		onPointerDownCallback = callback;
 	}
 }

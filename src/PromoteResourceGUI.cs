@@ -12,7 +12,7 @@ public class PromoteResourceGUI : MonoBehaviour
 
 	public void Awake()
 	{
-		holdButton.AddOnPointerDownCallback(OnButtonPointerDown);
+		holdButton.SetOnPointerDownCallback(OnButtonPointerDown);
 	}
 
     /// <summary>

@@ -30,7 +30,7 @@ public class SkillButton : MonoBehaviour
 
 		// The pointer-down callback only fires when the assigned button is a HoldButton.
 		var holdButton = button as HoldButton;
-		if(holdButton != null) holdButton.AddOnPointerDownCallback(OnPointerDown);
+		if(holdButton != null) holdButton.SetOnPointerDownCallback(OnPointerDown);
 	}
 
 	void OnClick()
