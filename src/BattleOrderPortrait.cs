@@ -83,8 +83,8 @@ public class BattleOrderPortrait : MonoBehaviour
             {
                 // The sine is mapped to 0..1 and then scaled, so the alpha of the highlight swings
                 // between 0 and 0.65.
-                float num = Mathf.Sin(timer) * 0.5f + 0.5f;
-                im.a = num * 0.65f;
+                float pulse = Mathf.Sin(timer) * 0.5f + 0.5f;
+                im.a = pulse * 0.65f;
                 timer += Time.deltaTime * 2;
             }
             currentTurnImage.color = im;

@@ -52,13 +52,13 @@ public class GuildMembersTab : GuildScreenTab
 				// then into the actions container's parent space, so the menu opens beside the
 				// tapped row.
 				var guildMemberListItem = guildMembersScrollList.GetItemFromDataItem(guildMember);
-				var current = MonoBehaviorSingleton<GUI3DManager>.Instance.GetParentCanvasCamera(guildMemberListItem.gameObject);
+				var canvasCamera = MonoBehaviorSingleton<GUI3DManager>.Instance.GetParentCanvasCamera(guildMemberListItem.gameObject);
 				var wp = guildMemberListItem.transform.position;
-				var guiPos = (Vector2)current.WorldToScreenPoint(wp);
+				var guiPos = (Vector2)canvasCamera.WorldToScreenPoint(wp);
 				Vector2 localpoint;
 				// If the point cannot be mapped the menu stays hidden.
 				if(RectTransformUtility.ScreenPointToLocalPointInRectangle(actionsContainer.transform.parent.GetComponent<RectTransform>(), guiPos,
-				                                                           current, out localpoint))
+				                                                           canvasCamera, out localpoint))
 				{
 					actionsContainer.gameObject.SetActive(true);
 					actionsContainer.anchoredPosition = new Vector2(localpoint.x, localpoint.y);
