@@ -1501,21 +1501,21 @@ namespace ScriptLanguage.Compiler
                         // full object variable node.
                         if (opLexType == Lexem.LexTypeEnum.LEX_OP_ASSIGN_ADDITION)
                         {
-                            SyntTree node3 = new SyntTree();
-                            node3.Type = SyntTree.SyntTypeEnum.SYNT_OP_ADDITION;
-                            node3.ReturnType = root.ReturnType;
-                            node3.AddChild(root);
-                            node3.AddChild(rightNode);
-                            rightNode = node3;
+                            SyntTree additionNode = new SyntTree();
+                            additionNode.Type = SyntTree.SyntTypeEnum.SYNT_OP_ADDITION;
+                            additionNode.ReturnType = root.ReturnType;
+                            additionNode.AddChild(root);
+                            additionNode.AddChild(rightNode);
+                            rightNode = additionNode;
                         }
                         else if (opLexType == Lexem.LexTypeEnum.LEX_OP_ASSIGN_SUBTRACTION)
                         {
-                            SyntTree node3 = new SyntTree();
-                            node3.Type = SyntTree.SyntTypeEnum.SYNT_OP_SUBTRACT;
-                            node3.ReturnType = root.ReturnType;
-                            node3.AddChild(root);
-                            node3.AddChild(rightNode);
-                            rightNode = node3;
+                            SyntTree subtractionNode = new SyntTree();
+                            subtractionNode.Type = SyntTree.SyntTypeEnum.SYNT_OP_SUBTRACT;
+                            subtractionNode.ReturnType = root.ReturnType;
+                            subtractionNode.AddChild(root);
+                            subtractionNode.AddChild(rightNode);
+                            rightNode = subtractionNode;
                         }
 
                         nTmp.AddChild(rightNode);
