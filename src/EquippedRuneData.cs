@@ -19,8 +19,7 @@ public class EquippedRuneData {
         if (jsonObj == null) return null;
         // Any non-null object that is not a Hashtable throws on this cast. Missing keys become 0.
         Hashtable ht = (Hashtable)jsonObj;
-        EquippedRuneData eqRune = new EquippedRuneData(MiniJSONUtils.GetInt32(ht, "slot", 0), MiniJSONUtils.GetInt32(ht, "runeId", 0));
-        return eqRune;
+        return new EquippedRuneData(MiniJSONUtils.GetInt32(ht, "slot", 0), MiniJSONUtils.GetInt32(ht, "runeId", 0));
     }
 
     public static List<EquippedRuneData> FromJsonArray(object jsonObj) {

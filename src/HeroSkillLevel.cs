@@ -21,8 +21,7 @@ public class HeroSkillLevel
             return null;
         }
         Hashtable hash = (Hashtable)jsonObj;
-        HeroSkillLevel heroSkillLevel = new HeroSkillLevel(MiniJSONUtils.GetString(hash, "skillId", string.Empty), MiniJSONUtils.GetInt32(hash, "level", 0));
-        return heroSkillLevel;
+        return new HeroSkillLevel(MiniJSONUtils.GetString(hash, "skillId", string.Empty), MiniJSONUtils.GetInt32(hash, "level", 0));
     }
     public static List<HeroSkillLevel> FromJsonArray(object jsonObj)
     {

@@ -76,7 +76,6 @@ public class MultiplayerBattleData : BattleData
 
     public Hashtable ToJson()
     {
-        Hashtable json = new Hashtable();
-        return json;
+        return new Hashtable();
     }
 }

@@ -106,12 +106,10 @@ public class QuestTemplateData {
         QuestType questType = (QuestType)MiniJSONUtils.GetInt32(ht, "QuestType", 0);
         switch (questType) {
             case QuestType.Arena: {
-                QuestTemplateArenaData entry = QuestTemplateArenaData.FromJson(jsonObj);
-                return entry;
+                return QuestTemplateArenaData.FromJson(jsonObj);
             }
             case QuestType.Crusade: {
-                QuestTemplateCrusadeData entry = QuestTemplateCrusadeData.FromJson(jsonObj);
-                return entry;
+                return QuestTemplateCrusadeData.FromJson(jsonObj);
             }
             default: {
                 return null;

@@ -45,7 +45,6 @@ public class TransmutationPrizesMasterList : MasterList<TransmutationPrizesMaste
 	
 	public string GetDescriptionForTier(int tier)
 	{
-		string description = string.Empty;
-		return description;
+		return string.Empty;
 	}
 }
