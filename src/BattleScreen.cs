@@ -900,8 +900,7 @@ public class BattleScreen : SimulationSafeView
 			return ui.bossEntityButton;
 		}
 
-		EntityButtonUI button = ui.entityButtons.Find(x => x.Entity == entityView.Entity);
-		return button;
+		return ui.entityButtons.Find(x => x.Entity == entityView.Entity);
 	}
 
 	public static void RemoveEntityEffect(EntityView entityView, EntityEffect effect)

@@ -25,8 +25,7 @@ public class CmdCreateMultiplayerBattleData : CmdCreateBattleData
             if (!string.IsNullOrEmpty(data))
             {
                 object jsonNode = MiniJSON.jsonDecode(data);
-                MultiplayerBattleData result = MultiplayerBattleData.FromJson(jsonNode);
-                return result;
+                return MultiplayerBattleData.FromJson(jsonNode);
             }
         }
 

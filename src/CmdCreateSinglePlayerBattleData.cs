@@ -27,8 +27,7 @@ public class CmdCreateSinglePlayerBattleData : CmdCreateBattleData
             if (!string.IsNullOrEmpty(data))
             {
                 object jsonNode = MiniJSON.jsonDecode(data);
-                SinglePlayerBattleData result = SinglePlayerBattleData.FromJson(jsonNode);
-                return result;
+                return SinglePlayerBattleData.FromJson(jsonNode);
             }
         }
 

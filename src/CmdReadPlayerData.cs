@@ -18,8 +18,7 @@ public class CmdReadPlayerData : GameServerCommand
             if (!string.IsNullOrEmpty(playerDataJsonData))
             {
                 object playerDataObject = MiniJSON.jsonDecode(playerDataJsonData);
-                PlayerData data = PlayerData.FromJson(playerDataObject);
-                return data;
+                return PlayerData.FromJson(playerDataObject);
             }
         }
         // Returns null when data is missing or empty, so callers must check it.

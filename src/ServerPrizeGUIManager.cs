@@ -72,8 +72,7 @@ public class ServerPrizeGUIManager : MonoBehaviorSingleton<ServerPrizeGUIManager
 			}
 		}		
 		PoolGameObject go = serverPrizePool.Retrieve();
-		ServerPrizeGUI _serverPrizeGUI = go.GetComponent<ServerPrizeGUI>();		
-		return _serverPrizeGUI;
+		return go.GetComponent<ServerPrizeGUI>();
 	}
 
 	/// <summary>

@@ -64,8 +64,7 @@ public class ScriptLanguageUtils {
         if (parser.GenSyntTree(out syntTree, ref errors))
         {
             // if there are no errors, start generating code
-            ProgramDefinition programDefinition = codeGenerator.GenerateCode(syntTree, id);
-            return programDefinition;
+            return codeGenerator.GenerateCode(syntTree, id);
         }
         else
         {
