@@ -8,7 +8,7 @@ public class ShopCoinsTab : ShopTab
 	protected override void OnShow()
 	{
 		// Only entries marked ShowInShop whose tab is Gold appear here.
-		var entriesToShow = MasterList<ShopMasterList, ShopEntry>.Instance.Entries.FindAll(obj => obj.ShowInShop && obj.GetShopScreenTabIndex() == ShopScreenTabIndex.Gold);
+		var entriesToShow = MasterList<ShopMasterList, ShopEntry>.Instance.Entries.FindAll(shopEntry => shopEntry.ShowInShop && shopEntry.GetShopScreenTabIndex() == ShopScreenTabIndex.Gold);
 		coinsScrollList.Init(entriesToShow, OnBuyButtonClicked);
 		coinsScrollList.ResetScroll();
 	}

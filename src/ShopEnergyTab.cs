@@ -8,7 +8,7 @@ public class ShopEnergyTab : ShopTab
 	protected override void OnShow()
 	{
 		// Only entries marked ShowInShop whose tab is Energy appear here.
-		var entriesToShow = MasterList<ShopMasterList, ShopEntry>.Instance.Entries.FindAll(obj => obj.ShowInShop && obj.GetShopScreenTabIndex() == ShopScreenTabIndex.Energy);
+		var entriesToShow = MasterList<ShopMasterList, ShopEntry>.Instance.Entries.FindAll(shopEntry => shopEntry.ShowInShop && shopEntry.GetShopScreenTabIndex() == ShopScreenTabIndex.Energy);
 		energyScollList.Init(entriesToShow, OnBuyButtonClicked);
 		energyScollList.ResetScroll();
 	}

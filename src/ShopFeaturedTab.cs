@@ -37,7 +37,7 @@ public class ShopFeaturedTab : ShopTab
 			}
 		}
 
-		var shopEntries = MasterList<ShopMasterList, ShopEntry>.Instance.Entries.FindAll(obj => obj.ShowInShop);
+		var shopEntries = MasterList<ShopMasterList, ShopEntry>.Instance.Entries.FindAll(shopEntry => shopEntry.ShowInShop);
 		// An entry counts as featured while GetLimitedTimeSale returns a sale at the server time.
 		var saleEntries = shopEntries.FindAll(x => x.GetLimitedTimeSale(serverTime) != null);
 		foreach (var entry in saleEntries)

@@ -19,7 +19,7 @@ public class ShopGemsTab : ShopTab
 
 	protected override void OnShow()
 	{
-		var entriesToShow = MasterList<ShopMasterList, ShopEntry>.Instance.Entries.FindAll(obj => obj.ShowInShop && obj.GetShopScreenTabIndex() == ShopScreenTabIndex.Gems);
+		var entriesToShow = MasterList<ShopMasterList, ShopEntry>.Instance.Entries.FindAll(shopEntry => shopEntry.ShowInShop && shopEntry.GetShopScreenTabIndex() == ShopScreenTabIndex.Gems);
 		// The offer wall is added only after the ad network has finished initializing.
 		if (!MonoBehaviorSingleton<AdNetworkManager>.Instance.Initializing)
 		{
