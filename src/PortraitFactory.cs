@@ -36,12 +36,12 @@ public class PortraitFactory : MonoBehaviorSingleton<PortraitFactory>
         AvatarEntry entry = MasterList<AvatarMasterList, AvatarEntry>.Instance.GetEntryById(avatarId);
         if (entry != null)
         {
-            GameObject obj = MonoBehaviorSingleton<HeroFactory>.Instance.GetHeroPrefab(entry.Model, entry.Id, false);
-            if (obj)
+            GameObject heroPrefab = MonoBehaviorSingleton<HeroFactory>.Instance.GetHeroPrefab(entry.Model, entry.Id, false);
+            if (heroPrefab)
             {
                 // If no faction matches, it falls through to the generic prefab's own
                 // AvatarViewInfo portrait.
-                if (obj == MonoBehaviorSingleton<HeroFactory>.Instance.genericHeroPrefab)
+                if (heroPrefab == MonoBehaviorSingleton<HeroFactory>.Instance.genericHeroPrefab)
                 {
                     for (int i = 0; i < genericHeroPortraits.Length; ++i)
                     {
@@ -52,7 +52,7 @@ public class PortraitFactory : MonoBehaviorSingleton<PortraitFactory>
                     }
                 }
 
-                AvatarViewInfo avatarInfo = obj.GetComponent<AvatarViewInfo>();
+                AvatarViewInfo avatarInfo = heroPrefab.GetComponent<AvatarViewInfo>();
                 if (avatarInfo && avatarInfo.portrait)
                 {
                     return avatarInfo.portrait;

@@ -289,7 +289,7 @@ public class ResultScreen : GUI3DScreen {
             return false;
         var runes = new List<RuneData>();
         if (GameData.Instance.PlayerData.SquadData.Runes != null) {
-            runes = GameData.Instance.PlayerData.SquadData.Runes.FindAll(obj => !GameData.Instance.PlayerData.SquadData.IsRuneEquipped(obj));
+            runes = GameData.Instance.PlayerData.SquadData.Runes.FindAll(rune => !GameData.Instance.PlayerData.SquadData.IsRuneEquipped(rune));
         }
         return runes.Count >= GameConstants.MaxRunes;
     }

@@ -200,9 +200,9 @@ public class TeamHeroInfoRuneTab : TeamHeroInfoTab
 			if (setFilter.value != 0) runeSet = MasterList<RuneSetMasterList, RuneSetEntry>.Instance.Entries[setFilterIndex - 1].Id;
 
 			// Only runes not equipped on any hero are listed.
-			runesToShow = GameData.Instance.PlayerData.SquadData.Runes.FindAll(obj => !GameData.Instance.PlayerData.SquadData.IsRuneEquipped(obj) && 
-														(showAll || (slot == obj.slot)) &&
-														( (runeSet == string.Empty) || (runeSet == obj.runeSet)) );
+			runesToShow = GameData.Instance.PlayerData.SquadData.Runes.FindAll(rune => !GameData.Instance.PlayerData.SquadData.IsRuneEquipped(rune) && 
+														(showAll || (slot == rune.slot)) &&
+														( (runeSet == string.Empty) || (runeSet == rune.runeSet)) );
 		}
 		return runesToShow;
 	}
