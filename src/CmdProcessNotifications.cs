@@ -24,10 +24,10 @@ public class CmdProcessNotifications : GameServerCommand
         List<PlayerNotificationResponseData> responses = new List<PlayerNotificationResponseData>();
         if (responseParameters.ContainsKey("processResponseArray"))
         {
-            string temp = (string)responseParameters["processResponseArray"];
-            if (!string.IsNullOrEmpty(temp))
+            string processResponseJson = (string)responseParameters["processResponseArray"];
+            if (!string.IsNullOrEmpty(processResponseJson))
             {
-                object processResponse = MiniJSON.jsonDecode(temp);
+                object processResponse = MiniJSON.jsonDecode(processResponseJson);
                 responses = PlayerNotificationResponseData.FromJsonArray((ArrayList)processResponse);
                 foreach (PlayerNotificationResponseData resp in responses)
                 {

@@ -14,10 +14,10 @@ public class CmdUpdateNotifications : GameServerCommand
         List<PlayerNotificationData> newNotifications = null;
         if (responseParameters.ContainsKey("notifications"))
         {
-            string temp = (string)responseParameters["notifications"];
-            if (!string.IsNullOrEmpty(temp))
+            string notificationsJson = (string)responseParameters["notifications"];
+            if (!string.IsNullOrEmpty(notificationsJson))
             {
-                object json = MiniJSON.jsonDecode(temp);
+                object json = MiniJSON.jsonDecode(notificationsJson);
                 newNotifications = PlayerNotificationData.FromJsonArray(json);
                 if (newNotifications != null)
                 {
