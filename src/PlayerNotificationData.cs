@@ -265,25 +265,25 @@ public class PlayerNotificationData {
         if (!(jsonObj is Hashtable))
             return null;
 
-        Hashtable dictionary = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
         // Guild, Friend and AttackData are parsed from an empty table when their keys are missing,
         // but guildHelpRequestResponse uses a null default.
         return new PlayerNotificationData {
-            Id = MiniJSONUtils.GetString(dictionary, "id", string.Empty),
-            PlayerId = MiniJSONUtils.GetString(dictionary, "playerId", string.Empty),
-            NotificationType = (PlayerNotificationType)MiniJSONUtils.GetInt32(dictionary, "notificationType"),
-            title = MiniJSONUtils.GetString(dictionary, "title", string.Empty),
-            notificationText = MiniJSONUtils.GetString(dictionary, "notificationText", string.Empty),
-            notificationImageURL = MiniJSONUtils.GetString(dictionary, "notificationImageURL", string.Empty),
-            notificationURL = MiniJSONUtils.GetString(dictionary, "notificationURL", string.Empty).Trim(),
-            localizations = PlayerNotificationLocalizationData.FromJsonArray(MiniJSONUtils.GetArrayList(dictionary, "localization", new ArrayList())).ToArray(),
-            Prizes = ServerPrizeData.FromJsonArray(MiniJSONUtils.GetArrayList(dictionary, "prizes", new ArrayList())),
-            Guild = PlayerNotificationGuildData.FromJson(MiniJSONUtils.GetJson(dictionary, "guild", new Hashtable())),
-            Friend = FriendData.FromJson(MiniJSONUtils.GetJson(dictionary, "friend", new Hashtable())),
-            ExpirationTime = MiniJSONUtils.GetInt32(dictionary, "expirationTime"),
-            AttackData = MultiplayerBattleData.FromJson(MiniJSONUtils.GetJson(dictionary, "attackData", new Hashtable())),
-            GuildHelpRequestResponse = GuildHelpRequestResponseData.FromJson(MiniJSONUtils.GetJson(dictionary, "guildHelpRequestResponse", null)),
-            CreationTime = MiniJSONUtils.GetInt32(dictionary, "creationTime")
+            Id = MiniJSONUtils.GetString(json, "id", string.Empty),
+            PlayerId = MiniJSONUtils.GetString(json, "playerId", string.Empty),
+            NotificationType = (PlayerNotificationType)MiniJSONUtils.GetInt32(json, "notificationType"),
+            title = MiniJSONUtils.GetString(json, "title", string.Empty),
+            notificationText = MiniJSONUtils.GetString(json, "notificationText", string.Empty),
+            notificationImageURL = MiniJSONUtils.GetString(json, "notificationImageURL", string.Empty),
+            notificationURL = MiniJSONUtils.GetString(json, "notificationURL", string.Empty).Trim(),
+            localizations = PlayerNotificationLocalizationData.FromJsonArray(MiniJSONUtils.GetArrayList(json, "localization", new ArrayList())).ToArray(),
+            Prizes = ServerPrizeData.FromJsonArray(MiniJSONUtils.GetArrayList(json, "prizes", new ArrayList())),
+            Guild = PlayerNotificationGuildData.FromJson(MiniJSONUtils.GetJson(json, "guild", new Hashtable())),
+            Friend = FriendData.FromJson(MiniJSONUtils.GetJson(json, "friend", new Hashtable())),
+            ExpirationTime = MiniJSONUtils.GetInt32(json, "expirationTime"),
+            AttackData = MultiplayerBattleData.FromJson(MiniJSONUtils.GetJson(json, "attackData", new Hashtable())),
+            GuildHelpRequestResponse = GuildHelpRequestResponseData.FromJson(MiniJSONUtils.GetJson(json, "guildHelpRequestResponse", null)),
+            CreationTime = MiniJSONUtils.GetInt32(json, "creationTime")
         };
     }
     /// <summary>

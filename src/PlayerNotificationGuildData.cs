@@ -19,11 +19,11 @@ public class PlayerNotificationGuildData {
         if (!(jsonObj is Hashtable))
             return null;
 
-        Hashtable dictionary = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
         return new PlayerNotificationGuildData {
-            id = MiniJSONUtils.GetString(dictionary, "id", string.Empty),
-            name = MiniJSONUtils.GetString(dictionary, "name", string.Empty),
-            averageHonorPoints = MiniJSONUtils.GetInt32(dictionary, "averageHonorPoints")
+            id = MiniJSONUtils.GetString(json, "id", string.Empty),
+            name = MiniJSONUtils.GetString(json, "name", string.Empty),
+            averageHonorPoints = MiniJSONUtils.GetInt32(json, "averageHonorPoints")
         };
     }
 

@@ -23,13 +23,13 @@ public class PlayerNotificationLocalizationData {
         if (!(jsonObj is Hashtable))
             return null;
 
-        Hashtable dictionary = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
         return new PlayerNotificationLocalizationData {
-            language = MiniJSONUtils.GetString(dictionary, "language", string.Empty),
-            title = MiniJSONUtils.GetString(dictionary, "title", string.Empty),
-            notificationText = MiniJSONUtils.GetString(dictionary, "notificationText", string.Empty),
-            notificationImageURL = MiniJSONUtils.GetString(dictionary, "notificationImageURL", string.Empty),
-            notificationURL = MiniJSONUtils.GetString(dictionary, "notificationURL", string.Empty)
+            language = MiniJSONUtils.GetString(json, "language", string.Empty),
+            title = MiniJSONUtils.GetString(json, "title", string.Empty),
+            notificationText = MiniJSONUtils.GetString(json, "notificationText", string.Empty),
+            notificationImageURL = MiniJSONUtils.GetString(json, "notificationImageURL", string.Empty),
+            notificationURL = MiniJSONUtils.GetString(json, "notificationURL", string.Empty)
         };
     }
     /// <summary>

@@ -22,12 +22,12 @@ public class PlayerNotificationResponseData {
         if (!(jsonObj is Hashtable))
             return null;
 
-        Hashtable dictionary = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
         return new PlayerNotificationResponseData {
-            id = MiniJSONUtils.GetString(dictionary, "id", string.Empty),
-            prizesData = PrizeData.FromJsonArray(MiniJSONUtils.GetArrayList(dictionary, "prizesData", new ArrayList())).ToArray(),
-            guildData = GuildData.FromJson(MiniJSONUtils.GetJson(dictionary, "guildData", null)),
-            helpHeroAdded = MiniJSONUtils.GetBool(dictionary, "helpHeroAdded", false)
+            id = MiniJSONUtils.GetString(json, "id", string.Empty),
+            prizesData = PrizeData.FromJsonArray(MiniJSONUtils.GetArrayList(json, "prizesData", new ArrayList())).ToArray(),
+            guildData = GuildData.FromJson(MiniJSONUtils.GetJson(json, "guildData", null)),
+            helpHeroAdded = MiniJSONUtils.GetBool(json, "helpHeroAdded", false)
         };
     }
     /// <summary>

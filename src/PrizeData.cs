@@ -113,17 +113,17 @@ public class PrizeData {
         if (!(jsonObj is Hashtable))
             return null;
 
-        Hashtable dictionary = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
         return new PrizeData {
-            PrizeType = (PrizeType)MiniJSONUtils.GetInt32(dictionary, "PrizeType"),
-            PrizeId = MiniJSONUtils.GetString(dictionary, "PrizeId", string.Empty),
-            Amount = MiniJSONUtils.GetInt32(dictionary, "Amount"),
-            FromRandom = MiniJSONUtils.GetBool(dictionary, "FromRandom"),
-            HeroPrizes = HeroPrizeData.FromJsonArray(MiniJSONUtils.GetArrayList(dictionary, "HeroPrizes", null)),
-            RunePrizes = RuneData.FromJsonArray(MiniJSONUtils.GetArrayList(dictionary, "RunePrizes", null)),
-            PlayerLevelUps = PlayerLevelUpData.FromJsonArray(MiniJSONUtils.GetArrayList(dictionary, "PlayerLevelUps", null)),
-            Pending = MiniJSONUtils.GetBool(dictionary, "Pending"),
-            PendingId = MiniJSONUtils.GetInt32(dictionary, "PendingId", -1)
+            PrizeType = (PrizeType)MiniJSONUtils.GetInt32(json, "PrizeType"),
+            PrizeId = MiniJSONUtils.GetString(json, "PrizeId", string.Empty),
+            Amount = MiniJSONUtils.GetInt32(json, "Amount"),
+            FromRandom = MiniJSONUtils.GetBool(json, "FromRandom"),
+            HeroPrizes = HeroPrizeData.FromJsonArray(MiniJSONUtils.GetArrayList(json, "HeroPrizes", null)),
+            RunePrizes = RuneData.FromJsonArray(MiniJSONUtils.GetArrayList(json, "RunePrizes", null)),
+            PlayerLevelUps = PlayerLevelUpData.FromJsonArray(MiniJSONUtils.GetArrayList(json, "PlayerLevelUps", null)),
+            Pending = MiniJSONUtils.GetBool(json, "Pending"),
+            PendingId = MiniJSONUtils.GetInt32(json, "PendingId", -1)
         };
     }
     public static List<PrizeData> FromJsonArray(object jsonObj) {
