@@ -61,19 +61,19 @@ public class AccountLoginResponseData
 			return null;
 		}
 		
-		Hashtable obj = (Hashtable)jsonObj;
+		Hashtable json = (Hashtable)jsonObj;
 		return new AccountLoginResponseData()
 		{
-			status = (AccountLoginResponseLoginStatus)MiniJSONUtils.GetInt32( obj, "status", (int)AccountLoginResponseLoginStatus.Error ),
-			errorDescription = MiniJSONUtils.GetString( obj, "errorDescription", string.Empty ),
-			shardId = MiniJSONUtils.GetString( obj, "shardId", string.Empty ),
-			gameServerUrl = MiniJSONUtils.GetString( obj, "gameServerUrl", string.Empty ),
-			chatServerUrl = MiniJSONUtils.GetString( obj, "chatServerUrl", string.Empty ),
-			playerId = MiniJSONUtils.GetString( obj, "playerId", string.Empty ),
-			accountServerToken = MiniJSONUtils.GetString( obj, "accountServerToken", string.Empty ),
-			gameServerToken = MiniJSONUtils.GetString( obj, "gameServerToken", string.Empty ),
-			synchronizedInCurrentPlatform = MiniJSONUtils.GetBool( obj, "synchronizedInCurrentPlatform", false ),
-			retryInTime = MiniJSONUtils.GetInt32( obj, "retryInTime", 0 )
+			status = (AccountLoginResponseLoginStatus)MiniJSONUtils.GetInt32( json, "status", (int)AccountLoginResponseLoginStatus.Error ),
+			errorDescription = MiniJSONUtils.GetString( json, "errorDescription", string.Empty ),
+			shardId = MiniJSONUtils.GetString( json, "shardId", string.Empty ),
+			gameServerUrl = MiniJSONUtils.GetString( json, "gameServerUrl", string.Empty ),
+			chatServerUrl = MiniJSONUtils.GetString( json, "chatServerUrl", string.Empty ),
+			playerId = MiniJSONUtils.GetString( json, "playerId", string.Empty ),
+			accountServerToken = MiniJSONUtils.GetString( json, "accountServerToken", string.Empty ),
+			gameServerToken = MiniJSONUtils.GetString( json, "gameServerToken", string.Empty ),
+			synchronizedInCurrentPlatform = MiniJSONUtils.GetBool( json, "synchronizedInCurrentPlatform", false ),
+			retryInTime = MiniJSONUtils.GetInt32( json, "retryInTime", 0 )
 		};
 	}
 	

@@ -51,11 +51,11 @@ public class ActiveBoostData
 			return null;
 		}
 		
-		Hashtable obj = (Hashtable)jsonObj;
+		Hashtable json = (Hashtable)jsonObj;
 		return new ActiveBoostData()
 		{
-			BoostId = MiniJSONUtils.GetString( obj, "BoostId", string.Empty ),
-			ExpirationTime = MiniJSONUtils.GetInt32( obj, "ExpirationTime", 0 )
+			BoostId = MiniJSONUtils.GetString( json, "BoostId", string.Empty ),
+			ExpirationTime = MiniJSONUtils.GetInt32( json, "ExpirationTime", 0 )
 		};
 	}
 }

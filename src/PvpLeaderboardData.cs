@@ -72,10 +72,10 @@ public class PvpLeaderboardData {
         if (!(jsonObj is Hashtable))
             return null;
 
-        Hashtable dictionary = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
         PvpLeaderboardData data = new PvpLeaderboardData();
-        data.ExpirationTime = MiniJSONUtils.GetInt32(dictionary, "ExpirationTime");
-        ArrayList jsonArray = MiniJSONUtils.GetArrayList(dictionary, "Entries", new ArrayList());
+        data.ExpirationTime = MiniJSONUtils.GetInt32(json, "ExpirationTime");
+        ArrayList jsonArray = MiniJSONUtils.GetArrayList(json, "Entries", new ArrayList());
         for (int i = 0; i < jsonArray.Count; i++) {
             PvpLeaderboardEntryData entry = PvpLeaderboardEntryData.FromJson(jsonArray[i]);
             if (entry != null)

@@ -20,12 +20,12 @@ public class PvpLeaderboardEntryData {
         if (!(jsonObj is Hashtable))
             return null;
 
-        Hashtable dictionary = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
         return new PvpLeaderboardEntryData {
-            Position = MiniJSONUtils.GetInt32(dictionary, "Position"),
-            Score = MiniJSONUtils.GetInt32(dictionary, "Score"),
-            PlayerId = MiniJSONUtils.GetString(dictionary, "PlayerId", string.Empty),
-            PlayerName = MiniJSONUtils.GetString(dictionary, "PlayerName", string.Empty),
+            Position = MiniJSONUtils.GetInt32(json, "Position"),
+            Score = MiniJSONUtils.GetInt32(json, "Score"),
+            PlayerId = MiniJSONUtils.GetString(json, "PlayerId", string.Empty),
+            PlayerName = MiniJSONUtils.GetString(json, "PlayerName", string.Empty),
         };
     }
     #endregion

@@ -28,11 +28,11 @@ public class PvpWeeklyData {
         if (!(jsonObj is Hashtable))
             return null;
 
-        Hashtable dictionary = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
         return new PvpWeeklyData {
-            Id = MiniJSONUtils.GetString(dictionary, "Id", string.Empty),
-            StartTime = MiniJSONUtils.GetInt32(dictionary, "StartTime"),
-            EndTime = MiniJSONUtils.GetInt32(dictionary, "EndTime")
+            Id = MiniJSONUtils.GetString(json, "Id", string.Empty),
+            StartTime = MiniJSONUtils.GetInt32(json, "StartTime"),
+            EndTime = MiniJSONUtils.GetInt32(json, "EndTime")
         };
     }
     #endregion

@@ -42,14 +42,14 @@ public class QuestBattleData : BattleData {
         if (!(jsonObj is Hashtable))
             return null;
 
-        Hashtable dictionary = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
         QuestBattleData data = new QuestBattleData();
         // The base fields are filled first; the quest fields read afterwards overwrite the same
         // keys. template is not parsed here and stays null, so EnemyName falls back.
-        BattleData.SetBattleDataFromJson(data, dictionary);
-        data.questId = MiniJSONUtils.GetString(dictionary, "questId", string.Empty);
-        data.wonPlayCount = MiniJSONUtils.GetInt32(dictionary, "wonPlayCount");
-        data.difficulty = (QuestDifficultyType)MiniJSONUtils.GetInt32(dictionary, "difficulty");
+        BattleData.SetBattleDataFromJson(data, json);
+        data.questId = MiniJSONUtils.GetString(json, "questId", string.Empty);
+        data.wonPlayCount = MiniJSONUtils.GetInt32(json, "wonPlayCount");
+        data.difficulty = (QuestDifficultyType)MiniJSONUtils.GetInt32(json, "difficulty");
         return data;
     }
     #endregion
