@@ -21,12 +21,12 @@ public class FriendRequestData
         {
             return null;
         }
-        Hashtable hashtable = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
         return new FriendRequestData
         {
-            playerId = MiniJSONUtils.GetString(hashtable, "playerId", string.Empty),
-            playerName = MiniJSONUtils.GetString(hashtable, "playerName", string.Empty),
-            expirationTime = MiniJSONUtils.GetInt32(hashtable, "expirationTime", 0)
+            playerId = MiniJSONUtils.GetString(json, "playerId", string.Empty),
+            playerName = MiniJSONUtils.GetString(json, "playerName", string.Empty),
+            expirationTime = MiniJSONUtils.GetInt32(json, "expirationTime", 0)
         };
     }
 
@@ -37,13 +37,13 @@ public class FriendRequestData
         {
             return null;
         }
-        ArrayList arrayList = (ArrayList)jsonObj;
+        ArrayList jsonArray = (ArrayList)jsonObj;
         var list = new System.Collections.Generic.List<FriendRequestData>();
-        for (int i = 0; i < arrayList.Count; i++)
+        for (int i = 0; i < jsonArray.Count; i++)
         {
             // Entries that are not JSON objects come back null and are dropped, so the result can
             // be shorter than the input list but never holds nulls.
-            FriendRequestData friendRequestData = FriendRequestData.FromJson(arrayList[i]);
+            FriendRequestData friendRequestData = FriendRequestData.FromJson(jsonArray[i]);
             if (friendRequestData != null)
             {
                 list.Add(friendRequestData);

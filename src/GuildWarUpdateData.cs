@@ -21,14 +21,14 @@ public class GuildWarUpdateData
 		{
 			return null;
 		}
-		Hashtable hashtable = (Hashtable)jsonObj;
+		Hashtable json = (Hashtable)jsonObj;
 		return new GuildWarUpdateData
 		{
-			mu = GuildWarUpdateMembersData.FromJson(MiniJSONUtils.GetJson(hashtable, "mu", null)).GetArray(),
-			st = (GuildWarState)MiniJSONUtils.GetInt32(hashtable, "st", 0),
-			se = MiniJSONUtils.GetInt32(hashtable, "se", 0),
-			re = GuildWarResultData.FromJson(MiniJSONUtils.GetJson(hashtable, "re", null)),
-			lu = MiniJSONUtils.GetInt32(hashtable, "lu", 0)
+			mu = GuildWarUpdateMembersData.FromJson(MiniJSONUtils.GetJson(json, "mu", null)).GetArray(),
+			st = (GuildWarState)MiniJSONUtils.GetInt32(json, "st", 0),
+			se = MiniJSONUtils.GetInt32(json, "se", 0),
+			re = GuildWarResultData.FromJson(MiniJSONUtils.GetJson(json, "re", null)),
+			lu = MiniJSONUtils.GetInt32(json, "lu", 0)
 		};
 	}
 }

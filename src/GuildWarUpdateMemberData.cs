@@ -20,16 +20,16 @@ public class GuildWarUpdateMemberData
 		{
 			return null;
 		}
-		Hashtable hashtable = (Hashtable)jsonObj;
+		Hashtable json = (Hashtable)jsonObj;
 		return new GuildWarUpdateMemberData
 		{
-			pi = MiniJSONUtils.GetString(hashtable, "pi", null),
-			dv = MiniJSONUtils.GetInt32(hashtable, "dv", 0),
-			dd = MiniJSONUtils.GetInt32(hashtable, "dd", 0),
-			av = MiniJSONUtils.GetInt32(hashtable, "av", 0),
-			ad = MiniJSONUtils.GetInt32(hashtable, "ad", 0),
-			sc = MiniJSONUtils.GetInt32(hashtable, "sc", 0),
-			ua = MiniJSONUtils.GetInt32(hashtable, "ua", 0)
+			pi = MiniJSONUtils.GetString(json, "pi", null),
+			dv = MiniJSONUtils.GetInt32(json, "dv", 0),
+			dd = MiniJSONUtils.GetInt32(json, "dd", 0),
+			av = MiniJSONUtils.GetInt32(json, "av", 0),
+			ad = MiniJSONUtils.GetInt32(json, "ad", 0),
+			sc = MiniJSONUtils.GetInt32(json, "sc", 0),
+			ua = MiniJSONUtils.GetInt32(json, "ua", 0)
 		};
 	}
 	/// <summary>
@@ -42,11 +42,11 @@ public class GuildWarUpdateMemberData
 		{
 			return null;
 		}
-		ArrayList arrayList = (ArrayList)jsonObj;
+		ArrayList jsonArray = (ArrayList)jsonObj;
 		List<GuildWarUpdateMemberData> list = new List<GuildWarUpdateMemberData>();
-		for (int i = 0; i < arrayList.Count; i++)
+		for (int i = 0; i < jsonArray.Count; i++)
 		{
-			GuildWarUpdateMemberData guildWarUpdateMemberData = GuildWarUpdateMemberData.FromJson(arrayList[i]);
+			GuildWarUpdateMemberData guildWarUpdateMemberData = GuildWarUpdateMemberData.FromJson(jsonArray[i]);
 			if (guildWarUpdateMemberData != null)
 			{
 				list.Add(guildWarUpdateMemberData);

@@ -23,16 +23,16 @@ public class GuildWarUpdateMembersData
 		{
 			return null;
 		}
-		Hashtable hashtable = (Hashtable)jsonObj;
+		Hashtable json = (Hashtable)jsonObj;
 		return new GuildWarUpdateMembersData
 		{
-			pi = MiniJSONUtils.GetListString(hashtable, "pi", new List<string>()).ToArray(),
-			dv = MiniJSONUtils.GetListInt32(hashtable, "dv", new List<int>()).ToArray(),
-			dd = MiniJSONUtils.GetListInt32(hashtable, "dd", new List<int>()).ToArray(),
-			av = MiniJSONUtils.GetListInt32(hashtable, "av", new List<int>()).ToArray(),
-			ad = MiniJSONUtils.GetListInt32(hashtable, "ad", new List<int>()).ToArray(),
-			sc = MiniJSONUtils.GetListInt32(hashtable, "sc", new List<int>()).ToArray(),
-			ua = MiniJSONUtils.GetListInt32(hashtable, "ua", new List<int>()).ToArray()
+			pi = MiniJSONUtils.GetListString(json, "pi", new List<string>()).ToArray(),
+			dv = MiniJSONUtils.GetListInt32(json, "dv", new List<int>()).ToArray(),
+			dd = MiniJSONUtils.GetListInt32(json, "dd", new List<int>()).ToArray(),
+			av = MiniJSONUtils.GetListInt32(json, "av", new List<int>()).ToArray(),
+			ad = MiniJSONUtils.GetListInt32(json, "ad", new List<int>()).ToArray(),
+			sc = MiniJSONUtils.GetListInt32(json, "sc", new List<int>()).ToArray(),
+			ua = MiniJSONUtils.GetListInt32(json, "ua", new List<int>()).ToArray()
 		};
 	}
 	/// <summary>

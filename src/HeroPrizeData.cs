@@ -18,14 +18,14 @@ public class HeroPrizeData
 		{
 			return null;
 		}
-		Hashtable hashtable = (Hashtable)jsonObj;
+		Hashtable json = (Hashtable)jsonObj;
 		return new HeroPrizeData
 		{
-			AvatarId = MiniJSONUtils.GetString(hashtable, "AvatarId", string.Empty),
-			Quality = (HeroQuality)MiniJSONUtils.GetInt32(hashtable, "Quality", 0),
-			Level = MiniJSONUtils.GetInt32(hashtable, "Level", 0),
-			Personality = (HeroPersonality)MiniJSONUtils.GetInt32(hashtable, "Personality", 0),
-			Shiny = MiniJSONUtils.GetBool(hashtable, "Shiny", false)
+			AvatarId = MiniJSONUtils.GetString(json, "AvatarId", string.Empty),
+			Quality = (HeroQuality)MiniJSONUtils.GetInt32(json, "Quality", 0),
+			Level = MiniJSONUtils.GetInt32(json, "Level", 0),
+			Personality = (HeroPersonality)MiniJSONUtils.GetInt32(json, "Personality", 0),
+			Shiny = MiniJSONUtils.GetBool(json, "Shiny", false)
 		};
 	}
 	/// <summary>
@@ -37,11 +37,11 @@ public class HeroPrizeData
 		{
 			return null;
 		}
-		ArrayList arrayList = (ArrayList)jsonObj;
+		ArrayList jsonArray = (ArrayList)jsonObj;
 		List<HeroPrizeData> list = new List<HeroPrizeData>();
-		for (int i = 0; i < arrayList.Count; i++)
+		for (int i = 0; i < jsonArray.Count; i++)
 		{
-			HeroPrizeData heroPrizeData = HeroPrizeData.FromJson(arrayList[i]);
+			HeroPrizeData heroPrizeData = HeroPrizeData.FromJson(jsonArray[i]);
 			if (heroPrizeData != null)
 			{
 				list.Add(heroPrizeData);

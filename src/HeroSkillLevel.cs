@@ -29,11 +29,11 @@ public class HeroSkillLevel
         {
             return null;
         }
-        ArrayList arrayList = (ArrayList)jsonObj;
+        ArrayList jsonArray = (ArrayList)jsonObj;
         List<HeroSkillLevel> list = new List<HeroSkillLevel>();
-        for (int i = 0; i < arrayList.Count; i++)
+        for (int i = 0; i < jsonArray.Count; i++)
         {
-            HeroSkillLevel heroSkillLevel = HeroSkillLevel.FromJson(arrayList[i]);
+            HeroSkillLevel heroSkillLevel = HeroSkillLevel.FromJson(jsonArray[i]);
             if (heroSkillLevel != null)
             {
                 list.Add(heroSkillLevel);
