@@ -18,12 +18,12 @@ public class PlayerDefenseData {
         if (!(jsonObj is Hashtable))
             return null;
 
-        Hashtable hashtable = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
 
         return new PlayerDefenseData {
-            playerId = MiniJSONUtils.GetString(hashtable, "playerId", string.Empty),
-            playerLevel = MiniJSONUtils.GetInt32(hashtable, "playerLevel"),
-            squadData = SquadData.FromJson(MiniJSONUtils.GetJson(hashtable, "squadData", new Hashtable()))
+            playerId = MiniJSONUtils.GetString(json, "playerId", string.Empty),
+            playerLevel = MiniJSONUtils.GetInt32(json, "playerLevel"),
+            squadData = SquadData.FromJson(MiniJSONUtils.GetJson(json, "squadData", new Hashtable()))
         };
     }
 }

@@ -18,10 +18,10 @@ public class PlayerLevelUpData {
         if (!(jsonObj is Hashtable))
             return null;
 
-        Hashtable hashtable = (Hashtable)jsonObj;
+        Hashtable json = (Hashtable)jsonObj;
         PlayerLevelUpData playerLevelUpData = new PlayerLevelUpData {
-            level = MiniJSONUtils.GetInt32(hashtable, "level"),
-            prizes = PrizeData.FromJsonArray(MiniJSONUtils.GetArrayList(hashtable, "prizes", new ArrayList())).ToArray()
+            level = MiniJSONUtils.GetInt32(json, "level"),
+            prizes = PrizeData.FromJsonArray(MiniJSONUtils.GetArrayList(json, "prizes", new ArrayList())).ToArray()
         };
         return playerLevelUpData;
     }

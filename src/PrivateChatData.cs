@@ -83,15 +83,15 @@ public class PrivateChatData
 			return null;
 		}
 
-		Hashtable hashtable = jsonObj as Hashtable;
+		Hashtable json = jsonObj as Hashtable;
 
 		return new PrivateChatData()
 		{
-			playerId = MiniJSONUtils.GetString(hashtable, "playerId", string.Empty),
-			playerName = MiniJSONUtils.GetString(hashtable, "playerName", string.Empty),
-			playerPortraitId = MiniJSONUtils.GetString(hashtable, "playerPortraitId", string.Empty),
-			lastReadServerTime = MiniJSONUtils.GetInt32(hashtable, "lastReadServerTime", 0),
-			messages = PrivateChatMessageData.FromJsonArray(MiniJSONUtils.GetArrayList(hashtable, "messages", null)) ?? new List<PrivateChatMessageData>()
+			playerId = MiniJSONUtils.GetString(json, "playerId", string.Empty),
+			playerName = MiniJSONUtils.GetString(json, "playerName", string.Empty),
+			playerPortraitId = MiniJSONUtils.GetString(json, "playerPortraitId", string.Empty),
+			lastReadServerTime = MiniJSONUtils.GetInt32(json, "lastReadServerTime", 0),
+			messages = PrivateChatMessageData.FromJsonArray(MiniJSONUtils.GetArrayList(json, "messages", null)) ?? new List<PrivateChatMessageData>()
 		};
 	}
 

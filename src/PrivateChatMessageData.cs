@@ -37,15 +37,15 @@ public class PrivateChatMessageData
 			return null;
 		}
 
-		Hashtable hashtable = jsonObj as Hashtable;
+		Hashtable json = jsonObj as Hashtable;
 		
 		return new PrivateChatMessageData()
 		{
-			serverTime = MiniJSONUtils.GetInt32(hashtable, "serverTime", 0),
-			playerId = MiniJSONUtils.GetString(hashtable, "playerId", string.Empty),
-			playerName = MiniJSONUtils.GetString(hashtable, "playerName", string.Empty),
-			playerPortraitId = MiniJSONUtils.GetString(hashtable, "playerPortraitId", string.Empty),
-			message = MiniJSONUtils.GetString(hashtable, "message", string.Empty),
+			serverTime = MiniJSONUtils.GetInt32(json, "serverTime", 0),
+			playerId = MiniJSONUtils.GetString(json, "playerId", string.Empty),
+			playerName = MiniJSONUtils.GetString(json, "playerName", string.Empty),
+			playerPortraitId = MiniJSONUtils.GetString(json, "playerPortraitId", string.Empty),
+			message = MiniJSONUtils.GetString(json, "message", string.Empty),
 		};
 	}
 

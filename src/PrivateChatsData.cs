@@ -175,12 +175,12 @@ public class PrivateChatsData
 			return null;
 		}
 
-        Hashtable hashtable = jsonObj as Hashtable;
+        Hashtable json = jsonObj as Hashtable;
 		
 		return new PrivateChatsData()
 		{
-            playerId = MiniJSONUtils.GetString(hashtable, "playerId", string.Empty),
-            chats = PrivateChatData.FromJsonArray(MiniJSONUtils.GetArrayList(hashtable, "chats", null))
+            playerId = MiniJSONUtils.GetString(json, "playerId", string.Empty),
+            chats = PrivateChatData.FromJsonArray(MiniJSONUtils.GetArrayList(json, "chats", null))
 		};
 	}
 
