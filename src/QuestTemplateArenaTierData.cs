@@ -21,11 +21,11 @@ public class QuestTemplateArenaTierData
         // A non-array input gives null, not an empty list, so callers that chain ToArray depend on
         // the array default they pass in.
         if (!(jsonObj is ArrayList)) { return null; }
-        ArrayList arrayList = (ArrayList)jsonObj;
+        ArrayList jsonArray = (ArrayList)jsonObj;
         List<QuestTemplateArenaTierData> result = new List<QuestTemplateArenaTierData>();
-        for (int i = 0; i < arrayList.Count; i++)
+        for (int i = 0; i < jsonArray.Count; i++)
         {
-            QuestTemplateArenaTierData instance = FromJson(arrayList[i]);
+            QuestTemplateArenaTierData instance = FromJson(jsonArray[i]);
             if (instance != null) { result.Add(instance); }
         }
         return result;

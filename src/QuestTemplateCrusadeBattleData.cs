@@ -23,11 +23,11 @@ public class QuestTemplateCrusadeBattleData
         // A non-array input gives null; entries that are not objects are dropped, so list
         // positions may shift.
         if (!(jsonObj is ArrayList)) { return null; }
-        ArrayList arrayList = (ArrayList)jsonObj;
+        ArrayList jsonArray = (ArrayList)jsonObj;
         List<QuestTemplateCrusadeBattleData> result = new List<QuestTemplateCrusadeBattleData>();
-        for (int i = 0; i < arrayList.Count; i++)
+        for (int i = 0; i < jsonArray.Count; i++)
         {
-            QuestTemplateCrusadeBattleData instance = FromJson(arrayList[i]);
+            QuestTemplateCrusadeBattleData instance = FromJson(jsonArray[i]);
             if (instance != null) { result.Add(instance); }
         }
         return result;

@@ -20,11 +20,11 @@ public class QuestTemplateCrusadeRewardData
     public static List<QuestTemplateCrusadeRewardData> FromJsonArray(object jsonObj)
     {
         if (!(jsonObj is ArrayList)) { return null; }
-        ArrayList arrayList = (ArrayList)jsonObj;
+        ArrayList jsonArray = (ArrayList)jsonObj;
         List<QuestTemplateCrusadeRewardData> result = new List<QuestTemplateCrusadeRewardData>();
-        for (int i = 0; i < arrayList.Count; i++)
+        for (int i = 0; i < jsonArray.Count; i++)
         {
-            QuestTemplateCrusadeRewardData instance = FromJson(arrayList[i]);
+            QuestTemplateCrusadeRewardData instance = FromJson(jsonArray[i]);
             if (instance != null) { result.Add(instance); }
         }
         return result;

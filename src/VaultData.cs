@@ -40,14 +40,14 @@ public class VaultData : EventData
 		{
 			return null;
 		}
-		Hashtable hashtable = (Hashtable)jsonObj;
+		Hashtable json = (Hashtable)jsonObj;
 		VaultData eventData = new VaultData();
 		// Common event fields are read first, then the vault fields.
-		eventData.InitFromJson(hashtable);
-		eventData.RollCostGold = MiniJSONUtils.GetInt32(hashtable, "RollCostGold", 0);
-		eventData.RollCostGems = MiniJSONUtils.GetInt32(hashtable, "RollCostGems", 0);
+		eventData.InitFromJson(json);
+		eventData.RollCostGold = MiniJSONUtils.GetInt32(json, "RollCostGold", 0);
+		eventData.RollCostGems = MiniJSONUtils.GetInt32(json, "RollCostGems", 0);
 		// A missing Sets key yields an empty array rather than null.
-		eventData.Sets = VaultSetData.FromJsonArray(MiniJSONUtils.GetArrayList(hashtable, "Sets", new ArrayList())).ToArray();
+		eventData.Sets = VaultSetData.FromJsonArray(MiniJSONUtils.GetArrayList(json, "Sets", new ArrayList())).ToArray();
 		return eventData;
 	}
 
@@ -60,11 +60,11 @@ public class VaultData : EventData
 		{
 			return null;
 		}
-		ArrayList arrayList = (ArrayList)jsonObj;
+		ArrayList jsonArray = (ArrayList)jsonObj;
 		List<VaultData> list = new List<VaultData>();
-		for (int i = 0; i < arrayList.Count; i++)
+		for (int i = 0; i < jsonArray.Count; i++)
 		{
-			VaultData eventData = VaultData.FromJson(arrayList[i]);
+			VaultData eventData = VaultData.FromJson(jsonArray[i]);
 			if (eventData != null)
 			{
 				list.Add(eventData);

@@ -22,11 +22,11 @@ public class VaultPrizeData
 		{
 			return null;
 		}
-		ArrayList arrayList = (ArrayList)jsonObj;
+		ArrayList jsonArray = (ArrayList)jsonObj;
 		List<VaultPrizeData> list = new List<VaultPrizeData>();
-		for (int i = 0; i < arrayList.Count; i++)
+		for (int i = 0; i < jsonArray.Count; i++)
 		{
-			VaultPrizeData vaultPrizeData = VaultPrizeData.FromJson(arrayList[i]);
+			VaultPrizeData vaultPrizeData = VaultPrizeData.FromJson(jsonArray[i]);
 			if (vaultPrizeData != null)
 			{
 				list.Add(vaultPrizeData);
@@ -41,11 +41,11 @@ public class VaultPrizeData
 		{
 			return null;
 		}
-		Hashtable hashtable = (Hashtable)jsonObj;
+		Hashtable json = (Hashtable)jsonObj;
 		return new VaultPrizeData
 		{
-			Id = MiniJSONUtils.GetInt32(hashtable, "Id", 0),
-			ServerPrize = ServerPrizeData.FromJson(MiniJSONUtils.GetJson(hashtable, "ServerPrize", new Hashtable()))
+			Id = MiniJSONUtils.GetInt32(json, "Id", 0),
+			ServerPrize = ServerPrizeData.FromJson(MiniJSONUtils.GetJson(json, "ServerPrize", new Hashtable()))
 		};
 	}
 }

@@ -54,11 +54,11 @@ public class VaultProgressData
 		{
 			return null;
 		}
-		Hashtable hashtable = (Hashtable)jsonObj;
+		Hashtable json = (Hashtable)jsonObj;
 		return new VaultProgressData
 		{
-			LastFreeRollTime = MiniJSONUtils.GetInt32(hashtable, "LastFreeRollTime", 0),
-			RollsDoneToday = MiniJSONUtils.GetInt32(hashtable, "RollsDoneToday", 0)
+			LastFreeRollTime = MiniJSONUtils.GetInt32(json, "LastFreeRollTime", 0),
+			RollsDoneToday = MiniJSONUtils.GetInt32(json, "RollsDoneToday", 0)
 		};
 	}
 }

@@ -19,11 +19,11 @@ public class VaultSetData
 		{
 			return null;
 		}
-		ArrayList arrayList = (ArrayList)jsonObj;
+		ArrayList jsonArray = (ArrayList)jsonObj;
 		List<VaultSetData> list = new List<VaultSetData>();
-		for (int i = 0; i < arrayList.Count; i++)
+		for (int i = 0; i < jsonArray.Count; i++)
 		{
-			VaultSetData vaultSetData = VaultSetData.FromJson(arrayList[i]);
+			VaultSetData vaultSetData = VaultSetData.FromJson(jsonArray[i]);
 			if (vaultSetData != null)
 			{
 			    // Set from the list count before adding, so indexes stay 0, 1, 2... even when
@@ -42,10 +42,10 @@ public class VaultSetData
 			return null;
 		}
 
-		Hashtable hashtable = (Hashtable)jsonObj;
+		Hashtable json = (Hashtable)jsonObj;
 		return new VaultSetData
 		{
-			Prizes = VaultPrizeData.FromJsonArray(MiniJSONUtils.GetArrayList(hashtable, "Prizes", new ArrayList())).ToArray()
+			Prizes = VaultPrizeData.FromJsonArray(MiniJSONUtils.GetArrayList(json, "Prizes", new ArrayList())).ToArray()
 		};
 	}
 }
