@@ -43,7 +43,7 @@ public partial class CheatsScreen : GUI3DScreen
 		Rect rect = new Rect(this.screenWidth * 0.5f - (this.screenWidth - 50f) / 2f, 25f, this.screenWidth - 50f, this.screenHeight - 75f);
 		GUI.Box(rect, string.Empty);
 		GUILayout.BeginArea(rect);
-		GUILayout.BeginVertical(new GUILayoutOption[0]);
+		GUILayout.BeginVertical();
 		int minHeight = 64;
 		// Two half-width columns inside the main area, each with a 10-unit inset. Both start 70
 		// units down so they sit below the full-width Return button.
@@ -443,7 +443,7 @@ public partial class CheatsScreen : GUI3DScreen
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
-			GUILayout.Label("Next matchmaking player id:", new GUILayoutOption[0]);
+			GUILayout.Label("Next matchmaking player id:");
 			this.nextMatchmakingPlayerId = GUILayout.TextField(this.nextMatchmakingPlayerId, GUILayout.MinHeight(50f));
 			if (GUILayout.Button("Set as next matchmaking player id", GUILayout.MinHeight(50f)))
 			{
@@ -494,7 +494,7 @@ public partial class CheatsScreen : GUI3DScreen
 				{
 					this.UpdateTestAllAvatarsInBattle();
 				}
-				GUILayout.Label(string.Format("Testing avatar battle {0}/{1} : {2}", this.testingAvatarNumber, this.testingAvatarCount, this.testingAvatarId), new GUILayoutOption[0]);
+				GUILayout.Label(string.Format("Testing avatar battle {0}/{1} : {2}", this.testingAvatarNumber, this.testingAvatarCount, this.testingAvatarId));
 				break;
 			case CheatsScreen.TestingMode.AllAvatarsInstantiation:
 				if (GUILayout.Button("Stop Testing", GUILayout.MinHeight(60f)))
@@ -507,12 +507,12 @@ public partial class CheatsScreen : GUI3DScreen
 				{
 					this.UpdateTestAllAvatarsInstantiation();
 				}
-				GUILayout.Label(string.Format("Testing avatar instantiation {0}/{1} : {2}", this.testingAvatarNumber, this.testingAvatarCount, this.testingAvatarId), new GUILayoutOption[0]);
+				GUILayout.Label(string.Format("Testing avatar instantiation {0}/{1} : {2}", this.testingAvatarNumber, this.testingAvatarCount, this.testingAvatarId));
 				break;
 			}
 			if (hasTestingErrors)
 			{
-				GUILayout.Label(this.testingErrors, new GUILayoutOption[0]);
+				GUILayout.Label(this.testingErrors);
 			}
 			break;
 		}
@@ -551,23 +551,23 @@ public partial class CheatsScreen : GUI3DScreen
 			}
 			if (this.switchingShardResult != null)
 			{
-				GUILayout.Label("Last switch shard result: " + this.switchingShardResult, new GUILayoutOption[0]);
+				GUILayout.Label("Last switch shard result: " + this.switchingShardResult);
 			}
 			if (this.shardsList == null)
 			{
-				GUILayout.Label("Waiting shards list from server", new GUILayoutOption[0]);
+				GUILayout.Label("Waiting shards list from server");
 			}
 			else if (this.switchingShard)
 			{
-				GUILayout.Label("Switching shard..", new GUILayoutOption[0]);
+				GUILayout.Label("Switching shard..");
 			}
 			else
 			{
-				this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+				this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 				for (int i = 0; i < this.shardsList.Length; i++)
 				{
 					SimpleShardData simpleShardData = this.shardsList[i];
-					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+					GUILayout.BeginHorizontal();
 					string shardLabel = string.Format("{0}\nName: {1} Description: {2}", simpleShardData.shardId, simpleShardData.name, simpleShardData.description);
 					if (simpleShardData.shardId == GameData.Instance.AccountLoginResponseData.shardId)
 					{
@@ -655,19 +655,19 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.EndArea();
 			break;
 		case CheatsScreen.Mode.EditEditorAccount:
-			GUILayout.Label("Edit Editor Account", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Editor Account");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(60f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
-			GUILayout.Label("Editor Account Id:", new GUILayoutOption[0]);
+			GUILayout.Label("Editor Account Id:");
 			// The text field is re-created on every pass, with its value read from and written
 			// straight back to the login data. The edited id takes effect only after the restart
 			// below.
-			PlatformLoginData.Instance.SetEditorAccountAliasId(GUILayout.TextField(PlatformLoginData.Instance.GetAccountAliasId(), new GUILayoutOption[0]));
-			GUILayout.Label("Editor Player Name:", new GUILayoutOption[0]);
-			PlatformLoginData.Instance.SetEditorPlayerName(GUILayout.TextField(PlatformLoginData.Instance.GetPlatformUserName(), new GUILayoutOption[0]));
-			if (GUILayout.Button("Restart Game", new GUILayoutOption[0]))
+			PlatformLoginData.Instance.SetEditorAccountAliasId(GUILayout.TextField(PlatformLoginData.Instance.GetAccountAliasId()));
+			GUILayout.Label("Editor Player Name:");
+			PlatformLoginData.Instance.SetEditorPlayerName(GUILayout.TextField(PlatformLoginData.Instance.GetPlatformUserName()));
+			if (GUILayout.Button("Restart Game"))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.SetError("Restart", GameServerErrorType.Restart);
 			}
@@ -686,7 +686,7 @@ public partial class CheatsScreen : GUI3DScreen
 			{
 				MonoBehaviorSingleton<GUI3DLocalizationDebug>.Instance.SetDebugShowControls(!GUI3DLocalizationDebug.DebugShowControls);
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			// IndexOf returns -1 when the current language is not in the list. It is treated as
 			// index 0, so the arrows still step through the list from the start.
 			int languageIndex = Array.IndexOf<string>(GUI3DLocalization.Instance.Languages, GUI3DLocalization.Instance.GetCurrentLanguage());
@@ -737,18 +737,18 @@ public partial class CheatsScreen : GUI3DScreen
 			}
 			break;
 		case CheatsScreen.Mode.TestMatch:
-			GUILayout.Label("Test Match", new GUILayoutOption[0]);
+			GUILayout.Label("Test Match");
 			if (GUILayout.Button("Cancel", GUILayout.MinHeight(75f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("Play Test Match", GUILayout.MinHeight(75f)))
 			{
 				this.PlayTestMatch();
 			}
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			GUILayout.Space(20f);
 			GUILayout.EndHorizontal();
 			// The player and enemy hero editors are placed side by side in their own areas, 200
@@ -761,7 +761,7 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.EndArea();
 			break;
 		case CheatsScreen.Mode.EditBoosts:
-			GUILayout.Label("Edit Boosts", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Boosts");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
@@ -784,7 +784,7 @@ public partial class CheatsScreen : GUI3DScreen
 						BoostEntry boostEntry = activeBoostData.BoostEntry;
 						if (boostEntry != null)
 						{
-							GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+							GUILayout.BeginHorizontal();
 							if (GUILayout.Button("< 1 h", GUILayout.MinHeight(50f)))
 							{
 								// The expiration time is changed by a signed number of seconds:
@@ -797,7 +797,7 @@ public partial class CheatsScreen : GUI3DScreen
 							}
 							// The remaining time is the expiration minus now, both in seconds. For
 							// example, 7260 - 3600 = 3660 seconds, about 1h 1m.
-							GUILayout.Label(boostEntry.BoostType.ToString() + " Remaining duration : " + DateUtil.FormatTimeToHMS(activeBoostData.ExpirationTime - serverTimeNow), new GUILayoutOption[0]);
+							GUILayout.Label(boostEntry.BoostType.ToString() + " Remaining duration : " + DateUtil.FormatTimeToHMS(activeBoostData.ExpirationTime - serverTimeNow));
 							if (GUILayout.Button(" 1 m >", GUILayout.MinHeight(50f)))
 							{
 								MonoBehaviorSingleton<GameServer>.Instance.Cheat("boostEditExpirationTime", activeBoostData.BoostId, 60.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -811,10 +811,10 @@ public partial class CheatsScreen : GUI3DScreen
 					}
 				}
 			}
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			for (int boostIndex = 0; boostIndex < MasterList<BoostMasterList, BoostEntry>.Instance.Entries.Count; boostIndex++)
 			{
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				BoostEntry boost = MasterList<BoostMasterList, BoostEntry>.Instance.Entries[boostIndex];
 				// Counts the active instances of this boost id. The lambda asks the server for the
 				// time again, once for each active boost.
@@ -832,13 +832,13 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.EndScrollView();
 			break;
 		case CheatsScreen.Mode.EditXpLevelGoldGemsHonorPointsEnergy:
-			GUILayout.Label("Edit Xp / Level / Gold / Gems / Honor Points / Energy", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Xp / Level / Gold / Gems / Honor Points / Energy");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
+			GUILayout.BeginHorizontal();
 			GUILayout.Label("XP: " + GameData.Instance.PlayerData.XP + " / " + GameData.Instance.PlayerData.NextLevelXP, GUILayout.Height(50f));
 			if (GUILayout.Button("+10", GUILayout.MinHeight(50f)))
 			{
@@ -849,7 +849,7 @@ public partial class CheatsScreen : GUI3DScreen
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addPlayerXp", 100.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("-10", GUILayout.MinHeight(50f)))
 			{
 				// The decrease by 10 never goes below level 0 (for example, level 7 becomes 0).
@@ -873,7 +873,7 @@ public partial class CheatsScreen : GUI3DScreen
 			}
 			GUILayout.EndHorizontal();
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("-100.000", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeGold", 100000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -892,7 +892,7 @@ public partial class CheatsScreen : GUI3DScreen
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addGold", 100000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("-10.000", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removePvpCurrency", 10000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -911,7 +911,7 @@ public partial class CheatsScreen : GUI3DScreen
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addPvpCurrency", 10000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("-10.000", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeGems", 10000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -930,7 +930,7 @@ public partial class CheatsScreen : GUI3DScreen
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addGems", 10000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			// The decrease is sent only when energy is above 0. The check runs after the button,
 			// so the button is still drawn and laid out when it has no effect.
 			if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && GameData.Instance.PlayerData.GetSinglePlayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) > 0)
@@ -951,7 +951,7 @@ public partial class CheatsScreen : GUI3DScreen
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setSinglePlayerEnergy", (GameData.Instance.PlayerData.GetSinglePlayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) + 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && GameData.Instance.PlayerData.GetMultiplayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) > 0)
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMultiplayerEnergy", (GameData.Instance.PlayerData.GetMultiplayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) - 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -968,7 +968,7 @@ public partial class CheatsScreen : GUI3DScreen
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMultiplayerEnergy", (GameData.Instance.PlayerData.GetMultiplayerEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) + 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("<<", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildEnergy", (GameData.Instance.PlayerData.GetGuildEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) - 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -985,7 +985,7 @@ public partial class CheatsScreen : GUI3DScreen
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setGuildEnergy", (GameData.Instance.PlayerData.GetGuildEnergy(MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow()) + 1).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("-100", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeHonorPoints", 100.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -1012,7 +1012,7 @@ public partial class CheatsScreen : GUI3DScreen
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("addHonorPoints", 100.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("-100", GUILayout.MinHeight(50f)))
 			{
 				// Transmutation points are set to an absolute value. Unlike the currencies above,
@@ -1035,18 +1035,18 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.EndHorizontal();
 			break;
 		case CheatsScreen.Mode.EditGuild:
-			GUILayout.Label("Edit Guild", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Guild");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainGuild);
 			}
 			if (GameData.Instance.PlayerData.GuildData == null)
 			{
-				GUILayout.Label("Player isn't in any guild!!", new GUILayoutOption[0]);
+				GUILayout.Label("Player isn't in any guild!!");
 			}
 			else
 			{
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				if (GUILayout.Button("-10.000", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeGuildCurrency", 10000.ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -1076,12 +1076,12 @@ public partial class CheatsScreen : GUI3DScreen
 				// The member list sits in a fixed area 300 units down, below the currency row, and
 				// fills the rest of the panel height.
 				GUILayout.BeginArea(new Rect(0f, 300f, rect.width - 20f, rect.height - 320f));
-				GUILayout.Label("Guild Players", new GUILayoutOption[0]);
-				this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+				GUILayout.Label("Guild Players");
+				this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 				for (int memberIndex = 0; memberIndex < GameData.Instance.PlayerData.GuildData.Members.Count; memberIndex++)
 				{
 					GuildMemberData guildMemberData = GameData.Instance.PlayerData.GuildData.Members[memberIndex];
-					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+					GUILayout.BeginHorizontal();
 					GUILayout.Label(guildMemberData.Name + " HP: " + guildMemberData.PowerRating, GUILayout.Height(50f));
 					// The player's own entry gets an inert button in place of Remove. Its return
 					// value is ignored, so the row keeps the same layout.
@@ -1110,18 +1110,18 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditGuildUpgrades:
 		{
-			GUILayout.Label("Edit Guild Upgrades", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Guild Upgrades");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainGuild);
 			}
 			if (GameData.Instance.PlayerData.GuildData == null)
 			{
-				GUILayout.Label("Player isn't in any guild!!", new GUILayoutOption[0]);
+				GUILayout.Label("Player isn't in any guild!!");
 			}
 			else
 			{
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				// Time controls appear only when there is a last upgrade id, it resolves to a
 				// master list entry, and its finish time is set. That lookup also keeps
 				// upgradeEntry below from being null.
@@ -1176,17 +1176,17 @@ public partial class CheatsScreen : GUI3DScreen
 				}
 				else
 				{
-					GUILayout.Label("No upgrade in progress", new GUILayoutOption[0]);
+					GUILayout.Label("No upgrade in progress");
 				}
 				GUILayout.EndHorizontal();
-				this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+				this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 				foreach (KeyValuePair<string, List<GuildUpgradeEntry>> upgradePair in MasterList<GuildUpgradeMasterList, GuildUpgradeEntry>.Instance.EntriesByUpgradeId)
 				{
 					string upgradeId = upgradePair.Key;
 					int boughtUpgradeLevel = GameData.Instance.PlayerData.GuildData.GetBoughtUpgradeLevel(upgradeId);
 					int levelCount = upgradePair.Value.Count;
-					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-					GUILayout.Label("Upgrade " + upgradePair.Key, new GUILayoutOption[0]);
+					GUILayout.BeginHorizontal();
+					GUILayout.Label("Upgrade " + upgradePair.Key);
 					// The decrease is allowed down to level -1: when the bought level is 0,
 					// pressing sends -1.
 					if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && boughtUpgradeLevel >= 0)
@@ -1213,18 +1213,18 @@ public partial class CheatsScreen : GUI3DScreen
 				"Edit Guild War (",
 				(GameData.Instance.PlayerData.GuildData != null && GameData.Instance.PlayerData.GuildData.ActiveWarData != null) ? GameData.Instance.PlayerData.GuildData.ActiveWarData.Id : "NO ACTIVE WAR",
 				")"
-			}), new GUILayoutOption[0]);
+			}));
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainGuild);
 			}
 			if (GameData.Instance.PlayerData.GuildData == null)
 			{
-				GUILayout.Label("Player isn't in any guild!!", new GUILayoutOption[0]);
+				GUILayout.Label("Player isn't in any guild!!");
 			}
 			else if (GameData.Instance.PlayerData.GuildData.ActiveWarData == null)
 			{
-				GUILayout.Label("Player isn't in any guild war!!", new GUILayoutOption[0]);
+				GUILayout.Label("Player isn't in any guild war!!");
 			}
 			else if (GUILayout.Button("Delete War", GUILayout.MinHeight(50f)))
 			{
@@ -1232,8 +1232,8 @@ public partial class CheatsScreen : GUI3DScreen
 			}
 			else
 			{
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-				GUILayout.Label("State:", new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
+				GUILayout.Label("State:");
 				// The button for the current war state is drawn green and the others black.
 				GUI.backgroundColor = ((GameData.Instance.PlayerData.GuildData.ActiveWarData.State != GuildWarState.Preparation) ? Color.black : Color.green);
 				if (GUILayout.Button("Preparation", GUILayout.MinHeight(50f)))
@@ -1256,7 +1256,7 @@ public partial class CheatsScreen : GUI3DScreen
 				// The background colour is reset so the state highlight does not carry over to the
 				// time buttons.
 				GUI.backgroundColor = Color.black;
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				if (GUILayout.Button("-6 hours", GUILayout.MinHeight(50f)))
 				{
 					// The time buttons resend the current state, cast to int, with a shifted end
@@ -1304,12 +1304,12 @@ public partial class CheatsScreen : GUI3DScreen
 			}
 			break;
 		case CheatsScreen.Mode.EditJoinGuildCooldownTime:
-			GUILayout.Label("Edit Join Guild Cooldown Time", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Join Guild Cooldown Time");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainGuild);
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("-6 hours", GUILayout.MinHeight(50f)))
 			{
 				// The cooldown is driven by the time of the last join: moving that time earlier
@@ -1348,60 +1348,60 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.EndHorizontal();
 			break;
 		case CheatsScreen.Mode.EditStats:
-			GUILayout.Label("Edit Stats", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Stats");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
+			GUILayout.BeginHorizontal();
 			// Each stat takes a label, a server key, the current value and two step sizes: a small
 			// one and a large one (for example 1 and 10, or 100 and 10000 for gold).
 			this.EditStat("Single player matches played", "sp", GameData.Instance.PlayerData.Stats.sp, 1, 10);
 			GUILayout.Space(20f);
 			this.EditStat("Single player matches won", "ws", GameData.Instance.PlayerData.Stats.ws, 1, 10);
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			this.EditStat("Single player matches played in normal", "sno", GameData.Instance.PlayerData.Stats.sno, 1, 10);
 			GUILayout.Space(20f);
 			this.EditStat("Single player matches played in hard", "sh", GameData.Instance.PlayerData.Stats.sh, 1, 10);
 			GUILayout.Space(20f);
 			this.EditStat("Single player matches played in nightmare", "sni", GameData.Instance.PlayerData.Stats.sni, 1, 10);
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			this.EditStat("Multiplayer matches played", "mp", GameData.Instance.PlayerData.Stats.mp, 1, 10);
 			GUILayout.Space(20f);
 			this.EditStat("Multiplayer matches won", "wm", GameData.Instance.PlayerData.Stats.wm, 1, 10);
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			this.EditStat("Quest matches played", "qm", GameData.Instance.PlayerData.Stats.qm, 1, 10);
 			GUILayout.Space(20f);
 			this.EditStat("Quest matches won", "wq", GameData.Instance.PlayerData.Stats.wq, 1, 10);
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			this.EditStat("Dungeon matches played", "dm", GameData.Instance.PlayerData.Stats.dm, 1, 10);
 			GUILayout.Space(20f);
 			this.EditStat("Dungeon matches won", "wd", GameData.Instance.PlayerData.Stats.wd, 1, 10);
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			this.EditStat("Total gold collected from mines", "gm", GameData.Instance.PlayerData.Stats.gm, 100, 10000);
 			GUILayout.Space(20f);
 			this.EditStat("Total gold won from battles", "gb", GameData.Instance.PlayerData.Stats.gb, 100, 10000);
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			this.EditStat("Total heroes sacrificed", "hs", GameData.Instance.PlayerData.Stats.hs, 1, 10);
 			GUILayout.Space(20f);
 			this.EditStat("Total heroes summoned", "hh", GameData.Instance.PlayerData.Stats.hh, 1, 10);
 			GUILayout.EndHorizontal();
 			this.EditStat("Total heroes powerups", "hp", GameData.Instance.PlayerData.Stats.hp, 1, 10);
 			this.EditStat("Total used potions", "up", GameData.Instance.PlayerData.Stats.up, 1, 10);
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			this.EditStat("Total gold spent", "gs", GameData.Instance.PlayerData.Stats.gs, 100, 10000);
 			GUILayout.Space(20f);
 			this.EditStat("Total gems consumed", "cg", GameData.Instance.PlayerData.Stats.cg, 1, 10);
 			GUILayout.EndHorizontal();
 			this.EditStat("Total runes received", "rr", GameData.Instance.PlayerData.Stats.rr, 1, 10);
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			this.EditStat("Used SP energy", "es", GameData.Instance.PlayerData.Stats.es, 1, 10);
 			GUILayout.Space(20f);
 			this.EditStat("Used MP energy", "em", GameData.Instance.PlayerData.Stats.em, 1, 10);
@@ -1410,7 +1410,7 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditMines:
 		{
-			GUILayout.Label("Edit Mines", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Mines");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
@@ -1447,12 +1447,12 @@ public partial class CheatsScreen : GUI3DScreen
 		}
 		case CheatsScreen.Mode.EditResources:
 		{
-			GUILayout.Label("Edit Resources", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Resources");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("All to 0", GUILayout.MinHeight(50f)))
 			{
 				// The foreach sends one removal for every resource above zero. The amount is read
@@ -1502,10 +1502,10 @@ public partial class CheatsScreen : GUI3DScreen
 				}
 			}
 			GUILayout.EndHorizontal();
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			for (int resourceIndex = 0; resourceIndex < MasterList<ResourceMasterList, ResourceEntry>.Instance.Entries.Count; resourceIndex++)
 			{
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				ResourceEntry entry = MasterList<ResourceMasterList, ResourceEntry>.Instance.Entries[resourceIndex];
 				if (GUILayout.Button("-1.000", GUILayout.MinHeight(50f)))
 				{
@@ -1531,15 +1531,15 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		}
 		case CheatsScreen.Mode.EditSquad:
-			GUILayout.Label("Edit Squad", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Squad");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			{
 				SquadData squadData = GameData.Instance.PlayerData.SquadData;
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				if (GUILayout.Button("<<", GUILayout.MinHeight(50f)))
 				{
 					// The capacity level changes only if the master list has an entry for the
@@ -1558,7 +1558,7 @@ public partial class CheatsScreen : GUI3DScreen
 					squadData.Heroes.Count,
 					"/",
 					squadData.BarracksCapacity
-				}), new GUILayoutOption[0]);
+				}));
 				if (GUILayout.Button(">>", GUILayout.MinHeight(50f)))
 				{
 					int higherLevel = squadData.CapacityLevel + 1;
@@ -1573,7 +1573,7 @@ public partial class CheatsScreen : GUI3DScreen
 					// Alternating rows use a translucent background and the "TextField" style to
 					// make long lists easier to read.
 					GUI.backgroundColor = ((heroIndex % 2 != 0) ? Color.white : new Color(1f, 1f, 1f, 0.75f));
-					GUILayout.BeginHorizontal((heroIndex % 2 != 0) ? string.Empty : "TextField", new GUILayoutOption[0]);
+					GUILayout.BeginHorizontal((heroIndex % 2 != 0) ? string.Empty : "TextField");
 					HeroData heroData = GameData.Instance.PlayerData.SquadData.Heroes[heroIndex];
 					AvatarEntry parameters = heroData.Parameters;
 					if (GUILayout.Button("<<", GUILayout.MinHeight(50f)))
@@ -1778,15 +1778,15 @@ public partial class CheatsScreen : GUI3DScreen
 			}
 			break;
 		case CheatsScreen.Mode.EditTrainingSquad:
-			GUILayout.Label("Edit Training Squad", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Training Squad");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			for (int trainingIndex = 0; trainingIndex < GameData.Instance.PlayerData.SquadData.TrainingHeroes.Count; trainingIndex++)
 			{
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				TrainingHeroData trainingHeroData = GameData.Instance.PlayerData.SquadData.TrainingHeroes[trainingIndex];
 				HeroData trainingHeroBySlot = GameData.Instance.PlayerData.SquadData.GetTrainingHeroBySlot(trainingHeroData.TrainingSlot);
 				GUILayout.Label(string.Concat(new object[]
@@ -1842,7 +1842,7 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.EndScrollView();
 			break;
 		case CheatsScreen.Mode.TestTutorial:
-			GUILayout.Label("Test Tutorial", new GUILayoutOption[0]);
+			GUILayout.Label("Test Tutorial");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
@@ -1861,12 +1861,12 @@ public partial class CheatsScreen : GUI3DScreen
 			}
 			break;
 		case CheatsScreen.Mode.EditFinishedTutorials:
-			GUILayout.Label("Edit Finished Tutorials", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Finished Tutorials");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			for (int tutorialIndex = 0; tutorialIndex < MasterList<TutorialStepMasterList, TutorialStepEntry>.Instance.Entries.Count; tutorialIndex++)
 			{
 				TutorialStepEntry tutorialStepEntry = MasterList<TutorialStepMasterList, TutorialStepEntry>.Instance.Entries[tutorialIndex];
@@ -1874,7 +1874,7 @@ public partial class CheatsScreen : GUI3DScreen
 				// rather than once per step.
 				if (tutorialStepEntry.Step <= 0)
 				{
-					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+					GUILayout.BeginHorizontal();
 					GUILayout.Label(string.Concat(new object[]
 					{
 						"Tutorial ",
@@ -1917,7 +1917,7 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.CrashGame:
 		{
-			GUILayout.Label("Crash Game", new GUILayoutOption[0]);
+			GUILayout.Label("Crash Game");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
@@ -1942,12 +1942,12 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		}
 		case CheatsScreen.Mode.EditCampaignProgress:
-			GUILayout.Label("Edit Campaign Progress", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Campaign Progress");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("All to not won", GUILayout.MinHeight(50f)))
 			{
 				foreach (SinglePlayerEntry singlePlayer in MasterList<SinglePlayerMasterList, SinglePlayerEntry>.Instance.Entries)
@@ -1963,7 +1963,7 @@ public partial class CheatsScreen : GUI3DScreen
 				}
 			}
 			GUILayout.EndHorizontal();
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			for (int singlePlayerIndex = 0; singlePlayerIndex < MasterList<SinglePlayerMasterList, SinglePlayerEntry>.Instance.Entries.Count; singlePlayerIndex++)
 			{
 				SinglePlayerEntry singlePlayerEntry = MasterList<SinglePlayerMasterList, SinglePlayerEntry>.Instance.Entries[singlePlayerIndex];
@@ -1972,7 +1972,7 @@ public partial class CheatsScreen : GUI3DScreen
 				if (!MasterList<CampaignMasterList, CampaignEntry>.Instance.GetEntryById(singlePlayerEntry.CampaignId).TutorialOnly)
 				{
 					bool won = GameData.Instance.PlayerData.SinglePlayerProgress.GetWon(singlePlayerEntry.Id);
-					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+					GUILayout.BeginHorizontal();
 					if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && won)
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("setSinglePlayerWonCount", singlePlayerEntry.Id, 0.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -1996,7 +1996,7 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditQuestProgress:
 		{
-			GUILayout.Label("Edit Quest Progress", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Quest Progress");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
@@ -2005,7 +2005,7 @@ public partial class CheatsScreen : GUI3DScreen
 			if (GameData.Instance.ActiveQuest != null && GameData.Instance.ActiveQuest.IsActive(questTimeNow))
 			{
 				int wonCount = GameData.Instance.PlayerData.QuestProgress.GetWonCount(GameData.Instance.ActiveQuest.Id, GameData.Instance.PlayerData.QuestProgress.GetDifficulty(GameData.Instance.ActiveQuest.Id));
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				if (GUILayout.Button("-100", GUILayout.MinHeight(50f)))
 				{
 					// Decreases are clamped at 0 (for example, 7 - 10 becomes 0); increases are
@@ -2047,17 +2047,17 @@ public partial class CheatsScreen : GUI3DScreen
 			}
 			else
 			{
-				GUILayout.Label("!! No Active Quest !!", new GUILayoutOption[0]);
+				GUILayout.Label("!! No Active Quest !!");
 			}
 			break;
 		}
 		case CheatsScreen.Mode.EditMissionProgress:
-			GUILayout.Label("Edit Mission Progress", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Mission Progress");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("Clear ALL", GUILayout.MinHeight(50f)))
 			{
 				foreach (MissionEntry mission in MasterList<MissionMasterList, MissionEntry>.Instance.Entries)
@@ -2082,11 +2082,11 @@ public partial class CheatsScreen : GUI3DScreen
 				}
 			}
 			GUILayout.EndHorizontal();
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			foreach (MissionEntry mission in MasterList<MissionMasterList, MissionEntry>.Instance.Entries)
 			{
 				int startingValue = GameData.Instance.PlayerData.MissionsProgress.GetStartingValue(mission.Id);
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && startingValue > 0)
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("setMissionProgress", mission.Id, (startingValue - 1).ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -2108,7 +2108,7 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.EndScrollView();
 			break;
 		case CheatsScreen.Mode.EditFriends:
-			GUILayout.Label("Edit Friends", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Friends");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.Main);
@@ -2119,12 +2119,12 @@ public partial class CheatsScreen : GUI3DScreen
 			}
 			break;
 		case CheatsScreen.Mode.EditDailyRewards:
-			GUILayout.Label("Edit daily rewards", new GUILayoutOption[0]);
+			GUILayout.Label("Edit daily rewards");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			GUILayout.Label("Change Time:", GUILayout.Width(50f));
 			if (GUILayout.Button("<<", GUILayout.MinHeight(50f), GUILayout.Width(50f)))
 			{
@@ -2139,31 +2139,31 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.EndHorizontal();
 			break;
 		case CheatsScreen.Mode.EditSummonScrolls:
-			GUILayout.Label("Edit Summon Scrolls", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Summon Scrolls");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GUILayout.Button("<<", GUILayout.MinHeight(50f)))
 			{
 				// Both arrows do the same thing: they send the negation of the current flag.
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setFirstGemScrollUsed", (!GameData.Instance.PlayerData.firstTimeGemScrollUsed).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
-			GUILayout.Label("First time Gem Scroll used: " + GameData.Instance.PlayerData.firstTimeGemScrollUsed, new GUILayoutOption[0]);
+			GUILayout.Label("First time Gem Scroll used: " + GameData.Instance.PlayerData.firstTimeGemScrollUsed);
 			if (GUILayout.Button(">>", GUILayout.MinHeight(50f)))
 			{
 				MonoBehaviorSingleton<GameServer>.Instance.Cheat("setFirstGemScrollUsed", (!GameData.Instance.PlayerData.firstTimeGemScrollUsed).ToString(), string.Empty, string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
 			}
 			GUILayout.EndHorizontal();
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			for (int scrollIndex = 0; scrollIndex < MasterList<SummonScrollsMasterList, SummonScrollsEntry>.Instance.Entries.Count; scrollIndex++)
 			{
 				SummonScrollsEntry summonScrollsEntry = MasterList<SummonScrollsMasterList, SummonScrollsEntry>.Instance.Entries[scrollIndex];
 				if (summonScrollsEntry.NeedScroll)
 				{
-					GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+					GUILayout.BeginHorizontal();
 					if (GUILayout.Button("-1", GUILayout.MinHeight(50f)))
 					{
 						MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeScrolls", summonScrollsEntry.Id, 1.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -2195,17 +2195,17 @@ public partial class CheatsScreen : GUI3DScreen
 			GUILayout.EndScrollView();
 			break;
 		case CheatsScreen.Mode.EditLuckyStones:
-			GUILayout.Label("Edit Lucky Stones", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Lucky Stones");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			for (int stoneIndex = 0; stoneIndex < MasterList<LuckyStonesMasterList, LuckyStoneEntry>.Instance.Entries.Count; stoneIndex++)
 			{
 				LuckyStoneEntry luckyStoneEntry = MasterList<LuckyStonesMasterList, LuckyStoneEntry>.Instance.Entries[stoneIndex];
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				if (GUILayout.Button("-1", GUILayout.MinHeight(50f)))
 				{
 					MonoBehaviorSingleton<GameServer>.Instance.Cheat("removeLuckyStones", luckyStoneEntry.Id, 1.ToString(), string.Empty, MonoBehaviorSingleton<GameServer>.Instance.GetServerTimeNow(), null);
@@ -2223,12 +2223,12 @@ public partial class CheatsScreen : GUI3DScreen
 			break;
 		case CheatsScreen.Mode.EditRunes:
 		{
-			GUILayout.Label("Edit Runes", new GUILayoutOption[0]);
+			GUILayout.Label("Edit Runes");
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.MainPlayer);
 			}
-			GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+			GUILayout.BeginHorizontal();
 			if (GameData.Instance.PlayerData.SquadData.CanAddRune() && GUILayout.Button("Add 1 Rune", GUILayout.MinHeight(50f)))
 			{
 				// Every rune added here uses the first main stat entry and the first set from the
@@ -2292,22 +2292,22 @@ public partial class CheatsScreen : GUI3DScreen
 				}
 			}
 			GUILayout.EndHorizontal();
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			if (GameData.Instance.PlayerData.SquadData.Runes != null)
 			{
-				GUILayout.BeginHorizontal(new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal();
 				GUILayout.Label(string.Concat(new object[]
 				{
 					"Amount: ",
 					GameData.Instance.PlayerData.SquadData.Runes.Count,
 					" / ",
 					GameConstants.MaxRunes
-				}), new GUILayoutOption[0]);
+				}));
 				GUILayout.EndHorizontal();
 				for (int runeIndex = 0; runeIndex < GameData.Instance.PlayerData.SquadData.Runes.Count; runeIndex++)
 				{
 					GUI.backgroundColor = ((runeIndex % 2 != 0) ? Color.white : new Color(1f, 1f, 1f, 0.75f));
-					GUILayout.BeginHorizontal((runeIndex % 2 != 0) ? string.Empty : "TextField", new GUILayoutOption[0]);
+					GUILayout.BeginHorizontal((runeIndex % 2 != 0) ? string.Empty : "TextField");
 					RuneData rune = GameData.Instance.PlayerData.SquadData.Runes[runeIndex];
 					RuneMainStatEntry runeMainAttribute = MasterList<RuneMainStatsMasterList, RuneMainStatEntry>.Instance.GetEntryById(rune.MainStat.entryId);
 					GUILayout.Label("RuneId\n" + rune.Id, GUILayout.Height(50f), GUILayout.Width(50f));
@@ -2481,12 +2481,12 @@ public partial class CheatsScreen : GUI3DScreen
 				this.selectedHero.AvatarId,
 				" ",
 				this.selectedHero.Name
-			}), new GUILayoutOption[0]);
+			}));
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditSquad);
 			}
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			GUILayout.EndScrollView();
 			break;
 		case CheatsScreen.Mode.EditSkills:
@@ -2498,12 +2498,12 @@ public partial class CheatsScreen : GUI3DScreen
 				this.selectedHero.AvatarId,
 				" ",
 				this.selectedHero.Name
-			}), new GUILayoutOption[0]);
+			}));
 			if (GUILayout.Button("Return", GUILayout.MinHeight(100f)))
 			{
 				this.SwitchTo(CheatsScreen.Mode.EditSquad);
 			}
-			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition, new GUILayoutOption[0]);
+			this.scrollPosition = GUILayout.BeginScrollView(this.scrollPosition);
 			GUILayout.Label("Skills", GUILayout.MinHeight(50f));
 			// Skill levels are stored from 0 and shown from 1. An increase is allowed only while
 			// level + 1 stays below MaxLevel; for example, with a MaxLevel of 5, stored levels
@@ -2512,7 +2512,7 @@ public partial class CheatsScreen : GUI3DScreen
 			{
 				SkillEntry skillEntry = this.selectedHero.Parameters.AllSkills[skillIndex];
 				GUI.backgroundColor = ((skillIndex % 2 != 0) ? Color.white : new Color(1f, 1f, 1f, 0.75f));
-				GUILayout.BeginHorizontal((skillIndex % 2 != 0) ? string.Empty : "TextField", new GUILayoutOption[0]);
+				GUILayout.BeginHorizontal((skillIndex % 2 != 0) ? string.Empty : "TextField");
 				int skillLevel = this.selectedHero.GetSkillLevel(skillEntry.Id);
 				if (GUILayout.Button("<<", GUILayout.MinHeight(50f)) && skillLevel > 0)
 				{
