@@ -57,11 +57,11 @@ public class EntityView : MonoBehaviour
             Debug.LogError("Missing AvatarViewInfo component", this);
 
         transformToFollow = GetTransformToFollow();
-        if (info.hipEffects)
-            info.hipEffects.SetParent(transformToFollow, true);
-        
         if (!transformToFollow)
             transformToFollow = transform;
+
+        if (info.hipEffects)
+            info.hipEffects.SetParent(transformToFollow, true);
     }
 
     public void Init(Entity entity)

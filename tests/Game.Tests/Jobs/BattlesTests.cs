@@ -194,6 +194,8 @@ public class BattlesTests
 			Tap(stages.scrollList.Items[0].button);
 			game.Settle();
 			Fight(game, Gui<PartySelectorScreen>("PartySelector"), false);
+			// A model without a hips bone: the hip effects follow the hero itself.
+			Assert.All(SimulationView.Instance.EntityViews, x => Assert.Same(x.transform, x.Info.hipEffects.parent));
 
 			Assert.Equal(energy - 5, Me.GetSinglePlayerEnergy(Now));
 			Assert.Equal("Map1", TestGame.Logic.BattleMode.MapId);
