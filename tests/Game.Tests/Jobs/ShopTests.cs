@@ -379,6 +379,12 @@ public class ShopTests
 			AssertSamePurse(game);
 			// Its one use is spent: the team screen has no button for it any more.
 			Assert.DoesNotContain(Gui<TeamScreen>("Team").offerButtonsContainer.GetComponentsInChildren<TeamOfferButton>(), x => x.shopIconContainer.activeSelf);
+
+			// Another offer in the same popup: its reused cells show the new prizes.
+			ShopPackOfferInfoPopup.Show(PackOfferData.FromJson(MiniJSON.jsonDecode("{\"EventTitle\": \"Gold pack\", \"Prizes\": [{\"PrizeType\": 1, \"PrizeAmount\": 900}]}")));
+			game.Settle();
+			ShopPackOfferItem cell = Popup<ShopPackOfferInfoPopup>(ShopPackOfferInfoPopup.POPUP_ID).prizesScrollList.Items.Single();
+			Assert.Equal("900", cell.GetComponentInChildren<ServerPrizeGUI>().amount.text);
 			Assert.Empty(game.Exceptions);
 		}
 	}
