@@ -286,7 +286,8 @@ public class QuestTemplateData {
     /// <summary>
     /// HeroesLevel needs every hero to pass, so an empty squad passes. For ids and tags, a negative
     /// amount means every hero must match. A zero or positive amount means at least that many must
-    /// match. For example, with amount 2 and 3 heroes of which 2 match, the check passes.
+    /// match (with Exclude, at most that many may carry the listed ids or tags). For example, with
+    /// amount 2 and 3 heroes of which 2 match, the check passes.
     /// </summary>
     public static bool ValidateRequirement(QuestRequirementType reqType, QuestRequirementFilterType reqFilterType, string reqId, int reqAmount, PlayerData playerData, SquadData squadData) {
         switch (reqType) {
@@ -312,10 +313,9 @@ public class QuestTemplateData {
                         ++count;
                     }
                 }
-                // Exclude counts heroes who are not in the list. The same at-least rule then
-                // applies, so Exclude with amount 0 always passes. The Exclude text shown by
-                // DescribeRequirement does not limit this count.
-                return (reqAmount < 0 && count == heroes.Count) || (reqAmount >= 0 && count >= reqAmount);
+                // Exclude counts heroes who are not in the list; as DescribeRequirement shows, at
+                // most reqAmount heroes of the list may be in the squad.
+                return (reqAmount < 0 && count == heroes.Count) || (reqAmount >= 0 && (reqFilterType == QuestRequirementFilterType.Exclude ? heroes.Count - count <= reqAmount : count >= reqAmount));
             }
             case QuestRequirementType.HeroesTags: {
                 List<HeroData> heroes = squadData.Heroes;
@@ -327,7 +327,7 @@ public class QuestTemplateData {
                         ++count;
                     }
                 }
-                return (reqAmount < 0 && count == heroes.Count) || (reqAmount >= 0 && count >= reqAmount);
+                return (reqAmount < 0 && count == heroes.Count) || (reqAmount >= 0 && (reqFilterType == QuestRequirementFilterType.Exclude ? heroes.Count - count <= reqAmount : count >= reqAmount));
             }
         }
         return true;
