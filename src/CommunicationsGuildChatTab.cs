@@ -69,6 +69,13 @@ public class CommunicationsGuildChatTab : CommunicationsTab, ChatClientListener
 
 	#endregion
 
+	public void OnDestroy()
+	{
+		// The chat client outlives the tab; it must not call a destroyed listener.
+		if (MonoBehaviorSingleton<ChatClient>.IsAvailable())
+			MonoBehaviorSingleton<ChatClient>.Instance.RemoveListener(this);
+	}
+
 	public void OnChatStateChanged(ServerConnectionState state)
 	{
 		

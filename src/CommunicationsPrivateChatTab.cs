@@ -47,6 +47,13 @@ public class CommunicationsPrivateChatTab : CommunicationsTab, ChatClientListene
 		}
 	}
 
+	public void OnDestroy()
+	{
+		// The chat client outlives the tab; it must not call a destroyed listener.
+		if (MonoBehaviorSingleton<ChatClient>.IsAvailable())
+			MonoBehaviorSingleton<ChatClient>.Instance.RemoveListener(this);
+	}
+
 	public void OnChatMessage(int serverTime, string userId, string userName, string userPortrait, string message, ChatMessageType messageType)
 	{
 		if (messageType != ChatMessageType.Private && messageType != ChatMessageType.PrivateTo)
