@@ -22,13 +22,13 @@ public class HeroPowerUpXpProgressBar : MonoBehaviour
 
     /// <summary>
     /// A new hero or forceReload restarts from the stored level; otherwise the animation resumes
-    /// from the value shown now toward the new delta.
+    /// from the value shown now toward a new delta, or runs on toward the same one.
     /// </summary>
     public void Show(HeroData hero, int deltaExperience, bool forceReload = false)
     {
-        timer = null;
         if (forceReload || hero != this.hero)
         {
+            timer = null;
             this.hero = hero;
             UpdateLevelXp(hero.Level, hero.Xp);
             if (deltaExperience != 0)

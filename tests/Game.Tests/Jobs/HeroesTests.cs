@@ -211,6 +211,28 @@ public class HeroesTests
 	}
 
 	[Fact]
+	public void ThePowerUpBarRunsOnToTheLevelCapWhenAnotherHeroAddsNoXp()
+	{
+		using (TestGame game = new TestGame())
+		{
+			game.StartPastTutorial(Funded(player =>
+			{
+				player["squadData"]["heroes"][0]["level"] = 8;
+				player["squadData"]["heroes"][0]["xp"] = 490;
+				player["squadData"]["heroes"].AsArray().Add(Hero(3, "warlock", 0, 1));
+			}));
+			TeamHeroInfoPowerUpTab tab = OpenTab<TeamHeroInfoPowerUpTab>(game, OpenHero(game, 1), TeamHeroInfoTabIndex.PowerUp);
+
+			// Both sacrifices give the 10 XP left to the level cap: the second pick keeps the bar running to it.
+			TapHero(tab.heroScrollList, 2);
+			TapHero(tab.heroScrollList, 3);
+			game.Settle(40);
+			Assert.Equal(100, tab.heroXpProgressBar.heroXpProgressBar.progress);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
 	public void EvolveTurnsAMaxedHeroIntoTheNextQualityAtLevelOne()
 	{
 		using (TestGame game = new TestGame())
